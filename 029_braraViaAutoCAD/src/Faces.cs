@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+namespace braraVia.AutoCAD
+{
+	public static class Faces
+	{
+		/// <summary>
+		///	  Berechnet den Schwerpunkt einer 3D-Fläche.
+		/// </summary>
+		public static Point3d GetCentroid(this Face oFace)
+        {
+            // This is the centre of the face's bounding box, not an area-weighted centroid.
+            return Points.Center3d(oFace.GeometricExtents);
+        }
+
+		/// <summary>
+		///	  Berechnet einen Normalenvektor für eine 3D-Fläche.
+		/// </summary>
+		/// <param name="oFace">Die 3D-Fläche</param>
+		/// <returns>Den Normalenvektor.</returns>
+		/// <remarks>
+		///	  Für den Normalenvektor ist die Reihenfolge der Eckpunkte wichtig.
+		/// </remarks>
+		public static Vector3d GetNormal(this Face oFace)
+        {
+            Point3d ptCenter = oFace.GetCentroid();
+            Point3dCollection oVertices = oFace.GetVertices();
+            // Needs at least three distinct vertices from GetVertices.
+            Point3d ptA = oVertices[0];
+            Point3d ptB = oVertices[1];
+            Point3d ptC = oVertices[2];
+            // direction vector of a line collinear to AB
+            Vector3d vDirAB = ptA.GetVectorTo(ptB);
+            // vector AB multiplied by scalar t
+            double divider = vDirAB.X * vDirAB.X + vDirAB.Y * vDirAB.Y + vDirAB.Z * vDirAB.Z;
+            // If A and B coincide, AB gives no direction, so the face plane's normal is used
+            // instead.
+            if (divider == 0.0d)
+                return oFace.GetPlane().Normal;
+
+            // t locates the foot of the perpendicular from C onto line AB. For A(0,0,0), B(2,0,0),
+            // C(1,1,0): t = 0.5, ptProj = (1,0,0), ptTmp = (0,1,0), and the result is (1,0,0) ×
+            // (0,1,0) = (0,0,1).
+            double t = ((vDirAB.X) * (ptC.X - ptA.X) + (vDirAB.Y) * (ptC.Y - ptA.Y) + (vDirAB.Z) * (ptC.Z - ptA.Z)) / divider;
+            Point3d ptProj = ptA + vDirAB * t;
+            // ptTmp is A moved by the component of AC perpendicular to AB, so the two unit vectors
+            // below are at right angles. The sign of the result follows the vertex order.
+            Point3d ptTmp = ptA + ptProj.GetVectorTo(ptC);
+            // Direction of the Normal
+            Vector3d vecNormal1 = (ptA.GetVectorTo(ptProj)) * (1.0d / ((ptA.GetVectorTo(ptProj)).Length));
+            Vector3d vecNormal2 = (ptA.GetVectorTo(ptTmp)) * (1.0d / ((ptA.GetVectorTo(ptTmp)).Length));
+            return vecNormal1.CrossProduct(vecNormal2);
+
+        }
+
+		/// <summary>
+		///	  Liest die Eckpunkte der Fläche aus.
+		/// </summary>
+		/// <param name="oFace">Die 3D-Fläche.</param>
+		/// <returns>Die Punktsammlung der 3D-Fläche.</returns>
+		/// <remarks>
+		///	  Die Methode stelllt sicher,
+		///	  dass keine Punkte doppelt in der Liste erscheinen.
+		/// </remarks>
+		public static Point3dCollection GetVertices(this Face oFace)
+        {
+            Point3dCollection oVertices = new Point3dCollection();
+            oVertices.Add(oFace.GetVertexAt(0));
+
+            for (short i = 1; i <= 3; i++)
+            {
+                Point3d oPt = oFace.GetVertexAt(i);
+                // Only a point equal to the one added just before it is dropped. A triangle stored
+                // with vertex 3 equal to vertex 2 yields three points.
+                if (oVertices[oVertices.Count - 1].DistanceTo(oPt) > 0)
+                    oVertices.Add(oPt);
+            }
+
+            return oVertices;
+        }
+
+		/// <summary>
+		///	  Liest die Eckpunkte der Fläche, ändert optional die Reihenfolge.
+		/// </summary>
+		/// <param name="oFace">Die 3D-Fläche.</param>
+		/// <param name="reverse">Merker, ob die Reihenfolge geändert werden soll.</param>
+		/// <returns>Die Punktsammlung der 3D-Fläche.</returns>
+		/// <remarks>siehe GetVertices(), sorgt dafür,
+		///	  dass die Reihenfolge der Punkte, die GetVertexAt()
+		///	  zurückliefert, geändert wird, damit die Normalenrichtung
+		///	  beibehalten wird.</remarks>
+		public static Point3dCollection GetVertices(this Face oFace, bool reverse)
+        {
+            Point3dCollection oVertices = oFace.GetVertices();
+
+            if (reverse)
+            {
+                List<Point3d> oPts = Points.ToArray(oVertices).ToList();
+                oVertices.Clear();
+                // This reverses the cyclic order while starting at the old second point. [0,1,2,3]
+                // becomes [1,0,3,2], and [0,1,2] becomes [1,0,2].
+                oVertices.Add(oPts[1]);
+                oVertices.Add(oPts[0]);
+                for (int i = (oPts.Count - 1); i >= 2; --i)
+                    oVertices.Add(oPts[i]);
+            }
+
+            return oVertices;
+        }
+
+		/// <summary>
+		///	  Rückt das Ende der Punktsammlung der Face ans Ende.
+		/// </summary>
+		/// <param name="oFace">Die 3D-Fläche.</param>
+		/// <param name="ptBase">Referenzpunkt.</param>
+		/// <remarks>siehe GetVertices(Boolean)</remarks>
+		public static Point3dCollection GetVertices(this Face oFace, Point3d ptBase)
+        {
+            // The order is reversed when the face is not counter-clockwise relative to ptBase.
+            return oFace.GetVertices(!oFace.IsCounterClockwiseTo(ptBase));
+        }
+
+		/// <summary>
+		///	  Rückt das Ende der Punktsammlung der Face ans Ende, wenn diese nicht gegen den Uhrzeigersinn gerichtet ist.
+		/// </summary>
+		/// <param name="oFace">Die 3D-Fläche.</param>
+		/// <param name="oBase">Abgleichkurve.</param>
+		/// <remarks>Basis ist eine polyline.</remarks>
+		public static Point3dCollection GetVertices(this Face oFace, Curve oBase)
+        {
+            return oFace.GetVertices(!oFace.IsCounterClockwiseTo(oBase));
+        }
+
+		/// <summary>
+		///	  Rückt das Ende der Punktsammlung der Face ans Ende, wenn diese nicht gegen den Uhrzeigersinn gerichtet ist.
+		/// </summary>
+		/// <param name="oFace">Die 3D-Fläche.</param>
+		/// <param name="oBase">Abgleichkurve.</param>
+		public static Point3dCollection GetVertices(this Face oFace, PlineSegmentCollection oBase)
+        {
+            return oFace.GetVertices(!oFace.IsCounterClockwiseTo(oBase));
+        }
+
+		/// <summary>
+		///	  Prüft, ob die gegebene Face einen Punkt umfasst, der gegen den Uhrzeigersinn orientiert ist.
+		/// </summary>
+		/// <param name="oFace">Die 3D-Fläche.</param>
+		/// <param name="ptBase">Referenzpunkt.</param>
+		public static bool IsCounterClockwiseTo(this Face oFace, Point3d ptBase)
+        {
+            Point3d ptCenter = oFace.GetCentroid();
+            Vector3d vNormal = GetNormal(oFace);
+            Point3d ptA = ptCenter + vNormal;
+            Point3d ptB = ptCenter - vNormal;
+
+            double nA = ptA.DistanceTo(ptBase);
+            double nB = ptB.DistanceTo(ptBase);
+
+            // True when ptBase lies on the side opposite the normal, or at equal distance from
+            // both sides.
+            return (nA >= nB);
+        }
+
+		/// <summary>
+		///	  Prüft, ob die gegebene Face einer Kurve umfasst, die gegen den Uhrzeigersinn orientiert ist.
+		/// </summary>
+		/// <param name="oFace">Die 3D-Fläche.</param>
+		/// <param name="oBase">Referenzkurve.</param>
+		public static bool IsCounterClockwiseTo(this Face oFace, Curve oBase)
+        {
+            PlineSegmentCollection oSegs = new PlineSegmentCollection(oBase);
+            return oFace.IsCounterClockwiseTo(oSegs);
+        }
+
+		/// <summary>
+		///	  Prüft, ob die gegebene Face einer Kurve umfasst, die gegen den Uhrzeigersinn orientiert ist.
+		/// </summary>
+		/// <param name="oFace">Die 3D-Fläche.</param>
+		/// <param name="oBase">Referenzkurve.</param>
+		public static bool IsCounterClockwiseTo(this Face oFace, PlineSegmentCollection oBase)
+        {
+            // True when the centroid moved one unit along the normal, flattened, is not contained
+            // by the segments.
+            return !oBase.Contains(Points.Flatten(oFace.GetCentroid() + oFace.GetNormal()));
+        }
+    }
+}
