@@ -180,7 +180,7 @@ namespace SCCADManager
 
                         if (keyRelease != null)
                         {
-                            var ProductNames = keyRelease.GetSubKeyNames();
+                            var ProductNames = keyRelease.GetSubKeyNames().Select(s => s.ToUpper());
 
                             foreach (var RegProductKey in ProductNames.Where(RegProductKey => RegProductKey.Contains(":") &&
                                                                                                (ValidRegKeys.Find(Key => RegProductKey.Contains(Key)) != null)))
@@ -366,7 +366,7 @@ namespace SCCADManager
 
                 if (KeyRootBricscad != null)
                 {
-                    var Releases = KeyRootBricscad.GetSubKeyNames();
+                    var Releases = KeyRootBricscad.GetSubKeyNames().Select(s => s.ToUpper());
 
                     var ReleasesOrder = Releases.OrderByDescending(s => s);
 
@@ -1308,7 +1308,7 @@ namespace SCCADManager
 
                         KeyUser2.SetValue("QNEWTEMPLATE", textBoxTemplate.Text, Microsoft.Win32.RegistryValueKind.ExpandString);
 
-                        if (textBoxTemplate.Text.LastIndexOf(@"\") > 0)
+                        if (textBoxTemplate.Text.LastIndexOf(Path.DirectorySeparatorChar) > 0)
                         {
                             KeyUser2.SetValue("TEMPLATEPATH", Path.GetDirectoryName(textBoxTemplate.Text), Microsoft.Win32.RegistryValueKind.ExpandString);
                         }
@@ -1495,7 +1495,7 @@ namespace SCCADManager
 
             SCStd.SetUserSetting("CAD", "STARTPARAMETER", StartParam);
 
-            var CADProgramPath = CADProductList[1].Substring(0, CADProductList[1].LastIndexOf(@"\"));
+            var CADProgramPath = Path.GetDirectoryName(CADProductList[1]);
 
             if (checkBoxDesktop.Checked)
             {
@@ -1795,14 +1795,14 @@ namespace SCCADManager
             {
                 foreach (var ProductNode in m_AcadVersions.Where(ProductNode => ProductNode[0] == treeViewCADVersions.SelectedNode.Name))
                 {
-                    strCADExe = ProductNode[1] + SCStd.GetUserSettingAsString("CAD", "BRICSCADEXENAME");
+                    strCADExe = Path.Combine(ProductNode[1], SCStd.GetUserSettingAsString("CAD", "ACADEXENAME"));
                 }
             }
             else
             {
                 foreach (var ProductNode in m_BricscadVersions.Where(ProductNode => ProductNode[0] + " " + ProductNode[2] + " " + ProductNode[4] == treeViewCADVersions.SelectedNode.Name))
                 {
-                    strCADExe = ProductNode[1] + SCStd.GetUserSettingAsString("CAD", "BRICSCADEXENAME");
+                    strCADExe = Path.Combine(ProductNode[1], SCStd.GetUserSettingAsString("CAD", "BRICSCADEXENAME"));
                 }
             }
 

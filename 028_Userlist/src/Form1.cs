@@ -41,13 +41,22 @@ namespace Userlist
         string[] cFiles = System.IO.Directory.GetFiles(_cDir, TN.Name + "*.net", System.IO.SearchOption.TopDirectoryOnly);
         foreach (string cFile in cFiles)
         {
-          FileSecurity cFS = System.IO.File.GetAccessControl(cFile);
-          IdentityReference cIDRef = cFS.GetOwner(typeof (System.Security.Principal.SecurityIdentifier));
-          // Translate throws if the owner SID cannot be mapped to an account name, which aborts
-          // the whole refresh.
-          IdentityReference cID = cIDRef.Translate(typeof (System.Security.Principal.NTAccount));
+          string cOwner;
+          try
+          {
+            FileSecurity cFS = System.IO.File.GetAccessControl(cFile);
+            IdentityReference cIDRef = cFS.GetOwner(typeof (System.Security.Principal.SecurityIdentifier));
+            // Translate throws if the owner SID cannot be mapped to an account name, which aborts
+            // the whole refresh.
+            IdentityReference cID = cIDRef.Translate(typeof (System.Security.Principal.NTAccount));
+            cOwner = cID.Value;
+          }
+          catch (PlatformNotSupportedException) // Mono: no ACLs, the owner comes from the file's uid
+          {
+            cOwner = new Mono.Unix.UnixFileInfo(cFile).OwnerUser.UserName;
+          }
 
-          string cText = cID.Value + " (Lizenz belegt seit " + System.IO.File.GetCreationTime(cFile) + ")";
+          string cText = cOwner + " (Lizenz belegt seit " + System.IO.File.GetCreationTime(cFile) + ")";
           TreeNode cTN = TN.Nodes.Add(cText);
           cTN.ImageIndex = 7;
         }
@@ -105,7 +114,7 @@ namespace Userlist
       RegistryKey cKey = cKeyMachine.OpenSubKey(@"Software\Wow6432Node\braraVia\"+Properties.Resources.Name+@"\"+Properties.Resources.Name+Properties.Resources.Version);
       // Lock files and licence.ini are expected in the DBK subfolder of the registered data
       // directory.
-      _cDir = (string) cKey.GetValue("SCLic_DataDir")+@"\DBK";
+      _cDir = (string) cKey.GetValue("SCLic_DataDir")+@"/DBK";
     }
 
     private void pbClose_Click(object sender, EventArgs e)

@@ -222,7 +222,7 @@ namespace SCStandard
 
     public static string GetDBKDir()
     {
-      return Path.Combine(GetDataDir(), @"DBK\");
+      return Path.Combine(GetDataDir(), "DBK/");
     }
 
     /// <summary>

@@ -1,0 +1,23 @@
+namespace SCManagerResources.Properties
+{
+  /// <summary>
+  /// Stark typisierte Ressourcenklasse für Resources.resx (Icons der SCManager-Dialoge).
+  /// </summary>
+  [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+  public class Resources
+  {
+    private static global::System.Resources.ResourceManager resourceMan;
+
+    public static global::System.Resources.ResourceManager ResourceManager
+    {
+      get
+      {
+        if (object.ReferenceEquals(resourceMan, null))
+        {
+          resourceMan = new global::System.Resources.ResourceManager("SCManagerResources.Properties.Resources", typeof(Resources).Assembly);
+        }
+        return resourceMan;
+      }
+    }
+  }
+}

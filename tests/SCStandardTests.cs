@@ -1,0 +1,70 @@
+using System;
+using System.Data.SQLite;
+using System.IO;
+using System.Reflection;
+using SCStandard;
+using Xunit;
+
+namespace Tests
+{
+  public class SCStandardTests
+  {
+    static string TempDir()
+    {
+      string d = Path.Combine(Path.GetTempPath(), "scstd_" + Guid.NewGuid().ToString("N"));
+      Directory.CreateDirectory(d);
+      return d;
+    }
+
+    [Fact]
+    public void HatchHeadersGiveNamesAndFile()
+    {
+      string f = Path.Combine(TempDir(), "sc.pat");
+      File.WriteAllLines(f, new[] { ";; Kommentar", "*ANSI31, ANSI Iron, Brick", "45, 0,0, 0,.125",
+        "*SC_GRAS,Gras", "0, 0,0, 0,1", " *SC_PUNKT" });
+      var h = SCHatch.GetHatchesFromFile(f);
+      Assert.Equal(new[] { "ANSI31", "SC_GRAS", "SC_PUNKT" }, h.ConvertAll(x => x.Name).ToArray());
+      Assert.All(h, x => Assert.Equal(f, x.FileName));
+    }
+
+    [Fact]
+    public void LineTypeHeadersGiveNamesAndFile()
+    {
+      string f = Path.Combine(TempDir(), "sc.lin");
+      File.WriteAllLines(f, new[] { "*ZAUN,Zaun ---x---x---", "A,.5,-.2,[\"x\",STANDARD,S=.1],-.2",
+        ";*KEIN,auskommentiert", "*STRICH,Strich __ __", "A,.5,-.25" });
+      var l = SCLineType.GetLineTypesFromFile(f);
+      Assert.Equal(new[] { "ZAUN", "STRICH" }, l.ConvertAll(x => x.Name).ToArray());
+      Assert.Equal(f, l[1].FileName);
+    }
+
+    [Fact]
+    public void ColorIndexIsNearestAciWithinLimit()
+    {
+      PropertyInfo dataDir = typeof(SCStd).GetProperty("DataDir", BindingFlags.NonPublic | BindingFlags.Static);
+      object old = dataDir.GetValue(null);
+      try
+      {
+        string d = TempDir();
+        Directory.CreateDirectory(Path.Combine(d, "DBK"));
+        dataDir.SetValue(null, d);
+        string dbk = SCStd.GetDBKDir();
+        Directory.CreateDirectory(dbk);
+        using (var cn = new SQLiteConnection("Data Source=" + Path.Combine(dbk, "SCSys.db")))
+        {
+          cn.Open();
+          new SQLiteCommand("create table ACI_COLORS (ACI integer, RED integer, GREEN integer, BLUE integer, NAME text);" +
+            "insert into ACI_COLORS values (1,255,0,0,'rot'),(5,0,0,255,'blau'),(7,255,255,255,'weiss');", cn).ExecuteNonQuery();
+        }
+        SQLiteConnection.ClearAllPools();
+        Assert.Equal(1, SCStd.GetColorIndexFromRGB("250,10,10"));
+        Assert.Equal(7, SCStd.GetColorIndexFromRGB("200,200,255"));
+        Assert.Equal(0, SCStd.GetColorIndexFromRGB("0,255,0")); // alle 130050 entfernt: über der Grenze 100000
+      }
+      finally
+      {
+        dataDir.SetValue(null, old);
+      }
+    }
+  }
+}
