@@ -4,7 +4,7 @@ set -o pipefail
 cd "$(dirname "$0")/.."
 dotnet build braraVia.sln -nologo -v:q || exit 1
 export MONO_REGISTRY_PATH="$(mktemp -d)"
-runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 out=$(mktemp)
 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -parallel none "$@" 2>&1 | tee "$out"
 rc=$?
