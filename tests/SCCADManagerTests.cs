@@ -104,28 +104,6 @@ namespace Tests
             C<Button>(f, "buttonConfig").PerformClick();
         }
 
-        /// <summary>Answers every message box shown while it lives and records "caption|text".</summary>
-        sealed class Boxes : IDisposable
-        {
-            public readonly List<string> Seen = new List<string>();
-            readonly Timer t = new Timer { Interval = 100 };
-
-            public Boxes(DialogResult answer = DialogResult.OK)
-            {
-                t.Tick += (s, e) =>
-                {
-                    foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
-                    {
-                        Seen.Add(f.Text + "|" + f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-                        f.DialogResult = answer;
-                    }
-                };
-                t.Start();
-            }
-
-            public void Dispose() => t.Dispose();
-        }
-
         [Fact]
         public void DetectsInstalledPlatformsInTree()
         {

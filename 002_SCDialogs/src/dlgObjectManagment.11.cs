@@ -17,24 +17,6 @@ namespace SCDialogs
 {
 	public partial class dlgObjectManagment : System.Windows.Forms.Form
 	{
-		/// <summary>
-		/// Values are single bits, so any mix of geometry types fits into the one integer
-		/// OBJECTFILTER setting; 0 shows no type.
-		/// </summary>
-		private enum ObjectType
-		{
-			None = 0,
-			Area = 1,
-			Line = 2,
-			Point = 4,
-			AreaV2 = 8,
-			LineV2 = 16,
-			PointV2 = 32,
-			TextLine = 64,
-			TextPoint = 128,
-			Nutzungsschablonen = 256
-		}
-
 		#region [ Dispose ]
 		protected override void Dispose(bool disposing)
 		{

@@ -5,17 +5,8 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms.VisualStyles;
 using System.Linq.Expressions;
-using ModelObjectNamespace;
-using BaseObjects;
-using ManagerResources;
 using SCDialogs;
-using GeometryLibrary;
 using System.Xml.XPath;
-using SCOverlayNamespace;
-using ModelObjectAutoFillNamespace;
-using HandleDirectories;
-using SCTools;
-using CodeReduction;
 
 namespace SCDialogs
 {

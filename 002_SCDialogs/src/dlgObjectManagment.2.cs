@@ -5,7 +5,6 @@ using HPControls;
 using System.IO;
 using System.Data.SQLite;
 using SelveDor;
-using SCLicense;
 using SCStandard;
 using SCManagerResources;
 using SCDialogs.Properties;

@@ -1,5 +1,4 @@
 using SCStandard;
-using SCLicense;
 using System;
 using System.IO;
 using System.Data;

@@ -721,13 +721,6 @@ namespace SCDialogs
             objectsBindingSource.DataSource = m_dbObjekteTable;
         }
 
-        private static string EscapeSql(string value)
-        {
-            // Doubling single quotes is the SQL literal escape used for every quoted value built
-            // by string formatting in this class.
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         #endregion
     }
 }

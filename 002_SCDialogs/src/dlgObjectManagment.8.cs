@@ -13,23 +13,6 @@ namespace SCDialogs
 {
     public partial class dlgObjectManagment : Form
     {
-        /// <summary>
-        /// Values are powers of two, but a row's FLAECHE stores the exponent plus one, so
-        /// ChkRedGreen maps FLAECHE 1 to Area, 2 to Line, 3 to Point, 4 to XPFPO, up to 9 to
-        /// Nutzungsschablone.
-        /// </summary>
-        enum ObjectType
-        {
-            Area = 1,
-            Line = 2,
-            Point = 4,
-            XPFPO = 8,
-            XPLPO = 16,
-            XPPPO = 32,
-            XPPTO = 64,
-            XPLTO = 128,
-            Nutzungsschablone = 256
-        }
         private void treeViewObjects_AfterSelect(object sender, TreeViewEventArgs e)
         {
             // Offers to save only when there are unsaved edits and both the old and the new node

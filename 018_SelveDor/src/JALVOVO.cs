@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace SelveDor
@@ -10,7 +11,7 @@ namespace SelveDor
     /// <summary>
     /// Klasse JALVOVO. Wird für die Verwaltung der Verbindung zu sehen.
     /// </summary>
-    public class JALVOVO : IDisposable
+    public partial class JALVOVO : IDisposable
     {
         private string _cDataBaseFile;
         private string _cTable;
@@ -713,7 +714,7 @@ namespace SelveDor
             }
             else
             {
-                cWhere = Field + " like '%" + SqlValue(Value) + "%'";
+                cWhere = Field + " like '" + SqlValue(Value) + "%'";
             }
 
             DataSet oDs = GetData(Field, cWhere);
@@ -902,6 +903,11 @@ namespace SelveDor
             // Make sure that Path has an db extension, so that renaming of the database has no impacts
             if (!DBFileName.ToUpper().EndsWith(".DB"))
                 DBFileName += ".db";
+
+            // Auf Dateisystemen mit Groß-/Kleinschreibung die vorhandene Datei gleichen Namens nehmen
+            string cDir = Path.GetDirectoryName(DBFileName);
+            if (!File.Exists(DBFileName) && Directory.Exists(cDir))
+                DBFileName = Directory.GetFiles(cDir).FirstOrDefault(f => string.Equals(Path.GetFileName(f), Path.GetFileName(DBFileName), StringComparison.OrdinalIgnoreCase)) ?? DBFileName;
 
             // Prefix für DNS aufgelöste Pfade beibehalten
             if (DBFileName.StartsWith(@"\\") && (DBFileName.Substring(0, 4) != @"\\\\"))

@@ -386,6 +386,25 @@ namespace DRAMEVEL
             return pos;
         }
 
+        // Anzahl der in der CAD geöffneten Zeichnungen, 0 ohne CAD
+        public int GetOpenDrawingCount()
+        {
+            int count_docs = 0;
+            if (m_CadApplication != null)
+            {
+                try
+                {
+                    object obj_docs = m_CadApplication.GetType().InvokeMember("Documents", BindingFlags.GetProperty, null, m_CadApplication, null);
+                    count_docs = Convert.ToInt32(obj_docs.GetType().InvokeMember("Count", BindingFlags.GetProperty, null, obj_docs, null).ToString());
+                }
+                catch (System.Exception error)
+                {
+                    SCStandard.SCStd.WriteSCErrorLog(error, "Fehler beim Zählen der geöffneten Zeichnungen");
+                }
+            }
+            return count_docs;
+        }
+
         public void CreateNew(string FileName, string Template)
         {   
             if (m_CadApplication != null)

@@ -28,6 +28,9 @@ namespace HPControls
             set { m_ValidChars = value.ToCharArray(); }
         }
 
+        // ein eingetippter Punkt wird als Komma eingetragen
+        public bool DecimalPointAsComma { get; set; }
+
         public HPTextbox()
             : base()
         {
@@ -51,6 +54,7 @@ namespace HPControls
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
             base.OnKeyPress(e);
+            if (DecimalPointAsComma && e.KeyChar == '.') e.KeyChar = ',';
 
             if (m_IsNumeric &&( m_ValidChars == null || m_ValidChars.Length == 0))
             {

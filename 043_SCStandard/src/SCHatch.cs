@@ -13,6 +13,19 @@ namespace SCStandard
     public string Name { get; set; }
     /// <summary>vollständiger Pfad der .pat-Datei, in der das Muster steht</summary>
     public string FileName { get; set; }
+    // Beschreibung des Musters (Text nach dem ersten Komma der Kopfzeile)
+    public string Comment { get; set; }
+
+    // liefert alle Muster aus allen .pat-Dateien des CAD-Supportpfades
+    public static List<SCHatch> ReadHatches()
+    {
+      List<SCHatch> rt = new List<SCHatch>();
+      foreach (string f in GetHatchFiles())
+      {
+        rt.AddRange(GetHatchesFromFile(f));
+      }
+      return rt;
+    }
 
     /// <summary>
     /// liefert alle .pat-Dateien aus den Ordnern des CAD-Supportpfades (vollständige Pfade)
@@ -28,9 +41,9 @@ namespace SCStandard
     public static List<SCHatch> GetHatchesFromFile(string FileName)
     {
       List<SCHatch> rt = new List<SCHatch>();
-      foreach (string cName in GetHeaderNames(FileName))
+      foreach (string[] cName in GetHeaderNames(FileName))
       {
-        rt.Add(new SCHatch { Name = cName, FileName = FileName });
+        rt.Add(new SCHatch { Name = cName[0], Comment = cName[1], FileName = FileName });
       }
       return rt;
     }
@@ -60,11 +73,11 @@ namespace SCStandard
     }
 
     /// <summary>
-    /// liefert die Namen aller Kopfzeilen "*NAME[,Beschreibung]" einer .pat- oder .lin-Datei
+    /// liefert Name und Beschreibung aller Kopfzeilen "*NAME[,Beschreibung]" einer .pat- oder .lin-Datei
     /// </summary>
-    internal static List<string> GetHeaderNames(string FileName)
+    internal static List<string[]> GetHeaderNames(string FileName)
     {
-      List<string> rt = new List<string>();
+      List<string[]> rt = new List<string[]>();
       foreach (string cLine in File.ReadAllLines(FileName))
       {
         string s = cLine.Trim();
@@ -74,7 +87,7 @@ namespace SCStandard
           string cName = (iComma < 0 ? s.Substring(1) : s.Substring(1, iComma - 1)).Trim();
           if (cName.Length > 0)
           {
-            rt.Add(cName);
+            rt.Add(new string[] { cName, iComma < 0 ? "" : s.Substring(iComma + 1).Trim() });
           }
         }
       }

@@ -11,6 +11,19 @@ namespace SCStandard
     public string Name { get; set; }
     /// <summary>vollständiger Pfad der .lin-Datei, in der der Linientyp steht</summary>
     public string FileName { get; set; }
+    // Beschreibung des Linientyps (Text nach dem ersten Komma der Kopfzeile)
+    public string Comment { get; set; }
+
+    // liefert alle Linientypen aus allen .lin-Dateien des CAD-Supportpfades
+    public static List<SCLineType> ReadLineTypes()
+    {
+      List<SCLineType> rt = new List<SCLineType>();
+      foreach (string f in GetLineTypeFiles())
+      {
+        rt.AddRange(GetLineTypesFromFile(f));
+      }
+      return rt;
+    }
 
     /// <summary>
     /// liefert alle .lin-Dateien aus den Ordnern des CAD-Supportpfades (vollständige Pfade)
@@ -26,9 +39,9 @@ namespace SCStandard
     public static List<SCLineType> GetLineTypesFromFile(string FileName)
     {
       List<SCLineType> rt = new List<SCLineType>();
-      foreach (string cName in SCHatch.GetHeaderNames(FileName))
+      foreach (string[] cName in SCHatch.GetHeaderNames(FileName))
       {
-        rt.Add(new SCLineType { Name = cName, FileName = FileName });
+        rt.Add(new SCLineType { Name = cName[0], Comment = cName[1], FileName = FileName });
       }
       return rt;
     }

@@ -17,7 +17,7 @@ using System.Diagnostics;
 
 namespace SCStandard
 {
-  public class SCStd
+  public partial class SCStd
   {
 
     public struct SHFILEINFO
@@ -123,7 +123,7 @@ namespace SCStandard
 
     /// <summary>
     /// Falls back to the DBK folder when the PROJEKTVERZEICHNIS setting is empty or the folder is
-    /// missing. The result always ends in a backslash.
+    /// missing. The result always ends in a path separator.
     /// </summary>
     public static string GetProjectDBDir()
     {
@@ -134,7 +134,7 @@ namespace SCStandard
         //das DBK-Default-Verzeichnis einstellen
         rt = GetDBKDir();
       }
-      if (rt.EndsWith("\\") == false) { rt += @"\"; }
+      if (rt.EndsWith("\\") == false && rt.EndsWith("/") == false) { rt += "/"; }
       return rt;
     }
 
@@ -771,7 +771,7 @@ namespace SCStandard
         SQLiteConnection conn = new SQLiteConnection("Data Source=" + cDBase);
         conn.Open();
         SQLiteCommand cmd = new SQLiteCommand(conn);
-        cmd.CommandText = "delete from settings where categorie='" + SQLEscape(Categorie) + "' and name='" + SQLEscape(Name) + "'";
+        cmd.CommandText = "delete from settings where categorie='" + SQLEscape(Categorie) + "' and name='" + SQLEscape(Name) + "' and username='" + SQLEscape(cUserName) + "'";
         rt = cmd.ExecuteNonQuery();
         conn.Close();
         conn = null;
@@ -885,10 +885,10 @@ namespace SCStandard
     /// </summary>
     /// <returns></returns>
 
-    public static string ShortUserName()
+    public static string ShortUserName(bool WithoutDomain = true)
     {
       string UserName = WindowsIdentity.GetCurrent().Name;
-      if (UserName.IndexOf(@"\") > 0)
+      if (WithoutDomain && UserName.IndexOf(@"\") > 0)
       {
         UserName = UserName.Substring(UserName.IndexOf(@"\") + 1);
       }
@@ -1500,7 +1500,7 @@ namespace SCStandard
     /// </summary>
     /// <param name="ResourceName"></param>
     /// <returns></returns>
-    public static System.Object GetResource(string ResourceName)
+    public static dynamic GetResource(string ResourceName)
     {
       System.Object rt = null;
       // Resource names are lowercase with '_' for '-'. For example, Web-32 becomes web_32.

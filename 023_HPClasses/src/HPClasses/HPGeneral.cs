@@ -27,6 +27,52 @@ namespace HPClasses
             return lstExt;
         }
 
+        // Beschreibung eines Dateityps für Dateidialoge, z.B. ".dwg" -> Text der in HKCR\.dwg eingetragenen Klasse,
+        // ohne Registry-Eintrag "DWG-Datei"
+        public static string GetFileDescription(string Extension)
+        {
+            string cDescription = null;
+            using (RegistryKey objExt = Registry.ClassesRoot.OpenSubKey(Extension))
+            {
+                string cClass = objExt?.GetValue("") as string;
+                if (!string.IsNullOrEmpty(cClass))
+                    using (RegistryKey objClass = Registry.ClassesRoot.OpenSubKey(cClass))
+                        cDescription = objClass?.GetValue("") as string;
+            }
+            return string.IsNullOrEmpty(cDescription) ? Extension.TrimStart('.').ToUpper() + "-Datei" : cDescription;
+        }
+
+        // Liefert den Eintrag aus List, der Value am ähnlichsten ist (kleinste Levenshtein-Distanz, ohne
+        // Groß-/Kleinschreibung), als "Eintrag#Distanz", bei leerer Liste einen Leerstring
+        public static string GetNearestString(string Value, List<string> List)
+        {
+            string cNearest = string.Empty;
+            int nMin = int.MaxValue;
+            foreach (string cEntry in List)
+            {
+                string a = Value.ToUpper(), b = cEntry.ToUpper();
+                int[] d = new int[b.Length + 1];
+                for (int j = 0; j <= b.Length; j++) d[j] = j;
+                for (int i = 1; i <= a.Length; i++)
+                {
+                    int diag = d[0];
+                    d[0] = i;
+                    for (int j = 1; j <= b.Length; j++)
+                    {
+                        int up = d[j];
+                        d[j] = Math.Min(Math.Min(d[j] + 1, d[j - 1] + 1), diag + (a[i - 1] == b[j - 1] ? 0 : 1));
+                        diag = up;
+                    }
+                }
+                if (d[b.Length] < nMin)
+                {
+                    nMin = d[b.Length];
+                    cNearest = cEntry + "#" + nMin.ToString();
+                }
+            }
+            return cNearest;
+        }
+
         // Erstellt eine neue Verknüpfung
         public static void CreateShortCut(string ShortCutName, string ShortCutTarget, string ShortCutArguments, string ShortCutDescription,
             string ShortCutWorkingDirectory, string ShortCutIcon)

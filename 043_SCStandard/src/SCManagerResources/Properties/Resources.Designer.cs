@@ -19,5 +19,9 @@ namespace SCManagerResources.Properties
         return resourceMan;
       }
     }
+
+    public static global::System.Drawing.Bitmap flaechenbilanz_16x16 => (global::System.Drawing.Bitmap)ResourceManager.GetObject("flaechenbilanz_16x16");
+    public static global::System.Drawing.Bitmap flaechen_16x16 => (global::System.Drawing.Bitmap)ResourceManager.GetObject("flaechen_16x16");
+    public static global::System.Drawing.Bitmap flaeche_16x16 => (global::System.Drawing.Bitmap)ResourceManager.GetObject("flaeche_16x16");
   }
 }

@@ -1,0 +1,11 @@
+// Stand-in for the AutoCAD .NET API (AcDbMgd, Geometry): tolerances for geometric comparisons.
+namespace Autodesk.AutoCAD.Geometry
+{
+    public struct Tolerance
+    {
+        public Tolerance(double equalVector, double equalPoint) { EqualVector = equalVector; EqualPoint = equalPoint; }
+        public double EqualVector { get; }
+        public double EqualPoint { get; }
+        public static Tolerance Global { get; set; } = new Tolerance(1e-12, 1e-10);
+    }
+}
