@@ -109,6 +109,7 @@ namespace SCDialogs
             // 
             // dataGridViewLine
             // 
+            this.dataGridViewLine.AllowUserToAddRows = false;
             this.dataGridViewLine.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
@@ -137,6 +138,7 @@ namespace SCDialogs
             // 
             // dataGridViewPoint
             // 
+            this.dataGridViewPoint.AllowUserToAddRows = false;
             this.dataGridViewPoint.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));

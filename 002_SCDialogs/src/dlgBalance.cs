@@ -482,10 +482,9 @@ namespace SCDialogs
             string datei = this.CreateXLSXFile();
             if(datei.Length > 0 && File.Exists(datei))
             {
-                Type Tp = Type.GetTypeFromProgID("Excel.Application");
                 // Excel is started late-bound through its ProgID, so no interop assembly is
                 // referenced.
-                dynamic xlApp = Activator.CreateInstance(Tp);
+                dynamic xlApp = Microsoft.VisualBasic.Interaction.CreateObject("Excel.Application");
                 xlApp.Visible = true;
                 xlApp.Workbooks.Open(datei);
                 foreach (dynamic item in xlApp.WorkSheets)
@@ -530,7 +529,7 @@ namespace SCDialogs
                                     {
                                         // Numbers are written as typed values so the spreadsheet
                                         // keeps them numeric instead of storing text.
-                                        switch (wCell.ValueType.Name.ToUpper()) //Datentyp in EIgenschaften versch. als Tagstring interpretiert
+                                        switch (wCell.OwningColumn.ValueType.Name.ToUpper()) //Datentyp in EIgenschaften versch. als Tagstring interpretiert
                                         {
                                             case "DOUBLE":
                                                 worksheet.Cell(Convert.ToChar(SpaltenInteger).ToString() + ZeilenIndex.ToString()).Value = (XLCellValue)Convert.ToDouble(wCell.Value);

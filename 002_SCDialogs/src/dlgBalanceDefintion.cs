@@ -65,7 +65,7 @@ namespace SCDialogs
         public dlgBalanceDefintion(ToolStripProgressBar ManagerProgress)
         {
             InitializeComponent();
-            // Set before any tree build, which appends to it, and before the profile list, which
+            // Set before any tree build, which refills it, and before the profile list, which
             // searches it.
             m_UsedCodes = string.Empty;
             m_ManagerProgressbar = ManagerProgress;
@@ -437,7 +437,7 @@ namespace SCDialogs
                 m_CurrentBalanceID = Convert.ToInt32(item.Value.ToString());
             }
             BuildTreeViewItems();
-
+            InitAreaList();
         }
 
         /// <summary>
@@ -455,6 +455,7 @@ namespace SCDialogs
                         if (ds.Tables[0].Rows.Count > 0)
                         {
                             treeViewBalance.Nodes.Clear();
+                            m_UsedCodes = string.Empty;
                             bool FirstRow = true;
                             List<TreeNode> Parents = new List<TreeNode>();
                             foreach (DataRow dr in ds.Tables[0].Rows)
@@ -732,7 +733,16 @@ namespace SCDialogs
                 string Typus = Selected.Text.Substring(i + 1);
 
                 treeViewBalance.SelectedNode = treeViewBalance.SelectedNode.Parent;
-                treeViewBalance.Nodes.Remove(Selected);
+                Selected.Remove();
+                // The row goes too, so the area does not come back when the tree is rebuilt.
+                using (var con = new System.Data.SQLite.SQLiteConnection("Data Source=" + JALVOVO.ChkDBFileName(SCStandard.SCStd.GetDBKDir() + "SCObjects.db")))
+                {
+                    con.Open();
+                    var cmd = new System.Data.SQLite.SQLiteCommand("delete from BILANZDEFINITION where BILANZ_ID=@id and CODE_NR=@code", con);
+                    cmd.Parameters.AddWithValue("@id", m_CurrentBalanceID);
+                    cmd.Parameters.AddWithValue("@code", CodeNr);
+                    cmd.ExecuteNonQuery();
+                }
 
                 // The code is offered in the profile list again.
                 CreateListViewItem(CodeNr, Typus);

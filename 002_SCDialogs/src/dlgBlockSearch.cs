@@ -86,6 +86,8 @@ namespace SCDialogs
 			this.lvColumnSorter.SortColumn = 0;
 			this.lvColumnSorter.Order = SortOrder.Ascending;
 			this.listViewBlocks.Sort();
+			// A name given before the dialog opened is selected now that the list is filled.
+			if (m_SelectedFile != null) this.SelectedFile = m_SelectedFile;
 			this.UpdatePreviews();
 		}
 		private void CreateListViewColumns()
@@ -118,7 +120,7 @@ namespace SCDialogs
 					for (int j = 0; j < files.Length; j++)
 					{
 						string text2 = files[j];
-						string text3 = text2.Substring(text2.LastIndexOf("\\") + 1);
+						string text3 = Path.GetFileName(text2);
 						ListViewItem listViewItem = new ListViewItem(text3);
 						// Sub-item 1 holds the folder. Every handler rebuilds the full path from
 						// it plus the item text.
@@ -224,7 +226,7 @@ namespace SCDialogs
 			{
 				return;
 			}
-			string value = fileName;
+			string value = Path.GetFileName(fileName);
 			if (fileName.Contains("\\"))
 			{
 				value = fileName.Substring(fileName.LastIndexOf("\\") + 1);
@@ -283,7 +285,7 @@ namespace SCDialogs
 			{
 				return;
 			}
-			string selectedFile = fileName;
+			string selectedFile = Path.GetFileName(fileName);
 			if (fileName.Contains("\\"))
 			{
 				selectedFile = fileName.Substring(fileName.LastIndexOf("\\") + 1);

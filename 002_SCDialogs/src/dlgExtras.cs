@@ -199,11 +199,11 @@ namespace SCDialogs {
             SCStd.SetUserSetting("PROJEKTEXPLORER", "ORDERNOCASE", checkBoxUpperCase.Checked ? "1" : "0");
 
             //---t Speicherung der Verzeichnisse
-            if (TextboxProjectBaseDir.Text.Length > 0 && !TextboxProjectBaseDir.Text.EndsWith("\\")) {
-                TextboxProjectBaseDir.Text = TextboxProjectBaseDir.Text + "\\";
+            if (TextboxProjectBaseDir.Text.Length > 0 && !TextboxProjectBaseDir.Text.EndsWith(Path.DirectorySeparatorChar.ToString())) {
+                TextboxProjectBaseDir.Text = TextboxProjectBaseDir.Text + Path.DirectorySeparatorChar;
             }
-            if (TextboxProjectDirectory.Text.Length > 0 && !TextboxProjectDirectory.Text.EndsWith("\\")) {
-                TextboxProjectDirectory.Text = TextboxProjectDirectory.Text + "\\";
+            if (TextboxProjectDirectory.Text.Length > 0 && !TextboxProjectDirectory.Text.EndsWith(Path.DirectorySeparatorChar.ToString())) {
+                TextboxProjectDirectory.Text = TextboxProjectDirectory.Text + Path.DirectorySeparatorChar;
             }
             SCStd.SetUserSetting("PROJEKTE", "BASISVERZEICHNIS", TextboxProjectBaseDir.Text);
             SCStd.SetUserSetting("PROJEKTE", "PROJEKTVERZEICHNIS", TextboxProjectDirectory.Text);

@@ -121,7 +121,7 @@ namespace SCDialogs
             {
                 oldDBK = V;
             }
-            string datadir = SCStd.GetDataDir();
+            string datadir = SCStd.GetDataDir().TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             string[] dirs = SCStd.GetUserSettingsAsList("SUPPORTPFAD");
             List<string> DirsListClean = new List<string>();
             List<string> DirsListClean1 = new List<string>();
@@ -145,9 +145,9 @@ namespace SCDialogs
             {
                 // Takes the last folder name of an old support path, with its leading backslash,
                 // to find the matching new folder. Example: "D:\OLD\SUPPORT\" gives "\SUPPORT\",
-                // and "D:\OLD\SUPPORT" gives "\SUPPORT". Each entry needs a backslash, otherwise
+                // and "D:\OLD\SUPPORT" gives "\SUPPORT". Each entry needs a directory separator, otherwise
                 // LastIndexOf returns -1 and Substring throws.
-                string LastDir = str.EndsWith("\\") ? str.Substring(str.Substring(0, str.Length - 1).LastIndexOf("\\")) : str.Substring(str.LastIndexOf("\\"));
+                string LastDir = str.EndsWith(Path.DirectorySeparatorChar.ToString()) ? str.Substring(str.Substring(0, str.Length - 1).LastIndexOf(Path.DirectorySeparatorChar)) : str.Substring(str.LastIndexOf(Path.DirectorySeparatorChar));
                 // The first new folder containing that name wins. Both lists are uppercased, so
                 // case does not matter. With no match the cell becomes DBNull, which
                 // buttonOK_Click turns into an empty string.
@@ -281,10 +281,9 @@ namespace SCDialogs
             }
             else
             {
-                // The COM server's ProgID comes from the settings. If it is not registered, the
-                // type is null and the profile list stays empty. Members are late-bound through
-                // InvokeMember.
-                Type t = Type.GetTypeFromProgID(SCStd.GetUserSettingAsString("COM", "DBSERVER"));
+                // The COM server's ProgID comes from the settings. If it is not registered,
+                // CreateObject throws. Members are late-bound through InvokeMember.
+                Type t = Microsoft.VisualBasic.Interaction.CreateObject(SCStd.GetUserSettingAsString("COM", "DBSERVER")).GetType();
                 if (t != null)
                 {
                     try
@@ -748,13 +747,13 @@ namespace SCDialogs
                                             }
                                         }
                                     }
-                                    // The old preview folder sits beside DBK: in the uppercased
-                                    // DBK path, "\DBK" is replaced by "\GFK\PREVIEWS". Example:
+                                    // The old preview folder sits beside DBK: GFK\PREVIEWS in
+                                    // the parent of the DBK path. Example:
                                     // C:\OLD\DBK with ID X1 gives C:\OLD\GFK\PREVIEWS\X1. The
                                     // target folder is named after the returned ID, so a profile
                                     // migrated under a fresh ID gets its own folder.
-                                    OldPreviewDir = Path.Combine(DBKDir.ToUpper().Replace("\\DBK", "\\GFK\\PREVIEWS"), OldUniqueID);
-                                    NewPreviewDir = Path.Combine(SCStd.GetDataDir(), "GFK\\PREVIEWS", RETVALUNIQUEID);
+                                    OldPreviewDir = Path.Combine(DBKDir, "..", "GFK", "PREVIEWS", OldUniqueID);
+                                    NewPreviewDir = Path.Combine(SCStd.GetDataDir(), "GFK", "PREVIEWS", RETVALUNIQUEID);
                                 }
                                 catch (Exception e)
                                 {
@@ -765,9 +764,9 @@ namespace SCDialogs
                     }
                     else
                     {
-                        // If the ProgID is not registered, t is null and CreateInstance throws.
-                        // The outer catch logs it and the profile's objects are not migrated.
-                        Type t = Type.GetTypeFromProgID(SCStd.GetUserSettingAsString("COM", "DBSERVER"));
+                        // If the ProgID is not registered, CreateObject throws and the
+                        // profile's objects are not migrated.
+                        Type t = Microsoft.VisualBasic.Interaction.CreateObject(SCStd.GetUserSettingAsString("COM", "DBSERVER")).GetType();
                         try
                         {
                             string OBPROF = Path.Combine(DBKDir, "OBJPROF.DBF");
@@ -827,7 +826,7 @@ namespace SCDialogs
                                                 object SCObj = SCComDBServer.GetType().InvokeMember("OpenDB", BindingFlags.InvokeMethod, null, SCComDBServer, par);
                                                 if (SCObj != null)
                                                 {
-                                                    string TMPDir = Environment.GetEnvironmentVariable("TEMP");
+                                                    string TMPDir = Path.GetTempPath();
                                                     string ExpFile = Path.Combine(TMPDir, PClassFile.Replace(".DBF", ".SDF"));
                                                     // DEL is the character CopyDelimited puts around
                                                     // text values. It is turned back into a SQL single
@@ -935,7 +934,7 @@ namespace SCDialogs
                                                     try
                                                     {
                                                         OldPreviewDir = Path.Combine(GetOldDataDir(m_OldVersion), "GFK", PPrevFile);
-                                                        NewPreviewDir = Path.Combine(SCStd.GetDataDir(), "GFK\\PREVIEWS", UniqueID);
+                                                        NewPreviewDir = Path.Combine(SCStd.GetDataDir(), "GFK", "PREVIEWS", UniqueID);
                                                     }
                                                     catch (Exception e)
                                                     {
@@ -1010,7 +1009,7 @@ namespace SCDialogs
                         FileName = Path.Combine(DBKDir, "PRJGROUP.DBF");
                         if (File.Exists(FileName))
                         {
-                            Type t = Type.GetTypeFromProgID(SCStd.GetUserSettingAsString("COM", "DBSERVER"));
+                            Type t = Microsoft.VisualBasic.Interaction.CreateObject(SCStd.GetUserSettingAsString("COM", "DBSERVER")).GetType();
                             try
                             {
                                 object SCComDBServer = Activator.CreateInstance(t);
@@ -1084,7 +1083,7 @@ namespace SCDialogs
                         // is skipped.
                         if (File.Exists(FileName) && File.Exists(Path.Combine(DBKDir, "PROJEKTE.FPT")))
                         {
-                            Type t = Type.GetTypeFromProgID(SCStd.GetUserSettingAsString("COM", "DBSERVER"));
+                            Type t = Microsoft.VisualBasic.Interaction.CreateObject(SCStd.GetUserSettingAsString("COM", "DBSERVER")).GetType();
                             try
                             {
                                 object SCComDBServer = Activator.CreateInstance(t);
@@ -1196,7 +1195,7 @@ namespace SCDialogs
                         FileName = Path.Combine(DBKDir, "ZEICHN.DBF");
                         if (File.Exists(FileName) && File.Exists(Path.Combine(DBKDir, "ZEICHN.FPT")))
                         {
-                            Type t = Type.GetTypeFromProgID(SCStd.GetUserSettingAsString("COM", "DBSERVER"));
+                            Type t = Microsoft.VisualBasic.Interaction.CreateObject(SCStd.GetUserSettingAsString("COM", "DBSERVER")).GetType();
                             try
                             {
                                 object SCComDBServer = Activator.CreateInstance(t);

@@ -42,7 +42,7 @@ namespace SCDialogs
             InitializeComponent();
             m_UniqueID = UniqueID;
             // V5 support depends on this file. It adds the V5 columns and shows the V5 combo box.
-            m_XPlan5Exists = File.Exists(SCStd.GetDBKDir() + @"XPlanGML.V5.DB");
+            m_XPlan5Exists = File.Exists(SCStd.GetDBKDir() + @"XPlanGML.V5.db");
             ImageList imgl = new ImageList();
             imgl.Images.Add(new Bitmap(GetType(), "flaeche.ico"));
             imgl.Images.Add(new Bitmap(GetType(), "linie.ico"));
@@ -314,9 +314,9 @@ namespace SCDialogs
                 dlgo.ShowDialog(this);
                 if(dlgo.DialogResult == DialogResult.OK)
                 {
-                    listViewXPlan.SelectedItems[0].SubItems["XPL" + cols + "NAME"].Text = dlgo.XPlanDesc;
+                    listViewXPlan.SelectedItems[0].SubItems["XPL" + cols + "DESC"].Text = dlgo.XPlanDesc;
                     listViewXPlan.SelectedItems[0].SubItems["XPL" + cols + "ID"].Text = dlgo.XPlanID.ToString();
-                    listViewXPlan.SelectedItems[0].SubItems["XPL" + cols + "DESC"].Text = dlgo.XPlanName;
+                    listViewXPlan.SelectedItems[0].SubItems["XPL" + cols + "NAME"].Text = dlgo.XPlanName;
                     // A leading "*" marks the row as changed. Save writes only starred rows and
                     // strips every star, so a second edit that produces "**" is still handled.
                     listViewXPlan.SelectedItems[0].Text = "*" + listViewXPlan.SelectedItems[0].Text;
@@ -408,9 +408,9 @@ namespace SCDialogs
                                                 if (sqldrdr.HasRows)
                                                 {
                                                     sqldrdr.Read();
-                                                    lvit.SubItems["XPL3NAME"].Text = (string)sqldrdr["OBJ_DESC"];
+                                                    lvit.SubItems["XPL3DESC"].Text = (string)sqldrdr["OBJ_DESC"];
                                                     lvit.SubItems["XPL3ID"].Text = sqldrdr["CASE_ID"].ToString();
-                                                    lvit.SubItems["XPL3DESC"].Text = (string)sqldrdr["OBJ_NAME"];
+                                                    lvit.SubItems["XPL3NAME"].Text = (string)sqldrdr["OBJ_NAME"];
                                                     // Removing all stars before prefixing one keeps
                                                     // exactly one mark, however many versions matched.
                                                     lvit.Text = "*" + lvit.Text.Replace("*", "");
@@ -459,9 +459,9 @@ namespace SCDialogs
                                                 if (sqldrdr.HasRows)
                                                 {
                                                     sqldrdr.Read();
-                                                    lvit.SubItems["XPL5NAME"].Text = (string)sqldrdr["OBJ_DESC"];
+                                                    lvit.SubItems["XPL5DESC"].Text = (string)sqldrdr["OBJ_DESC"];
                                                     lvit.SubItems["XPL5ID"].Text = sqldrdr["CASE_ID"].ToString();
-                                                    lvit.SubItems["XPL5DESC"].Text = (string)sqldrdr["OBJ_NAME"];
+                                                    lvit.SubItems["XPL5NAME"].Text = (string)sqldrdr["OBJ_NAME"];
                                                     lvit.Text = "*" + lvit.Text.Replace("*", "");
                                                 }
                                                 sqldrdr.Close();

@@ -458,9 +458,9 @@ namespace SCDialogs
                 listViewXPlanV3.Items.Clear();
                 this.listViewXPlanV3.BeginUpdate();
 
-                // Each XPlan version has its own schema database, for example "XPlanGML.v5.1.db"
+                // Each XPlan version has its own schema database, for example "XPlanGML.V5.1.db"
                 // for version "5.1". Without that file the list is left empty.
-                string l_XplanShemaDBPath = Path.Combine(SCStd.GetDBKDir(), "XPlanGML.v" + m_XPlanVersion + ".db");
+                string l_XplanShemaDBPath = Path.Combine(SCStd.GetDBKDir(), "XPlanGML.V" + m_XPlanVersion + ".db");
                 if (File.Exists(l_XplanShemaDBPath))
                 {
                     try

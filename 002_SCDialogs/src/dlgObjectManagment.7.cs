@@ -86,6 +86,7 @@ namespace SCDialogs
                 return;
             }
 
+            m_PreviewBaseDir = Path.Combine(SCStd.GetDataDir(), "GFK", "PREVIEWS");
             ChkVisualizationText();
             InitTreeView();
             InitComboProfile();
@@ -110,8 +111,6 @@ namespace SCDialogs
 
             InitTabTopology();
             UpdateTabTopology();
-
-            m_PreviewBaseDir = Path.Combine(SCStd.GetDataDir(), @"GFK\PREVIEWS");
 
             objectsBindingSource.PositionChanged += objectsBindingSource_Skip;
             objectsBindingSource.ListChanged += objectsBindingSource_ListChanged;
@@ -718,6 +717,8 @@ namespace SCDialogs
             m_dbObjekteAdapter.InsertCommand = m_dbObjekteCommandBuilder.GetInsertCommand();
             m_dbObjekteTable = new DataTable();
             m_dbObjekteAdapter.Fill(m_dbObjekteTable);
+            // Mono keeps a position beyond the end of a shorter new list and then fails reading it.
+            if (objectsBindingSource.Position >= m_dbObjekteTable.Rows.Count) objectsBindingSource.Position = 0;
             objectsBindingSource.DataSource = m_dbObjekteTable;
         }
 

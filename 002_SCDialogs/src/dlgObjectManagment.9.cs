@@ -116,17 +116,15 @@ namespace SCDialogs
                 using (SelveDor.JALVOVO db = new SelveDor.JALVOVO(SCStd.GetDBKDir() + "scobjects.db", "OBJEKTE"))
                 {
 
-                    // Copies the source row into a new row with the current profile's key and
-                    // parent, keeping all remaining fields. The new row's UNIQUEID is the profile
-                    // of the copy source, which equals the current profile only when the paste
-                    // happens in the same profile.
+                    // Copies the source row into a new row of the current profile with the new key
+                    // and the current row's parent, keeping all remaining fields.
                     string s = string.Format("insert into OBJEKTE (UNIQUEID,CODE_NR,PARENT_ID," + fields +
                                              ") select '{0}','{1}','{2}'," + fields + " from OBJEKTE where UNIQUEID='" + SqlText(m_CopyInfo[0]) + "' AND CODE_NR='" + SqlText(m_CopyInfo[1]) + "'",
-                                             SqlText(m_CopyInfo[0]), SqlText(newCode), SqlText((string)m_CurrentRow["PARENT_ID"]));
+                                             SqlText(m_CurUniqueID), SqlText(newCode), SqlText((string)m_CurrentRow["PARENT_ID"]));
                     db.Execute(s);
 
                     //Preview umkopieren
-                    string previewFile = Path.Combine(m_PreviewBaseDir, m_CurUniqueID, m_CopyInfo[2] + ".DWG");
+                    string previewFile = Path.Combine(m_PreviewBaseDir, m_CopyInfo[0], m_CopyInfo[2] + ".DWG");
                     // The preview drawing is duplicated under a new name so the two objects do not
                     // share a file; the PREVIEW column is only updated when the copy actually
                     // exists, otherwise the new row keeps pointing at the source preview.
@@ -200,9 +198,9 @@ namespace SCDialogs
         /// </summary>
         private string GetNewValidCode(string CodeNr)
         {
-            int newNumber = 0;
-            // The key must be purely numeric and fit in an int, otherwise Convert throws.
-            int Number = Convert.ToInt32(CodeNr);
+            long newNumber = 0;
+            // The key must be purely numeric and fit in a long, otherwise Convert throws.
+            long Number = Convert.ToInt64(CodeNr);
 
             using (SelveDor.JALVOVO db = new SelveDor.JALVOVO(SCStd.GetDBKDir() + "SCOBJECTS.DB", "OBJEKTE"))
             {
@@ -652,7 +650,7 @@ namespace SCDialogs
                     // Keys are padded to ten digits so they compare numerically at equal width;
                     // the clone is inserted before the first sibling with a higher key, keeping
                     // siblings sorted.
-                    if (System.Convert.ToInt32(i.Name.PadRight(10, '0')) > System.Convert.ToInt64(newNode.Name.PadRight(10, '0')))
+                    if (System.Convert.ToInt64(i.Name.PadRight(10, '0')) > System.Convert.ToInt64(newNode.Name.PadRight(10, '0')))
                     {
                         break;
                     }

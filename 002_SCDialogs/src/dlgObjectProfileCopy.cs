@@ -197,7 +197,7 @@ namespace SCDialogs {
 				mySqlDb.Execute(_sqlExec);
 			}
 
-            string previews = Path.Combine(SCStd.GetDataDir(), @"GFK\PREVIEWS");
+            string previews = Path.Combine(SCStd.GetDataDir(), "GFK/PREVIEWS");
             var src = Path.Combine(previews, srcId);
             var dst = Path.Combine(previews, newId);
             // Preview errors are only logged, so the rows inserted above stay in place even when

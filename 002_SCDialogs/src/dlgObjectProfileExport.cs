@@ -206,7 +206,7 @@ namespace SCDialogs
 				{
 					// Previews are looked up in a folder named after the profile ID. If that
 					// folder is missing, OED_PREVIEW.TXT is still written, but empty.
-					var PreviewDir=System.IO.Path.Combine(SCStandard.SCStd.GetDataDir(), @"GFK\PREVIEWS",UniqueID);
+					var PreviewDir=System.IO.Path.Combine(SCStandard.SCStd.GetDataDir(), "GFK/PREVIEWS",UniqueID);
 					if (System.IO.Directory.Exists(PreviewDir))
 					{
 						var PreviewFiles= System.IO.Directory.GetFiles(PreviewDir,"*.DWG");
@@ -494,10 +494,10 @@ namespace SCDialogs
 			if (dlgFolder.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
 				PathName =  dlgFolder.SelectedPath ;
-				// A trailing backslash is added before the folder is stored; Path.Combine later
+				// A trailing separator is added before the folder is stored; Path.Combine later
 				// accepts either form.
-				if (!dlgFolder.SelectedPath.EndsWith(@"\"))
-					PathName = PathName + @"\" ;
+				if (!dlgFolder.SelectedPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
+					PathName = PathName + System.IO.Path.DirectorySeparatorChar ;
 				//Feder zuweisen
 				hpTextboxDirectory.Text = PathName;
 				//Verzeichnis speichern

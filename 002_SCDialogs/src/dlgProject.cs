@@ -403,14 +403,14 @@ namespace SCDialogs
                     foreach ( string X in Extensions )
                     {
                         DirectoryInfo cD = new DirectoryInfo(Path);
-                        FileInfo[] Files = cD.GetFiles(X);
+                        FileInfo[] Files = cD.GetFiles();
                         CreateImageList(X);
                         foreach ( FileInfo I in Files )
                         {
-                            // For a pattern with a three-letter extension, GetFiles also returns
-                            // longer extensions, e.g. "*.DWG" matches "plan.DWGX". This exact,
-                            // case-insensitive comparison drops those. "*.*" skips the check and
-                            // lists everything.
+                            // All files are read (Mono matches patterns case-sensitively); this
+                            // exact, case-insensitive comparison keeps those of the pattern, e.g.
+                            // "*.DWG" keeps "plan.dwg" but not "plan.DWGX". "*.*" skips the check
+                            // and lists everything.
                             if ( I.Extension.ToUpper() == X.ToUpper().Replace("*", "") ||
                                 X == "*.*")
                             {
@@ -745,7 +745,7 @@ namespace SCDialogs
             // existing file is overwritten only after a yes.
             foreach (string X in MyFiles)
             {
-                string cFile = X.Substring(X.LastIndexOf("\\") + 1);
+                string cFile = Path.GetFileName(X);
                 // Folder text and file name are joined without a separator, so the folder text has
                 // to end with a backslash.
                 if (!File.Exists(cPath + cFile))

@@ -13,6 +13,8 @@ namespace SCDialogs
 {
     public partial class dlgProjectMigrate : Form
     {
+        // Trennzeichen der Verzeichnisse ("\\" unter Windows)
+        private static readonly string B = Path.DirectorySeparatorChar.ToString();
 
         public dlgProjectMigrate()
         {
@@ -83,9 +85,9 @@ namespace SCDialogs
                 string s = fb.SelectedPath;
                 // Search entries end in "\", so the target must too: "D:\Projekte" becomes
                 // "D:\Projekte\".
-                if (!(s.EndsWith("\\")))
+                if (!(s.EndsWith(B)))
                 {
-                    s = s + "\\";
+                    s = s + B;
                 }
                 cmbReplace.Text = s;
             }
@@ -121,21 +123,21 @@ namespace SCDialogs
                         {
                             string s0 = (string)reader[s];
                             // Drops one trailing "\" so the walk starts at the folder itself.
-                            if (s0.Length>0 && s0.LastIndexOf("\\") == s0.Length-1)
+                            if (s0.Length>0 && s0.LastIndexOf(B) == s0.Length-1)
                             {
-                                s0 = s0.Substring(0, s0.LastIndexOf("\\"));
+                                s0 = s0.Substring(0, s0.LastIndexOf(B));
                             }
                             while (s0.Length>0)
                             {
-                                if (!cmbSearch.Items.Contains(s0 + "\\"))
+                                if (!cmbSearch.Items.Contains(s0 + B))
                                 {
-                                    cmbSearch.Items.Add(s0 + "\\");
+                                    cmbSearch.Items.Add(s0 + B);
                                 }
-                                if (s0.LastIndexOf("\\")==-1)
+                                if (s0.LastIndexOf(B)==-1)
                                 {
                                     break;
                                 }
-                                s0 = s0.Substring(0, s0.LastIndexOf("\\"));
+                                s0 = s0.Substring(0, s0.LastIndexOf(B));
                                 // Stops a UNC path such as "\\srv\share" after "\\srv\" instead of
                                 // adding a bare "\\".
                                 if (s0=="\\")
@@ -200,9 +202,9 @@ namespace SCDialogs
 
                     con.Open();
 
-                    if (!(cmbReplace.Text.EndsWith("\\")))
+                    if (!(cmbReplace.Text.EndsWith(B)))
                     {
-                        cmbReplace.Text = cmbReplace.Text + "\\";
+                        cmbReplace.Text = cmbReplace.Text + B;
                     }
 
                     if (con.State == System.Data.ConnectionState.Open)

@@ -59,11 +59,11 @@ namespace SCDialogs
 
             try
             {
-                sleDateCreate.Text = (string)oOwner.DbProjekte.Tables[0].Rows[0]["FIRSTWRITE"];
-                sleTimeCreate.Text = (string)oOwner.DbProjekte.Tables[0].Rows[0]["FIRSTTIME"];
+                sleDateCreate.Text = ((DateTime)oOwner.DbProjekte.Tables[0].Rows[0]["FIRSTWRITE"]).ToShortDateString();
+                sleTimeCreate.Text = ((DateTime)oOwner.DbProjekte.Tables[0].Rows[0]["FIRSTTIME"]).ToShortTimeString();
 
-                sleDateChanged.Text = (string)oOwner.DbProjekte.Tables[0].Rows[0]["LASTWRITE"];
-                sleTimeChanged.Text = (string)oOwner.DbProjekte.Tables[0].Rows[0]["LASTTIME"];
+                sleDateChanged.Text = ((DateTime)oOwner.DbProjekte.Tables[0].Rows[0]["LASTWRITE"]).ToShortDateString();
+                sleTimeChanged.Text = ((DateTime)oOwner.DbProjekte.Tables[0].Rows[0]["LASTTIME"]).ToShortTimeString();
 
                 sleUserCreate.Text = (string)oOwner.DbProjekte.Tables[0].Rows[0]["ERZEUGER"] + " " + 
                     (string)oOwner.DbProjekte.Tables[0].Rows[0]["ERZ_NAME"];

@@ -497,11 +497,10 @@ namespace SCDialogs
               if (Directory.Exists(p))
               {
                 DirectoryInfo pdi = new DirectoryInfo(p);
-                // GetFiles with a three-letter extension pattern also returns longer extensions
-                // that start with it, so "*.dwg" finds "a.dwgx". The check below keeps only exact
-                // extensions, ignoring case, and drops any pattern not of the form "*" +
-                // extension.
-                FileInfo[] fis = pdi.GetFiles(ext.Trim());
+                // All files are read (Mono matches patterns case-sensitively). The check below
+                // keeps only exact extensions, ignoring case, and drops any pattern not of the
+                // form "*" + extension.
+                FileInfo[] fis = pdi.GetFiles();
                 foreach (FileInfo fi in fis)
                 {
                   if (("*" + fi.Extension.ToUpper()) == (ext.Trim().ToUpper()))
@@ -914,7 +913,7 @@ namespace SCDialogs
         bool cAlreadyAcceptPossibleNotRealProject = false;
         foreach (string dir in dirs)
         {
-          string prjName = dir.Substring(dir.LastIndexOf("\\") + 1);
+          string prjName = Path.GetFileName(dir);
           // Existing names are skipped before any prompt. LIKE makes the comparison ignore ASCII
           // case.
           if (ProjectExists(prjName)) continue;
@@ -927,7 +926,7 @@ namespace SCDialogs
           lAddWrongPathProjects = true;
           foreach (string ext in TabPageNames)
           {
-            tPath[i] = dir + "\\" + ext;
+            tPath[i] = Path.Combine(dir, ext);
             if (!Directory.Exists(tPath[i]))
             {
               if (!cAlreadyAcceptPossibleNotRealProject)
@@ -965,7 +964,7 @@ namespace SCDialogs
               foreach (string ps in tPath)
               {
                 sql = sql + "@Pfad" + pi.ToString() + ",";
-                command.Parameters.AddWithValue("@Pfad" + pi.ToString(), ps + "\\");
+                command.Parameters.AddWithValue("@Pfad" + pi.ToString(), ps + Path.DirectorySeparatorChar);
                 pi++;
               }
 
@@ -1266,9 +1265,9 @@ namespace SCDialogs
         }
         // SCProjekte.db at the archive root marks an export made by ProjectsExport. That file is
         // taken over by MigrateProjects instead of the DBF path.
-        lReadStructureFromDB = System.IO.File.Exists(cTempDir + "\\SCProjekte.db");
+        lReadStructureFromDB = System.IO.File.Exists(cTempDir + "SCProjekte.db");
         // Groups are imported only when the archive contains PRJGROUP.DBF.
-        lImportGroups = System.IO.File.Exists(cTempDir + "\\PRJGROUP.DBF");
+        lImportGroups = System.IO.File.Exists(cTempDir + "PRJGROUP.DBF");
         cPengFile = System.IO.Path.Combine(cTempDir, "PROJEKTE.DBF");
       }
 
@@ -1281,6 +1280,7 @@ namespace SCDialogs
         {
           // The return still runs the finally block below, so the wait cursor is reset.
           SCStd.MigrateProjects(18, cTempDir, ParentGroupID);
+          BuildTreeViewItems();
           return;
         }
 
@@ -1365,9 +1365,9 @@ namespace SCDialogs
                       GRDB.Execute("update gruppen set PARENT_ID=" + NewParID.ToString() + " where PARENT_ID=" + ParID);
                   }
                 }
-                // Cuts off the 16 characters (PadLength + 1, the "_" plus 15 digits) added above.
-                // "Bau_000000000000007" becomes "Bau" again.
-                GRDB.Execute("update gruppen set NAME=substr(NAME,1,length(NAME)-" + (PadLength + 1).ToString() + ")");
+                // Cuts off the 16 characters (PadLength + 1, the "_" plus 15 digits) added above,
+                // only from names carrying that suffix. "Bau_000000000000007" becomes "Bau" again.
+                GRDB.Execute("update gruppen set NAME=substr(NAME,1,length(NAME)-" + (PadLength + 1).ToString() + ") where NAME like '%_' || substr('" + cNullPad + "' || OLD_ID, -" + PadLength.ToString() + ")");
               }
             }
           }
@@ -1633,8 +1633,8 @@ namespace SCDialogs
       #region ImportProjectDBF
 
       // create instance of the COM object
-      Type t = Type.GetTypeFromProgID("SelraTix.DBServer.Application");
-      // If the ProgID is not registered, t is null and this throws. The worker ends, and
+      Type t = Microsoft.VisualBasic.Interaction.CreateObject("SelraTix.DBServer.Application").GetType();
+      // If the ProgID is not registered, CreateObject throws. The worker ends, and
       // RunWorkerCompleted still closes the progress dialog.
       object o = Activator.CreateInstance(t);
 
@@ -1658,13 +1658,13 @@ namespace SCDialogs
         {
           // Datei PRJGROUP.DBF IMPORTIEREN - Aufruf der COM-Methoden für das Einlesen
           object cPrj = t.InvokeMember("OpenDB",
-                  BindingFlags.Public | BindingFlags.InvokeMethod, null, o, new object[] { tPgrp });
+                  BindingFlags.InvokeMethod, null, o, new object[] { tPgrp });
           JALVOVO cStructure = new JALVOVO(SCStd.GetDBKDir() + "SCSys", "vTables_Structure"); // Datenbankobjekt Quelle Struktur
           DataSet dsStruct = cStructure.GetData("fieldname,fieldtype", "TABLENAME='PRJGROUP_IMPORT'");
           int FCount = dsStruct.Tables[0].Rows.Count;
 
           bool pEof = (bool)cPrj.GetType().InvokeMember(
-              "eof", BindingFlags.Public | BindingFlags.GetProperty, null, cPrj, null);
+              "eof", BindingFlags.GetProperty, null, cPrj, null);
 
           object[] paramskip = { 1 };
           object[] paramsFieldPos = new object[FCount];
@@ -1693,7 +1693,7 @@ namespace SCDialogs
           string sSQLinsert = sSQLinsert1 + ") values " + sSQLinsert2 + ")";
 
           string[] par = new string[FCount];
-          int allrows = Convert.ToInt32(cPrj.GetType().InvokeMember("Reccount", BindingFlags.Public | BindingFlags.GetProperty, null, cPrj, null).ToString());
+          int allrows = Convert.ToInt32(cPrj.GetType().InvokeMember("Reccount", BindingFlags.GetProperty, null, cPrj, null).ToString());
           int PrgBarVal = 0;
           backgroundWorker.ReportProgress(0, "Ich importiere die Projektgruppeninformationen...");
 
@@ -1705,7 +1705,7 @@ namespace SCDialogs
               for (var i = 0; i < FCount; i++)
               {
                 int len = Convert.ToInt32(cPrj.GetType().InvokeMember(
-                        "FieldPos", BindingFlags.Public | BindingFlags.InvokeMethod, null, cPrj, (object[])paramsFieldPos[i]).ToString());
+                        "FieldPos", BindingFlags.InvokeMethod, null, cPrj, (object[])paramsFieldPos[i]).ToString());
                 // A field missing from the DBF (FieldPos 0) keeps "0".
                 par[i] = "0";
                 if (len > 0)
@@ -1715,7 +1715,7 @@ namespace SCDialogs
                     // TrimEnd removes the fixed-width padding, and quotes are doubled for the SQL
                     // literal.
                     par[i] = cPrj.GetType().InvokeMember("FieldGet",
-                            BindingFlags.Public | BindingFlags.InvokeMethod, null, cPrj, (object[])paramsFieldPos[i]).ToString().TrimEnd().Replace("'", "''");
+                            BindingFlags.InvokeMethod, null, cPrj, (object[])paramsFieldPos[i]).ToString().TrimEnd().Replace("'", "''");
                   }
                   catch (Exception ex1)
                   {
@@ -1740,9 +1740,9 @@ namespace SCDialogs
               // Float division keeps the percentage from truncating to 0: 3 of 12 rows gives 25.
               backgroundWorker.ReportProgress((int)((PrgBarVal / (float)allrows) * 100));
 
-              cPrj.GetType().InvokeMember("skip", BindingFlags.Public | BindingFlags.InvokeMethod, null, cPrj, paramskip);
+              cPrj.GetType().InvokeMember("skip", BindingFlags.InvokeMethod, null, cPrj, paramskip);
               pEof = (bool)cPrj.GetType().InvokeMember(
-              "eof", BindingFlags.Public | BindingFlags.GetProperty, null, cPrj, null);
+              "eof", BindingFlags.GetProperty, null, cPrj, null);
             }
             catch (Exception ex)
             {
@@ -1752,7 +1752,7 @@ namespace SCDialogs
           // COM-Datenbank schließen wieder freigeben
           try
           {
-            cPrj.GetType().InvokeMember("Close", BindingFlags.Public | BindingFlags.InvokeMethod, null, cPrj, null);
+            cPrj.GetType().InvokeMember("Close", BindingFlags.InvokeMethod, null, cPrj, null);
           }
           catch { }
         }
@@ -1776,12 +1776,12 @@ namespace SCDialogs
         // Verarbeitung der Standard-PROJEKTE.DBF-Datei
         // Datei PROJEKT.DBF IMPORTIEREN
         object cPrj = t.InvokeMember("OpenDB",
-                        BindingFlags.Public | BindingFlags.InvokeMethod, null, o, new object[] { tPgrp });
+                        BindingFlags.InvokeMethod, null, o, new object[] { tPgrp });
         JALVOVO cStructure = new JALVOVO(SCStd.GetDBKDir() + "SCSys", "vTABLES_STRUCTURE"); // Datenbankobjekt Quelle Struktur
         DataSet dsStruct = cStructure.GetData("FIELDNAME,FIELDTYPE", "TABLENAME='PROJEKTE_IMPORT'");
         int FCount = dsStruct.Tables[0].Rows.Count;
         bool pEof = (bool)cPrj.GetType().InvokeMember(
-                "eof", BindingFlags.Public | BindingFlags.GetProperty, null, cPrj, null);
+                "eof", BindingFlags.GetProperty, null, cPrj, null);
 
         object[] paramskip = { 1 };
         object[] paramsFieldPos = new object[FCount];
@@ -1807,7 +1807,7 @@ namespace SCDialogs
         string sSQLinsert = sSQLinsert1 + ") values " + sSQLinsert2 + ")";
         backgroundWorker.ReportProgress(0, "Ich importiere die Projektinformationen...");
         string[] par = new string[FCount];
-        int allrows = Convert.ToInt32(cPrj.GetType().InvokeMember("Reccount", BindingFlags.Public | BindingFlags.GetProperty, null, cPrj, null).ToString());
+        int allrows = Convert.ToInt32(cPrj.GetType().InvokeMember("Reccount", BindingFlags.GetProperty, null, cPrj, null).ToString());
         int PrgBarVal = 0;
         while (!pEof)
         {
@@ -1818,7 +1818,7 @@ namespace SCDialogs
               try
               {
                 par[i] = cPrj.GetType().InvokeMember("FieldGet",
-                                BindingFlags.Public | BindingFlags.InvokeMethod, null, cPrj, (object[])paramsFieldPos[i]).ToString().TrimEnd().Replace("'", "''");
+                                BindingFlags.InvokeMethod, null, cPrj, (object[])paramsFieldPos[i]).ToString().TrimEnd().Replace("'", "''");
               }
               catch (Exception ex1)
               {
@@ -1837,9 +1837,9 @@ namespace SCDialogs
 
             TmpProjektDB.Execute(cDBVal); // Einfügen in Datenbank
             backgroundWorker.ReportProgress((int)((PrgBarVal / (float)allrows) * 100));
-            cPrj.GetType().InvokeMember("skip", BindingFlags.Public | BindingFlags.InvokeMethod, null, cPrj, paramskip);
+            cPrj.GetType().InvokeMember("skip", BindingFlags.InvokeMethod, null, cPrj, paramskip);
             pEof = (bool)cPrj.GetType().InvokeMember(
-                        "eof", BindingFlags.Public | BindingFlags.GetProperty, null, cPrj, null);
+                        "eof", BindingFlags.GetProperty, null, cPrj, null);
           }
           catch (Exception ex)
           {
@@ -1848,7 +1848,7 @@ namespace SCDialogs
         }
 
         // COM-Datenbank schließen wieder freigeben
-        cPrj.GetType().InvokeMember("Close", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, cPrj, null);
+        cPrj.GetType().InvokeMember("Close", System.Reflection.BindingFlags.InvokeMethod, null, cPrj, null);
       }
       catch (Exception ex)
       {
@@ -1876,11 +1876,11 @@ namespace SCDialogs
         try
         {
           object pZeich = t.InvokeMember("OpenDB",
-                  BindingFlags.Public | BindingFlags.InvokeMethod, null, o, new object[] { tPgrp });
+                  BindingFlags.InvokeMethod, null, o, new object[] { tPgrp });
           bool pEof = (bool)pZeich.GetType().InvokeMember(
-                  "eof", BindingFlags.Public | BindingFlags.GetProperty, null, pZeich, null);
+                  "eof", BindingFlags.GetProperty, null, pZeich, null);
 
-          int allrows = Convert.ToInt32(pZeich.GetType().InvokeMember("Reccount", BindingFlags.Public | BindingFlags.GetProperty, null, pZeich, null).ToString());
+          int allrows = Convert.ToInt32(pZeich.GetType().InvokeMember("Reccount", BindingFlags.GetProperty, null, pZeich, null).ToString());
 
           int PrgBarVal = 0;
 
@@ -1913,7 +1913,7 @@ namespace SCDialogs
                 {
 
                   myFields[i] = pZeich.GetType().InvokeMember("FieldGet",
-                         BindingFlags.Public | BindingFlags.InvokeMethod, null, pZeich, new object[] { sDBImportPos[i] }).ToString().TrimEnd().Replace("'", "''");
+                         BindingFlags.InvokeMethod, null, pZeich, new object[] { sDBImportPos[i] }).ToString().TrimEnd().Replace("'", "''");
                 }
                 catch (Exception ex1)
                 {
@@ -1927,9 +1927,9 @@ namespace SCDialogs
               string cDBVal = string.Format(sSQLinsert, myFields);
 
               cZeichnDB.Execute(cDBVal);
-              pZeich.GetType().InvokeMember("skip", BindingFlags.Public | BindingFlags.InvokeMethod, null, pZeich, paramsskip);
+              pZeich.GetType().InvokeMember("skip", BindingFlags.InvokeMethod, null, pZeich, paramsskip);
               pEof = (bool)pZeich.GetType().InvokeMember(
-                      "eof", BindingFlags.Public | BindingFlags.GetProperty, null, pZeich, null);
+                      "eof", BindingFlags.GetProperty, null, pZeich, null);
             }
             catch (Exception ex)
             {
@@ -1937,7 +1937,7 @@ namespace SCDialogs
             }
           }
 
-          pZeich.GetType().InvokeMember("Close", BindingFlags.Public | BindingFlags.InvokeMethod, null, pZeich, null);
+          pZeich.GetType().InvokeMember("Close", BindingFlags.InvokeMethod, null, pZeich, null);
         }
         catch (Exception ex)
         {

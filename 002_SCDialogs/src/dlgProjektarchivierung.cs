@@ -23,6 +23,8 @@ namespace SCDialogs
         /// nodes by comparing the parent's Text with it.
         /// </summary>
         private const string OjbProfNodeName = "Objektprofile";
+        // Trennzeichen der Verzeichnisse ("\\" unter Windows)
+        private static readonly string B = Path.DirectorySeparatorChar.ToString();
 
         #endregion
 
@@ -261,7 +263,7 @@ namespace SCDialogs
             string TMPDirectory = Path.GetTempPath() + "SCArchiv" + DateTime.Today.Year.ToString() +
                                     DateTime.Today.Month.ToString().PadLeft(2, '0') + DateTime.Today.Day.ToString().PadLeft(2, '0') +
                                     DateTime.Now.Hour.ToString().PadLeft(2, '0') + DateTime.Now.Minute.ToString().PadLeft(2, '0') +
-                                    DateTime.Now.Second.ToString().PadLeft(2, '0') + "\\";
+                                    DateTime.Now.Second.ToString().PadLeft(2, '0') + B;
             Directory.CreateDirectory(TMPDirectory);
             if (Directory.Exists(TMPDirectory))
             {
@@ -272,9 +274,9 @@ namespace SCDialogs
                 using (XmlWriter writer = XmlWriter.Create(TMPDirectory + "ArchivInfo.xml"))
                 {
                     writer.WriteStartDocument();
-                    // The project name becomes the root element name, so it must be a valid XML
-                    // name or XmlWriter throws.
-                    writer.WriteStartElement(treeViewArchive.Nodes[0].Text.Trim());    // Projektname
+                    // The project name becomes the root element name, encoded as an XML name
+                    // (a blank becomes "_x0020_").
+                    writer.WriteStartElement(XmlConvert.EncodeLocalName(treeViewArchive.Nodes[0].Text.Trim()));    // Projektname
 
                     // Archivinfos
                     writer.WriteStartElement("Systeminfo");
@@ -331,10 +333,10 @@ namespace SCDialogs
                         }
                         // archiveFile becomes the bare file name and strPathname the folder with
                         // its trailing backslash, because the archive is flat.
-                        if (archiveFile.Contains("\\"))
+                        if (archiveFile.Contains(B))
                         {
-                            archiveFile = archiveFile.Substring(strFile.LastIndexOf("\\") + 1);
-                            strPathname = strFile.Substring(0, strFile.LastIndexOf("\\") + 1);
+                            archiveFile = archiveFile.Substring(strFile.LastIndexOf(B) + 1);
+                            strPathname = strFile.Substring(0, strFile.LastIndexOf(B) + 1);
                         }
                         if (!(System.IO.File.Exists(sourceFile)) && !(m_MissingFiles.Contains(sourceFile)))
                         {
@@ -528,9 +530,9 @@ namespace SCDialogs
                                                     if ((HatchInfo != null) && (!HatchInfo[1].ToUpper().Contains("ACAD.PAT")) && (!HatchInfo[1].ToUpper().Contains("ACADISO.PAT")))
                                                     {
                                                         string FileName = HatchInfo[1];
-                                                        if (FileName.Contains("\\"))
+                                                        if (FileName.Contains(B))
                                                         {
-                                                            FileName = FileName.Substring(FileName.LastIndexOf("\\") + 1);
+                                                            FileName = FileName.Substring(FileName.LastIndexOf(B) + 1);
                                                         }
                                                         if (File.Exists(HatchInfo[1]))
                                                         {
@@ -579,9 +581,9 @@ namespace SCDialogs
                                                     if ((LineTypeInfo != null) && (!LineTypeInfo[1].ToUpper().Contains("ACAD.LIN")) && (!LineTypeInfo[1].ToUpper().Contains("ACADISO.LIN")))
                                                     {
                                                         string FileName = LineTypeInfo[1];
-                                                        if (FileName.Contains("\\"))
+                                                        if (FileName.Contains(B))
                                                         {
-                                                            FileName = FileName.Substring(FileName.LastIndexOf("\\") + 1);
+                                                            FileName = FileName.Substring(FileName.LastIndexOf(B) + 1);
                                                         }
                                                         if (File.Exists(LineTypeInfo[1]))
                                                         {
@@ -723,7 +725,7 @@ namespace SCDialogs
                             // Tab nodes carry a folder as Tag, which fails File.Exists. Tags
                             // ending in '\' or empty, and profiles, are therefore not reported
                             // missing.
-                            if ((Pathname.Length > 0) && (!Pathname.EndsWith("\\")) && (!(m_MissingFiles.Contains(Pathname))) && (Node.Parent.Text != OjbProfNodeName))
+                            if ((Pathname.Length > 0) && (!Pathname.EndsWith(B)) && (!(m_MissingFiles.Contains(Pathname))) && (Node.Parent.Text != OjbProfNodeName))
                             {
                                 m_MissingFiles.Add(Pathname);
                             }

@@ -539,12 +539,11 @@ namespace SCDialogs
             else
             {
                 string[] xplanData = GetXPlanInfo(CodeNr);
-                // Index 0 is the name and 1 the description, so the name is shown in the
-                // description box and vice versa for each plan type.
-                this.hpTextboxBPlanBschreibung.Text = xplanData[0];
-                this.hpTextboxFPlanBeschreibung.Text = xplanData[2];
-                this.hpTextboxBPlanFachobjekt.Text = xplanData[1];
-                this.hpTextboxFPlanFachobjekt.Text = xplanData[3];
+                // Index 0 is the name (Fachobjekt) and 1 the description, for each plan type.
+                this.hpTextboxBPlanBschreibung.Text = xplanData[1];
+                this.hpTextboxFPlanBeschreibung.Text = xplanData[3];
+                this.hpTextboxBPlanFachobjekt.Text = xplanData[0];
+                this.hpTextboxFPlanFachobjekt.Text = xplanData[2];
             }
         }
 

@@ -138,17 +138,21 @@ namespace SCDialogs
                                 // SCSys.db, in POS order. Each row's NAME must be a table that
                                 // exists in the new database.
                                 DataTable pTableXPlanTable = oSQLLasteValuesList.GetDataTable("*", "", "POS");
+                                // The script is written beside the new database, e.g. XPlanGML.V5.2.db gives XPlanGML.V5.2.sql.
+                                using (StreamWriter oScript = new StreamWriter(Path.ChangeExtension(this.hpTextboxNewDatabase.Text, ".sql")))
                                 foreach (DataRow row in pTableXPlanTable.Rows)
                                 {
                                     string strXPlanTable = (string)row["NAME"];
                                     List<string[]> lPrimaryKeys = SelveDor.JALVOVO.GetPrimaryKey(this.hpTextboxNewDatabase.Text, strXPlanTable);
                                     List<string[]> lFieldsOfTable = SelveDor.JALVOVO.GetStructure(this.hpTextboxNewDatabase.Text, strXPlanTable, true);
-                                    oCommand.CommandText = $"select * from {strXPlanTable} where ";
+                                    oCommand.CommandText = $"select * from {strXPlanTable} where 1";
                                     foreach (string[] lPrimaryKey in lPrimaryKeys)
                                     {
-                                        oCommand.CommandText += $"{lPrimaryKey[0]} not in (select ori.{lPrimaryKey[0]}";
+                                        oCommand.CommandText += $" and {lPrimaryKey[0]} not in (select ori.{lPrimaryKey[0]} from Old.{strXPlanTable} ori)";
                                     }
-                                    SQLiteDataReader oDataReader = oCommand.ExecuteReader();
+                                    using (SQLiteDataReader oDataReader = oCommand.ExecuteReader())
+                                        while (oDataReader.Read())
+                                            oScript.WriteLine($"insert into {strXPlanTable} ({string.Join(",", lFieldsOfTable.Select(f => f[0]))}) values ({string.Join(",", lFieldsOfTable.Select(f => SqlLiteral(oDataReader[f[0]])))});");
                                 }
                             }
                         }
@@ -164,6 +168,11 @@ namespace SCDialogs
             {
                 SCStandard.SCStd.WriteSCErrorLog(ex, "Fehler beim Erzeugen des SQL-Skripts");
             }
+        }
+
+        private static string SqlLiteral(object Value)
+        {
+            return Value is DBNull ? "null" : Value is string s ? "'" + s.Replace("'", "''") + "'" : Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture);
         }
         #endregion
 

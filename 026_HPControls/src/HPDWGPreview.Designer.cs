@@ -37,6 +37,8 @@ namespace HPControls
             this.Controls.Add(this.pictureBoxPreview);
             this.Name = "HPDWGPreview";
             this.Size = new System.Drawing.Size(128, 128);
+            this.Load += new System.EventHandler(this.SCDWGPreview_Load);
+            this.Resize += new System.EventHandler(this.SCDWGPreview_Resize);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBoxPreview)).EndInit();
             this.ResumeLayout(false);
         }

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
@@ -262,7 +263,7 @@ namespace HPControls
                 bytesCheck = br.ReadBytes(16);
 
 
-                if (cBM_SENTINEL.ToString() == bytesCheck.ToString())
+                if (cBM_SENTINEL.SequenceEqual(bytesCheck))
                 {
                     int overallSize = br.ReadInt32();
                     // Each section entry is a one-byte type followed by two 32-bit values,
@@ -390,7 +391,7 @@ namespace HPControls
 
                     bytesCheck = br.ReadBytes(16);
 
-                    if (iCON_SENTINEL.ToString() == bytesCheck.ToString())
+                    if (iCON_SENTINEL.SequenceEqual(bytesCheck))
                     {
                         //ICON preview data found
                     }

@@ -876,7 +876,7 @@ namespace SCStandard
       get
       {
         WindowsIdentity userIdentity = WindowsIdentity.GetCurrent();
-        return userIdentity.Name.Split(new Char[] { '\\' });
+        return (userIdentity.Name.Contains("\\") ? userIdentity.Name : Environment.UserDomainName + "\\" + userIdentity.Name).Split(new Char[] { '\\' });
       }
     }
 
@@ -1476,7 +1476,9 @@ namespace SCStandard
         if (File.Exists(cFileType))
         {
           // Both sizes are queried, but only the requested one is returned.
-          h1 = SHGetFileInfo(cFileType, 0, ref fInfo, System.Runtime.InteropServices.Marshal.SizeOf(fInfo), SHGFI_ICON | SHGFI_SMALLICON);
+          // Without Shell32 (Mono) the runtime's associated icon stands in.
+          try { h1 = SHGetFileInfo(cFileType, 0, ref fInfo, System.Runtime.InteropServices.Marshal.SizeOf(fInfo), SHGFI_ICON | SHGFI_SMALLICON); }
+          catch (DllNotFoundException) { return Icon.ExtractAssociatedIcon(cFileType); }
           Icon icoSmall = System.Drawing.Icon.FromHandle(fInfo.hIcon);
           h2 = SHGetFileInfo(cFileType, 0, ref fInfo, System.Runtime.InteropServices.Marshal.SizeOf(fInfo), SHGFI_ICON | SHGFI_LARGEICON);
           Icon icoLarge = System.Drawing.Icon.FromHandle(fInfo.hIcon);

@@ -12,7 +12,7 @@ namespace HPClasses
             string cTemp = "IXVEVO" + DateTime.Now.ToShortDateString() + DateTime.Now.ToLongTimeString();
             cTemp = cTemp.Replace(".", string.Empty);
             cTemp = cTemp.Replace(":", string.Empty);
-            cTemp = Path.GetTempPath() + cTemp + "\\";
+            cTemp = Path.GetTempPath() + cTemp + Path.DirectorySeparatorChar;
             return cTemp;
         }
 
@@ -33,9 +33,9 @@ namespace HPClasses
         // Ergänzt einen anzugebenden Verzeichnis-Pfad um einen Backslash am Ende, falls noch nicht vorhanden
         public static string CompletePath(string Path)
         {
-            if (!Path.EndsWith("\\"))
+            if (!Path.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
             {
-                Path += "\\";
+                Path += System.IO.Path.DirectorySeparatorChar;
             }
             return Path;
         }

@@ -23,7 +23,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Radius => A.DistanceTo(Center);
         public double Length => IsArc ? Radius * Math.Abs(Theta) : A.DistanceTo(B);
         public Point3d At(double t) => IsArc ? Center + (A - Center).RotateBy(t * Theta, N) : A + (B - A) * t;
-        public Vector3d Tangent(double t) => IsArc ? N.CrossProduct(At(t) - Center) * Theta : B - A;
         // Fraction t of the closest point; for lines, extend allows t outside 0..1.
         public double Closest(Point3d p, bool extend)
         {
@@ -48,7 +47,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return a < -1e-12 ? a + 2 * Math.PI : Math.Max(a, 0);
         }
         public double Param(double t) => P0 + t * (P1 - P0);
-        public Seg Moved(Matrix3d m, bool mirror) => new Seg(A.TransformBy(m), B.TransformBy(m), mirror ? -Bulge : Bulge, N, P0, P1);
     }
 
     internal static class Ocs
@@ -61,7 +59,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
         public static Vector3d YAxis(Vector3d n) => n.GetNormal().CrossProduct(XAxis(n));
         public static Point3d ToWcs(Point2d p, double elev, Vector3d n) => Point3d.Origin + XAxis(n) * p.X + YAxis(n) * p.Y + n.GetNormal() * elev;
-        public static Point3d ToWcs(Point3d p, Vector3d n) => Point3d.Origin + XAxis(n) * p.X + YAxis(n) * p.Y + n.GetNormal() * p.Z;
         public static Point3d ToOcs(Point3d p, Vector3d n) { var v = p - Point3d.Origin; return new Point3d(v.DotProduct(XAxis(n)), v.DotProduct(YAxis(n)), v.DotProduct(n.GetNormal())); }
         public static double Angle(Vector3d v, Vector3d n) { double a = Math.Atan2(v.DotProduct(YAxis(n)), v.DotProduct(XAxis(n))); return a < 0 ? a + 2 * Math.PI : a; }
         public static Vector3d Dir(double a, Vector3d n) => XAxis(n) * Math.Cos(a) + YAxis(n) * Math.Sin(a);
@@ -74,8 +71,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal virtual double Param0 => 0;
         internal virtual double Param1 { get { var s = Segs(); return s.Count == 0 ? 0 : s[s.Count - 1].P1; } }
         public virtual bool Closed { get => false; set => throw new Autodesk.AutoCAD.Runtime.Exception(ErrorStatus.NotApplicable); }
-        public virtual bool IsPeriodic => Closed;
-        public virtual bool IsPlanar => true;
         public double StartParam => Param0;
         public double EndParam => Param1;
         public virtual Point3d StartPoint { get => GetPointAtParameter(Param0); set => throw new Autodesk.AutoCAD.Runtime.Exception(ErrorStatus.NotApplicable); }
@@ -101,7 +96,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
             return d;
         }
-        public double GetParameterAtDistance(double d)
+        internal double GetParameterAtDistance(double d)
         {
             if (d < -1e-9) throw new Autodesk.AutoCAD.Runtime.Exception(ErrorStatus.InvalidInput);
             foreach (var g in Segs())
@@ -139,21 +134,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
             return r;
         }
-        // Closest point seen along dir: the curve and the point are flattened onto the plane normal to dir.
-        public Point3d GetClosestPointTo(Point3d p, Vector3d dir, bool extend)
-        {
-            var n = dir.GetNormal(); Point3d best = p; double bd = double.MaxValue;
-            foreach (var g in Segs())
-                for (int i = 0; i <= 64; i++)
-                {
-                    var q = g.At(i / 64.0); var v = q - p; double d = (v - n * v.DotProduct(n)).Length;
-                    if (d < bd) { bd = d; best = q; }
-                }
-            return GetClosestPointTo(best, extend);
-        }
-        public Vector3d GetFirstDerivative(double p) { var g = SegAt(p, out double t); return g.Tangent(t) / (g.P1 - g.P0 == 0 ? 1 : g.P1 - g.P0); }
-        public Vector3d GetFirstDerivative(Point3d p) => GetFirstDerivative(GetParameterAtPoint(p));
-
         public virtual double Area
         {
             get
@@ -275,7 +255,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Line() { }
         public Line(Point3d start, Point3d end) { a = start; b = end; }
         public Vector3d Normal { get; set; } = Vector3d.ZAxis;
-        public double Thickness { get; set; }
         public override Point3d StartPoint { get => a; set { W(); a = value; } }
         public override Point3d EndPoint { get => b; set { W(); b = value; } }
         public Vector3d Delta => b - a;
@@ -294,10 +273,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Circle(Point3d center, Vector3d normal, double radius) { c = center; n = normal.GetNormal(); r = radius; }
         public Point3d Center { get => c; set { W(); c = value; } }
         public double Radius { get => r; set { W(); r = value; } }
-        public double Diameter { get => 2 * r; set { W(); r = value / 2; } }
         public Vector3d Normal { get => n; set { W(); n = value.GetNormal(); } }
-        public double Thickness { get; set; }
-        public double Circumference => 2 * Math.PI * r;
         public override bool Closed => true;
         public override double Area => Math.PI * r * r;
         internal override List<Seg> Segs()
@@ -344,8 +320,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Vector3d Normal { get => n; set { W(); n = value.GetNormal(); } }
         public double StartAngle { get => a0; set { W(); a0 = Norm(value); } }
         public double EndAngle { get => a1; set { W(); a1 = Norm(value); } }
-        public double Thickness { get; set; }
-        public double TotalAngle => a1 > a0 ? a1 - a0 : a1 - a0 + 2 * Math.PI;
+        internal double TotalAngle => a1 > a0 ? a1 - a0 : a1 - a0 + 2 * Math.PI;
         public double Length => r * TotalAngle;
         internal override double Param0 => a0;
         internal override double Param1 => a0 + TotalAngle;
@@ -372,27 +347,18 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
+    // Drawn as 128 line pieces per turn.
     public class Ellipse : Curve
     {
-        Point3d c; Vector3d n = Vector3d.ZAxis, maj = Vector3d.XAxis; double ratio = 1, u0, u1 = 2 * Math.PI;
+        internal Point3d c; internal Vector3d n = Vector3d.ZAxis, maj = Vector3d.XAxis; internal double ratio = 1, u0, u1 = 2 * Math.PI;
         public Ellipse() { }
         public Ellipse(Point3d center, Vector3d unitNormal, Vector3d majorAxis, double radiusRatio, double startAngle, double endAngle)
-        { Set(center, unitNormal, majorAxis, radiusRatio, startAngle, endAngle); }
-        public void Set(Point3d center, Vector3d unitNormal, Vector3d majorAxis, double radiusRatio, double startAngle, double endAngle)
         {
-            W(); c = center; n = unitNormal.GetNormal(); maj = majorAxis; ratio = radiusRatio; u0 = startAngle; u1 = endAngle;
+            c = center; n = unitNormal.GetNormal(); maj = majorAxis; ratio = radiusRatio; u0 = startAngle; u1 = endAngle;
             while (u1 <= u0 + 1e-12) u1 += 2 * Math.PI;
         }
         public Point3d Center { get => c; set { W(); c = value; } }
-        public Vector3d Normal => n;
-        public Vector3d MajorAxis => maj;
-        public Vector3d MinorAxis => n.CrossProduct(maj) * ratio;
-        public double MajorRadius => maj.Length;
-        public double MinorRadius => maj.Length * ratio;
-        public double RadiusRatio { get => ratio; set { W(); ratio = value; } }
-        public double StartAngle { get => u0; set { W(); u0 = value; } }
-        public double EndAngle { get => u1; set { W(); u1 = value; } }
-        public double StartParam2 => u0;
+        Vector3d MinorAxis => n.CrossProduct(maj) * ratio;
         public override bool Closed => Math.Abs(u1 - u0 - 2 * Math.PI) < 1e-9;
         internal override double Param0 => u0;
         Point3d At(double u) => c + maj * Math.Cos(u) + MinorAxis * Math.Sin(u);
@@ -403,7 +369,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             for (int i = 0; i < k; i++) { double p = u0 + (u1 - u0) * i / k, q = u0 + (u1 - u0) * (i + 1) / k; s.Add(new Seg(At(p), At(q), 0, n, p, q)); }
             return s;
         }
-        public override double Area => Closed ? Math.PI * MajorRadius * MinorRadius : base.Area;
+        public override double Area => Closed ? Math.PI * maj.Length * maj.Length * ratio : base.Area;
         public override void TransformBy(Matrix3d m)
         {
             W(); var mi = MinorAxis.TransformBy(m); maj = maj.TransformBy(m); c = c.TransformBy(m); n = n.TransformBy(m).GetNormal();

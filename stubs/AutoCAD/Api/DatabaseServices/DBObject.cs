@@ -26,6 +26,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId OwnerId { get; internal set; }
         public Handle Handle => new Handle(H);
         public bool IsErased { get; internal set; }
+        public bool IsReadEnabled => true;
         public bool IsWriteEnabled => Db == null || Om == OpenMode.ForWrite;
         public ObjectId ExtensionDictionary => ExtDict;
         public void Close() { if (Db != null) Om = OpenMode.ForRead; }
@@ -64,6 +65,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Db.TransactionManager.TopTransaction?.AddNew(d);
         }
         // XData: setting replaces the groups of the applications named in the buffer; an application with no data is removed.
+        // On an object in a database each application must be registered (RegAppTable), as in AutoCAD.
         public ResultBuffer XData
         {
             get => Xd == null || Xd.Count == 0 ? null : new ResultBuffer(Xd.ToArray());
@@ -81,7 +83,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     int i = groups.FindIndex(x => string.Equals((string)x[0].Value, app, StringComparison.OrdinalIgnoreCase));
                     if (g.Count == 1) { if (i >= 0) groups.RemoveAt(i); }
                     else if (i >= 0) groups[i] = g; else groups.Add(g);
-                    Db?.EnsureRegApp(app);
+                    if (Db != null && !((RegAppTable)Db.RegAppTableId.O).Has(app)) throw new Autodesk.AutoCAD.Runtime.Exception(ErrorStatus.RegappIdNotFound, app);
                 }
                 Xd = new List<TypedValue>();
                 foreach (var g in groups) Xd.AddRange(g);

@@ -15,7 +15,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public Database(bool buildDefaultDrawing, bool noDocument)
         {
-            TransactionManager = new TransactionManager(this);
+            TransactionManager = new TransactionManager();
             ObjectContextManager = new ObjectContextManager();
             var sc = ObjectContextManager.Add(ObjectContextManager.AnnotationScales);
             foreach (var s in new[] { 1, 2, 5, 10, 20, 50, 100, 200, 500, 1000 }) sc.AddContext(new AnnotationScale { Name = "1:" + s, PaperUnits = 1, DrawingUnits = s });
@@ -26,7 +26,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal IEnumerable<DBObject> Objects => new List<DBObject>(objs.Values);
         public TransactionManager TransactionManager { get; }
         public string Filename { get; internal set; } = "";
-        public DwgVersion OriginalFileVersion { get; internal set; } = DwgVersion.Current;
         public IntPtr UnmanagedObject => IntPtr.Zero;
         public void Dispose() { }
         public void CloseInput(bool closeFile) { }
@@ -79,7 +78,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (NamedObjectsDictionaryId.IsNull) NamedObjectsDictionaryId = Root(new DBDictionary());
             var lt = LinetypeTable;
             foreach (var n in new[] { "ByBlock", "ByLayer", "Continuous" })
-                if (!lt.Has(n)) Quiet(lt, new LinetypeTableRecord { name = n, AsciiDescription = n == "Continuous" ? "Solid line" : "" });
+                if (!lt.Has(n)) Quiet(lt, new LinetypeTableRecord { name = n, desc = n == "Continuous" ? "Solid line" : "" });
             if (!LayerTable.Has("0")) Quiet(LayerTable, new LayerTableRecord { name = "0" });
             if (Clayer.IsNull || Clayer.IsErased) Clayer = LayerTable.Get("0");
             if (Celtype.IsNull) Celtype = ByLayerLinetype;
@@ -167,11 +166,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (!t.Has(app)) { var r = new RegAppTableRecord { name = app }; Register(r, RegAppTableId); t.Recs.Add(r.ObjectId); r.Om = OpenMode.ForRead; }
         }
 
-        public ObjectId GetObjectId(bool createIfNotFound, Handle h, int reserved)
-        {
-            if (objs.TryGetValue(h.Value, out var o)) return o.ObjectId;
-            throw new Autodesk.AutoCAD.Runtime.Exception(ErrorStatus.UnknownHandle);
-        }
         public bool TryGetObjectId(Handle h, out ObjectId id)
         {
             id = objs.TryGetValue(h.Value, out var o) ? o.ObjectId : ObjectId.Null;
@@ -227,7 +221,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             {
                 if (!t.BlockTable.Has(b.Name))
                 {
-                    var nb = new BlockTableRecord { name = b.Name, Origin = b.Origin, Comments = b.Comments };
+                    var nb = new BlockTableRecord { name = b.Name, Origin = b.Origin };
                     t.BlockTable.AddRec(nb);
                     foreach (var id in b.Ents) if (id.O is Entity be && !be.IsErased) { var k = CopyTo(be, t, drc); nb.Append(k); k.Om = OpenMode.ForRead; }
                     nb.Om = OpenMode.ForRead;
@@ -280,6 +274,5 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         public static ObjectId GetLinetypeByBlockId(Database db) => db.ByBlockLinetype;
         public static ObjectId GetLinetypeContinuousId(Database db) => db.ContinuousLinetype;
-        public static ObjectId GetBlockModelSpaceId(Database db) => db.BlockTable.Get(BlockTableRecord.ModelSpace);
     }
 }

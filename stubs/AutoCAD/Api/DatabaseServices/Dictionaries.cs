@@ -85,7 +85,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal ObjectId Btr; internal int TabOrder;
         internal override string DxfName => "LAYOUT";
         public string LayoutName { get; set; } = "";
-        public ObjectId BlockTableRecordId => Btr;
     }
 
     public class DrawOrderTable : DBObject

@@ -25,26 +25,29 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         static List<TypedValue> Groups(DBObject o, bool r12)
         {
-            var g = new List<TypedValue> { T(0, o is Polyline && r12 ? "POLYLINE" : Name(o)), T(5, o.Handle.ToString()) };
+            var g = new List<TypedValue> { T(0, o is Polyline && r12 ? "POLYLINE" : o.DxfName), T(5, o.Handle.ToString()) };
+            void Sub(string s) { if (!r12) g.Add(T(100, s)); }
             if (!r12)
             {
                 if (!o.ExtDict.IsNull && !o.ExtDict.IsErased) { g.Add(T(102, "{ACAD_XDICTIONARY")); g.Add(T(360, o.ExtDict)); g.Add(T(102, "}")); }
                 g.Add(T(330, o.OwnerId));
             }
-            void Sub(string s) { if (!r12) g.Add(T(100, s)); }
             if (o is Entity e)
             {
                 Sub("AcDbEntity");
-                if (e.OwnerId.O is BlockTableRecord ob && ob.Name.StartsWith("*Paper_Space", StringComparison.OrdinalIgnoreCase)) g.Add(T(67, (short)1));
+                if (e.OwnerId.O is BlockTableRecord ob && ob.Name.Equals(BlockTableRecord.PaperSpace, StringComparison.OrdinalIgnoreCase)) g.Add(T(67, (short)1));
                 g.Add(T(8, e.layer));
                 if (!string.Equals(e.linetype, "BYLAYER", StringComparison.OrdinalIgnoreCase)) g.Add(T(6, e.linetype));
                 if (e.aci != 256) g.Add(T(62, e.aci));
-                if (e.trueColor != null && !r12) g.Add(T(420, (e.trueColor.Red << 16) | (e.trueColor.Green << 8) | e.trueColor.Blue));
-                if (e.lineWeight != LineWeight.ByLayer && !r12) g.Add(T(370, (short)e.lineWeight));
+                if (!r12)
+                {
+                    if (e.trueColor != null) g.Add(T(420, (e.trueColor.Red << 16) | (e.trueColor.Green << 8) | e.trueColor.Blue));
+                    if (e.lineWeight != LineWeight.ByLayer) g.Add(T(370, (short)e.lineWeight));
+                    if (e.transparency.IsByAlpha) g.Add(T(440, 0x02000000 | e.transparency.Alpha));
+                    else if (e.transparency.IsByBlock) g.Add(T(440, 0x01000000));
+                }
                 if (e.ltScale != 1) g.Add(T(48, e.ltScale));
                 if (!e.visible) g.Add(T(60, (short)1));
-                if (e.transparency.IsByAlpha && !r12) g.Add(T(440, 0x02000000 | e.transparency.Alpha));
-                else if (e.transparency.IsByBlock && !r12) g.Add(T(440, 0x01000000));
             }
             switch (o)
             {
@@ -54,21 +57,21 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     Sub("AcDbCircle"); g.Add(T(10, a.Center)); g.Add(T(40, a.Radius)); N(g, a.Normal);
                     Sub("AcDbArc"); g.Add(T(50, a.StartAngle * D)); g.Add(T(51, a.EndAngle * D)); break;
                 case Ellipse el:
-                    Sub("AcDbEllipse"); g.Add(T(10, el.Center)); g.Add(T(11, Point3d.Origin + el.MajorAxis)); g.Add(T(210, Point3d.Origin + el.Normal));
-                    g.Add(T(40, el.RadiusRatio)); g.Add(T(41, el.StartAngle)); g.Add(T(42, el.EndAngle)); break;
+                    Sub("AcDbEllipse"); g.Add(T(10, el.c)); g.Add(T(11, Point3d.Origin + el.maj)); g.Add(T(210, Point3d.Origin + el.n));
+                    g.Add(T(40, el.ratio)); g.Add(T(41, el.u0)); g.Add(T(42, el.u1)); break;
                 case DBPoint p: Sub("AcDbPoint"); g.Add(T(10, p.Position)); N(g, p.Normal); break;
                 case AttributeDefinition ad:
-                    Text(g, ad, r12, "AcDbAttributeDefinition"); g.Add(T(3, ad.Prompt)); g.Add(T(2, ad.Tag)); g.Add(T(70, AttFlags(ad.Invisible, ad.Constant, ad.Verifiable, ad.Preset)));
+                    Text(g, ad, r12, "AcDbAttributeDefinition"); g.Add(T(3, ad.Prompt)); g.Add(T(2, ad.Tag)); g.Add(T(70, (short)((ad.Invisible ? 1 : 0) | (ad.Constant ? 2 : 0))));
                     if (!ad.IsDefaultAlignment) g.Add(T(74, (short)ad.vm)); break;
                 case AttributeReference ar:
-                    Text(g, ar, r12, "AcDbAttribute"); g.Add(T(2, ar.Tag)); g.Add(T(70, AttFlags(ar.Invisible, ar.IsConstant, false, false)));
+                    Text(g, ar, r12, "AcDbAttribute"); g.Add(T(2, ar.Tag)); g.Add(T(70, (short)((ar.Invisible ? 1 : 0) | (ar.IsConstant ? 2 : 0))));
                     if (!ar.IsDefaultAlignment) g.Add(T(74, (short)ar.vm)); break;
                 case DBText t: Text(g, t, r12, "AcDbText"); if (!t.IsDefaultAlignment) g.Add(T(73, (short)t.vm)); break;
                 case MText m:
-                    Sub("AcDbMText"); g.Add(T(10, m.Location)); g.Add(T(40, m.TextHeight)); g.Add(T(41, m.Width)); g.Add(T(71, (short)m.Attachment));
-                    var s = m.Contents;
+                    Sub("AcDbMText"); g.Add(T(10, m.loc)); g.Add(T(40, m.h)); g.Add(T(41, m.w)); g.Add(T(71, (short)m.att));
+                    var s = m.contents;
                     for (; s.Length > 250; s = s.Substring(250)) g.Add(T(3, s.Substring(0, 250)));
-                    g.Add(T(1, s)); g.Add(T(7, m.TextStyleName)); N(g, m.Normal); g.Add(T(50, m.Rotation)); g.Add(T(44, m.LineSpacingFactor)); break;
+                    g.Add(T(1, s)); g.Add(T(7, m.style)); N(g, m.Normal); g.Add(T(50, m.rot)); break;
                 case Polyline pl when r12:
                     g.Add(T(66, (short)1)); g.Add(T(10, new Point3d(0, 0, pl.Elevation))); g.Add(T(70, (short)(pl.Closed ? 1 : 0))); N(g, pl.Normal); break;
                 case Polyline pl:
@@ -76,7 +79,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     bool cw = pl.vs.TrueForAll(v => v.S == pl.vs[0].S && v.E == pl.vs[0].S);
                     if (cw && pl.NumberOfVertices > 0) g.Add(T(43, pl.vs[0].S));
                     if (pl.Elevation != 0) g.Add(T(38, pl.Elevation));
-                    if (pl.Thickness != 0) g.Add(T(39, pl.Thickness));
                     foreach (var v in pl.vs)
                     {
                         g.Add(T(10, v.P));
@@ -87,8 +89,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 case Polyline2d p2:
                     Sub("AcDb2dPolyline"); g.Add(T(66, (short)1)); g.Add(T(10, new Point3d(0, 0, p2.Elevation)));
                     g.Add(T(70, (short)((p2.Closed ? 1 : 0) | (p2.PolyType == Poly2dType.FitCurvePoly ? 2 : p2.PolyType == Poly2dType.SimplePoly ? 0 : 4))));
-                    if (p2.DefaultStartWidth != 0) g.Add(T(40, p2.DefaultStartWidth));
-                    if (p2.DefaultEndWidth != 0) g.Add(T(41, p2.DefaultEndWidth));
                     if (p2.PolyType == Poly2dType.QuadSplinePoly || p2.PolyType == Poly2dType.CubicSplinePoly) g.Add(T(75, (short)(p2.PolyType == Poly2dType.QuadSplinePoly ? 5 : 6)));
                     N(g, p2.Normal); break;
                 case Polyline3d p3:
@@ -96,12 +96,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     g.Add(T(70, (short)(8 | (p3.Closed ? 1 : 0) | (p3.PolyType == Poly3dType.SimplePoly ? 0 : 4))));
                     if (p3.PolyType != Poly3dType.SimplePoly) g.Add(T(75, (short)(p3.PolyType == Poly3dType.QuadSplinePoly ? 5 : 6))); break;
                 case Vertex2d v2:
-                    Sub("AcDbVertex"); Sub("AcDb2dVertex"); g.Add(T(10, v2.Position));
-                    if (v2.StartWidth != 0) g.Add(T(40, v2.StartWidth));
-                    if (v2.EndWidth != 0) g.Add(T(41, v2.EndWidth));
-                    if (v2.Bulge != 0) g.Add(T(42, v2.Bulge));
+                    Sub("AcDbVertex"); Sub("AcDb2dVertex"); g.Add(T(10, v2.pos));
+                    if (v2.sw != 0) g.Add(T(40, v2.sw));
+                    if (v2.ew != 0) g.Add(T(41, v2.ew));
+                    if (v2.bulge != 0) g.Add(T(42, v2.bulge));
                     g.Add(T(70, (short)(v2.type == Vertex2dType.SplineFitVertex ? 8 : v2.type == Vertex2dType.SplineControlVertex ? 16 : v2.type == Vertex2dType.CurveFitVertex ? 1 : 0)));
-                    if (v2.Tangent != 0) g.Add(T(50, v2.Tangent * D)); break;
+                    if (v2.tangent != 0) g.Add(T(50, v2.tangent * D)); break;
                 case PolylineVertex3d v3:
                     Sub("AcDbVertex"); Sub("AcDb3dPolylineVertex"); g.Add(T(10, v3.Position));
                     g.Add(T(70, (short)(32 | (v3.type == Vertex3dType.FitVertex ? 8 : v3.type == Vertex3dType.ControlVertex ? 16 : 0)))); break;
@@ -114,22 +114,21 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     if (br.Rotation != 0) g.Add(T(50, br.Rotation * D));
                     N(g, br.Normal); break;
                 case Hatch h:
-                    Sub("AcDbHatch"); g.Add(T(10, new Point3d(0, 0, h.Elevation))); g.Add(T(210, Point3d.Origin + h.Normal)); g.Add(T(2, h.PatternName));
-                    g.Add(T(70, (short)(h.IsSolidFill ? 1 : 0))); g.Add(T(71, (short)(h.Associative ? 1 : 0))); g.Add(T(91, h.NumberOfLoops));
+                    Sub(h is MPolygon ? "AcDbMPolygon" : "AcDbHatch"); g.Add(T(10, new Point3d(0, 0, h.Elevation))); g.Add(T(210, Point3d.Origin + h.Normal)); g.Add(T(2, h.PatternName));
+                    g.Add(T(70, (short)(h.IsSolidFill ? 1 : 0))); g.Add(T(71, (short)(h.Associative ? 1 : 0))); g.Add(T(91, h.loops.Count));
                     foreach (var l in h.loops)
                     {
-                        g.Add(T(92, (int)(l.LoopType | HatchLoopTypes.Polyline))); g.Add(T(72, (short)1)); g.Add(T(73, (short)1)); g.Add(T(93, l.Polyline.Count));
-                        foreach (var v in l.Polyline) { g.Add(T(10, v.Vertex)); g.Add(T(42, v.Bulge)); }
+                        g.Add(T(92, (int)(l.Type | HatchLoopTypes.Polyline))); g.Add(T(72, (short)1)); g.Add(T(73, (short)1)); g.Add(T(93, l.Count));
+                        foreach (var v in l) { g.Add(T(10, v.Vertex)); g.Add(T(42, v.Bulge)); }
                         g.Add(T(97, 0));
                     }
-                    g.Add(T(75, (short)h.HatchStyle)); g.Add(T(76, (short)h.PatternType));
-                    if (!h.IsSolidFill) { g.Add(T(52, h.PatternAngle * D)); g.Add(T(41, h.PatternScale)); g.Add(T(77, (short)(h.PatternDouble ? 1 : 0))); g.Add(T(78, (short)0)); }
+                    g.Add(T(75, (short)0)); g.Add(T(76, (short)h.ptype));
+                    if (!h.IsSolidFill) { g.Add(T(52, 0.0)); g.Add(T(41, 1.0)); g.Add(T(77, (short)0)); g.Add(T(78, (short)0)); }
                     g.Add(T(98, 0)); break;
                 case Face f:
                     Sub("AcDbFace"); for (short i = 0; i < 4; i++) g.Add(T(10 + i, f.GetVertexAt(i)));
-                    int inv = 0; for (short i = 0; i < 4; i++) if (!f.IsEdgeVisibleAt(i)) inv |= 1 << i;
+                    int inv = 0; for (int i = 0; i < 4; i++) if (!f.vis[i]) inv |= 1 << i;
                     g.Add(T(70, (short)inv)); break;
-                case Solid so: Sub("AcDbTrace"); for (short i = 0; i < 4; i++) g.Add(T(10 + i, so.GetPointAt(i))); N(g, so.Normal); break;
                 case Spline sp:
                     Sub("AcDbSpline"); g.Add(T(70, (short)((sp.closed ? 1 : 0) | (sp.weights.Count > 0 ? 4 : 0) | 8))); g.Add(T(71, (short)sp.degree));
                     g.Add(T(72, (short)sp.knots.Count)); g.Add(T(73, (short)sp.cps.Count)); g.Add(T(74, (short)sp.fits.Count));
@@ -137,62 +136,42 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     foreach (var w in sp.weights) g.Add(T(41, w));
                     foreach (var p in sp.cps) g.Add(T(10, p));
                     foreach (var p in sp.fits) g.Add(T(11, p)); break;
-                case Viewport vp:
-                    Sub("AcDbViewport"); g.Add(T(10, vp.CenterPoint)); g.Add(T(40, vp.Width)); g.Add(T(41, vp.Height)); g.Add(T(69, (short)vp.Number));
-                    g.Add(T(12, vp.ViewCenter)); g.Add(T(17, vp.ViewTarget)); g.Add(T(16, Point3d.Origin + vp.ViewDirection)); g.Add(T(45, vp.ViewHeight)); g.Add(T(51, vp.TwistAngle)); break;
-                case Region _: break;
                 case DBDictionary d:
-                    Sub("AcDbDictionary"); if (d.TreatElementsAsHard) g.Add(T(280, (short)1)); g.Add(T(281, (short)d.MergeStyle));
+                    Sub("AcDbDictionary"); g.Add(T(281, (short)1));
                     foreach (var p in d.E) if (!p.Value.IsErased) { g.Add(T(3, p.Key)); g.Add(T(350, p.Value)); }
                     break;
-                case Xrecord x: Sub("AcDbXrecord"); g.Add(T(280, (short)(int)x.MergeStyle)); g.AddRange(x.data); break;
+                case Xrecord x: Sub("AcDbXrecord"); g.Add(T(280, (short)1)); g.AddRange(x.data); break;
                 case Layout lo:
-                    Sub("AcDbPlotSettings"); g.Add(T(1, lo.PlotSettingsName)); g.Add(T(2, lo.PlotConfigurationName)); g.Add(T(4, lo.CanonicalMediaName));
-                    Sub("AcDbLayout"); g.Add(T(1, lo.LayoutName)); g.Add(T(70, (short)1)); g.Add(T(71, (short)lo.TabOrder)); g.Add(T(330 + 0, lo.Btr)); break;
-                case Group gr:
-                    Sub("AcDbGroup"); g.Add(T(300, gr.Description)); g.Add(T(70, (short)(gr.IsAnonymous ? 1 : 0))); g.Add(T(71, (short)(gr.Selectable ? 1 : 0)));
-                    foreach (var id in gr.GetAllEntityIds()) g.Add(T(340, id)); break;
-                case DrawOrderTable dt:
-                    Sub("AcDbSortentsTable"); g.Add(T(330, dt.Block));
-                    var ord = dt.GetFullDrawOrder(0); int k2 = 0;
-                    foreach (ObjectId id in ord) { g.Add(T(331, id)); g.Add(T(5, (++k2).ToString("X"))); }
-                    break;
-                case Material mt: Sub("AcDbMaterial"); g.Add(T(1, mt.Name)); g.Add(T(2, mt.Description)); break;
-                case DBVisualStyle vs: Sub("AcDbVisualStyle"); g.Add(T(2, vs.Description)); g.Add(T(291, vs.InternalUseOnly)); break;
+                    Sub("AcDbPlotSettings"); g.Add(T(1, "")); Sub("AcDbLayout"); g.Add(T(1, lo.LayoutName)); g.Add(T(70, (short)1)); g.Add(T(71, (short)lo.TabOrder)); g.Add(T(330, lo.Btr)); break;
+                case Material mt: Sub("AcDbMaterial"); g.Add(T(1, mt.Name)); break;
             }
             if (o.Xd != null) g.AddRange(o.Xd);
             return g;
         }
         static void N(List<TypedValue> g, Vector3d n) { if (!n.IsEqualTo(Vector3d.ZAxis)) g.Add(T(210, Point3d.Origin + n)); }
-        static short AttFlags(bool inv, bool con, bool ver, bool pre) => (short)((inv ? 1 : 0) | (con ? 2 : 0) | (ver ? 4 : 0) | (pre ? 8 : 0));
         static void Text(List<TypedValue> g, DBText t, bool r12, string sub)
         {
             if (!r12) g.Add(T(100, "AcDbText"));
             g.Add(T(10, t.Position)); g.Add(T(40, t.Height)); g.Add(T(1, t.TextString));
             if (t.Rotation != 0) g.Add(T(50, t.Rotation * D));
-            if (t.WidthFactor != 1) g.Add(T(41, t.WidthFactor));
-            if (t.Oblique != 0) g.Add(T(51, t.Oblique * D));
+            if (t.wf != 1) g.Add(T(41, t.wf));
+            if (t.oblique != 0) g.Add(T(51, t.oblique * D));
             g.Add(T(7, t.TextStyleName));
             if (!t.IsDefaultAlignment) { g.Add(T(72, (short)t.hm)); g.Add(T(11, t.align)); }
             N(g, t.Normal);
             if (!r12) g.Add(T(100, sub));
         }
 
-        static string Name(DBObject o)
-        {
-            if (o is Polyline2d || o is Polyline3d) return "POLYLINE";
-            if (o is DrawOrderTable) return "SORTENTSTABLE";
-            return o.DxfName;
-        }
+        // Objects written to OBJECTS: everything that is neither an entity nor part of the symbol tables.
+        static bool IsObject(DBObject o) => !(o is Entity) && !(o is SymbolTable) && !(o is SymbolTableRecord) && !(o is DBVisualStyle) && !(o is DrawOrderTable);
 
         internal static void Write(Database db, string file, int precision, DwgVersion version)
         {
             bool r12 = version <= DwgVersion.AC1009;
+            if (db.Extmin.X > db.Extmax.X) db.UpdateExt(true);
             var w = new Writer(precision, r12, db.Next);
             w.P(0, "SECTION"); w.P(2, "HEADER");
             w.P(9, "$ACADVER"); w.P(1, r12 ? "AC1009" : "AC1015");
-            if (!r12) { w.P(9, "$DWGCODEPAGE"); w.P(3, "ANSI_1252"); }
-            w.P(9, "$INSBASE"); w.V(10, db.Insbase);
             w.P(9, "$EXTMIN"); w.V(10, db.Extmin); w.P(9, "$EXTMAX"); w.V(10, db.Extmax);
             w.P(9, "$CLAYER"); w.P(8, db.Clayer.O is LayerTableRecord cl ? cl.Name : "0");
             w.P(9, "$LTSCALE"); w.V(40, db.Ltscale);
@@ -205,7 +184,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             foreach (var o in db.Objects) if (o.Xd != null) foreach (var v in o.Xd) if (v.TypeCode == 1001) db.EnsureRegApp((string)v.Value);
 
             w.P(0, "SECTION"); w.P(2, "TABLES");
-            var tables = new List<ObjectId> { db.ViewportTableId, db.LinetypeTableId, db.LayerTableId, db.TextStyleTableId, db.ViewTableId, db.UcsTableId, db.RegAppTableId, db.DimStyleTableId };
+            var tables = new List<ObjectId> { db.ViewportTableId, db.LinetypeTableId, db.LayerTableId, db.TextStyleTableId, db.RegAppTableId };
             if (!r12) tables.Add(db.BlockTableId);
             foreach (var tid in tables)
             {
@@ -215,12 +194,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 w.P(0, "TABLE"); w.P(2, tn); w.P(5, t.Handle.ToString());
                 if (!r12) { XDict(w, t); w.P(330, "0"); w.P(100, "AcDbSymbolTable"); }
                 w.P(70, recs.Count.ToString());
-                if (t is DimStyleTable && !r12) w.P(100, "AcDbDimStyleTable");
                 foreach (var id in recs)
                 {
                     var r = (SymbolTableRecord)id.O;
-                    w.P(0, tn); w.P(r is DimStyleTableRecord ? 105 : 5, r.Handle.ToString());
-                    if (!r12) { XDict(w, r); w.P(330, t.Handle.ToString()); w.P(100, "AcDbSymbolTableRecord"); w.P(100, SubOf(r)); }
+                    w.P(0, tn); w.P(5, r.Handle.ToString());
+                    if (!r12) { XDict(w, r); w.P(330, t.Handle.ToString()); w.P(100, "AcDbSymbolTableRecord"); w.P(100, "AcDb" + r.GetType().Name); }
                     w.P(2, r.Name);
                     Record(w, r, db);
                     if (r.Xd != null) foreach (var v in r.Xd) w.V(v.TypeCode, v.Value);
@@ -234,17 +212,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
             {
                 if (id.IsErased) continue;
                 var b = (BlockTableRecord)id.O;
-                bool space = b.IsLayout;
-                if (r12 && space && !b.Name.Equals(BlockTableRecord.ModelSpace, StringComparison.OrdinalIgnoreCase) && !b.Name.Equals(BlockTableRecord.PaperSpace, StringComparison.OrdinalIgnoreCase)) continue;
+                bool ms = b.Name.Equals(BlockTableRecord.ModelSpace, StringComparison.OrdinalIgnoreCase), ps = b.Name.Equals(BlockTableRecord.PaperSpace, StringComparison.OrdinalIgnoreCase);
+                if (r12 && b.IsLayout && !ms && !ps) continue;
+                string bn = r12 && ms ? "$MODEL_SPACE" : r12 && ps ? "$PAPER_SPACE" : b.Name;
                 w.P(0, "BLOCK"); w.P(5, w.NewHandle());
                 if (!r12) { w.P(330, b.Handle.ToString()); w.P(100, "AcDbEntity"); }
                 w.P(8, "0");
                 if (!r12) w.P(100, "AcDbBlockBegin");
-                string bn = r12 && b.Name.Equals(BlockTableRecord.ModelSpace, StringComparison.OrdinalIgnoreCase) ? "$MODEL_SPACE" : r12 && b.Name.Equals(BlockTableRecord.PaperSpace, StringComparison.OrdinalIgnoreCase) ? "$PAPER_SPACE" : b.Name;
                 w.P(2, bn); w.P(70, ((b.IsAnonymous ? 1 : 0) | (b.HasAttributeDefinitions ? 2 : 0) | (b.IsFromExternalReference ? 4 : 0)).ToString());
                 w.V(10, b.Origin); w.P(3, bn); w.P(1, b.PathName);
-                if (b.Comments.Length > 0 && !r12) w.P(4, b.Comments);
-                if (!space) foreach (var e in b.Ents) if (!e.IsErased) Entity(w, (Entity)e.O);
+                if (!b.IsLayout) foreach (var e in b.Ents) if (!e.IsErased) Entity(w, (Entity)e.O);
                 w.P(0, "ENDBLK"); w.P(5, w.NewHandle());
                 if (!r12) { w.P(330, b.Handle.ToString()); w.P(100, "AcDbEntity"); }
                 w.P(8, "0");
@@ -263,8 +240,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 w.P(0, "SECTION"); w.P(2, "OBJECTS");
                 w.Obj(Groups(db.NOD, false));
                 foreach (var o in db.Objects)
-                    if (!o.IsErased && o != db.NOD && !(o is Entity) && !(o is SymbolTable) && !(o is SymbolTableRecord) && !(o.OwnerId.IsErased))
-                        w.Obj(Groups(o, false));
+                    if (!o.IsErased && o != db.NOD && IsObject(o) && !o.OwnerId.IsEffectivelyErased) w.Obj(Groups(o, false));
                 w.P(0, "ENDSEC");
             }
             w.P(0, "EOF");
@@ -274,22 +250,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         static void XDict(Writer w, DBObject o)
         {
             if (!o.ExtDict.IsNull && !o.ExtDict.IsErased) { w.P(102, "{ACAD_XDICTIONARY"); w.V(360, o.ExtDict); w.P(102, "}"); }
-        }
-
-        static string SubOf(SymbolTableRecord r)
-        {
-            switch (r)
-            {
-                case BlockTableRecord _: return "AcDbBlockTableRecord";
-                case LayerTableRecord _: return "AcDbLayerTableRecord";
-                case LinetypeTableRecord _: return "AcDbLinetypeTableRecord";
-                case TextStyleTableRecord _: return "AcDbTextStyleTableRecord";
-                case RegAppTableRecord _: return "AcDbRegAppTableRecord";
-                case ViewportTableRecord _: return "AcDbViewportTableRecord";
-                case ViewTableRecord _: return "AcDbViewTableRecord";
-                case DimStyleTableRecord _: return "AcDbDimStyleTableRecord";
-                default: return "AcDbUCSTableRecord";
-            }
         }
 
         static void Record(Writer w, SymbolTableRecord r, Database db)
@@ -305,36 +265,30 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     if (l.Description.Length > 0 && !w.R12) { w.P(1001, "AcAecLayerStandard"); w.P(1000, ""); w.P(1000, l.Description); }
                     break;
                 case LinetypeTableRecord lt:
-                    w.P(70, "0"); w.P(3, lt.AsciiDescription); w.P(72, "65"); w.P(73, lt.NumDashes.ToString()); w.V(40, lt.PatternLength);
+                    w.P(70, "0"); w.P(3, lt.desc); w.P(72, "65"); w.P(73, lt.Dashes.Count.ToString()); w.V(40, lt.length);
                     foreach (var d in lt.Dashes) { w.V(49, d); if (!w.R12) w.P(74, "0"); }
                     break;
-                case TextStyleTableRecord ts:
-                    w.P(70, ((ts.IsShapeFile ? 1 : 0) | (ts.IsVertical ? 4 : 0)).ToString()); w.V(40, ts.TextSize); w.V(41, ts.XScale); w.V(50, ts.ObliquingAngle * D);
-                    w.P(71, "0"); w.V(42, ts.PriorSize); w.P(3, ts.FileName); w.P(4, ts.BigFontFileName); break;
+                case TextStyleTableRecord ts: w.P(70, "0"); w.V(40, 0.0); w.V(41, 1.0); w.V(50, 0.0); w.P(71, "0"); w.V(42, 2.5); w.P(3, ts.FileName); w.P(4, ""); break;
                 case BlockTableRecord b: if (!b.layout.IsNull) w.P(340, b.layout.Handle.ToString()); break;
                 case ViewportTableRecord vp:
-                    w.P(70, "0"); w.V(10, vp.LowerLeftCorner); w.V(11, vp.UpperRightCorner); w.V(12, vp.CenterPoint);
+                    w.P(70, "0"); w.V(10, Point2d.Origin); w.V(11, new Point2d(1, 1)); w.V(12, vp.CenterPoint);
                     w.V(16, Point3d.Origin + vp.ViewDirection); w.V(17, vp.Target); w.V(40, vp.Height); w.V(41, vp.Height == 0 ? 1 : vp.Width / vp.Height); w.V(51, vp.ViewTwist * D); break;
-                case ViewTableRecord v:
-                    w.P(70, "0"); w.V(40, v.Height); w.V(10, v.CenterPoint); w.V(41, v.Width); w.V(11, Point3d.Origin + v.ViewDirection); w.V(12, v.Target); w.V(50, v.ViewTwist * D); break;
-                case UcsTableRecord u: w.P(70, "0"); w.V(10, u.Origin); w.V(11, Point3d.Origin + u.XAxis); w.V(12, Point3d.Origin + u.YAxis); break;
-                case DimStyleTableRecord ds: w.P(70, "0"); w.V(40, ds.Dimscale); w.V(41, ds.Dimasz); w.V(140, ds.Dimtxt); break;
                 default: w.P(70, "0"); break;
             }
         }
 
         static void Entity(Writer w, Entity e)
         {
-            if (e is Region) return;
+            if (e is Region || e is Viewport || e is AlignedDimension) return;
             if (e is Polyline pl && w.R12)
             {
                 w.Obj(Groups(pl, true));
-                for (int i = 0; i < pl.NumberOfVertices; i++)
+                foreach (var v in pl.vs)
                 {
-                    w.P(0, "VERTEX"); w.P(5, w.NewHandle()); w.P(8, pl.layer); w.V(10, new Point3d(pl.vs[i].P.X, pl.vs[i].P.Y, pl.Elevation));
-                    if (pl.vs[i].S != 0) w.V(40, pl.vs[i].S);
-                    if (pl.vs[i].E != 0) w.V(41, pl.vs[i].E);
-                    if (pl.vs[i].B != 0) w.V(42, pl.vs[i].B);
+                    w.P(0, "VERTEX"); w.P(5, w.NewHandle()); w.P(8, pl.layer); w.V(10, new Point3d(v.P.X, v.P.Y, pl.Elevation));
+                    if (v.S != 0) w.V(40, v.S);
+                    if (v.E != 0) w.V(41, v.E);
+                    if (v.B != 0) w.V(42, v.B);
                     w.P(70, "0");
                 }
                 w.P(0, "SEQEND"); w.P(5, w.NewHandle()); w.P(8, pl.layer);
@@ -368,8 +322,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     case ObjectId id: P(c, id.IsNull ? "0" : id.Handle.ToString()); break;
                     case bool b: P(c, b ? "1" : "0"); break;
                     case byte[] bs: P(c, BitConverter.ToString(bs).Replace("-", "")); break;
-                    case Handle h: P(c, h.ToString()); break;
-                    case null: P(c, ""); break;
                     default: P(c, Convert.ToString(v, Inv)); break;
                 }
             }
@@ -388,6 +340,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             public Point3d P(int c) => new Point3d(R(c), R(c + 10), R(c + 20));
             public Vector3d N() => Has(210) ? P(210).GetAsVector() : Vector3d.ZAxis;
             public long H => Has(5) ? Convert.ToInt64(S(5), 16) : Has(105) ? Convert.ToInt64(S(105), 16) : 0;
+            // Own groups: those before the XData.
+            public Rec Own() { int x = G.FindIndex(p => p.Key == 1001); if (x < 0) return this; var o = new Rec { Type = Type }; o.G.AddRange(G.GetRange(0, x)); return o; }
         }
 
         static List<Rec> Parse(string file)
@@ -404,7 +358,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return all;
         }
 
-        // Typed value of one group as AutoCAD hands it out (handles stay strings until resolved).
+        // Typed value of one group as AutoCAD hands it out.
         static object Typed(int c, string v)
         {
             if (c >= 10 && c < 60 || c >= 110 && c < 150 || c >= 210 && c < 240 || c >= 460 && c < 470 || c >= 1010 && c < 1060) return double.Parse(v, NumberStyles.Float, Inv);
@@ -416,26 +370,25 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return v;
         }
 
-        // Groups to TypedValues: point groups (x,y[,z]) are folded into Point3d; handle groups 330-369/390/480 are resolved later.
-        static List<TypedValue> Values(List<KeyValuePair<int, string>> g, int from, Dictionary<string, DBObject> byHandle, List<Action> later, Action<List<TypedValue>> set)
+        // Groups to TypedValues: point groups (x,y[,z]) fold into Point3d; reference groups 330-369/390 become ObjectIds once all is read.
+        static List<TypedValue> Values(List<KeyValuePair<int, string>> g, int from, Dictionary<string, DBObject> byHandle, List<Action> later)
         {
             var r = new List<TypedValue>();
             for (int i = from; i < g.Count; i++)
             {
                 int c = g[i].Key;
-                bool pt = c >= 10 && c < 20 || c >= 110 && c < 120 || c >= 210 && c < 220 || c >= 1010 && c < 1020;
-                if (pt)
+                if (c >= 10 && c < 20 || c >= 110 && c < 120 || c >= 210 && c < 220 || c >= 1010 && c < 1020)
                 {
                     double x = double.Parse(g[i].Value, NumberStyles.Float, Inv), y = 0, z = 0;
-                    if (i + 1 < g.Count && g[i + 1].Key == c + 10) { y = double.Parse(g[++i].Value, NumberStyles.Float, Inv); }
-                    if (i + 1 < g.Count && g[i + 1].Key == c + 20) { z = double.Parse(g[++i].Value, NumberStyles.Float, Inv); }
+                    if (i + 1 < g.Count && g[i + 1].Key == c + 10) y = double.Parse(g[++i].Value, NumberStyles.Float, Inv);
+                    if (i + 1 < g.Count && g[i + 1].Key == c + 20) z = double.Parse(g[++i].Value, NumberStyles.Float, Inv);
                     r.Add(T(c, new Point3d(x, y, z)));
                 }
-                else if (c >= 330 && c < 370 || c >= 390 && c < 400 || c >= 480 && c < 482)
+                else if (c >= 330 && c < 370 || c >= 390 && c < 400)
                 {
                     int k = r.Count; string h = g[i].Value;
                     r.Add(T(c, ObjectId.Null));
-                    later.Add(() => { if (byHandle.TryGetValue(h.ToUpperInvariant(), out var o)) { r[k] = T(c, o.ObjectId); set(r); } });
+                    later.Add(() => { if (byHandle.TryGetValue(h, out var o)) r[k] = T(c, o.ObjectId); });
                 }
                 else r.Add(T(c, Typed(c, g[i].Value)));
             }
@@ -464,28 +417,22 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Entity parent = null;
             DBDictionary nod = null;
             bool r12 = false;
-            for (int i = 0; i < recs.Count; i++)
+            foreach (var r in recs)
             {
-                var r = recs[i];
-                switch (r.Type)
-                {
-                    case "SECTION": section = r.S(2); if (section != "HEADER") continue; break;
-                    case "ENDSEC": section = null; continue;
-                    case "EOF": continue;
-                }
+                if (r.Type == "SECTION") { section = r.S(2); if (section != "HEADER") continue; }
+                if (r.Type == "ENDSEC") { section = null; continue; }
                 if (section == "HEADER")
                 {
-                    string name = null; var cur = new Rec();
-                    foreach (var p in r.G) { if (p.Key == 2 && name == null) continue; if (p.Key == 9) { name = p.Value; cur = new Rec(); header[name] = cur; } else cur.G.Add(p); }
+                    var cur = new Rec();
+                    foreach (var p in r.G) { if (p.Key == 9) header[p.Value] = cur = new Rec(); else cur.G.Add(p); }
                     r12 = header.TryGetValue("$ACADVER", out var av) && string.CompareOrdinal(av.S(1), "AC1012") < 0;
                     continue;
                 }
                 if (section == "TABLES")
                 {
-                    if (r.Type == "TABLE") { table = NewTable(db, r.S(2)); if (table != null) { db.RegisterRoot(table, r.H); byHandle[table.Handle.ToString()] = table; Common(table, r, byHandle, later); } continue; }
+                    if (r.Type == "TABLE") { table = NewTable(r.S(2)); if (table != null) { db.RegisterRoot(table, r.H); byHandle[table.Handle.ToString()] = table; Common(table, r, byHandle, later); } continue; }
                     if (r.Type == "ENDTAB") { table = null; continue; }
-                    if (table == null) continue;
-                    var rec = TableRecord(r);
+                    var rec = table == null ? null : TableRecord(r);
                     if (rec == null || table.Has(rec.name)) continue;
                     Reg(rec, r, table.ObjectId);
                     table.Recs.Add(rec.ObjectId);
@@ -498,26 +445,24 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     string name = r.S(2);
                     if (name.Equals("$MODEL_SPACE", StringComparison.OrdinalIgnoreCase)) name = BlockTableRecord.ModelSpace;
                     if (name.Equals("$PAPER_SPACE", StringComparison.OrdinalIgnoreCase)) name = BlockTableRecord.PaperSpace;
-                    if (!bt.Has(name)) { var nb = new BlockTableRecord { name = name }; db.Register(nb, bt.ObjectId); bt.Recs.Add(nb.ObjectId); byHandle[nb.Handle.ToString()] = nb; }
+                    if (!bt.Has(name)) { var nb = new BlockTableRecord { name = name }; db.Register(nb, bt.ObjectId); bt.Recs.Add(nb.ObjectId); }
                     block = (BlockTableRecord)bt.Get(name).O;
-                    block.Origin = r.P(10); block.PathName = r.S(1); block.Comments = r.S(4);
+                    block.Origin = r.P(10); block.PathName = r.S(1);
                     continue;
                 }
                 if (section == "BLOCKS" && r.Type == "ENDBLK") { block = null; continue; }
                 if (section == "BLOCKS" || section == "ENTITIES")
                 {
                     if (r.Type == "SEQEND") { parent = null; continue; }
+                    var e = NewEntity(r.Own(), db, later);
                     if (parent != null && (r.Type == "VERTEX" || r.Type == "ATTRIB"))
                     {
-                        var sub = NewEntity(r, db, later, byHandle);
-                        if (parent is Polyline2d p2 && sub is Vertex2d v2) { p2.Verts.Add(v2); Reg(v2, r, p2.ObjectId); }
-                        else if (parent is Polyline3d p3 && sub is PolylineVertex3d v3) { p3.Verts.Add(v3); Reg(v3, r, p3.ObjectId); }
-                        else if (parent is BlockReference br && sub is AttributeReference ar) { br.Atts.Add(ar); Reg(ar, r, br.ObjectId); }
-                        else if (parent is Polyline lw && sub is Vertex2d lv) lw.vs.Add(new Polyline.V { P = new Point2d(lv.pos.X, lv.pos.Y), B = lv.bulge, S = lv.sw, E = lv.ew });
-                        if (sub != null) sub.Om = OpenMode.ForRead;
+                        if (parent is Polyline2d p2 && e is Vertex2d v2) { p2.Verts.Add(v2); Reg(v2, r, p2.ObjectId); }
+                        else if (parent is Polyline3d p3 && e is PolylineVertex3d v3) { p3.Verts.Add(v3); Reg(v3, r, p3.ObjectId); }
+                        else if (parent is BlockReference br && e is AttributeReference ar) { br.Atts.Add(ar); Reg(ar, r, br.ObjectId); }
+                        else if (parent is Polyline lw && e is Vertex2d lv) lw.vs.Add(new Polyline.V { P = new Point2d(lv.pos.X, lv.pos.Y), B = lv.bulge, S = lv.sw, E = lv.ew });
                         continue;
                     }
-                    var e = NewEntity(r, db, later, byHandle);
                     if (e == null) continue;
                     // like AutoCAD (PLINETYPE 2), simple 2D polylines of an R12 file become lightweight polylines
                     if (r12 && e is Polyline2d o2 && o2.PolyType == Poly2dType.SimplePoly)
@@ -526,22 +471,19 @@ namespace Autodesk.AutoCAD.DatabaseServices
                         lp.SetPropertiesFrom(o2); e = lp;
                     }
                     var bt = db.EnsureTables().BlockTable;
-                    var owner = block ?? (BlockTableRecord)bt.Get(r.I(67) == 1 ? BlockTableRecord.PaperSpace : BlockTableRecord.ModelSpace).O;
-                    if (owner == null) { owner = new BlockTableRecord { name = r.I(67) == 1 ? BlockTableRecord.PaperSpace : BlockTableRecord.ModelSpace }; db.Register(owner, bt.ObjectId); bt.Recs.Add(owner.ObjectId); }
+                    string sn = r.I(67) == 1 ? BlockTableRecord.PaperSpace : BlockTableRecord.ModelSpace;
+                    if (block == null && !bt.Has(sn)) { var nb = new BlockTableRecord { name = sn }; db.Register(nb, bt.ObjectId); bt.Recs.Add(nb.ObjectId); }
+                    var owner = block ?? (BlockTableRecord)bt.Get(sn).O;
                     Reg(e, r, owner.ObjectId);
                     owner.Ents.Add(e.ObjectId);
-                    e.Om = OpenMode.ForRead;
-                    bool complex = e is Polyline2d || e is Polyline3d || e is BlockReference && r.I(66) == 1 || e is Polyline && r.Type == "POLYLINE";
-                    if (e is Polyline && r.Type == "POLYLINE") e.Om = OpenMode.ForWrite;
-                    parent = complex ? e : null;
+                    parent = e is Polyline2d || e is Polyline3d || e is BlockReference && r.I(66) == 1 || e is Polyline && r.Type == "POLYLINE" ? e : null;
                     continue;
                 }
                 if (section == "OBJECTS")
                 {
-                    DBObject o = NewObject(r, db, later, byHandle);
+                    DBObject o = NewObject(r, later, byHandle);
                     if (o == null) continue;
                     Reg(o, r, ObjectId.Null);
-                    o.Om = OpenMode.ForRead;
                     if (nod == null && o is DBDictionary d0) nod = d0;
                     string oh = r.S(330);
                     later.Insert(0, () => { if (byHandle.TryGetValue(oh, out var ow)) o.OwnerId = ow.ObjectId; });
@@ -556,11 +498,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (header.TryGetValue("$CLAYER", out var hc) && db.LayerTable.Has(hc.S(8))) db.Clayer = db.LayerTable.Get(hc.S(8));
             if (header.TryGetValue("$INSUNITS", out var hu)) db.Insunits = (UnitsValue)hu.I(70);
             if (header.TryGetValue("$LTSCALE", out var hl)) db.Ltscale = hl.R(40, 1);
-            if (header.TryGetValue("$INSBASE", out var hi)) db.Insbase = hi.P(10);
-            if (header.TryGetValue("$EXTMIN", out var h1)) db.Extmin = h1.P(10);
-            if (header.TryGetValue("$EXTMAX", out var h2)) db.Extmax = h2.P(10);
+            if (header.TryGetValue("$EXTMIN", out var h1) && header.TryGetValue("$EXTMAX", out var h2)) { db.Extmin = h1.P(10); db.Extmax = h2.P(10); }
+            if (db.Extmin.X > db.Extmax.X) db.UpdateExt(true);
             if (header.TryGetValue("$HANDSEED", out var hs)) db.Next = Math.Max(db.Next, Convert.ToInt64(hs.S(5), 16));
-            if (header.TryGetValue("$ACADVER", out var hv)) db.OriginalFileVersion = hv.S(1) == "AC1009" ? DwgVersion.AC1009 : DwgVersion.AC1015;
             foreach (var o in db.Objects) o.Om = OpenMode.ForRead;
         }
 
@@ -574,15 +514,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     later.Add(() => { if (byHandle.TryGetValue(h, out var d)) { o.ExtDict = d.ObjectId; d.OwnerId = o.ObjectId; } });
                 }
             int x = r.G.FindIndex(p => p.Key == 1001);
-            if (x >= 0 && !(o is SymbolTableRecord && r.S(1001) == "AcAecLayerStandard")) o.Xd = Values(r.G, x, byHandle, later, v => o.Xd = v);
-            if (o is LayerTableRecord l && x >= 0 && r.S(1001) == "AcAecLayerStandard")
+            if (x < 0) return;
+            if (o is LayerTableRecord l && r.S(1001) == "AcAecLayerStandard")
             {
                 var s = r.G.FindAll(p => p.Key == 1000);
                 if (s.Count > 1) l.Description = s[1].Value;
             }
+            else o.Xd = Values(r.G, x, byHandle, later);
         }
 
-        static SymbolTable NewTable(Database db, string name)
+        static SymbolTable NewTable(string name)
         {
             switch (name)
             {
@@ -591,9 +532,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 case "STYLE": return new TextStyleTable();
                 case "APPID": return new RegAppTable();
                 case "VPORT": return new ViewportTable();
-                case "VIEW": return new ViewTable();
-                case "DIMSTYLE": return new DimStyleTable();
-                case "UCS": return new UcsTable();
                 case "BLOCK_RECORD": return new BlockTable();
             }
             return null;
@@ -607,54 +545,28 @@ namespace Autodesk.AutoCAD.DatabaseServices
             {
                 case "LAYER":
                     var l = new LayerTableRecord { IsFrozen = (f & 1) != 0, IsLocked = (f & 4) != 0, IsOff = r.I(62, 7) < 0, linetype = r.S(6, "Continuous"), IsPlottable = r.I(290, 1) != 0 };
-                    int ci = Math.Abs(r.I(62, 7));
-                    l.color = r.Has(420) ? Color.FromRgb((byte)(r.I(420) >> 16), (byte)(r.I(420) >> 8), (byte)r.I(420)) : Color.FromColorIndex(ColorMethod.ByAci, (short)ci);
+                    l.color = r.Has(420) ? Color.FromRgb((byte)(r.I(420) >> 16), (byte)(r.I(420) >> 8), (byte)r.I(420)) : Color.FromColorIndex(ColorMethod.ByAci, (short)Math.Abs(r.I(62, 7)));
                     if (r.Has(370)) l.LineWeight = (LineWeight)r.I(370);
                     s = l; break;
                 case "LTYPE":
-                    var lt = new LinetypeTableRecord { AsciiDescription = r.S(3), PatternLength = r.R(40) };
+                    var lt = new LinetypeTableRecord { desc = r.S(3), length = r.R(40) };
                     foreach (var p in r.G) if (p.Key == 49) lt.Dashes.Add(double.Parse(p.Value, Inv));
                     s = lt; break;
-                case "STYLE":
-                    s = new TextStyleTableRecord { TextSize = r.R(40), XScale = r.R(41, 1), ObliquingAngle = r.R(50) / D, PriorSize = r.R(42, 2.5), FileName = r.S(3), BigFontFileName = r.S(4), IsShapeFile = (f & 1) != 0, IsVertical = (f & 4) != 0 };
-                    break;
+                case "STYLE": s = new TextStyleTableRecord { FileName = r.S(3) }; break;
                 case "APPID": s = new RegAppTableRecord(); break;
                 case "BLOCK_RECORD": s = new BlockTableRecord(); break;
                 case "VPORT":
                     double h = r.R(40, 100);
                     s = new ViewportTableRecord
                     {
-                        LowerLeftCorner = new Point2d(r.R(10), r.R(20)), UpperRightCorner = new Point2d(r.R(11, 1), r.R(21, 1)), CenterPoint = new Point2d(r.R(12), r.R(22)),
-                        ViewDirection = r.Has(16) ? r.P(16).GetAsVector() : Vector3d.ZAxis, Target = r.P(17), Height = h, Width = h * r.R(41, 1.5), ViewTwist = r.R(51) / D
+                        CenterPoint = new Point2d(r.R(12), r.R(22)), ViewDirection = r.Has(16) ? r.P(16).GetAsVector() : Vector3d.ZAxis,
+                        Target = r.P(17), Height = h, Width = h * r.R(41, 1.5), ViewTwist = r.R(51) / D
                     };
                     break;
-                case "VIEW":
-                    s = new ViewTableRecord { Height = r.R(40, 100), Width = r.R(41, 150), CenterPoint = new Point2d(r.R(10), r.R(20)), ViewDirection = r.Has(11) ? r.P(11).GetAsVector() : Vector3d.ZAxis, Target = r.P(12), ViewTwist = r.R(50) / D };
-                    break;
-                case "DIMSTYLE": s = new DimStyleTableRecord { Dimscale = r.R(40, 1), Dimasz = r.R(41, 2.5), Dimtxt = r.R(140, 2.5) }; break;
-                case "UCS": s = new UcsTableRecord { Origin = r.P(10), XAxis = r.Has(11) ? r.P(11).GetAsVector() : Vector3d.XAxis, YAxis = r.Has(12) ? r.P(12).GetAsVector() : Vector3d.YAxis }; break;
                 default: return null;
             }
             s.name = r.S(2);
             return s;
-        }
-
-        static void Props(Entity e, Rec r)
-        {
-            e.layer = r.S(8, "0"); e.linetype = r.S(6, "BYLAYER"); e.aci = (short)r.I(62, 256);
-            if (r.Has(420)) { int c = r.I(420); e.trueColor = Color.FromRgb((byte)(c >> 16), (byte)(c >> 8), (byte)c); }
-            if (r.Has(370)) e.lineWeight = (LineWeight)r.I(370);
-            e.ltScale = r.R(48, 1); e.visible = r.I(60) == 0;
-            if (r.Has(440)) { int t = r.I(440); e.transparency = (t & 0x02000000) != 0 ? new Transparency((byte)t) : new Transparency(TransparencyMethod.ByBlock); }
-        }
-
-        // Text groups before the first 1001 (XData also uses 10/40/... codes).
-        static Rec Own(Rec r)
-        {
-            int x = r.G.FindIndex(p => p.Key == 1001);
-            if (x < 0) return r;
-            var o = new Rec { Type = r.Type }; o.G.AddRange(r.G.GetRange(0, x));
-            return o;
         }
 
         static void TextFrom(DBText t, Rec r)
@@ -664,9 +576,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             t.align = r.Has(11) ? r.P(11) : t.pos; t.Normal = r.N();
         }
 
-        static Entity NewEntity(Rec full, Database db, List<Action> later, Dictionary<string, DBObject> byHandle)
+        static Entity NewEntity(Rec r, Database db, List<Action> later)
         {
-            var r = Own(full);
             Entity e;
             switch (r.Type)
             {
@@ -677,20 +588,18 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 case "ELLIPSE": e = new Ellipse(r.P(10), r.N(), r.P(11).GetAsVector(), r.R(40, 1), r.R(41), r.R(42, 2 * Math.PI)); break;
                 case "TEXT": var t = new DBText(); TextFrom(t, r); e = t; break;
                 case "ATTRIB":
-                    var ar = new AttributeReference(); TextFrom(ar, r); ar.Tag = r.S(2); int af = r.I(70); ar.Invisible = (af & 1) != 0; ar.IsConstant = (af & 2) != 0; e = ar; break;
+                    var ar = new AttributeReference(); TextFrom(ar, r); ar.Tag = r.S(2); ar.Invisible = (r.I(70) & 1) != 0; ar.IsConstant = (r.I(70) & 2) != 0; e = ar; break;
                 case "ATTDEF":
-                    var ad = new AttributeDefinition(); TextFrom(ad, r); ad.Tag = r.S(2); ad.Prompt = r.S(3); int df = r.I(70);
-                    ad.Invisible = (df & 1) != 0; ad.Constant = (df & 2) != 0; ad.Verifiable = (df & 4) != 0; ad.Preset = (df & 8) != 0; e = ad; break;
+                    var ad = new AttributeDefinition(); TextFrom(ad, r); ad.Tag = r.S(2); ad.Prompt = r.S(3); ad.Invisible = (r.I(70) & 1) != 0; ad.Constant = (r.I(70) & 2) != 0; e = ad; break;
                 case "MTEXT":
-                    var m = new MText { Location = r.P(10), TextHeight = r.R(40, 2.5), Width = r.R(41), Attachment = (AttachmentPoint)r.I(71, 1), Normal = r.N(), LineSpacingFactor = r.R(44, 1) };
+                    var m = new MText { loc = r.P(10), h = r.R(40, 2.5), w = r.R(41), att = r.I(71, 1), Normal = r.N(), style = r.S(7, "Standard") };
                     var sb = new StringBuilder(); foreach (var p in r.G) if (p.Key == 3) sb.Append(p.Value); sb.Append(r.S(1));
-                    m.Contents = sb.ToString();
-                    m.Rotation = r.Has(50) ? r.R(50) : r.Has(11) ? Ocs.Angle(r.P(11).GetAsVector(), m.Normal) : 0;
-                    string ms = r.S(7, "Standard"); e = m; later.Add(() => { if (((TextStyleTable)db.TextStyleTableId.O).Has(ms)) m.TextStyleId = ((TextStyleTable)db.TextStyleTableId.O)[ms]; });
-                    break;
+                    m.contents = sb.ToString();
+                    m.rot = r.Has(50) ? r.R(50) : r.Has(11) ? Ocs.Angle(r.P(11).GetAsVector(), m.Normal) : 0;
+                    e = m; break;
                 case "LWPOLYLINE":
-                    var pl = new Polyline { Normal = r.N(), Elevation = r.R(38), Thickness = r.R(39) };
-                    int f = r.I(70); double cw = r.R(43);
+                    var pl = new Polyline { Normal = r.N(), Elevation = r.R(38) };
+                    double cw = r.R(43);
                     foreach (var p in r.G)
                     {
                         if (p.Key == 10) { pl.vs.Add(new Polyline.V { P = new Point2d(double.Parse(p.Value, Inv), 0), S = cw, E = cw }); continue; }
@@ -703,14 +612,14 @@ namespace Autodesk.AutoCAD.DatabaseServices
                         else if (p.Key == 42) v.B = double.Parse(p.Value, Inv);
                         pl.vs[n - 1] = v;
                     }
-                    pl.Closed = (f & 1) != 0; pl.Plinegen = (f & 128) != 0; e = pl; break;
+                    pl.Closed = (r.I(70) & 1) != 0; pl.Plinegen = (r.I(70) & 128) != 0; e = pl; break;
                 case "POLYLINE":
                     int pf = r.I(70);
                     if ((pf & 8) != 0) e = new Polyline3d { closed = (pf & 1) != 0, PolyType = (pf & 4) == 0 ? Poly3dType.SimplePoly : r.I(75) == 5 ? Poly3dType.QuadSplinePoly : Poly3dType.CubicSplinePoly };
-                    else if ((pf & 16) != 0 || (pf & 64) != 0) return null;
+                    else if ((pf & 80) != 0) return null;
                     else e = new Polyline2d
                     {
-                        closed = (pf & 1) != 0, Elevation = r.P(10).Z, Normal = r.N(), DefaultStartWidth = r.R(40), DefaultEndWidth = r.R(41),
+                        closed = (pf & 1) != 0, Elevation = r.P(10).Z, Normal = r.N(),
                         PolyType = (pf & 2) != 0 ? Poly2dType.FitCurvePoly : (pf & 4) == 0 ? Poly2dType.SimplePoly : r.I(75) == 5 ? Poly2dType.QuadSplinePoly : Poly2dType.CubicSplinePoly
                     };
                     break;
@@ -723,43 +632,38 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 case "INSERT":
                     var br = new BlockReference(r.P(10), ObjectId.Null) { Rotation = r.R(50) / D, ScaleFactors = new Scale3d(r.R(41, 1), r.R(42, 1), r.R(43, 1)), Normal = r.N() };
                     string bn = r.S(2);
-                    later.Add(() => { if (db.BlockTable.Get(bn) is var id && !id.IsNull) br.btr = id; });
+                    later.Add(() => br.btr = db.BlockTable.Get(bn));
                     e = br; break;
                 case "HATCH":
-                    var h = new Hatch { Elevation = r.P(10).Z, Normal = r.N(), Associative = r.I(71) == 1 };
+                case "MPOLYGON":
+                    var h = r.Type == "HATCH" ? new Hatch() : new MPolygon();
+                    h.Elevation = r.P(10).Z; h.Normal = r.N(); h.Associative = r.I(71) == 1;
                     h.SetHatchPattern((HatchPatternType)r.I(76, 1), r.S(2, "SOLID"));
                     ReadLoops(h, r);
-                    h.HatchStyle = (HatchStyle)Last(r, 75); h.PatternAngle = Last(r, 52) / D; h.PatternScale = r.Has(41) ? LastR(r, 41) : 1;
                     e = h; break;
                 case "3DFACE":
                     int inv = r.I(70);
                     e = new Face(r.P(10), r.P(11), r.P(12), r.Has(13) ? r.P(13) : r.P(12), (inv & 1) == 0, (inv & 2) == 0, (inv & 4) == 0, (inv & 8) == 0); break;
-                case "SOLID": e = new Solid(r.P(10), r.P(11), r.P(12), r.Has(13) ? r.P(13) : r.P(12)) { Normal = r.N() }; break;
                 case "SPLINE":
                     var sp = new Spline { degree = r.I(71, 3), closed = (r.I(70) & 1) != 0 };
-                    var cur = new List<double>();
                     for (int i = 0; i < r.G.Count; i++)
                     {
                         var p = r.G[i];
                         if (p.Key == 40) sp.knots.Add(double.Parse(p.Value, Inv));
                         else if (p.Key == 41) sp.weights.Add(double.Parse(p.Value, Inv));
                         else if ((p.Key == 10 || p.Key == 11) && i + 2 < r.G.Count)
-                        {
-                            var q = new Point3d(double.Parse(p.Value, Inv), double.Parse(r.G[i + 1].Value, Inv), r.G[i + 2].Key == p.Key + 20 ? double.Parse(r.G[i + 2].Value, Inv) : 0);
-                            (p.Key == 10 ? sp.cps : sp.fits).Add(q);
-                        }
+                            (p.Key == 10 ? sp.cps : sp.fits).Add(new Point3d(double.Parse(p.Value, Inv), double.Parse(r.G[i + 1].Value, Inv), r.G[i + 2].Key == p.Key + 20 ? double.Parse(r.G[i + 2].Value, Inv) : 0));
                     }
                     e = sp; break;
-                case "VIEWPORT":
-                    e = new Viewport { CenterPoint = r.P(10), Width = r.R(40), Height = r.R(41), Number = r.I(69, 1), ViewCenter = new Point2d(r.R(12), r.R(22)), ViewTarget = r.P(17), ViewHeight = r.R(45, 1), TwistAngle = r.R(51) };
-                    break;
                 default: return null;
             }
-            Props(e, r);
+            e.layer = r.S(8, "0"); e.linetype = r.S(6, "BYLAYER"); e.aci = (short)r.I(62, 256);
+            if (r.Has(420)) { int c = r.I(420); e.trueColor = Color.FromRgb((byte)(c >> 16), (byte)(c >> 8), (byte)c); }
+            if (r.Has(370)) e.lineWeight = (LineWeight)r.I(370);
+            e.ltScale = r.R(48, 1); e.visible = r.I(60) == 0;
+            if (r.Has(440)) { int a = r.I(440); e.transparency = (a & 0x02000000) != 0 ? new Transparency((byte)a) : new Transparency(TransparencyMethod.ByBlock); }
             return e;
         }
-        static int Last(Rec r, int c) { int v = 0; foreach (var p in r.G) if (p.Key == c) v = int.Parse(p.Value, Inv); return v; }
-        static double LastR(Rec r, int c) { double v = 0; foreach (var p in r.G) if (p.Key == c) v = double.Parse(p.Value, Inv); return v; }
 
         // Boundary loops: polyline loops (92 with bit 2) and edge loops of lines and arcs.
         static void ReadLoops(Hatch h, Rec r)
@@ -768,52 +672,45 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (i < 0) return;
             int n = int.Parse(g[i].Value, Inv); i++;
             double Num(int k) => double.Parse(g[k].Value, Inv);
-            int Next(int c) { while (i < g.Count && g[i].Key != c) i++; return i; }
+            void Next(int c) { while (i < g.Count && g[i].Key != c) i++; }
             for (int l = 0; l < n; l++)
             {
                 Next(92); if (i >= g.Count) return;
-                var loop = new HatchLoop((HatchLoopTypes)int.Parse(g[i].Value, Inv));
-                if (((int)loop.LoopType & 2) != 0)
+                var loop = new MPolygonLoop { Type = (HatchLoopTypes)int.Parse(g[i].Value, Inv) };
+                Next(93); int count = int.Parse(g[i].Value, Inv);
+                for (int k = 0; k < count; k++)
                 {
-                    Next(93); int nv = int.Parse(g[i].Value, Inv);
-                    for (int v = 0; v < nv; v++)
+                    if (((int)loop.Type & 2) != 0)
                     {
                         Next(10); var pt = new Point2d(Num(i), Num(i + 1)); i += 2;
-                        double b = i < g.Count && g[i].Key == 42 ? Num(i) : 0;
-                        loop.Polyline.Add(new BulgeVertex(pt, b));
+                        loop.Add(new BulgeVertex(pt, i < g.Count && g[i].Key == 42 ? Num(i) : 0));
+                        continue;
                     }
-                }
-                else
-                {
-                    Next(93); int ne = int.Parse(g[i].Value, Inv);
-                    for (int k = 0; k < ne; k++)
+                    Next(72); int type = int.Parse(g[i].Value, Inv);
+                    Next(10); var a = new Point2d(Num(i), Num(i + 1));
+                    if (type == 1) loop.Add(new BulgeVertex(a, 0));
+                    else if (type == 2)
                     {
-                        Next(72); int type = int.Parse(g[i].Value, Inv);
-                        Next(10); var a = new Point2d(Num(i), Num(i + 1));
-                        if (type == 1) loop.Polyline.Add(new BulgeVertex(a, 0));
-                        else if (type == 2)
-                        {
-                            // clockwise arcs are stored mirrored: angles count clockwise
-                            double rad = Num(i + 2), st = Num(i + 3) / D, en = Num(i + 4) / D, cc = Num(i + 5) != 0 ? 1 : -1;
-                            double sw = en - st; while (sw <= 0) sw += 2 * Math.PI;
-                            loop.Polyline.Add(new BulgeVertex(new Point2d(a.X + rad * Math.Cos(cc * st), a.Y + rad * Math.Sin(cc * st)), cc * Math.Tan(sw / 4)));
-                        }
-                        i++;
+                        // clockwise arcs are stored mirrored: angles count clockwise
+                        double rad = Num(i + 2), st = Num(i + 3) / D, en = Num(i + 4) / D, cc = Num(i + 5) != 0 ? 1 : -1;
+                        double sw = en - st; while (sw <= 0) sw += 2 * Math.PI;
+                        loop.Add(new BulgeVertex(new Point2d(a.X + rad * Math.Cos(cc * st), a.Y + rad * Math.Sin(cc * st)), cc * Math.Tan(sw / 4)));
                     }
+                    i++;
                 }
                 h.loops.Add(loop);
             }
         }
 
-        static DBObject NewObject(Rec r, Database db, List<Action> later, Dictionary<string, DBObject> byHandle)
+        static DBObject NewObject(Rec r, List<Action> later, Dictionary<string, DBObject> byHandle)
         {
             switch (r.Type)
             {
                 case "DICTIONARY":
                 case "ACDBDICTIONARYWDFLT":
-                    var d = new DBDictionary { TreatElementsAsHard = r.I(280) == 1, MergeStyle = (DuplicateRecordCloning)r.I(281, 1) };
+                    var d = new DBDictionary();
                     string key = null;
-                    foreach (var p in Own(r).G)
+                    foreach (var p in r.Own().G)
                     {
                         if (p.Key == 3) key = p.Value;
                         else if ((p.Key == 350 || p.Key == 360) && key != null)
@@ -825,32 +722,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     }
                     return d;
                 case "XRECORD":
-                    var x = new Xrecord();
-                    var own = Own(r);
+                    var own = r.Own();
                     int st = own.G.FindIndex(p => p.Key == 280);
                     int from = st >= 0 ? st + 1 : own.G.FindLastIndex(p => p.Key == 100 || p.Key == 330 || p.Key == 5 || p.Key == 102) + 1;
-                    if (st >= 0) x.MergeStyle = (DuplicateRecordCloning)int.Parse(own.G[st].Value, Inv);
-                    x.data = Values(own.G, from, byHandle, later, v => x.data = v);
-                    return x;
+                    return new Xrecord { data = Values(own.G, from, byHandle, later) };
                 case "LAYOUT":
-                    var lo = new Layout();
                     var ls = r.G.FindAll(p => p.Key == 1);
-                    lo.PlotSettingsName = ls.Count > 0 ? ls[0].Value : ""; lo.LayoutName = ls.Count > 1 ? ls[1].Value : lo.PlotSettingsName; lo.TabOrder = r.I(71);
+                    var lo = new Layout { LayoutName = ls.Count > 1 ? ls[1].Value : ls.Count > 0 ? ls[0].Value : "", TabOrder = r.I(71) };
                     var bh = r.G.FindAll(p => p.Key == 330);
                     if (bh.Count > 1) { string h = bh[1].Value; later.Add(() => { if (byHandle.TryGetValue(h, out var b)) lo.Btr = b.ObjectId; }); }
                     return lo;
-                case "GROUP":
-                    var g = new Group(r.S(300), r.I(71, 1) == 1);
-                    foreach (var p in r.G) if (p.Key == 340) { string h = p.Value; later.Add(() => { if (byHandle.TryGetValue(h, out var o)) g.Append(o.ObjectId); }); }
-                    return g;
-                case "SORTENTSTABLE":
-                    var t = new DrawOrderTable();
-                    var bo = r.G.FindAll(p => p.Key == 330);
-                    if (bo.Count > 1) { string h = bo[1].Value; later.Add(() => { if (byHandle.TryGetValue(h, out var b)) t.Block = b.ObjectId; }); }
-                    foreach (var p in r.G) if (p.Key == 331) { string h = p.Value; later.Add(() => { if (byHandle.TryGetValue(h, out var o)) t.order.Add(o.ObjectId); }); }
-                    return t;
-                case "MATERIAL": return new Material { name = r.S(1), Description = r.S(2) };
-                case "VISUALSTYLE": return new DBVisualStyle { Description = r.S(2), InternalUseOnly = r.S(291) == "1" };
+                case "MATERIAL": return new Material { name = r.S(1) };
             }
             return null;
         }

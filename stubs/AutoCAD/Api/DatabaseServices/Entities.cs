@@ -37,6 +37,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public struct Extents2d
     {
         public Extents2d(Point2d min, Point2d max) { MinPoint = min; MaxPoint = max; }
+        public Extents2d(double minX, double minY, double maxX, double maxY) : this(new Point2d(minX, minY), new Point2d(maxX, maxY)) { }
         public Point2d MinPoint { get; }
         public Point2d MaxPoint { get; }
         public override string ToString() => "(" + MinPoint + "," + MaxPoint + ")";
@@ -340,15 +341,15 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
         public override void TransformBy(Matrix3d m)
         {
-            W(); var nn = Normal.TransformBy(m).GetNormal();
+            W(); var nn = Normal.TransformBy(m).GetNormal(); double z = Ocs.ToOcs(Ocs.ToWcs(Point2d.Origin, Elevation, Normal).TransformBy(m), nn).Z;
             foreach (var l in loops)
                 for (int i = 0; i < l.Count; i++)
                 {
                     var q = Ocs.ToOcs(Ocs.ToWcs(l[i].Vertex, Elevation, Normal).TransformBy(m), nn);
                     l[i] = new BulgeVertex(q.To2d(), Ocs.Mirrors(m) ? -l[i].Bulge : l[i].Bulge);
+                    z = q.Z;
                 }
-            if (loops.Count > 0 && loops[0].Count > 0) Elevation = Ocs.ToOcs(Ocs.ToWcs(loops[0][0].Vertex, Elevation, nn), nn).Z;
-            Normal = nn;
+            Elevation = z; Normal = nn;
         }
         public override DBObject Clone()
         {
@@ -424,14 +425,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public override void TransformBy(Matrix3d m) { W(); CenterPoint = CenterPoint.TransformBy(m); }
     }
 
-    // Only its measured points are kept (004 hands it on as a geometry source).
+    // Only a type here: 004 hands dimensions on as a geometry source.
     public class AlignedDimension : Entity
     {
         internal override string DxfName => "DIMENSION";
-        public Point3d XLine1Point { get; set; }
-        public Point3d XLine2Point { get; set; }
-        public Point3d DimLinePoint { get; set; }
-        public override Extents3d GeometricExtents { get { var e = new Extents3d(XLine1Point, XLine1Point); e.AddPoint(XLine2Point); e.AddPoint(DimLinePoint); return e; } }
-        public override void TransformBy(Matrix3d m) { W(); XLine1Point = XLine1Point.TransformBy(m); XLine2Point = XLine2Point.TransformBy(m); DimLinePoint = DimLinePoint.TransformBy(m); }
     }
 }

@@ -15,7 +15,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             else if (extend && e is Arc a) r.AddRange(new Circle(a.Center, a.Normal, a.Radius).Segs());
             else if (e is Curve c) r.AddRange(c.Segs());
             else if (e is Region g) r.AddRange(g.Loop.Segs());
-            else if (e is BlockReference || e is Solid || e is Face)
+            else if (e is BlockReference || e is Face)
             {
                 var parts = new DBObjectCollection();
                 e.Explode(parts);

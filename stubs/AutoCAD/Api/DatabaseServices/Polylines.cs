@@ -26,11 +26,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public override bool Closed { get => closed; set { W(); closed = value; } }
         public double Elevation { get => elev; set { W(); elev = value; } }
         public Vector3d Normal { get => n; set { W(); n = value.GetNormal(); } }
-        public double Thickness { get; set; }
         public bool Plinegen { get; set; }
         public bool HasBulges => vs.Exists(v => v.B != 0);
-        public bool HasWidth => vs.Exists(v => v.S != 0 || v.E != 0);
-        public bool IsOnlyLines => !HasBulges;
         public double Length => GetDistanceAtParameter(EndParam);
         public double ConstantWidth
         {
@@ -43,16 +40,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
             W(); if (index < 0 || index > vs.Count) throw new Autodesk.AutoCAD.Runtime.Exception(ErrorStatus.InvalidIndex);
             vs.Insert(index, new V { P = pt, B = bulge, S = startWidth, E = endWidth });
         }
-        public void RemoveVertexAt(int index) { W(); At(index); vs.RemoveAt(index); }
+        internal void RemoveVertexAt(int index) => vs.RemoveAt(index);
         public Point2d GetPoint2dAt(int i) => At(i).P;
         public Point3d GetPoint3dAt(int i) => Ocs.ToWcs(At(i).P, elev, n);
-        public void SetPointAt(int i, Point2d p) { W(); var v = At(i); v.P = p; vs[i] = v; }
         public double GetBulgeAt(int i) => At(i).B;
-        public void SetBulgeAt(int i, double b) { W(); var v = At(i); v.B = b; vs[i] = v; }
-        public double GetStartWidthAt(int i) => At(i).S;
-        public double GetEndWidthAt(int i) => At(i).E;
-        public void SetStartWidthAt(int i, double w) { W(); var v = At(i); v.S = w; vs[i] = v; }
-        public void SetEndWidthAt(int i, double w) { W(); var v = At(i); v.E = w; vs[i] = v; }
         public SegmentType GetSegmentType(int i)
         {
             if (vs.Count == 0) return SegmentType.Empty;
@@ -64,18 +55,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return vs[i].B == 0 ? SegmentType.Line : SegmentType.Arc;
         }
         Seg SegOf(int i) { var s = Segs(); return i >= 0 && i < s.Count ? s[i] : throw new Autodesk.AutoCAD.Runtime.Exception(ErrorStatus.InvalidIndex); }
-        public LineSegment3d GetLineSegmentAt(int i) { var g = SegOf(i); return new LineSegment3d(g.A, g.B); }
-        public CircularArc3d GetArcSegmentAt(int i) { var g = SegOf(i); return new CircularArc3d(g.A, g.At(0.5), g.B); }
         public LineSegment2d GetLineSegment2dAt(int i) => new LineSegment2d(At(i).P, vs[(i + 1) % vs.Count].P);
         public CircularArc2d GetArcSegment2dAt(int i)
         {
             var g = SegOf(i);
             return new CircularArc2d(At(i).P, Ocs.ToOcs(g.At(0.5), n).To2d(), vs[(i + 1) % vs.Count].P);
-        }
-        public bool OnSegmentAt(int i, Point2d p, double allowance)
-        {
-            var g = SegOf(i); var q = Ocs.ToWcs(p, elev, n);
-            return g.At(g.Closest(q, false)).DistanceTo(q) <= Math.Max(allowance, 1e-9);
         }
         internal override List<Seg> Segs()
         {
@@ -106,16 +90,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             for (int i = 0; i < p.vs.Count && i < vs.Count; i++) { var v = p.vs[i]; v.S = vs[i].S; v.E = vs[i].E; p.vs[i] = v; }
             return p;
         }
-        public void ConvertFrom(Entity e, bool transferId)
-        {
-            W(); vs.Clear();
-            if (e is Polyline2d p)
-            {
-                n = p.Normal; elev = p.Elevation; closed = p.Closed;
-                foreach (var v in p.Live()) vs.Add(new V { P = new Point2d(v.Position.X, v.Position.Y), B = v.Bulge, S = v.StartWidth, E = v.EndWidth });
-                SetPropertiesFrom(p);
-            }
-        }
     }
 
     public class Vertex2d : Entity
@@ -128,12 +102,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal override string DxfName => "VERTEX";
         public Point3d Position { get => pos; set { W(); pos = value; } }
         public double Bulge { get => bulge; set { W(); bulge = value; } }
-        public double StartWidth { get => sw; set { W(); sw = value; } }
-        public double EndWidth { get => ew; set { W(); ew = value; } }
-        public double Tangent { get => tangent; set { W(); tangent = value; } }
-        public bool TangentUsed { get; set; }
         public Vertex2dType VertexType => type;
-        public int VertexIdentifier { get; set; }
         public override void TransformBy(Matrix3d m) { W(); pos = pos.TransformBy(m); }
     }
 
@@ -156,12 +125,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal bool closed;
         public override bool Closed { get => closed; set { W(); closed = value; } }
         internal List<TV> Live() => Verts.FindAll(v => !v.IsErased);
-        public ObjectId AppendVertex(TV v) { W(); Verts.Add(v); if (Db != null) Db.Register(v, ObjectId); v.SetPropertiesFrom(this); return v.ObjectId; }
-        public ObjectId InsertVertexAt(TV before, TV v)
-        {
-            W(); int i = before == null ? 0 : Verts.IndexOf(before) + 1;
-            Verts.Insert(i, v); if (Db != null) Db.Register(v, ObjectId); v.SetPropertiesFrom(this); return v.ObjectId;
-        }
         public IEnumerator GetEnumerator() { foreach (var v in Live()) yield return v.ObjectId; }
         internal override void OnRegistered() { foreach (var v in Verts) if (v.Db == null) { Db.Register(v, ObjectId); v.Om = Om; } }
         public override DBObject Clone()
@@ -172,7 +135,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
         public override void TransformBy(Matrix3d m) { W(); foreach (var v in Verts) { var k = v.Om; v.Om = OpenMode.ForWrite; v.TransformBy(m); v.Om = k; } }
         public override void Erase(bool erasing) { base.Erase(erasing); foreach (var v in Verts) v.IsErased = erasing; }
-        public void Straighten() { }
         public double Length => GetDistanceAtParameter(EndParam);
         internal override double Param1 => Segs().Count;
     }
@@ -192,11 +154,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Poly2dType PolyType { get => type; set { W(); type = value; } }
         public double Elevation { get => elev; set { W(); elev = value; } }
         public Vector3d Normal { get => n; set { W(); n = value.GetNormal(); } }
-        public double Thickness { get; set; }
-        public double DefaultStartWidth { get; set; }
-        public double DefaultEndWidth { get; set; }
-        public bool LinetypeGenerationOn { get; set; }
-        public void ConvertToPolyType(Poly2dType t) { W(); type = t; }
         internal override List<Seg> Segs()
         {
             var v = Live().FindAll(x => x.type != Vertex2dType.SplineControlVertex);
@@ -231,7 +188,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal override string ClassName => "AcDb3dPolyline";
         internal override string DxfName => "POLYLINE";
         public Poly3dType PolyType { get => type; set { W(); type = value; } }
-        public void ConvertToPolyType(Poly3dType t) { W(); type = t; }
         internal override List<Seg> Segs()
         {
             var v = Live().FindAll(x => x.type != Vertex3dType.ControlVertex);
@@ -242,7 +198,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    // Basic spline: a B-spline from control points and knots, or a chain through fit points, drawn as fine line pieces.
+    // Basic spline: the chain through its fit points, or else through its control points (no NURBS evaluation).
     public class Spline : Curve
     {
         internal List<Point3d> cps = new List<Point3d>(), fits = new List<Point3d>();
@@ -250,46 +206,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal int degree = 3; internal bool closed;
         public Spline() { }
         public Spline(Point3dCollection fitPoints, int order, double fitTolerance) { fits.AddRange(fitPoints); degree = Math.Max(1, order - 1); }
-        public Spline(Point3dCollection fitPoints, Vector3d startTangent, Vector3d endTangent, int order, double fitTolerance) : this(fitPoints, order, fitTolerance) { }
-        public Spline(int degree, bool rational, bool closed, bool periodic, Point3dCollection controlPoints, DoubleCollection knots, DoubleCollection weights, double controlPointTolerance, double knotTolerance)
-        {
-            this.degree = degree; this.closed = closed; cps.AddRange(controlPoints); this.knots.AddRange(knots);
-            if (weights != null) this.weights.AddRange(weights);
-        }
-        public int Degree => degree;
         public override bool Closed => closed || (fits.Count > 2 && fits[0] == fits[fits.Count - 1]);
-        public int NumControlPoints => cps.Count > 0 ? cps.Count : fits.Count;
+        public int NumControlPoints => cps.Count;
         public int NumFitPoints => fits.Count;
-        public bool HasFitData => fits.Count > 0;
-        public Point3d GetControlPointAt(int i) => cps.Count > 0 ? cps[i] : fits[i];
-        public void SetControlPointAt(int i, Point3d p) { W(); cps[i] = p; }
-        public Point3d GetFitPointAt(int i) => fits[i];
-        public double GetWeightAt(int i) => i < weights.Count ? weights[i] : 1;
-        Point3d Eval(double u)
-        {
-            int p = degree, k = p;
-            while (k < cps.Count - 1 && u >= knots[k + 1]) k++;
-            var d = new Point3d[p + 1]; var w = new double[p + 1];
-            for (int j = 0; j <= p; j++) { w[j] = GetWeightAt(k - p + j); d[j] = cps[k - p + j] * w[j]; }
-            for (int r = 1; r <= p; r++)
-                for (int j = p; j >= r; j--)
-                {
-                    int i = k - p + j; double den = knots[i + p - r + 1] - knots[i];
-                    double a = den == 0 ? 0 : (u - knots[i]) / den;
-                    d[j] = d[j - 1] * (1 - a) + (d[j] * a).GetAsVector(); w[j] = w[j - 1] * (1 - a) + w[j] * a;
-                }
-            return d[p] / w[p];
-        }
-        internal override double Param0 => cps.Count > degree && knots.Count >= cps.Count + degree + 1 ? knots[degree] : 0;
         internal override List<Seg> Segs()
         {
-            var s = new List<Seg>();
-            if (cps.Count > degree && knots.Count >= cps.Count + degree + 1)
-            {
-                double u0 = knots[degree], u1 = knots[cps.Count]; int k = 16 * (cps.Count - degree);
-                for (int i = 0; i < k; i++) { double a = u0 + (u1 - u0) * i / k, b = u0 + (u1 - u0) * (i + 1) / k; s.Add(new Seg(Eval(a), Eval(b), 0, Vector3d.ZAxis, a, b)); }
-            }
-            else for (int i = 0; i + 1 < fits.Count; i++) s.Add(new Seg(fits[i], fits[i + 1], 0, Vector3d.ZAxis, i, i + 1));
+            var p = fits.Count > 1 ? fits : cps; var s = new List<Seg>();
+            for (int i = 0; i + 1 < p.Count; i++) s.Add(new Seg(p[i], p[i + 1], 0, Vector3d.ZAxis, i, i + 1));
             return s;
         }
         public override void TransformBy(Matrix3d m)

@@ -122,7 +122,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public LineWeight LineWeight { get; set; } = LineWeight.ByLineWeightDefault;
         public Transparency Transparency { get; set; }
         public ObjectId MaterialId { get; set; }
+        public string PlotStyleName { get; set; } = "Normal";
         internal string linetype = "Continuous";
+        public ObjectId LinetypeObjectId
+        {
+            get => Db?.LinetypeTable.Get(linetype) ?? ObjectId.Null;
+            set { W(); linetype = ((LinetypeTableRecord)value.O).Name; }
+        }
     }
 
     // Linetypes and text styles keep what DXF in read, to write it out again.

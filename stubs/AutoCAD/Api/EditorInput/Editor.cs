@@ -221,7 +221,7 @@ namespace Autodesk.AutoCAD.EditorInput
                     case "WP": case "CP": if (pts.Count > 2) got = Select(Poly(pts), op == "CP", false, filter); break;
                     case "F": if (pts.Count > 1) got = Select(Poly(pts), true, true, filter); break;
                     default:
-                        var hs = tk.Select(ByHandle).Where(i => !i.IsNull).ToArray();
+                        var hs = tk.Select(ByHandle).Where(i => !i.IsNull && (!o.RejectObjectsFromNonCurrentSpace || Space(false).Contains(i))).ToArray();
                         if (hs.Length < tk.Length) WriteMessage("\n" + (tk.Length - hs.Length) + " not found");
                         got = Filter(hs, filter, SelectionMethod.PickPoint, false);
                         break;

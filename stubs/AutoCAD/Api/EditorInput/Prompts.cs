@@ -83,6 +83,8 @@ namespace Autodesk.AutoCAD.EditorInput
     public class PromptIntegerOptions : PromptNumericalOptions
     {
         public PromptIntegerOptions(string message) : base(message) { }
+        public PromptIntegerOptions(string message, int defaultValue, int lowerLimit, int upperLimit) : base(message)
+        { DefaultValue = defaultValue; UseDefaultValue = true; LowerLimit = lowerLimit; UpperLimit = upperLimit; }
         public int DefaultValue { get; set; }
         public int LowerLimit { get; set; } = int.MinValue;
         public int UpperLimit { get; set; } = int.MaxValue;
@@ -97,6 +99,7 @@ namespace Autodesk.AutoCAD.EditorInput
     public class PromptPointOptions : PromptOptions
     {
         public PromptPointOptions(string message) : base(message) { }
+        public PromptPointOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords) { SetMessageAndKeywords(messageAndKeywords, globalKeywords); }
         public bool AllowNone { get; set; }
         public Point3d BasePoint { get; set; }
         public bool UseBasePoint { get; set; }
@@ -128,6 +131,7 @@ namespace Autodesk.AutoCAD.EditorInput
         public bool AllowDuplicates { get; set; }
         public bool AllowSubSelections { get; set; }
         public bool RejectObjectsOnLockedLayers { get; set; }
+        public bool RejectObjectsFromNonCurrentSpace { get; set; }
     }
 
     public class PromptResult

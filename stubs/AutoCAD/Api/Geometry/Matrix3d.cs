@@ -1,4 +1,4 @@
-// Stand-in for the AutoCAD .NET API (AcDbMgd, Geometry): 4x4 transformation matrices (3D) and 3x3 (2D).
+// Stand-in for the AutoCAD .NET API (AcDbMgd, Geometry): 4x4 transformation matrix with real transforms and inverse.
 using System;
 
 namespace Autodesk.AutoCAD.Geometry

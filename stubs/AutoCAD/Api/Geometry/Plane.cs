@@ -12,12 +12,6 @@ namespace Autodesk.AutoCAD.Geometry
         public Plane(Point3d origin, Vector3d normal) { Set(origin, normal); }
         public Plane(Point3d origin, Vector3d uAxis, Vector3d vAxis) { Set(origin, uAxis, vAxis); }
         public Plane(Point3d p1, Point3d p2, Point3d p3) { Set(p1, p2 - p1, p3 - p1); }
-        public Plane(double a, double b, double c, double d)
-        {
-            var n = new Vector3d(a, b, c);
-            double l = n.LengthSqrd;
-            Set(Point3d.Origin - n * (d / l), n);
-        }
 
         public void Set(Point3d origin, Vector3d normal)
         {

@@ -22,8 +22,6 @@ namespace Autodesk.AutoCAD.Geometry
             return new Point2d(center.X + dx * c - dy * s, center.Y + dx * s + dy * c);
         }
         public Point3d Convert3d(Plane plane) => plane.PointOnPlaneAt(this);
-        public Point2d Polar(double angle, double distance) => new Point2d(X + distance * Math.Cos(angle), Y + distance * Math.Sin(angle));
-        public Point3d To3d(double z = 0) => new Point3d(X, Y, z);
         public bool IsEqualTo(Point2d p) => IsEqualTo(p, Tolerance.Global);
         public bool IsEqualTo(Point2d p, Tolerance t) => GetDistanceTo(p) <= t.EqualPoint;
         public double[] ToArray() => new[] { X, Y };

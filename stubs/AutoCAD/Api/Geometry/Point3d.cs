@@ -21,8 +21,6 @@ namespace Autodesk.AutoCAD.Geometry
         public Point3d Subtract(Vector3d v) => this - v;
         public Point3d TransformBy(Matrix3d m) => m * this;
         public Point3d RotateBy(double angle, Vector3d axis, Point3d center) => Matrix3d.Rotation(angle, axis, center) * this;
-        public Point3d Polar(double angle, double distance) => new Point3d(X + distance * Math.Cos(angle), Y + distance * Math.Sin(angle), Z);
-        public Point2d To2d() => new Point2d(X, Y);
         public Point2d Convert2d(Plane plane)
         {
             plane.GetCoordinateSystem(out Point3d o, out Vector3d u, out Vector3d w);

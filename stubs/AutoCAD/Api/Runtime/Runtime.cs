@@ -48,7 +48,7 @@ namespace Autodesk.AutoCAD.Runtime
 
     public enum ErrorStatus
     {
-        OK = 0, NotImplementedYet, InvalidInput, InvalidKey, KeyNotFound, DuplicateKey, DuplicateRecordName, NotOpenForWrite,
+        OK = 0, NotImplementedYet, InvalidInput, InvalidKey, KeyNotFound, RegappIdNotFound, DuplicateKey, DuplicateRecordName, NotOpenForWrite,
         WasErased, NullObjectId, NoActiveTransactions, NotApplicable, WrongDatabase, InvalidIndex, NotInDatabase, InvalidDxfCode,
         BadDxfSequence, WrongObjectType, AlreadyInDb, InvalidLayer, EndOfFile, InvalidExtents, DwgNeedsRecovery, FileAccessErr,
         FileNotFound, NullPtr, OutOfRange, InvalidContext, UserBreak, NotInitializedYet, PointNotOnEntity, NoIntersections,

@@ -1,0 +1,135 @@
+// Stand-in for the SelraTix DB server COM object ("SelraTix.DBServer.Application", reached late-bound through
+// InvokeMember; found by Microsoft.VisualBasic.Interaction.CreateObject through its ProgId): it opens dBase III/IV
+// and FoxPro .dbf tables (memo texts from the .fpt beside them) read-only and walks them as a record cursor.
+// Only the members the SC dialogs call. Deleted records are skipped (SET DELETED ON); no index files are read, so
+// seek looks for the key in the character fields. COM names are case-insensitive: where the callers spell a member
+// differently, both spellings are here.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace SelraTix.DBServer
+{
+    [ProgId("SelraTix.DBServer.Application")]
+    [ComVisible(true)]
+    public class Application
+    {
+        public DBTable OpenDB(string file) => new DBTable(file);
+    }
+
+    [ComVisible(true)]
+    public class DBTable
+    {
+        static readonly Encoding Ansi = Encoding.GetEncoding(1252);
+        readonly byte[] dbf, fpt;
+        readonly string[] names;
+        readonly char[] types;
+        readonly int[] offs, lens;
+        readonly int count, start, size;
+        int rec;
+
+        public DBTable(string file)
+        {
+            dbf = File.ReadAllBytes(file);
+            string memo = Path.ChangeExtension(file, ".FPT");
+            if (File.Exists(memo)) fpt = File.ReadAllBytes(memo);
+            count = BitConverter.ToInt32(dbf, 4);
+            start = BitConverter.ToInt16(dbf, 8);
+            size = BitConverter.ToInt16(dbf, 10);
+            int n = 0;
+            while (dbf[32 + n * 32] != 0x0D) n++;
+            names = new string[n]; types = new char[n]; offs = new int[n]; lens = new int[n];
+            for (int i = 0, o = 1; i < n; o += lens[i++])
+            {
+                int p = 32 + i * 32;
+                names[i] = Encoding.ASCII.GetString(dbf, p, 11).TrimEnd('\0', ' ');
+                types[i] = (char)dbf[p + 11];
+                offs[i] = o;
+                lens[i] = dbf[p + 16];
+            }
+            GoTop();
+        }
+
+        public bool EOF => rec >= count;
+        public bool EoF => EOF;
+        public bool eof => EOF;
+        public int Reccount => count;
+        public int FCount => names.Length;
+
+        public void GoTop() { rec = -1; Skip(); }
+        public void Skip() => skip(1);
+        public void skip(int n)
+        {
+            for (; n > 0 && rec < count; n--)
+                do rec++; while (rec < count && dbf[start + rec * size] == '*');
+        }
+
+        public bool seek(string key)
+        {
+            for (GoTop(); !EOF; Skip())
+                for (int i = 0; i < names.Length; i++)
+                    if (types[i] == 'C' && Raw(i).TrimEnd() == key) return true;
+            return false;
+        }
+
+        public int FieldPos(string name) => Array.FindIndex(names, f => string.Equals(f, name, StringComparison.OrdinalIgnoreCase)) + 1;
+
+        // 1 = name, 2 = type of the 1-based field.
+        public string FieldInfo(int kind, int field) => kind == 1 ? names[field - 1] : kind == 2 ? types[field - 1].ToString() : throw new ArgumentException("FieldInfo " + kind);
+
+        // The value as dBase types it: text (padded), number, logic, date (DBNull when empty) or memo text.
+        public object FieldGet(string name)
+        {
+            int i = Index(name);
+            string s = Raw(i);
+            switch (types[i])
+            {
+                case 'N': case 'F': return s.Trim() == "" ? 0L : s.Contains(".") ? (object)double.Parse(s, CultureInfo.InvariantCulture) : long.Parse(s);
+                case 'L': return "TtYy".Contains(s[0]);
+                case 'D': return s.Trim() == "" ? DBNull.Value : (object)DateTime.ParseExact(s, "yyyyMMdd", CultureInfo.InvariantCulture);
+                case 'M': return Memo(i);
+                default: return s;
+            }
+        }
+
+        // The value as text: numbers as stored (trimmed), dates as dd.MM.yyyy, logic as T/F, memos as their text.
+        public string FieldGetEx(string name)
+        {
+            object v = FieldGet(name);
+            int i = Index(name);
+            return types[i] == 'N' || types[i] == 'F' ? Raw(i).Trim() : v is DateTime d ? d.ToString("dd.MM.yyyy") : v is bool b ? (b ? "T" : "F") : v.ToString();
+        }
+
+        // COPY TO <file> DELIMITED WITH <delim>: one line per record, fields comma-separated, text trimmed and in
+        // delimiters, numbers trimmed, logic T/F, dates yyyyMMdd, memo fields left out.
+        public bool CopyDelimited(string file, string delim)
+        {
+            using (var w = new StreamWriter(file, false, Encoding.Default))
+                for (GoTop(); !EOF; Skip())
+                    w.WriteLine(string.Join(",", Enumerable.Range(0, names.Length).Where(i => types[i] != 'M').Select(i =>
+                        types[i] == 'C' ? delim + Raw(i).TrimEnd() + delim : types[i] == 'L' ? FieldGetEx(names[i]) : Raw(i).Trim())));
+            GoTop();
+            return true;
+        }
+
+        public void Close() { rec = count; }
+
+        int Index(string name) => FieldPos(name) - 1 is int i && i >= 0 ? i : throw new ArgumentException("Feld " + name + " nicht gefunden");
+
+        string Raw(int i) => EOF ? new string(' ', lens[i]) : Ansi.GetString(dbf, start + rec * size + offs[i], lens[i]);
+
+        // FoxPro memo: the field holds the block number (10 digits, or 4 bytes in Visual FoxPro); the block starts
+        // with type and length (big-endian) before the text.
+        string Memo(int i)
+        {
+            int p = start + rec * size + offs[i];
+            int blk = lens[i] == 4 ? BitConverter.ToInt32(dbf, p) : int.TryParse(Raw(i).Trim(), out int b) ? b : 0;
+            if (blk == 0 || fpt == null || EOF) return "";
+            int at = blk * (fpt[6] << 8 | fpt[7]);
+            return Ansi.GetString(fpt, at + 8, fpt[at + 4] << 24 | fpt[at + 5] << 16 | fpt[at + 6] << 8 | fpt[at + 7]);
+        }
+    }
+}
