@@ -26,8 +26,6 @@ namespace Tests
         public SCDialogsBalancesTests() => Application.ThreadException += Caught;
         void Caught(object s, ThreadExceptionEventArgs e) => thrown = thrown ?? e.Exception;
 
-        static T C<T>(object o, string n) => (T)o.GetType().GetField(n, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        static void M(object o, string n) => o.GetType().GetMethod(n, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[2]);
         static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
         static double Sum(DataGridView g, int col) => g.Rows.Cast<DataGridViewRow>().Sum(r => Convert.ToDouble(r.Cells[col].Value));
         static string N(double v) => v.ToString("N");
@@ -73,7 +71,7 @@ namespace Tests
         {
             using (var d = new dlgBalance("1", "1", true))
             {
-                var g = C<DataGridView>(d, grid);
+                var g = F<DataGridView>(d, grid);
                 Assert.Equal(rows, g.Rows.Count);
                 Assert.Equal(total, Sum(g, 2));
             }
@@ -84,7 +82,7 @@ namespace Tests
         {
             using (var d = new dlgBalance("1", "1", true))
             {
-                TreeNode root = C<TreeView>(d, "treeViewScheme").Nodes[0], bau = root.Nodes[0].Nodes[0];
+                TreeNode root = F<TreeView>(d, "treeViewScheme").Nodes[0], bau = root.Nodes[0].Nodes[0];
                 Assert.StartsWith("Flächenbilanz Bebauungsplan (" + N(35000) + "m²)", root.Text);
                 Assert.Equal("Bauflächen (" + N(27000) + "m²)", bau.Text);
                 Assert.Equal("Allgemeines Wohngebiet (WA) (" + N(20800) + "m²)|Mischgebiet (MI) (" + N(6200) + "m²)", string.Join("|", bau.Nodes.Cast<TreeNode>().Select(n => n.Text)));
@@ -97,7 +95,7 @@ namespace Tests
             Reg(Registry.ClassesRoot, "Excel.Application", @"\CurVer", "", "Excel.Application.16");
             using (var d = new dlgBalance("1", "1", true))
             {
-                Assert.Equal("Excel 2016", C<Button>(d, "buttonExcel").Text);
+                Assert.Equal("Excel 2016", F<Button>(d, "buttonExcel").Text);
                 M(d, "buttonExcel_Click");
                 Form xl = Application.OpenForms.Cast<Form>().Single(f => f.Text.StartsWith("Microsoft Excel - SCBilanz"));
                 Workbook(Path.Combine(Path.GetTempPath(), xl.Text.Substring(18)));
@@ -114,7 +112,7 @@ namespace Tests
             Reg(Registry.ClassesRoot, @"WOW6432Node\CLSID\{SCDTEST}", @"\LocalServer32", "", exe + " -nologo");
             using (var d = new dlgBalance("1", "1", true))
             {
-                Assert.Equal("OpenOffice", C<Button>(d, "buttonOpenOffice").Text);
+                Assert.Equal("OpenOffice", F<Button>(d, "buttonOpenOffice").Text);
                 M(d, "buttonOpenOffice_Click");
                 for (int i = 0; i < 100 && !File.Exists(args); i++) Thread.Sleep(100);
                 Workbook(File.ReadAllText(args).Trim());
@@ -129,9 +127,9 @@ namespace Tests
         {
             using (var d = new dlgBalance("1", "1", true))
             {
-                C<TabControl>(d, "tabControlBalance").SelectedIndex = tab;
+                F<TabControl>(d, "tabControlBalance").SelectedIndex = tab;
                 M(d, "buttonPrint_Click");
-                var v = C<ReportViewer>(Application.OpenForms.OfType<dlgBalancePrint>().Single(), "reportViewerBalance");
+                var v = F<ReportViewer>(Application.OpenForms.OfType<dlgBalancePrint>().Single(), "reportViewerBalance");
                 Assert.Equal(Path.Combine(DBK, report), v.LocalReport.ReportPath);
                 Assert.Equal(total, Sum(v.Controls.OfType<DataGridView>().Single(), col), 6);
             }
@@ -145,10 +143,10 @@ namespace Tests
             using (var d = new dlgBalanceDefintion(new ToolStripProgressBar()))
             {
                 d.Show();
-                TreeView tv = C<TreeView>(d, "treeViewBalance");
-                ListView lv = C<ListView>(d, "listViewObjectProfile");
+                TreeView tv = F<TreeView>(d, "treeViewBalance");
+                ListView lv = F<ListView>(d, "listViewObjectProfile");
                 M(d, "buttonNew_Click");
-                C<ComboBox>(d, "comboBoxObjectProfile").SelectedIndex = 0;
+                F<ComboBox>(d, "comboBoxObjectProfile").SelectedIndex = 0;
                 Assert.Equal(4, lv.Items.Count); // every area of the profile, also those the first scheme uses
                 tv.SelectedNode = tv.Nodes[0];
                 M(d, "neueGruppeToolStripMenuItem_Click");
@@ -206,9 +204,9 @@ namespace Tests
             using (var d = new dlgMigrate("18"))
             {
                 d.Show();
-                foreach (TreeNode n in C<TreeView>(d, "treeViewData").Nodes.Find("OBJEKTPROFIL", true)) n.Checked = (string)n.Tag == "OLDPROFILE1";
+                foreach (TreeNode n in F<TreeView>(d, "treeViewData").Nodes.Find("OBJEKTPROFIL", true)) n.Checked = (string)n.Tag == "OLDPROFILE1";
                 M(d, "buttonOK_Click");
-                for (int i = 0; i < 600 && !C<Button>(d, "buttonCancel").Enabled; i++) { Application.DoEvents(); Thread.Sleep(50); }
+                for (int i = 0; i < 600 && !F<Button>(d, "buttonCancel").Enabled; i++) { Application.DoEvents(); Thread.Sleep(50); }
                 Assert.Equal(new[] { "Datenmigration|Ich habe die Datenmigration beendet." }, b.Seen);
             }
             Assert.Equal("2", SCStd.GetUserSettingAsString("DIALOG", "EXTRAS_TAB"));
@@ -218,7 +216,7 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(Dir, "USR", "ALT.DWG")));
             Assert.True(File.Exists(Path.Combine(Dir, "GFK", "PREVIEWS", "OLDPROFILE1", "0100010010.DWG")));
             using (var d = new dlgMigrate("18")) // what was migrated starts unchecked, its note as tag
-                Assert.StartsWith("migriert am", (string)C<TreeView>(d, "treeViewData").Nodes.Find("BENUTZEREINSTELLUNGEN", true).Single(n => !n.Checked).Tag);
+                Assert.StartsWith("migriert am", (string)F<TreeView>(d, "treeViewData").Nodes.Find("BENUTZEREINSTELLUNGEN", true).Single(n => !n.Checked).Tag);
         }
 
         [Fact]
@@ -230,20 +228,20 @@ namespace Tests
             {
                 d.Show();
                 d.TextboxUserName.Text = "Petra Planer";
-                C<HPTextbox>(d, "TextboxProjectDirectory").Text = proj;
-                C<CheckBox>(d, "checkBoxSignothek").Checked = true;
-                C<DataGridView>(d, "dataGridViewFolderNames").Rows[1].Cells[1].Value = "Pläne";
-                var p = C<ctrlProxySettings>(d, "ctrlProxySettings");
+                F<HPTextbox>(d, "TextboxProjectDirectory").Text = proj;
+                F<CheckBox>(d, "checkBoxSignothek").Checked = true;
+                F<DataGridView>(d, "dataGridViewFolderNames").Rows[1].Cells[1].Value = "Pläne";
+                var p = F<ctrlProxySettings>(d, "ctrlProxySettings");
                 p.ProxyChecked = true; p.ProxyName = "proxy.example.org"; p.ProxyPort = "8080"; p.ProxyPassword = "geheim";
-                C<Button>(d, "buttonOK").PerformClick();
+                F<Button>(d, "buttonOK").PerformClick();
             }
             Assert.Equal(proj + Path.DirectorySeparatorChar, SCStd.GetProjectDBDir());
             Assert.Equal("Pläne", SCStd.GetTabPageNames()[1]);
             Assert.Equal("1", Registry.CurrentUser.OpenSubKey(key + @"\Extras").GetValue("CallSignothekAtStart"));
             using (var d = new dlgExtras())
             {
-                var p = C<ctrlProxySettings>(d, "ctrlProxySettings");
-                Assert.Equal("Petra Planer|True|proxy.example.org|8080|geheim", d.TextboxUserName.Text + "|" + C<CheckBox>(d, "checkBoxSignothek").Checked + "|" + p.ProxyName + "|" + p.ProxyPort + "|" + p.ProxyPassword);
+                var p = F<ctrlProxySettings>(d, "ctrlProxySettings");
+                Assert.Equal("Petra Planer|True|proxy.example.org|8080|geheim", d.TextboxUserName.Text + "|" + F<CheckBox>(d, "checkBoxSignothek").Checked + "|" + p.ProxyName + "|" + p.ProxyPort + "|" + p.ProxyPassword);
             }
         }
 
@@ -252,21 +250,21 @@ namespace Tests
         {
             using (var a = new dlgProxySettings(true))
             {
-                var p = C<ctrlProxySettings>(a, "ctrlProxySettings");
-                var save = C<Button>(a, "buttonSave");
+                var p = F<ctrlProxySettings>(a, "ctrlProxySettings");
+                var save = F<Button>(a, "buttonSave");
                 p.ProxyChecked = true;
                 Assert.False(save.Enabled); // a proxy needs name and port
                 p.ProxyName = "proxy.example.org"; p.ProxyPort = "3128"; p.ProxyPassword = "geheim";
                 Assert.True(save.Enabled);
                 p.DefaultProxyChecked = true;
-                Assert.False(C<HPTextbox>(p, "hpTextboxProxyName").Enabled); // the system's proxy needs no name
+                Assert.False(F<HPTextbox>(p, "hpTextboxProxyName").Enabled); // the system's proxy needs no name
                 p.DefaultProxyChecked = false;
                 M(a, "buttonSave_Click");
             }
             Assert.Equal("1", SCStd.GetUserSettingAsString("ONLINE", "PROXYALLUSERS", "ALLUSERS"));
             using (var u = new dlgProxySettings())
             {
-                var p = C<ctrlProxySettings>(u, "ctrlProxySettings");
+                var p = F<ctrlProxySettings>(u, "ctrlProxySettings");
                 Assert.False(p.Enabled);
                 Assert.Equal("proxy.example.org|3128|geheim", p.ProxyName + "|" + p.ProxyPort + "|" + p.ProxyPassword);
             }
@@ -306,11 +304,11 @@ namespace Tests
             using (var d = new dlgMigrate("17"))
             {
                 d.Show();
-                var n = C<TreeView>(d, "treeViewData").Nodes.Find("OBJEKTPROFIL", true).Single();
+                var n = F<TreeView>(d, "treeViewData").Nodes.Find("OBJEKTPROFIL", true).Single();
                 Assert.Equal("Altprofil-OLDPROFILE17", n.Text);
                 n.Checked = true;
                 M(d, "buttonOK_Click");
-                for (int i = 0; i < 600 && !C<Button>(d, "buttonCancel").Enabled; i++) { Application.DoEvents(); Thread.Sleep(50); }
+                for (int i = 0; i < 600 && !F<Button>(d, "buttonCancel").Enabled; i++) { Application.DoEvents(); Thread.Sleep(50); }
                 Assert.Equal(new[] { "Datenmigration|Ich habe die Datenmigration beendet." }, b.Seen);
             }
             Assert.Equal("Muster migriert aus Version 17|Legende", Scalar("SCObjects.db", "select INFO || '|' || LEG1 from PROFILE where UNIQUEID='OLDPROFILE17'"));

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
+using System.Reflection;
 using SCStandard;
 
 namespace Tests
@@ -28,6 +29,12 @@ namespace Tests
         }
 
         public string DBK => Path.Combine(Dir, "DBK");
+
+        /// <summary>A dialog's (private) field.</summary>
+        protected static T F<T>(object o, string n) => (T)o.GetType().GetField(n, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
+        /// <summary>Calls a dialog's private method, an event handler with (null, null) when no arguments are given.</summary>
+        protected static void M(object o, string n, params object[] a) => o.GetType().GetMethod(n, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, a.Length > 0 ? a : new object[2]);
 
         /// <summary>Runs <c>sql</c> on DBK/<c>db</c> and returns the result.</summary>
         public DataTable Query(string db, string sql)

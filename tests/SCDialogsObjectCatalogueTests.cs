@@ -20,9 +20,7 @@ namespace Tests
         const string P1 = "07E80115093000000ABCDEF01", P2 = "07E80115093100000ABCDEF02";
         string reg;
 
-        static T F<T>(object o, string n) => (T)o.GetType().GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         static void Click(object o, string n) => F<Button>(o, n).PerformClick();
-        static void Call(object o, string n, params object[] a) => o.GetType().GetMethod(n, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, a.Length > 0 ? a : new object[2]);
         string Obj(string code, string cols, string p = P1) => Convert.ToString(Scalar("SCObjects.db", $"select {cols} from OBJEKTE where UNIQUEID='{p}' and CODE_NR='{code}'"));
 
         static dlgObjectManagment Open(string code, int tab = 0)
@@ -76,7 +74,7 @@ namespace Tests
         public void ObjectFilterHidesLineObjects()
         {
             var d = Open("0200000000");
-            Call(d, "lineareObjekteAnzeigenToolStripMenuItem_Click");
+            M(d, "lineareObjekteAnzeigenToolStripMenuItem_Click");
             Assert.Equal(509, SCStd.GetUserSettingAsInt("OBJEKTVERWALTUNG", "OBJECTFILTER"));
             Assert.Equal(new[] { "0200010010" }, F<TreeView>(d, "treeViewObjects").Nodes.Find("0200000000", true)[0].Nodes.Cast<TreeNode>().Select(n => n.Name));
         }
@@ -137,7 +135,7 @@ namespace Tests
             Assert.Equal("", Obj("0200020020", "TYPUS"));
             Assert.Equal("0200000000", F<TreeView>(d, "treeViewObjects").SelectedNode.Name);
             d.SelectObjectinTree("0300000000");
-            Call(d, "gruppeLöschenToolStripMenuItem_Click");
+            M(d, "gruppeLöschenToolStripMenuItem_Click");
             Assert.Contains(b.Seen, s => s.Contains("und alle 3 zugeordneten Objekte"));
             Assert.Equal(6L, Scalar("SCObjects.db", $"select count(*) from OBJEKTE where UNIQUEID='{P1}'"));
         }
@@ -151,7 +149,7 @@ namespace Tests
             var d = Open("0300020010");
             var tv = F<TreeView>(d, "treeViewObjects");
             var p = tv.PointToScreen(tv.Nodes[0].Bounds.Location + new System.Drawing.Size(5, 5));
-            Call(d, "treeViewObjects_DragDrop", tv, new DragEventArgs(new DataObject(tv.SelectedNode), 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.Move));
+            M(d, "treeViewObjects_DragDrop", tv, new DragEventArgs(new DataObject(tv.SelectedNode), 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.Move));
             Assert.Equal("0000000000", Obj("0300020010", "PARENT_ID"));
             Assert.Equal(new[] { "0100000000", "0200000000", "0300000000", "0300020010", "3000000000" }, tv.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Name));
             d.SelectObjectinTree("3000000000");
@@ -238,7 +236,7 @@ namespace Tests
         public void ObjectListReportListsProfileObjects()
         {
             var d = Open("0100010010");
-            Call(d, "druckenToolStripMenuItem_Click");
+            M(d, "druckenToolStripMenuItem_Click");
             var l = Application.OpenForms.OfType<dlgObjectManagementList>().Single();
             var t = (DataTable)F<Microsoft.Reporting.WinForms.ReportViewer>(l, "m_Viewer").LocalReport.DataSources[0].Value;
             Assert.Equal("Objektliste für Bebauungsplan (Muster)", l.Text);

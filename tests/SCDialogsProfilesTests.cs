@@ -22,8 +22,6 @@ namespace Tests
         const string P1 = "07E80115093000000ABCDEF01";
         readonly string key = @"Software\SCDTest" + Guid.NewGuid().ToString("N");
 
-        static T C<T>(object o, string n) => (T)o.GetType().GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        static void M(object o, string n, object s) => o.GetType().GetMethod(n, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new[] { s, EventArgs.Empty });
         static Image Img(HPDWGPreview p) => ((PictureBox)p.Controls[0]).Image;
         string Sql(string db, string sql) => Scalar(db, sql)?.ToString();
 
@@ -69,15 +67,15 @@ namespace Tests
             using (var f = new dlgBlockSearch { SelectedFile = "b" })
             {
                 f.Show();
-                var lv = C<ListView>(f, "listViewBlocks");
+                var lv = F<ListView>(f, "listViewBlocks");
                 Assert.Equal("a.dwg b.dwg c.dwg d.dwg", string.Join(" ", lv.Items.Cast<ListViewItem>().Select(i => i.Text)));
                 Assert.Equal("b.dwg", lv.SelectedItems[0].Text);
-                var p = Enumerable.Range(1, 3).Select(i => C<HPDWGPreview>(f, "hpdwgPreview" + i)).ToArray();
+                var p = Enumerable.Range(1, 3).Select(i => F<HPDWGPreview>(f, "hpdwgPreview" + i)).ToArray();
                 Assert.Equal(Path.Combine(s, "b.dwg"), p[0].FileName);
                 Assert.NotNull(Img(p[0])); Assert.NotNull(Img(p[1])); Assert.Null(Img(p[2]));
-                M(f, "hpdwgPreview_Click", p[2]);
+                M(f, "hpdwgPreview_Click", p[2], EventArgs.Empty);
                 Assert.Equal("d.dwg", lv.SelectedItems[0].Text);
-                M(f, "hpdwgPreview_DoubleClick", p[1]);
+                M(f, "hpdwgPreview_DoubleClick", p[1], EventArgs.Empty);
                 Assert.Equal(DialogResult.OK, f.DialogResult);
                 Assert.Equal("c", f.SelectedFile);
             }
@@ -107,16 +105,16 @@ namespace Tests
             using (var f = new dlgObjectProfileCopy())
             {
                 f.Show();
-                var lv = C<ListView>(f, "listViewProfiles");
+                var lv = F<ListView>(f, "listViewProfiles");
                 lv.Items.Cast<ListViewItem>().First(i => i.Text == "Bebauungsplan (Muster)").Selected = true;
-                var t = C<HPTextbox>(f, "hpTextboxNewName");
+                var t = F<HPTextbox>(f, "hpTextboxNewName");
                 t.Text = "flächennutzungsplan (muster)";
-                Assert.False(C<Button>(f, "buttonSave").Enabled);
-                Assert.EndsWith("ist bereits vorhanden!", C<Label>(f, "ftNameInfo").Text);
+                Assert.False(F<Button>(f, "buttonSave").Enabled);
+                Assert.EndsWith("ist bereits vorhanden!", F<Label>(f, "ftNameInfo").Text);
                 t.Text = "Kopie";
-                C<HPTextbox>(f, "hpTextboxProfileInfo").Text = "Neu";
-                C<Button>(f, "buttonSave").PerformClick();
-                for (int n = 0; n < 200 && (C<BackgroundWorker>(f, "m_BW").IsBusy || lv.Items.Count < 3); n++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+                F<HPTextbox>(f, "hpTextboxProfileInfo").Text = "Neu";
+                F<Button>(f, "buttonSave").PerformClick();
+                for (int n = 0; n < 200 && (F<BackgroundWorker>(f, "m_BW").IsBusy || lv.Items.Count < 3); n++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
                 Assert.Equal(3, lv.Items.Count);
             }
             string id = Sql("SCObjects.db", "select UNIQUEID from PROFILE where PNAME='Kopie' and INFO='Neu' and LEG1='Festsetzungen'");
@@ -139,11 +137,11 @@ namespace Tests
                 using (var f = new dlgObjectProfileExport())
                 {
                     f.Show();
-                    C<HPTextbox>(f, "hpTextboxDirectory").Text = o;
-                    M(f, "buttonDirectory_Click", null);
-                    C<CheckBox>(f, "checkBoxPackAndGo").Checked = run == 0;
-                    C<ListView>(f, "listViewProfiles").Items.Cast<ListViewItem>().First(i => i.SubItems[4].Text == P1).Checked = true;
-                    C<Button>(f, "buttonOK").PerformClick();
+                    F<HPTextbox>(f, "hpTextboxDirectory").Text = o;
+                    M(f, "buttonDirectory_Click", null, EventArgs.Empty);
+                    F<CheckBox>(f, "checkBoxPackAndGo").Checked = run == 0;
+                    F<ListView>(f, "listViewProfiles").Items.Cast<ListViewItem>().First(i => i.SubItems[4].Text == P1).Checked = true;
+                    F<Button>(f, "buttonOK").PerformClick();
                     Assert.Equal("Objektprofilexport|Ich habe 1 Objektprofil exportiert.", Assert.Single(b.Seen));
                 }
             Assert.Equal(o + "/", SCStd.GetUserSettingAsString("FILEOPEN", "EXPORTPROFILE"));
@@ -164,9 +162,9 @@ namespace Tests
         {
             using (var f = new dlgProfilesVisualizationNames(P1))
             {
-                var t1 = C<HPTextbox>(f, "hpTextboxVisualizationName1"); var t2 = C<HPTextbox>(f, "hpTextboxVisualizationName2"); var ok = C<Button>(f, "buttonOK");
+                var t1 = F<HPTextbox>(f, "hpTextboxVisualizationName1"); var t2 = F<HPTextbox>(f, "hpTextboxVisualizationName2"); var ok = F<Button>(f, "buttonOK");
                 Assert.Equal("Schwarz-/Weiß-Fassung|Farbfassung|30", t1.Text + "|" + t2.Text + "|" + t1.MaxLength);
-                Assert.StartsWith("Die Bezeichnungen der beiden Visualisierungstypen dürfen höchstens 30 Zeichen", C<Label>(f, "labelInfo").Text);
+                Assert.StartsWith("Die Bezeichnungen der beiden Visualisierungstypen dürfen höchstens 30 Zeichen", F<Label>(f, "labelInfo").Text);
                 f.Show();
                 t2.Text = "SCHWARZ-/WEIß-FASSUNG";
                 Assert.False(ok.Enabled);
@@ -184,14 +182,14 @@ namespace Tests
         {
             using (var f = new dlgProxySettings())
             {
-                var tt = C<ToolTip>(f, "toolTip1");
+                var tt = F<ToolTip>(f, "toolTip1");
                 SCDialogTools.SetControlText("dlgProxySettings", f.Controls, tt);
                 Assert.Equal("&Übernehmen|Proxyeinstellungen speichern", f.Controls["buttonSave"].Text + "|" + tt.GetToolTip(f.Controls["buttonSave"]));
                 Assert.Equal("Dialog beenden und nicht gespeicherte Daten verwerfen", tt.GetToolTip(f.Controls["button1"]));
             }
             using (var f = new dlgSearch("Suche", "Info", new List<string>()))
             {
-                var tt = C<ToolTip>(f, "toolTip1");
+                var tt = F<ToolTip>(f, "toolTip1");
                 f.Controls["sleSearch"].Text = "x";
                 SCDialogTools.SaveControlInfo("dlgSearch", f.Controls, tt);
                 Assert.Equal("Volltextsuche|Suchbegriff an beliebiger Stelle im Text finden", Sql("SCSys.db", "select CONTROL_TEXT||'|'||CONTROL_TOOLTIP from DIALOGS where DIALOG_NAME='dlgSearch' and CONTROL_NAME='chkFulltext'"));
@@ -233,7 +231,7 @@ namespace Tests
             using (var f = new dlgInfo())
             {
                 f.Show();
-                string T(string n) => C<Control>(f, n).Text;
+                string T(string n) => F<Control>(f, n).Text;
                 Assert.Equal("braraVia GmbH|Musterstraße 1|12345 Musterstadt|support@example.org|www.example.org|selratix.example.org",
                     string.Join("|", new[] { "ftbraraViaName", "ftbraraViaStrasse", "ftbraraViaPLZOrt", "lnkEmail", "lnkbraraViaWeb", "lnkSelraTixWeb" }.Select(T)));
                 Assert.Equal("1991-" + DateTime.Today.Year + ", alle Rechte vorbehalten", T("ftCopyright"));
@@ -251,8 +249,8 @@ namespace Tests
             using (var f = new dlgRegistrationRemember { Info = "Noch 3 Tage", Days = 3 })
             {
                 f.Show();
-                Assert.False(C<RadioButton>(f, "radioButtonSupress").Enabled);
-                C<Button>(f, "buttonYes").PerformClick();
+                Assert.False(F<RadioButton>(f, "radioButtonSupress").Enabled);
+                F<Button>(f, "buttonYes").PerformClick();
                 Assert.Equal(DialogResult.Yes, f.DialogResult);
                 Assert.Null(R());
             }
@@ -260,8 +258,8 @@ namespace Tests
                 using (var f = new dlgRegistrationRemember { Days = 30 })
                 {
                     f.Show();
-                    C<RadioButton>(f, radio).Checked = true;
-                    C<Button>(f, "buttonYes").PerformClick();
+                    F<RadioButton>(f, radio).Checked = true;
+                    F<Button>(f, "buttonYes").PerformClick();
                     Assert.Equal(DialogResult.No, f.DialogResult);
                     Assert.Equal(value, R());
                 }

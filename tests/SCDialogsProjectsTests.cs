@@ -38,8 +38,6 @@ namespace Tests
             base.Dispose();
         }
 
-        static T F<T>(object o, string n) => (T)o.GetType().GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        static void M(object o, string n, params object[] a) => o.GetType().GetMethod(n, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, a.Length > 0 ? a : new object[] { null, EventArgs.Empty });
         static TreeNode N(TreeView tv, string name) => tv.Nodes.Find(name, true)[0];
         static string[] Items(ListView lv) => lv.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
         string Sql(string db, string sql) => string.Join(";", Query(db, sql).Rows.Cast<System.Data.DataRow>().Select(r => string.Join("|", r.ItemArray)));

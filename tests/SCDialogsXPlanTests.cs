@@ -12,7 +12,6 @@ namespace Tests
     public class SCDialogsXPlanTests : SCDialogsEnv
     {
         const string BP = "07E80115093000000ABCDEF01", FNP = "07E80115093100000ABCDEF02";
-        static T F<T>(object o, string n) => (T)o.GetType().GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         static void Click(Form d, string b) { d.Show(); F<Button>(d, b).PerformClick(); }
         string Row(string prof, string code, string cols) => string.Join("|", Query("SCObjects.db", $"select {cols} from OBJEKTE where UNIQUEID='{prof}' and CODE_NR='{code}'").Rows[0].ItemArray);
         static string Sub(ListView lv, string code, string col) => lv.Items.Cast<ListViewItem>().First(i => i.Text.Trim('*') == code).SubItems[col].Text;
