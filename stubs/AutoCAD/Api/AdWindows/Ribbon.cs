@@ -33,7 +33,6 @@ namespace Autodesk.Windows
         public string Title { get; set; }
         public bool IsVisible { get; set; } = true;
         public bool IsActive { get; set; }
-        public bool IsContextualTab { get; set; }
         public RibbonPanelCollection Panels { get; } = new RibbonPanelCollection();
         public RibbonPanel FindPanel(string id) => Panels.FirstOrDefault(p => string.Equals(p.Source?.Id, id, StringComparison.OrdinalIgnoreCase));
     }

@@ -61,7 +61,6 @@ namespace Autodesk.AutoCAD.Colors
         public bool IsByLayer => ColorMethod == ColorMethod.ByLayer;
         public bool IsByBlock => ColorMethod == ColorMethod.ByBlock;
         public bool IsByColor => ColorMethod == ColorMethod.ByColor;
-        public string ColorName => "";
         public string Description => ToString();
 
         static readonly string[] names = { "red", "yellow", "green", "cyan", "blue", "magenta", "white" };

@@ -51,12 +51,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     internal static class Ocs
     {
-        public static Vector3d XAxis(Vector3d n)
-        {
-            n = n.GetNormal();
-            var x = Math.Abs(n.X) < 1.0 / 64 && Math.Abs(n.Y) < 1.0 / 64 ? Vector3d.YAxis.CrossProduct(n) : Vector3d.ZAxis.CrossProduct(n);
-            return x.GetNormal();
-        }
+        public static Vector3d XAxis(Vector3d n) => Plane.ArbitraryXAxis(n.GetNormal());
         public static Vector3d YAxis(Vector3d n) => n.GetNormal().CrossProduct(XAxis(n));
         public static Point3d ToWcs(Point2d p, double elev, Vector3d n) => Point3d.Origin + XAxis(n) * p.X + YAxis(n) * p.Y + n.GetNormal() * elev;
         public static Point3d ToOcs(Point3d p, Vector3d n) { var v = p - Point3d.Origin; return new Point3d(v.DotProduct(XAxis(n)), v.DotProduct(YAxis(n)), v.DotProduct(n.GetNormal())); }

@@ -109,7 +109,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             foreach (var n in new[] { "2dWireframe", "Wireframe", "Hidden", "Realistic", "Conceptual" }) if (!vs.Contains(n)) vs.Put(n, new DBVisualStyle { Description = n });
             foreach (var o in objs.Values) o.Om = OpenMode.ForRead;
         }
-        void Quiet(SymbolTable t, SymbolTableRecord r) { Register(r, t.ObjectId); t.Recs.Add(r.ObjectId); }
+        internal void Quiet(SymbolTable t, SymbolTableRecord r) { Register(r, t.ObjectId); t.Recs.Add(r.ObjectId); }
         internal Database EnsureTables()
         {
             if (BlockTableId.IsNull) BlockTableId = Root(new BlockTable());
@@ -163,7 +163,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal void EnsureRegApp(string app)
         {
             var t = (RegAppTable)RegAppTableId.O;
-            if (!t.Has(app)) { var r = new RegAppTableRecord { name = app }; Register(r, RegAppTableId); t.Recs.Add(r.ObjectId); r.Om = OpenMode.ForRead; }
+            if (!t.Has(app)) { var r = new RegAppTableRecord { name = app }; Quiet(t, r); r.Om = OpenMode.ForRead; }
         }
 
         public bool TryGetObjectId(Handle h, out ObjectId id)

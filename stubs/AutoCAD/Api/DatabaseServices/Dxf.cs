@@ -445,7 +445,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     string name = r.S(2);
                     if (name.Equals("$MODEL_SPACE", StringComparison.OrdinalIgnoreCase)) name = BlockTableRecord.ModelSpace;
                     if (name.Equals("$PAPER_SPACE", StringComparison.OrdinalIgnoreCase)) name = BlockTableRecord.PaperSpace;
-                    if (!bt.Has(name)) { var nb = new BlockTableRecord { name = name }; db.Register(nb, bt.ObjectId); bt.Recs.Add(nb.ObjectId); }
+                    if (!bt.Has(name)) db.Quiet(bt, new BlockTableRecord { name = name });
                     block = (BlockTableRecord)bt.Get(name).O;
                     block.Origin = r.P(10); block.PathName = r.S(1);
                     continue;
@@ -472,7 +472,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     }
                     var bt = db.EnsureTables().BlockTable;
                     string sn = r.I(67) == 1 ? BlockTableRecord.PaperSpace : BlockTableRecord.ModelSpace;
-                    if (block == null && !bt.Has(sn)) { var nb = new BlockTableRecord { name = sn }; db.Register(nb, bt.ObjectId); bt.Recs.Add(nb.ObjectId); }
+                    if (block == null && !bt.Has(sn)) db.Quiet(bt, new BlockTableRecord { name = sn });
                     var owner = block ?? (BlockTableRecord)bt.Get(sn).O;
                     Reg(e, r, owner.ObjectId);
                     owner.Ents.Add(e.ObjectId);
@@ -494,7 +494,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             db.EnsureDefaults();
             // layers that entities name but the file does not list are made, as AutoCAD does
             foreach (var o in db.Objects)
-                if (o is Entity e && !db.LayerTable.Has(e.layer)) { var l = new LayerTableRecord { name = e.layer }; db.Register(l, db.LayerTableId); db.LayerTable.Recs.Add(l.ObjectId); }
+                if (o is Entity e && !db.LayerTable.Has(e.layer)) db.Quiet(db.LayerTable, new LayerTableRecord { name = e.layer });
             if (header.TryGetValue("$CLAYER", out var hc) && db.LayerTable.Has(hc.S(8))) db.Clayer = db.LayerTable.Get(hc.S(8));
             if (header.TryGetValue("$INSUNITS", out var hu)) db.Insunits = (UnitsValue)hu.I(70);
             if (header.TryGetValue("$LTSCALE", out var hl)) db.Ltscale = hl.R(40, 1);

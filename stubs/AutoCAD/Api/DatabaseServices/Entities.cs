@@ -176,14 +176,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         { pos = position; this.text = text ?? ""; Tag = tag; if (style.O is TextStyleTableRecord t) this.style = t.Name; }
         public string Tag { get; set; } = "";
         internal bool Invisible, IsConstant;
-        public void SetAttributeFromBlock(AttributeDefinition d, Matrix3d blockTransform)
-        {
-            W();
-            pos = d.pos; align = d.align; height = d.height; rot = d.rot; wf = d.wf; oblique = d.oblique; text = d.text; style = d.style;
-            hm = d.hm; vm = d.vm; Tag = d.Tag; Invisible = d.Invisible; IsConstant = d.Constant; Normal = d.Normal;
-            layer = d.layer; linetype = d.linetype; aci = d.aci; trueColor = d.trueColor;
-            TransformBy(blockTransform);
-        }
     }
 
     public class AttributeCollection : IEnumerable
@@ -193,13 +185,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         List<AttributeReference> Live => br.Atts.FindAll(a => !a.IsErased);
         public int Count => Live.Count;
         public ObjectId this[int i] => Live[i].ObjectId;
-        public ObjectId AppendAttribute(AttributeReference a)
-        {
-            br.W();
-            if (br.Db == null) throw new Autodesk.AutoCAD.Runtime.Exception(ErrorStatus.NotInDatabase);
-            br.Atts.Add(a); br.Db.Register(a, br.ObjectId);
-            return a.ObjectId;
-        }
         public IEnumerator GetEnumerator() { foreach (var a in Live) yield return a.ObjectId; }
     }
 

@@ -41,7 +41,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             vs.Insert(index, new V { P = pt, B = bulge, S = startWidth, E = endWidth });
         }
         internal void RemoveVertexAt(int index) => vs.RemoveAt(index);
-        public Point2d GetPoint2dAt(int i) => At(i).P;
         public Point3d GetPoint3dAt(int i) => Ocs.ToWcs(At(i).P, elev, n);
         public double GetBulgeAt(int i) => At(i).B;
         public SegmentType GetSegmentType(int i)

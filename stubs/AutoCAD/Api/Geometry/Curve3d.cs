@@ -74,13 +74,12 @@ namespace Autodesk.AutoCAD.Geometry
             var a = Anchor - point;
             double t = Minimize(x => proj(a + Offset(x)).LengthSqrd);
             // Newton steps on the derivative of the squared projected distance
-            var iv = GetInterval();
             for (int i = 0; i < 8; i++)
             {
                 Vector3d e = proj(a + Offset(t)), d1 = proj(Derivative(t, 1)), d2 = proj(Derivative(t, 2));
                 double den = d1.LengthSqrd + e.DotProduct(d2);
                 if (den <= 0) break;
-                t = Math.Max(iv.LowerBound, Math.Min(iv.UpperBound, t - e.DotProduct(d1) / den));
+                t = Clamp(t - e.DotProduct(d1) / den);
             }
             return new PointOnCurve3d(this, t);
         }
@@ -108,6 +107,8 @@ namespace Autodesk.AutoCAD.Geometry
                 return b;
             }
         }
+
+        internal double Clamp(double t) { var iv = GetInterval(); return Math.Max(iv.LowerBound, Math.Min(iv.UpperBound, t)); }
 
         // Minimises f over the curve's (bounded) interval: sampling, then golden-section refinement.
         internal double Minimize(Func<double, double> f)
@@ -140,7 +141,6 @@ namespace Autodesk.AutoCAD.Geometry
         internal override Vector3d Offset(double param) => dir * param;
         internal override Vector3d Derivative(double param, int order) => order == 1 ? dir : new Vector3d(0, 0, 0);
         internal override double ClosestParam(Point3d p) => Clamp((p - p0).DotProduct(dir) / dir.LengthSqrd);
-        internal double Clamp(double t) { var iv = GetInterval(); return Math.Max(iv.LowerBound, Math.Min(iv.UpperBound, t)); }
         internal bool IsOnParam(double t) => t >= GetInterval().LowerBound - Tolerance.Global.EqualPoint / Speed && t <= GetInterval().UpperBound + Tolerance.Global.EqualPoint / Speed;
         public Point3d[] IntersectWith(LinearEntity3d line) => IntersectWith(line, Tolerance.Global);
         public Point3d[] IntersectWith(LinearEntity3d line, Tolerance tolerance)

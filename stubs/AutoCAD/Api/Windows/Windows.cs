@@ -66,7 +66,6 @@ namespace Autodesk.AutoCAD.Windows
             ext = (extension ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
         }
         public string Filename => names.FirstOrDefault() ?? "";
-        public string[] GetFilenames() => names;
         internal static string Filter(string[] ext, string dialogName)
         {
             var descs = (dialogName ?? "").Split(';');
@@ -91,7 +90,6 @@ namespace Autodesk.AutoCAD.Windows
     public class ColorDialog
     {
         public Autodesk.AutoCAD.Colors.Color Color { get; set; } = Autodesk.AutoCAD.Colors.Color.FromColorIndex(Autodesk.AutoCAD.Colors.ColorMethod.ByAci, 7);
-        public bool IncludeByBlockByLayer { get; set; }
         public WF.DialogResult ShowDialog()
         {
             using (var d = new WF.ColorDialog { FullOpen = true, Color = Color.ColorValue })
