@@ -282,8 +282,9 @@ namespace SCDialogs
             else
             {
                 // The COM server's ProgID comes from the settings. If it is not registered,
-                // CreateObject throws. Members are late-bound through InvokeMember.
-                Type t = Microsoft.VisualBasic.Interaction.CreateObject(SCStd.GetUserSettingAsString("COM", "DBSERVER")).GetType();
+                // CreateObject throws, the error is logged and the profile list stays empty.
+                // Members are late-bound through InvokeMember.
+                string t = SCStd.GetUserSettingAsString("COM", "DBSERVER");
                 if (t != null)
                 {
                     try
@@ -291,7 +292,7 @@ namespace SCDialogs
                         string OBPROF = Path.Combine(DBKDir, "OBJPROF.DBF");
                         if (File.Exists(OBPROF))
                         {
-                            object SCComDBServer = Activator.CreateInstance(t);
+                            object SCComDBServer = Microsoft.VisualBasic.Interaction.CreateObject(t);
                             if (SCComDBServer != null)
                             {
                                 object[] par = { OBPROF };
@@ -766,13 +767,13 @@ namespace SCDialogs
                     {
                         // If the ProgID is not registered, CreateObject throws and the
                         // profile's objects are not migrated.
-                        Type t = Microsoft.VisualBasic.Interaction.CreateObject(SCStd.GetUserSettingAsString("COM", "DBSERVER")).GetType();
+                        string t = SCStd.GetUserSettingAsString("COM", "DBSERVER");
                         try
                         {
                             string OBPROF = Path.Combine(DBKDir, "OBJPROF.DBF");
                             if (File.Exists(OBPROF))
                             {
-                                object SCComDBServer = Activator.CreateInstance(t);
+                                object SCComDBServer = Microsoft.VisualBasic.Interaction.CreateObject(t);
                                 if (SCComDBServer != null)
                                 {
                                     object[] par = { OBPROF };
@@ -1009,10 +1010,10 @@ namespace SCDialogs
                         FileName = Path.Combine(DBKDir, "PRJGROUP.DBF");
                         if (File.Exists(FileName))
                         {
-                            Type t = Microsoft.VisualBasic.Interaction.CreateObject(SCStd.GetUserSettingAsString("COM", "DBSERVER")).GetType();
+                            string t = SCStd.GetUserSettingAsString("COM", "DBSERVER");
                             try
                             {
-                                object SCComDBServer = Activator.CreateInstance(t);
+                                object SCComDBServer = Microsoft.VisualBasic.Interaction.CreateObject(t);
                                 try
                                 {
                                     if (SCComDBServer != null)
@@ -1083,10 +1084,10 @@ namespace SCDialogs
                         // is skipped.
                         if (File.Exists(FileName) && File.Exists(Path.Combine(DBKDir, "PROJEKTE.FPT")))
                         {
-                            Type t = Microsoft.VisualBasic.Interaction.CreateObject(SCStd.GetUserSettingAsString("COM", "DBSERVER")).GetType();
+                            string t = SCStd.GetUserSettingAsString("COM", "DBSERVER");
                             try
                             {
-                                object SCComDBServer = Activator.CreateInstance(t);
+                                object SCComDBServer = Microsoft.VisualBasic.Interaction.CreateObject(t);
                                 try
                                 {
                                     if (SCComDBServer != null)
@@ -1195,10 +1196,10 @@ namespace SCDialogs
                         FileName = Path.Combine(DBKDir, "ZEICHN.DBF");
                         if (File.Exists(FileName) && File.Exists(Path.Combine(DBKDir, "ZEICHN.FPT")))
                         {
-                            Type t = Microsoft.VisualBasic.Interaction.CreateObject(SCStd.GetUserSettingAsString("COM", "DBSERVER")).GetType();
+                            string t = SCStd.GetUserSettingAsString("COM", "DBSERVER");
                             try
                             {
-                                object SCComDBServer = Activator.CreateInstance(t);
+                                object SCComDBServer = Microsoft.VisualBasic.Interaction.CreateObject(t);
                                 try
                                 {
                                     if (SCComDBServer != null)

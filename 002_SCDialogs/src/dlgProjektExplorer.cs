@@ -1633,10 +1633,10 @@ namespace SCDialogs
       #region ImportProjectDBF
 
       // create instance of the COM object
-      Type t = Microsoft.VisualBasic.Interaction.CreateObject("SelraTix.DBServer.Application").GetType();
+      object o = Microsoft.VisualBasic.Interaction.CreateObject("SelraTix.DBServer.Application");
       // If the ProgID is not registered, CreateObject throws. The worker ends, and
       // RunWorkerCompleted still closes the progress dialog.
-      object o = Activator.CreateInstance(t);
+      Type t = o.GetType();
 
       JALVOVO cGruppenDB = new JALVOVO(SCStd.GetProjectDBDir() + "SCProjekte", "GRUPPEN");
 

@@ -126,7 +126,7 @@ namespace SCStandard
     {
       string cSource = Path.Combine(SourceDir, "SCProjekte.db");
       if (Version < 18 || File.Exists(cSource) == false) return;
-      using (SQLiteConnection cn = new SQLiteConnection("Data Source=" + JALVOVO.ChkDBFileName(SQLiteChkUNCFileName(Path.Combine(GetProjectDBDir(), "SCProjekte.db")))))
+      using (SQLiteConnection cn = new SQLiteConnection("Data Source=" + JALVOVO.ChkDBFileName(Path.Combine(GetProjectDBDir(), "SCProjekte.db"))))
       {
         cn.Open();
         SQL(cn, "attach database @p0 as OLDDB", cSource);
@@ -175,7 +175,7 @@ namespace SCStandard
 
     private static DataTable SCObjectsSQL(string Command, params object[] Values)
     {
-      using (SQLiteConnection cn = new SQLiteConnection("Data Source=" + JALVOVO.ChkDBFileName(SQLiteChkUNCFileName(Path.Combine(GetDBKDir(), "SCObjects.db")))))
+      using (SQLiteConnection cn = new SQLiteConnection("Data Source=" + JALVOVO.ChkDBFileName(Path.Combine(GetDBKDir(), "SCObjects.db"))))
       {
         cn.Open();
         return SQL(cn, Command, Values);
