@@ -33,7 +33,7 @@ namespace braraVia.AutoCAD
             _AcadVer = AcadProductKey.Version;
             // Uses the first four characters of ACADVER with the invariant culture, so "24.1s (LMS
             // Tech)" gives 24.1 regardless of the local decimal separator.
-            _AcadRel = Convert.ToDouble(Application.GetSystemVariable("ACADVER").ToString().Substring(0, 4), System.Globalization.CultureInfo.InvariantCulture);
+            _AcadRel = System.Convert.ToDouble(Application.GetSystemVariable("ACADVER").ToString().Substring(0, 4), System.Globalization.CultureInfo.InvariantCulture);
             _AcadProduct = Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.Current.Product;
         }
         #endregion
@@ -407,6 +407,23 @@ namespace braraVia.AutoCAD
                 }
             }
             return DisplayTheme.FromFile( Path.Combine(AcadApp.AcadInstallPath, "Themes\\" + _s) );
+        }
+
+        /// <summary>
+        /// Find an external file defined in AutoCAD Search Paths
+        /// </summary>
+        /// <param name="strFile">Filename + Ext</param>
+        /// <returns></returns>
+        public static string FindFile(string strFile)
+        {
+            string strFullPath = null;
+            try
+            {
+                // Any failure, including a file that is not found, is swallowed and gives null.
+                strFullPath = AcadHost.FindFile(strFile, Docs.CurrentDb, FindFileHint.Default);
+            }
+            catch { }
+            return strFullPath;
         }
         #endregion
 

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.Internal;
-using braraVia.AutoCAD.Db;
 using braraVia.Common;
 using System.Xml;
 using System.Drawing;

@@ -67,9 +67,7 @@ namespace braraVia.AutoCAD
 				// A buffer holding only group code 1001 with the application name clears that
 				// application's XData and leaves other applications' data untouched.
 				ResultBuffer oRBuf = new ResultBuffer();
-				oRBuf.BeginList();
-				oRBuf.Add(new TypedValue((int)DxfCode.XDataStart, strApp));
-				oRBuf.EndList();
+				oRBuf.Add(new TypedValue((int)DxfCode.ExtendedDataRegAppName, strApp));
 				oEnt.XData = oRBuf;
 				bSucc = true;
 			}

@@ -17,6 +17,40 @@ namespace braraVia.AutoCAD
         }
 
 		/// <summary>
+		///	  Liefert die Zuordnung (Material, Texturkoordinaten) einer 3D-Fläche; aus 016 übernommen.
+		/// </summary>
+		public static MappingInfo GetMappingInfo(this Face oFace, Point3dCollection oColl)
+        {
+            List<Point3d> list = oColl.ToArray().ToList();
+            List<Point3d> lstPoints3d = new List<Point3d>();
+            string matName = oFace.Material;
+            bool hasMaterial = !string.IsNullOrEmpty(matName);
+            if (hasMaterial && oFace.MaterialMapper != null)
+            {
+                CoordinateSystem3d oCS3d = oFace.MaterialMapper.Transform.CoordinateSystem3d;
+                Matrix3d oLocalMat = Matrix3d.WorldToPlane(new Plane(oCS3d.Origin, oCS3d.Xaxis, oCS3d.Yaxis));
+                lstPoints3d.Add(oCS3d.Origin.TransformBy(oLocalMat));
+                lstPoints3d.AddRange(from Point3d ptP in list select ptP.TransformBy(oLocalMat));
+                double nXMin = lstPoints3d.Min(p => p.X);
+                double nYMin = lstPoints3d.Min(p => p.Y);
+                double nWdt = lstPoints3d.Max(p => p.X) - nXMin;
+                double nHgt = lstPoints3d.Max(p => p.Y) - nYMin;
+                lstPoints3d.RemoveAt(0);
+                lstPoints3d = (from Point3d ptP in lstPoints3d select new Point3d((ptP.X - nXMin) / nWdt, (ptP.Y - nYMin) / nHgt, 0)).ToList();
+                lstPoints3d.Add(lstPoints3d[0]);
+            }
+            list.Add(oColl[0]);
+            if (hasMaterial)
+                return new MappingInfo(matName, Materials.GetSourceFile(oFace.MaterialId), oFace.MaterialId, list, lstPoints3d);
+            return new MappingInfo(string.Empty, string.Empty, list, lstPoints3d);
+        }
+
+		public static MappingInfo GetMappingInfo(this Face oFace)
+        {
+            return oFace.GetMappingInfo(oFace.GetVertices(oFace.GetCentroid()));
+        }
+
+		/// <summary>
 		///	  Berechnet einen Normalenvektor für eine 3D-Fläche.
 		/// </summary>
 		/// <param name="oFace">Die 3D-Fläche</param>

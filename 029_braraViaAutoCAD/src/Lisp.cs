@@ -175,7 +175,7 @@ namespace braraVia.AutoCAD
             {
                 string strMsg = ex.Message;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 string strMsg = ex.Message;
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 
@@ -158,6 +159,77 @@ namespace braraVia.AutoCAD
                 }
             });
             return oMatrix;
+        }
+
+        public static ObjectId Create(string sMaterialName, Common.ImageData oImg, Projection nProjection = Projection.Planar)
+        {
+            return Create(sMaterialName, oImg.File, nProjection);
+        }
+
+        public static MappingInfo GetMappingInfo(this Material oMat)
+        {
+            return new MappingInfo(oMat);
+        }
+
+        /// <summary>
+        /// Defaults to the current database. Non-Material entries are skipped, and an empty
+        /// dictionary gives an empty list.
+        /// </summary>
+        public static IEnumerable<MappingInfo> GetMaterials(Database oDb = null)
+        {
+            if (oDb == null)
+                oDb = Docs.CurrentDb;
+
+            List<MappingInfo> lstMaterials = new List<MappingInfo>();
+            TransactionHelper.RunIn(oDb, oTrans =>
+            {
+                DBDictionary matDic = oTrans.GetObject(oDb.MaterialDictionaryId, OpenMode.ForRead) as DBDictionary;
+
+                foreach (DBDictionaryEntry oDbEntry in matDic)
+                {
+                    Material oMat = oTrans.GetObject(oDbEntry.Value, OpenMode.ForRead) as Material;
+                    if (oMat != null)
+                        lstMaterials.Add(oMat.GetMappingInfo());
+                }
+            });
+
+            return lstMaterials;
+        }
+
+        public static string GetSourceFile(this Material oMat)
+        {
+            string strFile = string.Empty;
+
+            // A file is reported only when the diffuse channel is enabled; otherwise the result is
+            // an empty string.
+            if ((oMat.ChannelFlags & ChannelFlags.UseDiffuse) != 0)
+            {
+                MaterialDiffuseComponent diffuse = oMat.Diffuse;
+                if (diffuse.Map != null && diffuse.Map.Texture != null && diffuse.Map.Texture is ImageTexture)
+                {
+                    ImageFileTexture fileTexture = (ImageFileTexture)diffuse.Map.Texture;
+                    strFile = fileTexture.SourceFileName;
+                }
+            }
+
+            return strFile;
+        }
+        public static string GetSourceFile(ObjectId nMaterial)
+        {
+            string strMat = string.Empty;
+            TransactionHelper.RunIn(nMaterial.Database, oTrans =>
+                {
+                    DBDictionary matDic = oTrans.GetObject(nMaterial.Database.MaterialDictionaryId, OpenMode.ForRead) as DBDictionary;
+
+                    if (matDic.Contains(nMaterial))
+                    {
+                        Material oMat = oTrans.GetObject(nMaterial, OpenMode.ForRead) as Material;
+                        if (oMat != null)
+                            strMat = Materials.GetSourceFile(oMat);
+                    }
+                });
+
+            return strMat;
         }
     }
 }

@@ -1156,13 +1156,13 @@ namespace braraVia.AutoCAD
 							{
 								foreach (Point3d ptP in ptsS)
 								{
-									pts.Add(ptP);
+									if (!(ptP.IsEqualTo(oSeg.Start) && oSeg.End.Y <= ptPoint.Y || ptP.IsEqualTo(oSeg.End) && oSeg.Start.Y <= ptPoint.Y)) pts.Add(ptP);
 								}
 							}
 						}
 					}
-					// An odd crossing count means inside. A ray passing through a vertex can be
-					// counted twice, once per touching segment.
+					// An odd crossing count means inside. A ray through a vertex counts only for
+					// the segment whose other end lies above the ray.
 					blnContained = !Convert.IsEven(pts.Count);
 				}
 				return blnContained;

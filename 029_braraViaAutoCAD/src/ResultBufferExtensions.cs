@@ -136,6 +136,17 @@ namespace braraVia.AutoCAD
 		}
 
 		/// <summary>
+		/// Adds the DataRecords to a ResultBuffer, each record as a list inside one outer list
+		/// </summary>
+		public static void AddRecords(this ResultBuffer rbRes, DataRecords lstRecords)
+		{
+			rbRes.BeginList();
+			foreach (DataRecord oRec in lstRecords)
+				rbRes.AddRecord(oRec);
+			rbRes.EndList();
+		}
+
+		/// <summary>
 		/// Adds a DataRecord to a ResultBuffer with its values as strings
 		/// </summary>
 		/// <param name="rbRes">The source ResultBuffer</param>

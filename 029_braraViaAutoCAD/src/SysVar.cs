@@ -13,6 +13,7 @@ using System.Data;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.IO;
+using Exception = System.Exception;
 
 namespace braraVia.AutoCAD
 {
@@ -438,7 +439,7 @@ namespace braraVia.AutoCAD
             string strError = null;
             // The row is matched by ID. A SysVar that was never stored still has Id 0 from its
             // constructor.
-            SQLite.Update(DatabaseFile, SysVarTableName, "ID", Id, GetValues(), ref strError);
+            SQLite.Update(DatabaseFile, SysVarTableName, "ID", Id, GetValues(), out strError);
             if (!string.IsNullOrEmpty(strError))
                 throw new InvalidOperationException("Fehler beim Ändern der Daten: " + strError);
         }

@@ -75,7 +75,7 @@ namespace braraVia.AutoCAD
             return bResult;
         }
 
-        public static bool RunIn(Database oDb, TransactionHandler expFun)
+        public static bool RunIn(this Database oDb, TransactionHandler expFun)
         {
             // A null database means the working database.
             if (oDb == null)

@@ -7,6 +7,7 @@ using Autodesk.AutoCAD.Runtime;
 using braraVia.Common;
 using System;
 using System.Collections;
+using Convert = System.Convert;
 
 namespace braraVia.AutoCAD
 {
@@ -452,7 +453,7 @@ namespace braraVia.AutoCAD
                     continue;
                 }
 
-                if (sKey != null && sVal == null && sArg.TypeCode == (int)LispDataType.Int16)
+                if (sKey != null && sVal == null && (sArg.TypeCode == (int)LispDataType.Int16 || sArg.TypeCode == (int)LispDataType.Int32))
                 {
                     sVal = Convert.ToInt32(sArg.Value);
                     continue;
@@ -870,6 +871,17 @@ namespace braraVia.AutoCAD
             }
 
             return -1;
+        }
+
+        /// <summary>
+        /// Returns true if item type is type.
+        /// </summary>
+        /// <param name="value">TypedValue to check.</param>
+        /// <param name="type">Expected type for value.</param>
+        /// <returns>True if item type is type.</returns>
+        public static bool IsTypeOf(this TypedValue value, LispDataType type) {
+            // TypeCode is a short, so LispDataType values outside the short range can never match.
+            return value.TypeCode == (short)type;
         }
     }
 }

@@ -1793,7 +1793,7 @@ namespace SCStandard
       string rt = string.Empty;
       string cActXName = GetUserSettingAsString("LICENCE", "LICENCEMANAGER_ACTVEXNAME");
       //Erzeugen der Activeex zum Lizenz-Request
-      Type tLicMgr = Type.GetTypeFromProgID(cActXName);
+      Type tLicMgr = cActXName.Length == 0 ? null : Type.GetTypeFromProgID(cActXName); // none named: unlicensed (Mono cannot look a ProgID up)
       if (tLicMgr != null)
       {
         //um die Lizenzen abzuprüfen

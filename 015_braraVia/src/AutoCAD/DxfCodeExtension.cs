@@ -1,5 +1,5 @@
 using System;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace braraVia.AutoCAD
 {

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ACets = Teigha;
-using AcGe = Teigha.Geometry;
-using ADB = Teigha.DatabaseServices;
-using ADE = Teigha.DatabaseServices;
-using Teigha.Geometry;
+using ACets = Autodesk.AutoCAD;
+using AcGe = Autodesk.AutoCAD.Geometry;
+using ADB = Autodesk.AutoCAD.DatabaseServices;
+using ADE = Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace braraVia.AutoCAD
 {
@@ -754,7 +754,7 @@ namespace braraVia.AutoCAD
                     oRet = this.Line3d.IntersectWith(oSeg);
                 }
             }
-            catch (Teigha.Runtime.Exception)
+            catch (Autodesk.AutoCAD.Runtime.Exception)
             {
                 oRet = null;
             }
@@ -797,7 +797,7 @@ namespace braraVia.AutoCAD
                     }
                 }
             }
-            catch (Teigha.Runtime.Exception)
+            catch (Autodesk.AutoCAD.Runtime.Exception)
             {
                 oRet = null;
             }

@@ -277,7 +277,7 @@ namespace braraVia.AutoCAD
                     // two edges is counted once, not twice.
                     if (p1temp.X < ptPoint.X == ptPoint.X <= p2temp.X
                         // compare ray slopes
-                        && (((Int64)(ptPoint.Y) - (Int64)p1.Y) * (Int64)(p2.X - p1.X) < ((Int64)p2.Y - (Int64)p1.Y) * (Int64)(ptPoint.X - p1.X)))
+                        && ((ptPoint.Y - p1.Y) * (p2.X - p1.X) < (p2.Y - p1.Y) * (ptPoint.X - p1.X)))
                         inside = !inside;
                     p2temp = p1temp;
                 }
@@ -316,11 +316,11 @@ namespace braraVia.AutoCAD
                         p1 = p1temp;
                         p2 = p2temp;
                     }
-                    // This uses the same truncating crossing test as the Point2dCollection
+                    // This uses the same crossing test as the Point2dCollection
                     // overload. Only X and Y are tested, and Z is ignored.
                     if (p1temp.X < ptPoint.X == ptPoint.X <= p2temp.X
                         // compare ray slopes
-                        && (((Int64)(ptPoint.Y) - (Int64)p1.Y) * (Int64)(p2.X - p1.X) < ((Int64)p2.Y - (Int64)p1.Y) * (Int64)(ptPoint.X - p1.X)))
+                        && ((ptPoint.Y - p1.Y) * (p2.X - p1.X) < (p2.Y - p1.Y) * (ptPoint.X - p1.X)))
                         inside = !inside;
                     p2temp = p1temp;
                 }
@@ -394,7 +394,7 @@ namespace braraVia.AutoCAD
                     }
                     if (p1temp.X < ptPoint.X == ptPoint.X <= p2temp.X
                         // compare ray slopes
-                        && (((Int64)(ptPoint.Y) - (Int64)p1.Y) * (Int64)(p2.X - p1.X) < ((Int64)p2.Y - (Int64)p1.Y) * (Int64)(ptPoint.X - p1.X)))
+                        && ((ptPoint.Y - p1.Y) * (p2.X - p1.X) < (p2.Y - p1.Y) * (ptPoint.X - p1.X)))
                         inside = !inside;
                     p2temp = p1temp;
                 }
@@ -1133,7 +1133,7 @@ namespace braraVia.AutoCAD
         /// The angle is in radians and is measured from the +X axis. The 3D overload keeps the base
         /// Z.
         /// </summary>
-        public static Point2d Polar(Point2d ptBase, Double reaAngle, Double reaDistance)
+        public static Point2d Polar(this Point2d ptBase, Double reaAngle, Double reaDistance)
         {
             return new Point2d(
                 ptBase.X + reaDistance * Math.Cos(reaAngle),
@@ -1141,7 +1141,7 @@ namespace braraVia.AutoCAD
                 );
         }
 
-        public static Point3d Polar(Point3d ptBase, Double reaAngle, Double reaDistance)
+        public static Point3d Polar(this Point3d ptBase, Double reaAngle, Double reaDistance)
         {
             return new Point3d(
                 ptBase.X + reaDistance * Math.Cos(reaAngle),
@@ -1165,7 +1165,7 @@ namespace braraVia.AutoCAD
             foreach (Point3d point in oPoints) ShowAsCross(point, nCol, nSize);
         }
 
-        public static Point2d To2d(Point3d oPoint) { return new Point2d(oPoint.X, oPoint.Y); }
+        public static Point2d To2d(this Point3d oPoint) { return new Point2d(oPoint.X, oPoint.Y); }
 
         public static Point2dCollection To2d(Point3dCollection lstPoints)
         {
@@ -1180,7 +1180,7 @@ namespace braraVia.AutoCAD
         /// <summary>
         /// The height defaults to 0. The collection overload applies one height to every point.
         /// </summary>
-        public static Point3d To3d(Point2d oPoint, Double nNewHeight = 0) { return new Point3d(oPoint.X, oPoint.Y, nNewHeight); }
+        public static Point3d To3d(this Point2d oPoint, Double nNewHeight = 0) { return new Point3d(oPoint.X, oPoint.Y, nNewHeight); }
 
         public static Point3dCollection To3d(Point2dCollection lstPoints, Double nNewHeight = 0)
         {

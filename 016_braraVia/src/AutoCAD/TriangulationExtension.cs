@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
-using GeoAPI.Geometries;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Triangulate;
 
@@ -17,7 +16,7 @@ namespace braraVia.AutoCAD
         {
             return new Point3d(coord.X, coord.Y, coord.Z);
         }
-        private static Face ToFace(IGeometry geom)
+        private static Face ToFace(Geometry geom)
         {
             // Delaunay triangles come as closed rings of four coordinates, so the first three are
             // the corners.
@@ -36,11 +35,11 @@ namespace braraVia.AutoCAD
         /// <returns></returns>
         public static IEnumerable<Face> Triangulate(this IEnumerable<Point3d> points, bool asBoundary = false)
         {
-            IGeometryFactory factory = new GeometryFactory();
+            GeometryFactory factory = new GeometryFactory();
             DelaunayTriangulationBuilder builder = new DelaunayTriangulationBuilder();
             var grp = new CoordinateList();
             // The false flag keeps repeated points, leaving duplicate handling to the builder.
-            foreach (var p in points) grp.Add(new Coordinate(p.X, p.Y, p.Z), false);
+            foreach (var p in points) grp.Add(new CoordinateZ(p.X, p.Y, p.Z), false);
             builder.SetSites(grp);
             var tri1 = builder.GetTriangles(factory);
             var tri = new List<Face>(tri1.Geometries.Select(g => ToFace(g)));

@@ -298,7 +298,7 @@ namespace braraVia.AutoCAD
             // Both Int16 and Int32 are accepted and widened to int; any other type or an index
             // past the end gives null.
             return (Count > pos && (this[pos].IsTypeOf(LispDataType.Int16) || this[pos].IsTypeOf(LispDataType.Int32)))
-                ? Convert.ToInt32(this[pos].Value)
+                ? System.Convert.ToInt32(this[pos].Value)
                 : (int?)null;
         }
         /// <summary>

@@ -269,7 +269,7 @@ namespace braraVia.ADO
                     strRes = uVal.ToString();
                     foreach (var c in CharsToConvert)
                     {
-                        strRes = strRes.Replace(((char)c).ToString(), "'||chr(" + c + ")||'");
+                        strRes = strRes.Replace(((char)c).ToString(), "'||char(" + c + ")||'");
                     }
                     strRes = "'" + strRes + "'";
                 }
@@ -281,7 +281,7 @@ namespace braraVia.ADO
                 else if (tType == typeof(decimal) ||
                          tType == typeof(double) ||
                          tType == typeof(float))
-                    strRes = Convert.ToString(uVal, CultureInfo.InvariantCulture);
+                    strRes = System.Convert.ToString(uVal, CultureInfo.InvariantCulture);
                 else if (tType == typeof(bool))
                     strRes = (bool)uVal ? "1" : "0";
             }
@@ -538,7 +538,7 @@ namespace braraVia.ADO
                             foreach (DataRecord dr in lstRecords)
                             {
                                 DataRow objRow = objTable.NewRow();
-                                int ONR = Convert.ToInt32(dr["ONR"]);
+                                int ONR = System.Convert.ToInt32(dr["ONR"]);
                                 objRow["ONR"] = ONR;
                                 objRow["OTYPE"] = dr["OTYPE"];
                                 objRow["LAYER"] = dr["LAYER"];
@@ -936,7 +936,7 @@ namespace braraVia.ADO
                                 {
                                     object uval = oReader.GetValue(i);
                                     if(uval == System.DBNull.Value)uval = null;
-                                    oRecord.Add(oReader.GetName(i), uval);
+                                    oRecord.Add(oReader.GetName(i).ToUpper(), uval);
                                 }
                                 oRecords.Add(oRecord);
                             }

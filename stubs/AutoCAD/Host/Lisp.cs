@@ -251,7 +251,7 @@ namespace AcadHost
                     return "<Selection set: " + (n + 1) + ">";
                 case Symbol sym: return sym.Name;
                 case Pair pr: return "(" + (pr.Car is List<object> cl ? string.Join(" ", cl.Select(Print)) : Print(pr.Car)) + " . " + Print(pr.Cdr) + ")";
-                case List<object> l: return "(" + string.Join(" ", l.Select(Print)) + ")";
+                case List<object> l: return l.Count == 0 ? "nil" : "(" + string.Join(" ", l.Select(Print)) + ")";
             }
             return o.ToString();
         }

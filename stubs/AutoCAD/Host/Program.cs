@@ -2,9 +2,11 @@
 //
 //   mono acad.exe [drawing.dxf] [/ld plugin.dll]... [/b script.scr]
 //
-// - drawing.dxf: opened as the active document (a .dwg cannot be read); without it a new drawing "Drawing1.dwg" is made.
+// - drawing.dxf: opened as the active document (a binary .dwg cannot be read; a file of any name holding DXF text can);
+//   without it a new drawing "Drawing1.dwg" is made.
 // - /ld plugin.dll: a plug-in assembly to load (NETLOAD); plug-ins registered for load at start-up are loaded too:
-//   HKCU and HKLM  <RegistryProductRootKey>\Applications\<name>  with MANAGED=1, LOADCTRLS bit 2 and LOADER=<path>.
+//   HKCU and HKLM  <RegistryProductRootKey>\Applications\<name>  with MANAGED=1, LOADCTRLS bit 2 and LOADER=<path>;
+//   so is an assembly that references the AutoCAD API and gets loaded later by a plug-in (Assembly.LoadFrom).
 // - /b script.scr: input lines are read from the script instead of the standard input.
 // For each plug-in, Initialize is called on its IExtensionApplication (named by [assembly: ExtensionApplication] or found
 // by type scan), and its [CommandMethod]s and [LispFunction]s are registered. Then each input line is run:
@@ -65,6 +67,23 @@ namespace AcadHost
                 Console.Error.WriteLine("Cannot open " + drawing + ": " + ex.Message);
                 return 1;
             }
+            // Like AutoCAD, an AutoCAD plug-in assembly that gets loaded by any means (e.g. by another plug-in's
+            // Assembly.LoadFrom) has its commands registered and its extension application initialized.
+            AppDomain.CurrentDomain.AssemblyLoad += (s, e) =>
+            {
+                var asm = e.LoadedAssembly;
+                if (!asm.IsDynamic && asm.Location.Length > 0 && asm.GetReferencedAssemblies().Any(n => n.Name == "Autodesk.AutoCAD")) Load(asm.Location);
+            };
+            // A plug-in's own .config (its binding redirects) is not read: an assembly that fails to bind (e.g. the
+            // System.Resources.Extensions its resources name by an older version) is taken by name from the loaded
+            // assemblies or from a loaded plug-in's folder.
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+            {
+                string n = new AssemblyName(e.Name).Name;
+                var asm = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == n);
+                string f = loaded.Select(l => Path.Combine(Path.GetDirectoryName(l), n + ".dll")).FirstOrDefault(File.Exists);
+                return asm ?? (f != null ? Assembly.LoadFrom(f) : null);
+            };
             foreach (var p in RegisteredPlugins().Concat(plugins)) Load(p);
             Run();
             Console.WriteLine();

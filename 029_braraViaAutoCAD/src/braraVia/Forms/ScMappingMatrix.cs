@@ -192,7 +192,7 @@ namespace braraVia.Forms
 
                     try
                     {
-                        fVal = Convert.ToDouble(oGrid.Rows[i].Cells[n].Value);
+                        fVal = System.Convert.ToDouble(oGrid.Rows[i].Cells[n].Value);
                     }
                     catch
                     {

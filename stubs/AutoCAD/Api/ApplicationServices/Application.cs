@@ -44,8 +44,8 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public static Autodesk.AutoCAD.Windows.StatusBar StatusBar { get; } = new Autodesk.AutoCAD.Windows.StatusBar();
         public static Autodesk.AutoCAD.Windows.Window MainWindow { get; } = new Autodesk.AutoCAD.Windows.Window();
         public static Version Version => new Version(18, 0);
-        // The COM automation object does not exist here.
-        public static object AcadApplication => null;
+        // The COM automation object: only Preferences.Files.SupportPath, reached late-bound.
+        public static object AcadApplication { get; } = new AcadApplicationObject();
         public static void ReloadAllMenus() { }
         public static WF.DialogResult ShowModalDialog(WF.Form form) => form.ShowDialog();
         public static WF.DialogResult ShowModalDialog(WF.IWin32Window owner, WF.Form form, bool persist) => owner == null ? form.ShowDialog() : form.ShowDialog(owner);
@@ -58,6 +58,22 @@ namespace Autodesk.AutoCAD.ApplicationServices
     public sealed class DocumentLock : IDisposable
     {
         public void Dispose() { }
+    }
+
+    internal sealed class AcadApplicationObject { public AcadPreferencesObject Preferences { get; } = new AcadPreferencesObject(); }
+    internal sealed class AcadPreferencesObject { public AcadPreferencesFiles Files { get; } = new AcadPreferencesFiles(); }
+    internal sealed class AcadPreferencesFiles
+    {
+        // ';'-separated, from where AutoCAD keeps it: HKCU <product key>\Profiles\<CPROFILE>\General, value "ACAD".
+        public string SupportPath
+        {
+            get
+            {
+                string key = HostApplicationServices.Current.RegistryProductRootKey + "\\Profiles\\" + Application.GetSystemVariable("CPROFILE") + "\\General";
+                using (var k = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(key))
+                    return k?.GetValue("ACAD") as string ?? "";
+            }
+        }
     }
 
     public delegate void DocumentBeginCloseEventHandler(object sender, DocumentBeginCloseEventArgs e);

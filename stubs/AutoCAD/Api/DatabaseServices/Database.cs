@@ -250,10 +250,19 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void ReadDwgFile(string fileName, FileShare shareOption, bool allowCPConversion, string password)
         {
             if (!File.Exists(fileName)) throw new Autodesk.AutoCAD.Runtime.Exception(ErrorStatus.FileNotFound, fileName);
-            if (!fileName.EndsWith(".dxf", StringComparison.OrdinalIgnoreCase))
+            // A .dwg name is read when the file holds DXF text, as SaveAs writes it for every name.
+            if (!fileName.EndsWith(".dxf", StringComparison.OrdinalIgnoreCase) && !IsDxfText(fileName))
                 throw new Autodesk.AutoCAD.Runtime.Exception(ErrorStatus.FileAccessErr, "only DXF drawings can be read here: " + fileName);
             Dxf.Read(this, fileName);
             Filename = fileName;
+        }
+        static bool IsDxfText(string fileName)
+        {
+            using (var r = new StreamReader(fileName))
+            {
+                string a = r.ReadLine()?.Trim(), b = r.ReadLine()?.Trim();
+                return a == "999" || (a == "0" && b == "SECTION");
+            }
         }
         public void ReadDwgFile(string fileName, FileOpenMode mode, bool allowCPConversion, string password) =>
             ReadDwgFile(fileName, FileShare.Read, allowCPConversion, password);
@@ -268,7 +277,19 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public virtual string RegistryProductRootKey => "Software\\Autodesk\\AutoCAD\\R18.0\\ACAD-8001:409";
         public virtual string Product => "AutoCAD";
         public virtual string Program => "acad";
+        // Looks in the given path, the drawing's folder and the current folder; not found throws eFileNotFound.
+        public virtual string FindFile(string fileName, Database database, FindFileHint hint)
+        {
+            foreach (var dir in new[] { "", System.IO.Path.GetDirectoryName(database?.Filename ?? ""), System.IO.Directory.GetCurrentDirectory() })
+            {
+                string path = dir == null ? fileName : System.IO.Path.Combine(dir, fileName);
+                if (System.IO.File.Exists(path)) return System.IO.Path.GetFullPath(path);
+            }
+            throw new Autodesk.AutoCAD.Runtime.Exception(Autodesk.AutoCAD.Runtime.ErrorStatus.FileNotFound);
+        }
     }
+
+    public enum FindFileHint { Default = 0, FontFile, CompiledShapeFile, TrueTypeFontFile, EmbeddedImageFile, XRefDrawing, PatternFile, ArxApplication, FontMapFile, UnderlayFile }
 
     public static class SymbolUtilityServices
     {

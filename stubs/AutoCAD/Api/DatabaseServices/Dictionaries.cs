@@ -80,6 +80,15 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
+    // A drawing's geographic location (AcDbGeoData): holds the coordinate system definition (XML text).
+    public class GeoLocationData : DBObject
+    {
+        string cs = "";
+        internal override string ClassName => "AcDbGeoData";
+        internal override string DxfName => "GEODATA";
+        public string CoordinateSystem { get => cs; set { W(); cs = value ?? ""; } }
+    }
+
     public class Layout : DBObject
     {
         internal ObjectId Btr; internal int TabOrder;

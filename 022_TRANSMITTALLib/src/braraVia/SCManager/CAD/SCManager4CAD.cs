@@ -27,6 +27,7 @@ using System.Drawing;
 using System.IO.Compression;
 
 using Application = Autodesk.AutoCAD.ApplicationServices.Application;
+using Exception = System.Exception;
 
 
 
@@ -77,7 +78,7 @@ namespace braraVia.SCManager.CAD
                 string appVersion;
                 appVersion =  Application.GetSystemVariable("ACADVER").ToString();
                 appVersion = appVersion.Substring(0, 2);
-                fileName = "SCManager.Map." + appVersion +".DLL";
+                fileName = "SCManager.Map." + appVersion +".dll";
                 if (System.IO.File.Exists(fileName))
                 {
                     System.Reflection.Assembly.LoadFrom(fileName);
@@ -420,7 +421,7 @@ namespace braraVia.SCManager.CAD
             try
             {
                 // prüfen ob es den Dialog noch gibt
-                IntPtr hWindow = FindWindow(null, m_dlgOVCaption);
+                IntPtr hWindow = m_dlgOV == null || m_dlgOV.IsDisposed ? IntPtr.Zero : m_dlgOV.Handle;
                 if (hWindow == IntPtr.Zero)
                 {
                     // das Fenster wurde geschlossen, also Form-Objekt auf null
@@ -629,7 +630,7 @@ namespace braraVia.SCManager.CAD
         {
             if (m_BalanceHandle != IntPtr.Zero)
             {
-                SendMessage(m_BalanceHandle, WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
+                (Control.FromHandle(m_BalanceHandle) as Form)?.Close();
                 m_BalanceHandle = IntPtr.Zero;
             }
         }
@@ -663,7 +664,7 @@ namespace braraVia.SCManager.CAD
                     }
                     if (_ProjNr > 0 || _DrawingID.Length > 0)
                     {
-                        dlgBalance _BalanceDlg = new dlgBalance(_ProjNr.ToString(), _DrawingID);
+                        dlgBalance _BalanceDlg = new dlgBalance(_ProjNr.ToString(), _DrawingID, true);
                         m_BalanceHandle = _BalanceDlg.Handle;
                         _BalanceDlg.Show();
                     }
@@ -710,12 +711,13 @@ namespace braraVia.SCManager.CAD
                     if (_Dir != string.Empty)
                     {
                         // Projektname aufgrund des Directories holen
-                        _Project = SCStd.GetProjectFromDirectory(_Dir);
+                        string _DirProject = SCStd.GetProjectFromDirectory(_Dir);
                         // Wenn nichts gefunden im Verzeichnis dann Projekt dort anlegen
-                        if (_Project == string.Empty)
+                        if (_DirProject == string.Empty)
                         {
                             SCStd.ProjectCreate(_Project, _Dir);
                         }
+                        else _Project = _DirProject;
                     }
                 }
             }
@@ -779,7 +781,7 @@ namespace braraVia.SCManager.CAD
                         }
                         else
                         {
-                            string _DBK = SCStd.GetDBKDir().ToUpper();
+                            string _DBK = SCStd.GetDBKDir();
                             _Ret = _DBK.Replace("DBK", _Key);
                         }
 
@@ -1084,7 +1086,7 @@ namespace braraVia.SCManager.CAD
                                                                 DateTime.Now.Hour.ToString().PadLeft(2, '0') +
                                                                 DateTime.Now.Minute.ToString().PadLeft(2, '0') +
                                                                 DateTime.Now.Second.ToString().PadLeft(2, '0') +
-                                                                "\\";
+                                                                "/";
                     // Logfile im DBK-Verzeichnis öffnen
                     using (System.Xml.XmlWriter _Log = System.Xml.XmlWriter.Create(System.IO.Path.Combine(SCStd.GetDBKDir(), "ArchivRestore.xml")))
                     {
@@ -1119,7 +1121,7 @@ namespace braraVia.SCManager.CAD
 
                                 using (JALVOVO _Project_DB = new JALVOVO(System.IO.Path.Combine(SCStd.GetProjectDBDir(), "SCPROJEKTE.DB"), "PROJEKTE"))
                                 {
-                                    if (_Project_DB.Exists("PNAME", _Project))
+                                    if (_Project_DB.Exists("NAME", _Project))
                                     {
                                         if (MessageBox.Show("Ich habe das Projekt " + _Project + " bereits in der Projektliste gefunden.\n Soll ich die Daten in das bestehende Projekt integrieren?",
                                                             "Projektimport",
@@ -1152,7 +1154,7 @@ namespace braraVia.SCManager.CAD
 
                                         if (_CopyFirst)
                                         {
-                                            string _FromPath = (string)_Project_DB.GetValue(_DBFieldName, "PNAME='" + EscapeSql(_Project) + "'");
+                                            string _FromPath = (string)_Project_DB.GetValue(_DBFieldName, "NAME='" + EscapeSql(_Project) + "'");
                                             _ProjectDirectories.Add(new string[] { _DBFieldName, _FromPath });
                                             _ProjectDirs.Add(_DBFieldName, _FromPath);
                                         }
@@ -1319,6 +1321,9 @@ namespace braraVia.SCManager.CAD
                                                 {
                                                     // Profil löschen
                                                     _ProfileDB.Execute("delete from profile where uniqueid='" + EscapeSql(_Profile[1]) + "'");
+                                                }
+                                                else
+                                                {
                                                     _Write = false;
                                                 }
                                             }
@@ -1385,7 +1390,7 @@ namespace braraVia.SCManager.CAD
                                 _Log.WriteStartElement("BlockFiles");
                                 // Profilblöcke bzw. Objektsymbole/-blöcke kopieren
                                 string _SupportDir;
-                                _SupportDir =  _Supports.Find(delegate(string s) { return s.ToUpper().EndsWith("\\GFK\\"); });
+                                _SupportDir =  _Supports.Find(delegate(string s) { return s.ToUpper().Replace('/', '\\').EndsWith("\\GFK\\"); });
 
                                 if (!System.IO.Directory.Exists(_SupportDir))
                                 {
@@ -1436,7 +1441,7 @@ namespace braraVia.SCManager.CAD
 
                                 _Log.WriteStartElement("HatchFiles");
                                 // Profilschraffuren kopieren
-                                _SupportDir = _Supports.Find(delegate(string s) { return s.ToUpper().EndsWith("\\PAT\\"); });
+                                _SupportDir = _Supports.Find(delegate(string s) { return s.ToUpper().Replace('/', '\\').EndsWith("\\PAT\\"); });
                                 if (!System.IO.Directory.Exists(_SupportDir))
                                 {
                                     System.IO.Directory.CreateDirectory(_SupportDir);
@@ -1468,7 +1473,7 @@ namespace braraVia.SCManager.CAD
 
                                 _Log.WriteStartElement("LineTypeFiles");
                                 // Profillinientypen kopieren
-                                _SupportDir = _Supports.Find(delegate(string s) { return s.ToUpper().EndsWith("\\LIN\\"); });
+                                _SupportDir = _Supports.Find(delegate(string s) { return s.ToUpper().Replace('/', '\\').EndsWith("\\LIN\\"); });
                                 if (!System.IO.Directory.Exists(_SupportDir))
                                 {
                                     System.IO.Directory.CreateDirectory(_SupportDir);
@@ -1647,10 +1652,7 @@ namespace braraVia.SCManager.CAD
             _CADEditor = Application.DocumentManager.MdiActiveDocument.Editor;
             TRANSMITTALLib.TransmittalFile _File;
             //Hier wird das Dependency-Objekt erzeugt
-            TRANSMITTALLib.TransmittalOperation _Depend =
-               (TRANSMITTALLib.TransmittalOperation)System.Activator.CreateInstance(
-               System.Runtime.InteropServices.Marshal.GetTypeFromCLSID(
-                  new System.Guid("2A45DA6A-F580-4F3F-81D3-F263C4F5C44B")));
+            TRANSMITTALLib.TransmittalOperation _Depend = new TRANSMITTALLib.TransmittalOperation();
             string _FileName = FileName;
             List<string[]> _Ret = new List<string[]>();
             _CADEditor.WriteMessage("Ich analysiere die Datei " + _FileName + "\n");
