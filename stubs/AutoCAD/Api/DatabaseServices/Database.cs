@@ -289,7 +289,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    public enum FindFileHint { Default = 0, FontFile, CompiledShapeFile, TrueTypeFontFile, EmbeddedImageFile, XRefDrawing, PatternFile, ArxApplication, FontMapFile, UnderlayFile }
+    public enum FindFileHint { Default = 0 }
 
     public static class SymbolUtilityServices
     {
