@@ -25,7 +25,6 @@ namespace Tests
     public class SCManager4CADTests : SCDialogsEnv
     {
         const string Projekt = "B-Plan Nr. 1 Am Stadtpark", Profil = "07E80115093000000ABCDEF01";
-        static readonly string Bin = Path.GetDirectoryName(typeof(SCManager4CAD).Assembly.Location);
         readonly SCManager4CAD cad = new SCManager4CAD();
         readonly Autodesk.AutoCAD.ApplicationServices.Document doc = AcApp.DocumentManager.Add("");
 
@@ -45,15 +44,7 @@ namespace Tests
         static ResultBuffer Rb(params object[] a) => new ResultBuffer(a.Select(v => new TypedValue((int)(v is string ? LispDataType.Text : v is int ? LispDataType.Int32 : LispDataType.Double), v)).ToArray());
 
         /// <summary>Runs the lines in acad.exe with SCManager.CAD loaded, from the folder holding the Map add-on.</summary>
-        string Host(params string[] lines)
-        {
-            string scr = Path.Combine(Dir, "t.scr"), acad = Path.GetFullPath(Path.Combine(Bin, "../../../../stubs/AutoCAD/Host/bin/Debug/net48/acad.exe"));
-            File.WriteAllLines(scr, lines.Concat(new[] { "QUIT" }));
-            var p = Process.Start(new ProcessStartInfo("mono", "\"" + acad + "\" /ld SCManager.CAD.dll /b \"" + scr + "\"") { WorkingDirectory = Bin, RedirectStandardOutput = true, UseShellExecute = false });
-            string o = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return o.Replace("\r", "");
-        }
+        string Host(params string[] lines) => AcadHost.Run(Dir, "/ld SCManager.CAD.dll", lines);
 
         /// <summary>An executable script that logs how it was started (its path) to Dir/started.</summary>
         string Program(string name)
