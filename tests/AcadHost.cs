@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -18,6 +19,22 @@ namespace Tests
             string o = p.StandardOutput.ReadToEnd();
             p.WaitForExit();
             return o.Replace("\r", "");
+        }
+    }
+
+    /// <summary>A temp folder for a plug-in test, also %PROGRAMDATA%: ScError, which the plug-in's LISP functions log
+    /// through, writes under it when the registry names no data folder.</summary>
+    public class PlugInEnv : IDisposable
+    {
+        protected readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bv-" + Guid.NewGuid().ToString("N"))).FullName;
+        readonly string _pd = Environment.GetEnvironmentVariable("PROGRAMDATA");
+
+        public PlugInEnv() => Environment.SetEnvironmentVariable("PROGRAMDATA", _dir);
+
+        public virtual void Dispose()
+        {
+            Environment.SetEnvironmentVariable("PROGRAMDATA", _pd);
+            Directory.Delete(_dir, true);
         }
     }
 }

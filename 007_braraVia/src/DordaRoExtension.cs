@@ -9,10 +9,11 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 using OSGeo.MapGuide;
 using braraVia.AutoCAD;
-using braraVia.AutoCAD.Internal;
 using braraVia.AutoCADMap;
 using braraVia.AutoCADMap.Transform;
 using Container = System.ComponentModel;
+using Utilities = braraVia.AutoCADMap.Utilities;
+using PlineSegmentClosest = braraVia.AutoCAD.PointOnSegment3d;
 #region Namespace Additions
 #endregion
 
@@ -181,15 +182,15 @@ namespace braraVia
                 if (tva.Length > 0 && (tva[0].TypeCode == 5003 || tva[0].TypeCode == 5010))
                 {
                     // Element is a bitflag
-                    nBitflags = (short)tva[0].Value;
+                    nBitflags = Convert.ToInt32(tva[0].Value);
                 }
                 else if (tva.Length > 1 && (tva[1].TypeCode == 5003 || tva[1].TypeCode == 5010))
                 {
-                    nBitflags = (short)tva[1].Value;
+                    nBitflags = Convert.ToInt32(tva[1].Value);
                 }
                 else if (tva.Length > 2 && (tva[2].TypeCode == 5003 || tva[2].TypeCode == 5010))
                 {
-                    nBitflags = (short)tva[2].Value;
+                    nBitflags = Convert.ToInt32(tva[2].Value);
                 }
                 doDraw = (nBitflags & 0x1) == 0x1;
                 doSelectSegments = (nBitflags & 0x2) == 0x2;
@@ -284,15 +285,15 @@ namespace braraVia
                 if (tva.Length > 0 && (tva[0].TypeCode == 5003 || tva[0].TypeCode == 5010))
                 {
                     // Element is a bitflag
-                    nBitflags = (short)tva[0].Value;
+                    nBitflags = Convert.ToInt32(tva[0].Value);
                 }
                 else if (tva.Length > 1 && (tva[1].TypeCode == 5003 || tva[1].TypeCode == 5010))
                 {
-                    nBitflags = (short)tva[1].Value;
+                    nBitflags = Convert.ToInt32(tva[1].Value);
                 }
                 else if (tva.Length > 2 && (tva[2].TypeCode == 5003 || tva[2].TypeCode == 5010))
                 {
-                    nBitflags = (short)tva[2].Value;
+                    nBitflags = Convert.ToInt32(tva[2].Value);
                 }
                 exteriorOnly = (nBitflags & 0x1) == 0x1;
             }

@@ -104,6 +104,7 @@ namespace braraVia.Civil {
             double cut = cutfillVolumes.Sum(oItem => oItem.Value.Cut);
             double fill = cutfillVolumes.Sum(oItem => oItem.Value.Fill);
             double net = cutfillVolumes.Sum(oItem => oItem.Value.Net);
+            doc.Editor.WriteMessage("\nAbtrag: {0:0.000}, Auftrag: {1:0.000}, Netto: {2:0.000}", cut, fill, net);
             // Objects were only opened for reading and highlighted; commit ends the transaction
             // without changing the database.
             tr.Commit();

@@ -9,8 +9,9 @@ using System.Reflection;
 using System.Collections;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.ApplicationServices;
-using braraVia.AutoCAD.Docs;
+using static braraVia.AutoCAD.Docs;
 
+#if LTM_SCASSEMBLY // one copy of ScAssembly: 032's is built
 namespace braraVia
 {
     class ScAssembly
@@ -70,6 +71,7 @@ namespace braraVia
 
     }
 }
+#endif
 
 namespace braraVia.LTM
 {
@@ -959,7 +961,7 @@ namespace braraVia.LTM
                     if (oId.ObjectClass.DxfName == "XRECORD")
                     {
                         int i = 0;
-                        GCValues oValues = args.GetGCValues(ref i, 1);
+                        GCValues oValues = args.GetGCValues(out i, 1);
                         using (CurrentDoc.LockDocument())
                         using (Transaction _tr = CurrentDb.TransactionManager.StartTransaction())
                         {
@@ -972,6 +974,7 @@ namespace braraVia.LTM
                                     // buffer.
                                     oRec.Data = oValues != null ? oValues.ToResultBuffer() : new ResultBuffer();
                                     _tr.Commit();
+                                    fOk = true;
                                 }
                                 catch (Autodesk.AutoCAD.Runtime.Exception e)
                                 {
@@ -986,8 +989,6 @@ namespace braraVia.LTM
                     }
                 }
             }
-            // fOk is never set to true, so this function returns false even after a successful
-            // write.
             return fOk;
         }
     }

@@ -20,9 +20,6 @@ using Autodesk.AutoCAD.PlottingServices;
 using Ac = Autodesk.AutoCAD.ApplicationServices.Application;
 
 using braraVia.AutoCAD;
-using braraVia.Utils;
-using braraVia.Geometry;
-using braraVia.BatchPlot;
 
 namespace braraVia
 {
@@ -543,7 +540,7 @@ namespace braraVia
 
             // TE gets the full position editor options; any other product gets a plain Edit
             // request.
-            if (_AktInterfaceType == "TE")
+            if (_LastInterfaceType == "TE")
             {
                 strRequest = @"<Request xmlns=""http://www.dbd.de/ProcessXML""><Edit ShortTextEdit=""Yes"" RefRepItems=""Yes"" SumSubItems=""Yes"" OneItemOnly=""" + oneItemOnly + @"""></Edit></Request>";
             }

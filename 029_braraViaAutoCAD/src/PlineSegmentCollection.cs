@@ -1003,6 +1003,26 @@ namespace braraVia.AutoCAD
 			return Classes.Contains(nObj.ObjectClass.Name);
 		}
 		/// <summary>
+		/// The vertices as AsResultBuffer gives them (one nested list of group 10, the point, and
+		/// group 42, the bulge, per vertex), as a typed value list; empty for an empty collection.
+		/// </summary>
+		public TypedValueCollection AsList()
+		{
+			ResultBuffer rb = AsResultBuffer();
+			return rb == null ? new TypedValueCollection() : new TypedValueCollection(rb);
+		}
+		/// <summary>
+		/// The vertices as polyline bulge vertices: each segment's start with its bulge; an open
+		/// chain adds its end point with bulge 0.
+		/// </summary>
+		public BulgeVertexCollection AsVertices()
+		{
+			BulgeVertexCollection lstVertices = new BulgeVertexCollection();
+			foreach (PlineSegment oSeg in this) lstVertices.Add(oSeg.AsVertex());
+			if (!Empty && !Closed) lstVertices.Add(new BulgeVertex(Points.To2d(Last.End), 0.0));
+			return lstVertices;
+		}
+		/// <summary>
 		/// Returns null for an empty collection. Each vertex is a nested list of a point and group
 		/// code 42, the bulge; an open chain adds its end point with bulge 0.
 		/// </summary>

@@ -843,7 +843,7 @@ namespace braraVia.AutoCAD
             }
             else
             {
-                foreach (var tpArg in arrArgs)
+                foreach (var tpArg in arrArgs.Skip(nStart))
                 {
                     hndlCheckItem(tpArg);
 
@@ -882,6 +882,81 @@ namespace braraVia.AutoCAD
         public static bool IsTypeOf(this TypedValue value, LispDataType type) {
             // TypeCode is a short, so LispDataType values outside the short range can never match.
             return value.TypeCode == (short)type;
+        }
+
+        /// <summary>
+        /// Gets values and DXF keys for generating DataRecord.
+        /// </summary>
+        /// <param name="arrArgs">List for parsing.</param>
+        /// <param name="nPos">Position of the ListBegin TypedValue.</param>
+        /// <param name="lastPosition">The last position of list; where is ListEnd, ListBegin invalid.</param>
+        /// <returns>Associated list or null.</returns>
+        public static GCValues GetGCValues(this TypedValue[] arrArgs, out int lastPosition, int nPos = 0) {
+            // The walk starts at nPos and stops at the ListEnd that closes level 0 or at a
+            // top-level Nil. lastPosition is left on that stop token so the caller can continue
+            // after it.
+            GCValues lstResult = new GCValues();
+
+            // Level 1 is the outer list and level 2 is a (key value) pair. A third opening paren
+            // is rejected below.
+            int nLevel = 0;
+            short ListBegin = (short)LispDataType.ListBegin;
+            short ListEnd = (short)LispDataType.ListEnd;
+            // -9999 marks "no pending key". A real Int16 key of -9999 would be lost.
+            int pairKey_Default = -9999, pairKey = pairKey_Default;
+            object value = null;
+
+            lastPosition = nPos;
+            while (lastPosition < arrArgs.Length) {
+                short nType = arrArgs[lastPosition].TypeCode;
+
+                // A ListBegin raises the nesting level.
+                if (nType == ListBegin) {           // its level is greater than 1
+                    // A ListBegin while already inside a pair means the value itself is a list.
+                    // That is not supported, so parsing fails.
+                    if (nLevel == 2)                // it's value instead of key
+                        return null;
+
+                    nLevel++;
+
+                } else if (nType == ListEnd) {      // deconstruct level
+                    // Closing a pair at level 1 with a pending key commits that pair. Any other
+                    // close must return to level 0, which ends parsing; otherwise the input is
+                    // malformed.
+                    nLevel--;
+                    if (nLevel == 1 && pairKey != pairKey_Default) {
+                        lstResult.Add(pairKey, value);
+                        pairKey = pairKey_Default;
+                        value = null;
+
+                    } else {
+                        // A close that leaves us at level 2 or deeper, or that closes level 1 with
+                        // no key pending, is rejected here.
+                        if (nLevel != 0)
+                            return null;
+
+                        // Level 0 is reached, so the outer list is complete. lastPosition stays on
+                        // this ListEnd.
+                        break;
+                    }
+
+                } else if (nLevel > 1 && nType == (short)LispDataType.Int16) { // it is key of DataRecord
+                    // Inside a pair, an Int16 item sets the DXF key for the DataRecord entry.
+                    pairKey = Convert.ToInt32(arrArgs[lastPosition].Value);
+                } else if (arrArgs[lastPosition].TypeCode.GetType() == typeof(int) || arrArgs[lastPosition].TypeCode.GetType() == typeof(short)) { // key - DxfCode
+                    lstResult.Add((int)nType, arrArgs[lastPosition].Value);
+
+                } else if (nLevel == 0 && nType == (int)LispDataType.Nil) {
+                    break;                      // normal variable correct end
+                } else
+                    return null;
+                // lastPosition is advanced only after an item is accepted. The break paths above
+                // leave it on the stop token.
+                lastPosition += 1;
+            }
+            // If the array runs out before the closing ListEnd, the pairs gathered so far are
+            // returned without any error.
+            return lstResult;
         }
     }
 }

@@ -3,7 +3,8 @@
 // and FoxPro .dbf tables (memo texts from the .fpt beside them) read-only and walks them as a record cursor.
 // Only the members the SC dialogs call. Deleted records are skipped (SET DELETED ON); no index files are read, so
 // seek looks for the key in the character fields. COM names are case-insensitive: where the callers spell a member
-// differently, both spellings are here.
+// differently, both spellings are here. braraVia's DBServer wrapper reaches it under the versioned ProgId
+// (SelraTix.DBServer.Application.18) and tests every call's result, so the cursor moves return true.
 using System;
 using System.Globalization;
 using System.IO;
@@ -18,6 +19,15 @@ namespace SelraTix.DBServer
     public class Application
     {
         public DBTable OpenDB(string file) => new DBTable(file);
+
+        // The folder the server runs from.
+        public string FullNameDirectory => Path.GetDirectoryName(typeof(Application).Assembly.Location);
+    }
+
+    [ProgId("SelraTix.DBServer.Application.18")]
+    [ComVisible(true)]
+    public class Application18 : Application
+    {
     }
 
     [ComVisible(true)]
@@ -27,7 +37,7 @@ namespace SelraTix.DBServer
         readonly byte[] dbf, fpt;
         readonly string[] names;
         readonly char[] types;
-        readonly int[] offs, lens;
+        readonly int[] offs, lens, decs;
         readonly int count, start, size;
         int rec;
 
@@ -41,7 +51,7 @@ namespace SelraTix.DBServer
             size = BitConverter.ToInt16(dbf, 10);
             int n = 0;
             while (dbf[32 + n * 32] != 0x0D) n++;
-            names = new string[n]; types = new char[n]; offs = new int[n]; lens = new int[n];
+            names = new string[n]; types = new char[n]; offs = new int[n]; lens = new int[n]; decs = new int[n];
             for (int i = 0, o = 1; i < n; o += lens[i++])
             {
                 int p = 32 + i * 32;
@@ -49,6 +59,7 @@ namespace SelraTix.DBServer
                 types[i] = (char)dbf[p + 11];
                 offs[i] = o;
                 lens[i] = dbf[p + 16];
+                decs[i] = dbf[p + 17];
             }
             GoTop();
         }
@@ -59,8 +70,12 @@ namespace SelraTix.DBServer
         public int Reccount => count;
         public int FCount => names.Length;
 
-        public void GoTop() { rec = -1; Skip(); }
-        public void Skip() => skip(1);
+        // false once the table is closed.
+        public bool Used => !closed;
+        bool closed;
+
+        public bool GoTop() { rec = -1; return Skip(); }
+        public bool Skip() { skip(1); return true; }
         public void skip(int n)
         {
             for (; n > 0 && rec < count; n--)
@@ -77,10 +92,12 @@ namespace SelraTix.DBServer
 
         public int FieldPos(string name) => Array.FindIndex(names, f => string.Equals(f, name, StringComparison.OrdinalIgnoreCase)) + 1;
 
-        // 1 = name, 2 = type of the 1-based field.
-        public string FieldInfo(int kind, int field) => kind == 1 ? names[field - 1] : kind == 2 ? types[field - 1].ToString() : throw new ArgumentException("FieldInfo " + kind);
+        // 1 = name, 2 = type, 3 = length, 4 = decimals of the 1-based field (or of the field of that name).
+        public string FieldInfo(int kind, int field) => kind == 1 ? names[field - 1] : kind == 2 ? types[field - 1].ToString() : kind == 3 ? lens[field - 1].ToString() : kind == 4 ? decs[field - 1].ToString() : throw new ArgumentException("FieldInfo " + kind);
+        public string FieldInfo(int kind, string name) => FieldInfo(kind, Index(name) + 1);
 
         // The value as dBase types it: text (padded), number, logic, date (DBNull when empty) or memo text.
+        public object Fieldget(string name) => FieldGet(name);
         public object FieldGet(string name)
         {
             int i = Index(name);
@@ -115,7 +132,7 @@ namespace SelraTix.DBServer
             return true;
         }
 
-        public void Close() { rec = count; }
+        public void Close() { rec = count; closed = true; }
 
         int Index(string name) => FieldPos(name) - 1 is int i && i >= 0 ? i : throw new ArgumentException("Feld " + name + " nicht gefunden");
 

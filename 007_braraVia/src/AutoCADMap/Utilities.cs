@@ -5,10 +5,8 @@ using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using braraVia.AutoCAD;
-using braraVia.AutoCADMap.Structures;
 using OSGeo.MapGuide;
 using Autodesk.Gis.Map.Platform.Interop;
-using braraVia.AutoCAD.Internal;
 
 namespace braraVia.AutoCADMap
 {

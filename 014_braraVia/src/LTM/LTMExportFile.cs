@@ -178,7 +178,7 @@ namespace braraVia.LTM
                 if (oDataStdGrp != null) oDataStdGrp.Dispose();
               }
               oList = oImportTheme.Properties.Items.AsTypedValues(nLayerState, lstGroups);
-              ScDbLTMProperty oRefMode = oImportTheme.Properties.Items.GetFirstOfGC(72);
+              var oRefMode = oImportTheme.Properties.Items.GetFirstOfGC(72);
               // When the property with group code 72 is "1", the new theme's xref groups are
               // appended to the theme properties as soft pointers. GetFirstOfGC must return an
               // entry here, because its Value is read without a null check.

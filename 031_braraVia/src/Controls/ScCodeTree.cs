@@ -25,7 +25,7 @@ namespace braraVia.Controls
             get { return _Profile; }
             // Ignored during construction, so designer-serialized assignments before the
             // constructor ends do not trigger a load.
-            set { if (!_IsInit) LoadObjectProfile(value); }
+            set { if (_IsInit) LoadObjectProfile(value); }
         }
         private ObjectProfile _Profile;
 

@@ -67,11 +67,10 @@ namespace braraVia.SelraTix
         }
 
         /// <summary>
-        /// The ProgID and its type are resolved once, on first use of the class. If the ProgID is
-        /// not registered, GetTypeFromProgID returns null and creation in CreateInstance fails.
+        /// The ProgID is resolved at each creation in CreateInstance. If it is not registered,
+        /// creation fails.
         /// </summary>
-        private static string _DBServer = Version.Name + ".DBServer.Application." + Version.MainRelease;
-        private static Type ScInstanceType = Type.GetTypeFromProgID(_DBServer);
+        private static string _DBServer = Properties.Version.Name + ".DBServer.Application." + Properties.Version.MainRelease;
         private static object Instance = null;
 
         /// <summary>
@@ -121,7 +120,7 @@ namespace braraVia.SelraTix
             {
                 try { Instance = Marshal.GetActiveObject(_DBServer); }
                 catch (Exception ex) { string strMsg = ex.Message; }
-                try { Instance = Activator.CreateInstance(ScInstanceType); }
+                try { Instance = Microsoft.VisualBasic.Interaction.CreateObject(_DBServer); }
                 catch
                 {
                     // Shown when creation throws, for example for an unregistered ProgID; Instance
@@ -184,12 +183,12 @@ namespace braraVia.SelraTix
             }
         }
         /// <summary>
-        /// Releases the runtime callable wrapper; the caller's reference must not be used for
-        /// server calls afterwards.
+        /// Releases the runtime callable wrapper (a managed server object has none); the caller's
+        /// reference must not be used for server calls afterwards.
         /// </summary>
         public static void DestroyComObject(object ComObject)
         {
-            if (ComObject != null)
+            if (ComObject != null && Marshal.IsComObject(ComObject))
             {
                 try { Marshal.ReleaseComObject(ComObject); }
                 finally

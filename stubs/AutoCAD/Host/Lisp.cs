@@ -217,6 +217,8 @@ namespace AcadHost
                         if (code == LispDataType.DottedPair)
                         {
                             i++;
+                            // also (car . cdr) written as ListBegin, car, DottedPair, cdr, ListEnd
+                            if (l.Count == 1 && i + 1 < tv.Length && (LispDataType)tv[i + 1].TypeCode == LispDataType.ListEnd) { var d = Item(tv, ref i, out _); i++; return new Pair { Car = l[0], Cdr = d }; }
                             if (l.Count < 2) throw new FormatException("bad dotted pair");
                             var cdr = l[l.Count - 1];
                             l.RemoveAt(l.Count - 1);

@@ -15,7 +15,8 @@
 //                         entity names as <Entity name: 2A> or (handent "2A"), nested calls; (setq sym value), !sym
 //   ; comment             ignored
 // and the result of a LISP call is printed AutoLISP-like. Built-in commands: SAVEAS file.dxf, SAVE, OPEN file.dxf, NEW,
-// CLOSE, NETLOAD file.dll, REGEN/REDRAW (no display), QUIT. The host ends at QUIT or at the end of the input.
+// CLOSE, NETLOAD file.dll, REGEN/REDRAW (no display), QUIT, the menu commands CUILOAD, CUIUNLOAD, WSCURRENT and RIBBON (prints
+// the ribbon) and the system variables (see Api/Customization/Menus.cs). The host ends at QUIT or at the end of the input.
 // Commands run on the main (STA) thread; while waiting for input the WinForms message loop is pumped, so modeless forms work.
 using System;
 using System.Collections.Concurrent;
@@ -224,6 +225,7 @@ namespace AcadHost
             foreach (var n in new[] { "REGEN", "REGENALL", "REDRAW", "REDRAWALL" }) Host.Builtins[n] = () => { };
             Host.Builtins["QUIT"] = () => quit = true;
             Host.Builtins["EXIT"] = Host.Builtins["QUIT"];
+            Autodesk.AutoCAD.Customization.Menus.AddCommands(Host.Builtins, Ask);
         }
 
         static void Shutdown()

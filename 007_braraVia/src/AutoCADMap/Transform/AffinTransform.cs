@@ -10,7 +10,6 @@ using ate = Autodesk.AutoCAD.EditorInput;
 
 using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
-using braraVia.AutoCADMap.Forms;
 using braraVia.Common;
 
 namespace braraVia.AutoCADMap.Transform

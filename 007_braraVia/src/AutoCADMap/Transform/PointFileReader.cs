@@ -257,7 +257,7 @@ namespace braraVia.AutoCADMap.Transform
             if (e.Error != null && ReadingCompleted != null) ReadingCompleted(this, new UnhandledExceptionEventArgs(e.Error, true));
             else
             {
-                if (e.Error != null) throw new Exception("Ich konnte die Punktdatei nicht vollständig auslesen!", e.Error);
+                if (e.Error != null) throw new System.Exception("Ich konnte die Punktdatei nicht vollständig auslesen!", e.Error);
 
                 // The second argument of the completion event marks cancellation, not failure.
                 if (e.Cancelled && ReadingCompleted != null) ReadingCompleted(this, new UnhandledExceptionEventArgs(null, true));

@@ -134,7 +134,7 @@ namespace braraVia.AutoCADMap.Transform
         /// <param name="y">y</param>
         public void Add(double x, double y)
         {
-            Add(NextId, new point(x, y));
+            Add(new point(x, y));
         }
 
         /// <summary>

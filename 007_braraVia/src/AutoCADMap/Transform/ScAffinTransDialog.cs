@@ -164,7 +164,7 @@ namespace braraVia.AutoCADMap.Transform
                     error.SetError(edtSource, "Wählen Sie zunächst eine gültige Punktdatei aus!");
                     e.Cancel = true;
                 }
-                else if (SourcePoints.Count < 4)
+                else if (SourcePoints.Count < 3)
                 {
                     error.SetError(edtSource, "Die Punktdatei enthält zuwenig verschiedene Punkte!");
                     e.Cancel = true;
@@ -174,7 +174,7 @@ namespace braraVia.AutoCADMap.Transform
                     error.SetError(edtTarget, "Wählen Sie zunächst eine gültige Punktdatei aus!");
                     e.Cancel = true;
                 }
-                else if (TargetPoints.Count < 4)
+                else if (TargetPoints.Count < 3)
                 {
                     error.SetError(edtTarget, "Die Punktdatei enthält zuwenig verschiedene Punkte!");
                     e.Cancel = true;

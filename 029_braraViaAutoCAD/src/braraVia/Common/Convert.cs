@@ -9,11 +9,27 @@ namespace braraVia.Common
     public static class Convert
     {
         /// <summary>
-        /// Ganzzahl aus einem Wert (z.B. einem Registry-Wert); ein fehlender Wert (null) gibt 0.
+        /// Ganzzahl aus einem Wert (z.B. einem Registry-Wert); ein fehlender Wert (null, DBNull) gibt 0.
         /// </summary>
         public static int ToInt(object oValue)
         {
-            return oValue == null ? 0 : System.Convert.ToInt32(oValue);
+            return oValue == null || oValue is DBNull ? 0 : System.Convert.ToInt32(oValue);
+        }
+
+        /// <summary>
+        /// Zahl aus einem Wert (z.B. einer Katalogspalte); ein fehlender Wert (null, DBNull) gibt 0.
+        /// </summary>
+        public static double ToDouble(object oValue)
+        {
+            return oValue == null || oValue is DBNull ? 0 : System.Convert.ToDouble(oValue);
+        }
+
+        /// <summary>
+        /// Text eines Wertes; ein fehlender Wert (null, DBNull) gibt null, wenn lNull gesetzt ist, sonst "".
+        /// </summary>
+        public static string ToString(object oValue, bool lNull)
+        {
+            return oValue == null || oValue is DBNull ? (lNull ? null : "") : oValue.ToString();
         }
 
         /// <summary>
@@ -30,6 +46,14 @@ namespace braraVia.Common
         public static double GetRemainder(double dblValue)
         {
             return dblValue - Math.Truncate(dblValue);
+        }
+
+        /// <summary>
+        /// true, wenn beide Werte gleich sind oder denselben Text ergeben (z.B. 5 und "5"); null nur mit null.
+        /// </summary>
+        public static bool IsEqual(object oValue1, object oValue2)
+        {
+            return Equals(oValue1, oValue2) || (oValue1 != null && oValue2 != null && oValue1.ToString() == oValue2.ToString());
         }
 
         /// <summary>

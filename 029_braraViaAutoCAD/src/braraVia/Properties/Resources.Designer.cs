@@ -54,5 +54,11 @@ namespace braraVia.Properties
         internal static System.Drawing.Icon icoSurveyTool => (System.Drawing.Icon)ResourceManager.GetObject("icoSurveyTool");
         internal static System.Drawing.Icon icoTime => (System.Drawing.Icon)ResourceManager.GetObject("icoTime");
         internal static System.Drawing.Icon icoUndo => (System.Drawing.Icon)ResourceManager.GetObject("icoUndo");
+        internal static System.Drawing.Icon icoFolderClosed => (System.Drawing.Icon)ResourceManager.GetObject("icoFolderClosed");
+        internal static System.Drawing.Icon icoFolderOpened => (System.Drawing.Icon)ResourceManager.GetObject("icoFolderOpened");
+        internal static System.Drawing.Icon icoLine => (System.Drawing.Icon)ResourceManager.GetObject("icoLine");
+        internal static System.Drawing.Icon icoPoint => (System.Drawing.Icon)ResourceManager.GetObject("icoPoint");
+        internal static System.Drawing.Icon icoPolygon => (System.Drawing.Icon)ResourceManager.GetObject("icoPolygon");
+        internal static System.Drawing.Icon icoProfile => (System.Drawing.Icon)ResourceManager.GetObject("icoProfile");
     }
 }

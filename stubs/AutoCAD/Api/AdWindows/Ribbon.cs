@@ -1,5 +1,6 @@
 // Stand-in for the AutoCAD .NET API (AdWindows, AcWindows): the ribbon as an in-memory model of tabs and panels.
-// The host has no menu file, so a newly created ribbon has no tabs until a plug-in adds them.
+// The host shows the ribbon from the start: it is made on first use, with the tabs of the current workspace of the loaded
+// customization files (see Customization/Menus.cs), and made anew when they or the workspace change.
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -8,7 +9,12 @@ namespace Autodesk.Windows
 {
     public static class ComponentManager
     {
-        public static RibbonControl Ribbon { get; internal set; }
+        static RibbonControl ribbon;
+        public static RibbonControl Ribbon
+        {
+            get { if (ribbon == null) Autodesk.AutoCAD.Ribbon.RibbonServices.CreateRibbonPaletteSet(); return ribbon; }
+            internal set => ribbon = value;
+        }
     }
 
     public class RibbonControl
@@ -18,7 +24,7 @@ namespace Autodesk.Windows
         public RibbonTab ActiveTab
         {
             get => active;
-            set { if (value != null && !Tabs.Contains(value)) throw new ArgumentException("Tab is not on the ribbon"); active = value; if (value != null) value.IsActive = true; }
+            set { if (value != null && !Tabs.Contains(value)) throw new ArgumentException("Tab is not on the ribbon"); if (active != null) active.IsActive = false; active = value; if (value != null) value.IsActive = true; }
         }
         public RibbonTab FindTab(string id) => Tabs.FirstOrDefault(t => string.Equals(t.Id, id, StringComparison.OrdinalIgnoreCase));
     }
@@ -64,6 +70,7 @@ namespace Autodesk.AutoCAD.Ribbon
             if (RibbonPaletteSet != null) return;
             RibbonPaletteSet = new RibbonPaletteSet();
             ComponentManager.Ribbon = RibbonPaletteSet.RibbonControl;
+            Autodesk.AutoCAD.Customization.Menus.Build(RibbonPaletteSet.RibbonControl);
         }
     }
 

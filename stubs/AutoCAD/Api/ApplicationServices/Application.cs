@@ -227,7 +227,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
             V("ACADPREFIX", AppDomain.CurrentDomain.BaseDirectory, S, ro: true);
             V("TEMPPREFIX", Path.GetTempPath(), S, ro: true);
             V("CPROFILE", "<<Unnamed Profile>>", P, ro: true);
-            V("MENUNAME", "ACAD", P, ro: true);
+            V("MENUNAME", Autodesk.AutoCAD.Customization.Menus.MenuFile(All["CPROFILE"].Value), P, ro: true);
             V("WSCURRENT", "2D Drafting & Annotation", U);
             V("COLORTHEME", (short)1, U, 0, 1);
             V("SCREENSIZE", new Point2d(1280, 800), S, ro: true);

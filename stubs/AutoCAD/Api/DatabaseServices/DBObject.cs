@@ -135,6 +135,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     f.SetValue(this, f.GetValue(s));
         }
 
+        // The object's own DXF groups: a class defined outside this assembly writes and reads them (DXF out/in lists it in CLASSES).
+        public virtual void DxfOutFields(DxfFiler filer) { }
+        public virtual void DxfInFields(DxfFiler filer) { }
+
         internal virtual string ClassName => "AcDb" + GetType().Name;
         internal virtual string DxfName => GetType().Name.ToUpperInvariant();
         static readonly Dictionary<Type, RXClass> classes = new Dictionary<Type, RXClass>();

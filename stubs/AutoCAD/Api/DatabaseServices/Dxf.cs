@@ -144,6 +144,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 case Layout lo:
                     Sub("AcDbPlotSettings"); g.Add(T(1, "")); Sub("AcDbLayout"); g.Add(T(1, lo.LayoutName)); g.Add(T(70, (short)1)); g.Add(T(71, (short)lo.TabOrder)); g.Add(T(330, lo.Btr)); break;
                 case Material mt: Sub("AcDbMaterial"); g.Add(T(1, mt.Name)); break;
+                default: var fo = new DxfFiler(); o.DxfOutFields(fo); if (fo.Values.Count > 0) { Sub(o.ClassName); g.AddRange(fo.Values); } break;
             }
             if (o.Xd != null) g.AddRange(o.Xd);
             return g;
@@ -179,6 +180,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
             w.P(9, "$HANDLING"); w.P(70, "1");
             w.P(9, "$HANDSEED"); w.P(5, "{HANDSEED}");
             w.P(0, "ENDSEC");
+
+            // entity classes defined outside this assembly: DXF name, .NET type and assembly, for DXF in to make them again
+            var custom = new List<Type>();
+            foreach (var o in db.Objects) if (o is Entity && o.GetType().Assembly != typeof(Dxf).Assembly && !custom.Contains(o.GetType())) custom.Add(o.GetType());
+            if (!r12 && custom.Count > 0)
+            {
+                w.P(0, "SECTION"); w.P(2, "CLASSES");
+                foreach (var t in custom) { w.P(0, "CLASS"); w.P(1, DBObject.ClassOf(t).DxfName); w.P(2, t.FullName); w.P(3, t.Assembly.GetName().Name); w.P(90, "0"); w.P(280, "0"); w.P(281, "1"); }
+                w.P(0, "ENDSEC");
+            }
 
             // applications used by XData must be registered
             foreach (var o in db.Objects) if (o.Xd != null) foreach (var v in o.Xd) if (v.TypeCode == 1001) db.EnsureRegApp((string)v.Value);
@@ -405,6 +416,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             var byHandle = new Dictionary<string, DBObject>(StringComparer.OrdinalIgnoreCase);
             var later = new List<Action>();
             var header = new Dictionary<string, Rec>();
+            var classes = new Dictionary<string, Rec>();
             void Reg(DBObject o, Rec r, ObjectId owner)
             {
                 db.Register(o, owner, r.H);
@@ -428,6 +440,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     r12 = header.TryGetValue("$ACADVER", out var av) && string.CompareOrdinal(av.S(1), "AC1012") < 0;
                     continue;
                 }
+                if (section == "CLASSES") { if (r.Type == "CLASS") classes[r.S(1)] = r; continue; }
                 if (section == "TABLES")
                 {
                     if (r.Type == "TABLE") { table = NewTable(r.S(2)); if (table != null) { db.RegisterRoot(table, r.H); byHandle[table.Handle.ToString()] = table; Common(table, r, byHandle, later); } continue; }
@@ -454,7 +467,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 if (section == "BLOCKS" || section == "ENTITIES")
                 {
                     if (r.Type == "SEQEND") { parent = null; continue; }
-                    var e = NewEntity(r.Own(), db, later);
+                    var e = NewEntity(r.Own(), db, later, x => Custom(x, classes, byHandle, later));
                     if (parent != null && (r.Type == "VERTEX" || r.Type == "ATTRIB"))
                     {
                         if (parent is Polyline2d p2 && e is Vertex2d v2) { p2.Verts.Add(v2); Reg(v2, r, p2.ObjectId); }
@@ -576,7 +589,21 @@ namespace Autodesk.AutoCAD.DatabaseServices
             t.align = r.Has(11) ? r.P(11) : t.pos; t.Normal = r.N();
         }
 
-        static Entity NewEntity(Rec r, Database db, List<Action> later)
+        // An entity of a class listed in CLASSES (its type found by name, else in <assembly>.dll in the current folder): made by
+        // its parameterless constructor; its own groups, those after its last subclass marker, go to its DxfInFields.
+        static Entity Custom(Rec r, Dictionary<string, Rec> classes, Dictionary<string, DBObject> byHandle, List<Action> later)
+        {
+            if (!classes.TryGetValue(r.Type, out var c)) return null;
+            var t = Type.GetType(c.S(2) + ", " + c.S(3));
+            string f = Path.Combine(Directory.GetCurrentDirectory(), c.S(3) + ".dll");
+            if (t == null && File.Exists(f)) t = System.Reflection.Assembly.LoadFrom(f).GetType(c.S(2));
+            if (t == null || !typeof(Entity).IsAssignableFrom(t)) return null;
+            var e = (Entity)Activator.CreateInstance(t, true);
+            e.DxfInFields(new DxfFiler(Values(r.G, r.G.FindLastIndex(p => p.Key == 100) + 1, byHandle, later)));
+            return e;
+        }
+
+        static Entity NewEntity(Rec r, Database db, List<Action> later, Func<Rec, Entity> custom)
         {
             Entity e;
             switch (r.Type)
@@ -655,7 +682,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                             (p.Key == 10 ? sp.cps : sp.fits).Add(new Point3d(double.Parse(p.Value, Inv), double.Parse(r.G[i + 1].Value, Inv), r.G[i + 2].Key == p.Key + 20 ? double.Parse(r.G[i + 2].Value, Inv) : 0));
                     }
                     e = sp; break;
-                default: return null;
+                default: e = custom(r); if (e == null) return null; break;
             }
             e.layer = r.S(8, "0"); e.linetype = r.S(6, "BYLAYER"); e.aci = (short)r.I(62, 256);
             if (r.Has(420)) { int c = r.I(420); e.trueColor = Color.FromRgb((byte)(c >> 16), (byte)(c >> 8), (byte)c); }

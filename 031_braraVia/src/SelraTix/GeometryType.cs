@@ -1,0 +1,38 @@
+namespace braraVia.SelraTix
+{
+    /// <summary>
+    /// Topologie eines SelraTix-Objekts. Die Werte sind die der Katalogspalte FLAECHE
+    /// (0 Gruppe/Ordner, 1 Fläche, 2 Linie, 3 Punkt).
+    /// </summary>
+    public enum GeometryType
+    {
+        Unknown = 0,
+        Polygon = 1,
+        Line = 2,
+        Point = 3,
+        /// <summary>wie <see cref="Polygon"/> (ScObj)</summary>
+        Area = Polygon
+    }
+
+    /// <summary>
+    /// Liest die Topologie aus dem Zahlenwert der Katalogspalte FLAECHE und gibt ihn zurück.
+    /// </summary>
+    public static class GeometryTypeReader
+    {
+        /// <summary>
+        /// Der FLAECHE-Wert der Topologie, z.B. Line ergibt 2.
+        /// </summary>
+        public static int ToInt(this GeometryType nType)
+        {
+            return (int)nType;
+        }
+
+        /// <summary>
+        /// Die Topologie zu einem FLAECHE-Wert, z.B. 3 ergibt Point.
+        /// </summary>
+        public static GeometryType ToGeometryType(this int nValue)
+        {
+            return (GeometryType)nValue;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+
+namespace braraVia.SelraTix
+{
+    /// <summary>
+    /// Ergebnis der Prüfung der Katalogdaten eines SelraTix-Objekts (Profil und Code); Flags, da mehrere
+    /// Fehler zugleich vorliegen können. CorrectData (0): Profil und Code sind im Katalog gefunden.
+    /// </summary>
+    [Flags]
+    public enum ScDataState
+    {
+        CorrectData = 0,
+        /// <summary>wie <see cref="CorrectData"/></summary>
+        Ok = CorrectData,
+        /// <summary>Das Objektprofil ist nicht installiert</summary>
+        NotConfiguredProfile = 1,
+        /// <summary>Der Code ist im Objektprofil nicht vorhanden</summary>
+        NotConfiguredIcadClass = 2
+    }
+
+    /// <summary>
+    /// Fehlerbedingungen eines Objekts der Statistik
+    /// </summary>
+    [Flags]
+    public enum ErrorConditions
+    {
+        /// <summary>Der Schlüssel kommt mehrfach vor</summary>
+        MultipleOccurrences = 1
+    }
+}

@@ -1,0 +1,192 @@
+using System.Collections.Generic;
+using braraVia.Common;
+
+namespace braraVia.SelraTix
+{
+    /// <summary>
+    /// Definitionsdaten eines SelraTix-Objekts (Profil und Code) aus dem Objektkatalog; Basis von ScObj.
+    /// Ablauf: CheckData prüft Profil und Code, ReadFromDatabase liest die Katalogspalten.
+    /// </summary>
+    public class ScObjData
+    {
+        protected ScCode _ScData;
+        protected ScDataState _ValidationState;
+        protected string _Name;
+        protected GeometryType _Topology = GeometryType.Unknown;
+        protected bool _HasSymbol;
+        protected bool _IsOverlayObject;
+        protected string _IslandId;
+        protected double _Value1;
+        protected double _Value2;
+        protected double _Value3;
+
+        /// <summary>
+        /// Profil und Code; Count zählt, solange UseList gilt, die gelesenen Objekte mit diesem Code.
+        /// </summary>
+        public ScCode ScData
+        {
+            get { return _ScData; }
+        }
+
+        /// <summary>
+        /// Bezeichnung (Katalogspalte TYPUS).
+        /// </summary>
+        public string Name
+        {
+            get { return _Name; }
+        }
+
+        /// <summary>
+        /// Topologie (Katalogspalte FLAECHE).
+        /// </summary>
+        public GeometryType Topology
+        {
+            get { return _Topology; }
+        }
+
+        /// <summary>
+        /// true, wenn zum Code ein Symbol gehört (Katalogspalte MITSYMB).
+        /// </summary>
+        public bool HasSymbol
+        {
+            get { return _HasSymbol; }
+        }
+
+        /// <summary>
+        /// Solange true, liest ReadFromDatabase jeden Code nur einmal und sammelt die Daten in ReadedData.
+        /// Jedes Setzen leert ReadedData.
+        /// </summary>
+        public static bool UseList
+        {
+            get { return _UseList; }
+            set
+            {
+                _UseList = value;
+                _ReadedData.Clear();
+            }
+        }
+
+        /// <summary>
+        /// Die gelesenen Daten je ScCode.GetComb(Profil, Code), gesammelt solange UseList gilt.
+        /// </summary>
+        public static Dictionary<string, ScObjData> ReadedData
+        {
+            get { return _ReadedData; }
+        }
+
+        protected ScObjData() { }
+
+        public ScObjData(string strProf, string strCode)
+        {
+            CheckData(strProf, strCode);
+            ReadFromDatabase();
+        }
+
+        public ScObjData(ScCode oCode)
+            : this(oCode.Prof, oCode.Code)
+        {
+        }
+
+        /// <summary>
+        /// Setzt Profil und Code; ohne Profil gilt das aktive Profil. Ein Profil, das nicht installiert ist,
+        /// oder ein leerer Code wird im Prüfstatus vermerkt.
+        /// </summary>
+        protected void CheckData(string strProf, string strCode)
+        {
+            if (string.IsNullOrEmpty(strProf)) strProf = ObjectProfiles.ActiveProfileID;
+            _ScData = new ScCode(strProf, strCode == null ? "" : strCode);
+            if (ObjectProfiles.Installed[_ScData.Prof] == null) _ValidationState = ScDataState.NotConfiguredProfile;
+            else if (_ScData.Code == "") _ValidationState = ScDataState.NotConfiguredIcadClass;
+            else _ValidationState = ScDataState.CorrectData;
+        }
+
+        protected virtual void ReadFromDatabase()
+        {
+            ReadFromDatabase(_Fields);
+        }
+
+        /// <summary>
+        /// Liest die Felder des Codes aus dem Katalog; null, wenn die Prüfung fehlschlug oder der Code fehlt.
+        /// Solange UseList gilt, übernimmt ein schon gelesener Code die Daten aus ReadedData und zählt dort mit.
+        /// </summary>
+        protected virtual DataRecord ReadFromDatabase(string[] arrFields)
+        {
+            ScObjData oRead;
+            if (_UseList && _ReadedData.TryGetValue(_ScData.Comb, out oRead))
+            {
+                oRead._ScData.Count++;
+                _ScData = oRead._ScData;
+                _ValidationState = oRead._ValidationState;
+                _Name = oRead._Name;
+                _Topology = oRead._Topology;
+                _HasSymbol = oRead._HasSymbol;
+                _IsOverlayObject = oRead._IsOverlayObject;
+                _IslandId = oRead._IslandId;
+                _Value1 = oRead._Value1;
+                _Value2 = oRead._Value2;
+                _Value3 = oRead._Value3;
+                _Record = oRead._Record;
+                return _Record;
+            }
+            if (_ValidationState == ScDataState.CorrectData)
+            {
+                _Record = ObjectManager.FieldsGet(_ScData.Prof, _ScData.Code, arrFields, true);
+                if (_Record != null)
+                {
+                    _Name = Common.Convert.ToString(_Record["TYPUS"], false);
+                    _Topology = Common.Convert.ToInt(_Record["FLAECHE"]).ToGeometryType();
+                    _HasSymbol = Common.Convert.ToInt(_Record["MITSYMB"]) != 0;
+                    _IsOverlayObject = Common.Convert.ToInt(_Record["UEBERL"]) != 0;
+                    _IslandId = Common.Convert.ToString(_Record["INSEL_KENN"], false);
+                    _Value1 = Common.Convert.ToDouble(_Record["WERT1"]);
+                    _Value2 = Common.Convert.ToDouble(_Record["WERT2"]);
+                    _Value3 = Common.Convert.ToDouble(_Record["WERT3"]);
+                }
+                else _ValidationState = ScDataState.NotConfiguredIcadClass;
+            }
+            if (_UseList)
+            {
+                _ScData.Count = 1;
+                _ReadedData.Add(_ScData.Comb, this);
+            }
+            return _Record;
+        }
+
+        /// <summary>
+        /// Profil, Code und die gelesenen Katalogspalten unter ihren Spaltennamen.
+        /// </summary>
+        public virtual DataRecord AsRecord()
+        {
+            DataRecord aRecord = new DataRecord();
+            aRecord.Add("PROF", _ScData.Prof);
+            aRecord.Add("CODE", _ScData.Code);
+            aRecord.Add("FLAECHE", _Topology.ToInt());
+            aRecord.Add("TYPUS", _Name);
+            aRecord.Add("MITSYMB", _HasSymbol);
+            aRecord.Add("UEBERL", _IsOverlayObject);
+            aRecord.Add("INSEL_KENN", _IslandId);
+            aRecord.Add("WERT1", _Value1);
+            aRecord.Add("WERT2", _Value2);
+            aRecord.Add("WERT3", _Value3);
+            return aRecord;
+        }
+
+        private DataRecord _Record;
+        private static bool _UseList = false;
+        private static Dictionary<string, ScObjData> _ReadedData = new Dictionary<string, ScObjData>();
+        private static string[] _Fields = new string[] { "FLAECHE", "TYPUS", "MITSYMB", "UEBERL", "INSEL_KENN", "WERT1", "WERT2", "WERT3" };
+    }
+
+    /// <summary>
+    /// Liste von Objektdefinitionen, z.B. die Codes einer Auswahl (ScObj.FromObjList).
+    /// </summary>
+    public class ScObjDatas : List<ScObjData>
+    {
+        public ScObjDatas() { }
+
+        public ScObjDatas(IEnumerable<ScObjData> lstItems)
+            : base(lstItems)
+        {
+        }
+    }
+}
