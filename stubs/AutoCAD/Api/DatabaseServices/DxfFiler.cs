@@ -13,7 +13,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public void WriteString(DxfCode opCode, string value) => Values.Add(new TypedValue((int)opCode, value));
         public void WriteInt32(DxfCode opCode, int value) => Values.Add(new TypedValue((int)opCode, value));
-        public void WriteDouble(DxfCode opCode, double value) => Values.Add(new TypedValue((int)opCode, value));
         public void WritePoint3d(DxfCode opCode, Point3d value) => Values.Add(new TypedValue((int)opCode, value));
         // The next group as a one-value buffer (points as Point3d); null after the last one.
         public ResultBuffer ReadResBuf() => next < Values.Count ? new ResultBuffer(Values[next++]) : null;
