@@ -16,37 +16,70 @@ namespace braraVia.AutoCAD
             return Points.Center3d(oFace.GeometricExtents);
         }
 
-		/// <summary>
-		///	  Liefert die Zuordnung (Material, Texturkoordinaten) einer 3D-Fläche; aus 016 übernommen.
-		/// </summary>
-		public static MappingInfo GetMappingInfo(this Face oFace, Point3dCollection oColl)
+        /// <summary>
+        /// Gets additional Information on the mapping of a Material on a Face
+        /// </summary>
+        /// <param name="oFace">Face: the Face to be considered</param>
+        /// <param name="oColl">Point3dCollection: the Vertices of a Face</param>
+        /// <returns></returns>
+        public static MappingInfo GetMappingInfo(this Autodesk.AutoCAD.DatabaseServices.Face oFace, Point3dCollection oColl)
         {
+            // This is a copy of the vertices. The closing point appended below changes only this
+            // copy, not oColl.
             List<Point3d> list = oColl.ToArray().ToList();
             List<Point3d> lstPoints3d = new List<Point3d>();
             string matName = oFace.Material;
             bool hasMaterial = !string.IsNullOrEmpty(matName);
+            // UV points are computed only when there is a material with a mapper. Otherwise
+            // lstPoints3d stays empty.
             if (hasMaterial && oFace.MaterialMapper != null)
             {
-                CoordinateSystem3d oCS3d = oFace.MaterialMapper.Transform.CoordinateSystem3d;
-                Matrix3d oLocalMat = Matrix3d.WorldToPlane(new Plane(oCS3d.Origin, oCS3d.Xaxis, oCS3d.Yaxis));
+                Matrix3d matrix = oFace.MaterialMapper.Transform;
+                double scale = matrix.GetScale();
+                Vector3d vector = matrix.Translation;
+                CoordinateSystem3d oCS3d = matrix.CoordinateSystem3d;
+                // The plane is built from the mapper transform's axes, so the vertices are
+                // expressed in texture space before normalising.
+                Plane plane = new Plane(oCS3d.Origin, oCS3d.Xaxis, oCS3d.Yaxis);
+                Matrix3d oLocalMat = Matrix3d.WorldToPlane(plane);
+                // The mapper origin is put in first so the bounding box includes it. It is removed
+                // again at index 0 before normalising.
                 lstPoints3d.Add(oCS3d.Origin.TransformBy(oLocalMat));
                 lstPoints3d.AddRange(from Point3d ptP in list select ptP.TransformBy(oLocalMat));
                 double nXMin = lstPoints3d.Min(p => p.X);
                 double nYMin = lstPoints3d.Min(p => p.Y);
+                // A zero width or height gives division by zero below, so the coordinates become
+                // NaN or infinity. This happens when all points are collinear in the mapping
+                // plane.
                 double nWdt = lstPoints3d.Max(p => p.X) - nXMin;
                 double nHgt = lstPoints3d.Max(p => p.Y) - nYMin;
                 lstPoints3d.RemoveAt(0);
+                // Each coordinate is scaled to 0..1 over the box. For example, with X from 2 to 6,
+                // the value 4 maps to 0.5.
                 lstPoints3d = (from Point3d ptP in lstPoints3d select new Point3d((ptP.X - nXMin) / nWdt, (ptP.Y - nYMin) / nHgt, 0)).ToList();
+                // The UV list is closed by repeating its first point, so it matches the closed
+                // vertex list below.
                 lstPoints3d.Add(lstPoints3d[0]);
             }
+            // The vertex list is closed with its first point. Both lists then have one more entry
+            // than the face has distinct vertices.
             list.Add(oColl[0]);
             if (hasMaterial)
-                return new MappingInfo(matName, Materials.GetSourceFile(oFace.MaterialId), oFace.MaterialId, list, lstPoints3d);
+            {
+                string strSource = Materials.GetSourceFile(oFace.MaterialId);
+                return new MappingInfo(matName, strSource, oFace.MaterialId, list, lstPoints3d);
+            }
             return new MappingInfo(string.Empty, string.Empty, list, lstPoints3d);
         }
-
-		public static MappingInfo GetMappingInfo(this Face oFace)
+        /// <summary>
+        /// Gets additional Information on the mapping of a Material on a Face
+        /// </summary>
+        /// <param name="oFace">Face: the Face to be considered</param>
+        /// <returns></returns>
+        public static MappingInfo GetMappingInfo(this Autodesk.AutoCAD.DatabaseServices.Face oFace)
         {
+            // With the face's own centroid as the base point, the orientation is derived from the
+            // face itself rather than an outside reference.
             return oFace.GetMappingInfo(oFace.GetVertices(oFace.GetCentroid()));
         }
 

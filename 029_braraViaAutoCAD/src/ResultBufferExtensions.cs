@@ -147,6 +147,25 @@ namespace braraVia.AutoCAD
 		}
 
 		/// <summary>
+		/// The values as LISP-like text for the argument log (ScError.AddLisp), e.g. ("a" 1 (70 2)); a dotted pair is closed like a list.
+		/// </summary>
+		public static string AsString(this ResultBuffer rb)
+		{
+			return string.Join(" ", rb.AsArray().Select(tv =>
+			{
+				switch ((LispDataType)tv.TypeCode)
+				{
+					case LispDataType.ListBegin: return "(";
+					case LispDataType.ListEnd:
+					case LispDataType.DottedPair: return ")";
+					case LispDataType.T_atom: return "T";
+					case LispDataType.Nil: return "nil";
+				}
+				return tv.Value is string ? "\"" + tv.Value + "\"" : System.Convert.ToString(tv.Value);
+			})).Replace("( ", "(").Replace(" )", ")");
+		}
+
+		/// <summary>
 		/// Adds a DataRecord to a ResultBuffer with its values as strings
 		/// </summary>
 		/// <param name="rbRes">The source ResultBuffer</param>

@@ -387,23 +387,5 @@ namespace braraVia.AutoCAD
         {
             AcadWin.Text = strTitle;
         }
-
-
-        /// <summary>
-        /// Find an external file defined in AutoCAD Search Paths
-        /// </summary>
-        /// <param name="strFile">Filename + Ext</param>
-        /// <returns></returns>
-        public static string FindFile(string strFile)
-        {
-            string strFullPath = null;
-            try
-            {
-                // Any failure, including a file that is not found, is swallowed and gives null.
-                strFullPath = AcadHost.FindFile(strFile, Docs.CurrentDb, FindFileHint.Default);
-            }
-            catch { }
-            return strFullPath;
-        }
     }
 }

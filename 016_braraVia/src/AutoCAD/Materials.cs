@@ -49,11 +49,6 @@ namespace braraVia.AutoCAD
             return ObjectId.Null;
         }
 
-        public static ObjectId Create(string sMaterialName, ImageData oImg, Projection nProjection = Projection.Planar)
-        {
-            return Create(sMaterialName, oImg.File, nProjection);
-        }
-
         public static ObjectId Create(string sMaterialName, string sTextureMapPath, Projection nProjection)
         {
             ObjectId materialId = ObjectId.Null;
@@ -123,36 +118,6 @@ namespace braraVia.AutoCAD
             return nMaterial;
         }
 
-        public static MappingInfo GetMappingInfo(this Material oMat)
-        {
-            return new MappingInfo(oMat);
-        }
-
-        /// <summary>
-        /// Defaults to the current database. Non-Material entries are skipped, and an empty
-        /// dictionary gives an empty list.
-        /// </summary>
-        public static IEnumerable<MappingInfo> GetMaterials(Database oDb = null)
-        {
-            if (oDb == null)
-                oDb = Docs.CurrentDb;
-
-            List<MappingInfo> lstMaterials = new List<MappingInfo>();
-            TransactionHelper.RunIn(oDb, oTrans =>
-            {
-                DBDictionary matDic = oTrans.GetObject(oDb.MaterialDictionaryId, OpenMode.ForRead) as DBDictionary;
-
-                foreach (DBDictionaryEntry oDbEntry in matDic)
-                {
-                    Material oMat = oTrans.GetObject(oDbEntry.Value, OpenMode.ForRead) as Material;
-                    if (oMat != null)
-                        lstMaterials.Add(oMat.GetMappingInfo());
-                }
-            });
-
-            return lstMaterials;
-        }
-
         public static Matrix3d GetMatrix(ObjectId nMaterial)
         {
             // Returned unchanged when the id is not a material in its database's dictionary; this
@@ -188,42 +153,6 @@ namespace braraVia.AutoCAD
                 });
 
             return oMatrix;
-        }
-
-        public static string GetSourceFile(this Material oMat)
-        {
-            string strFile = string.Empty;
-
-            // A file is reported only when the diffuse channel is enabled; otherwise the result is
-            // an empty string.
-            if ((oMat.ChannelFlags & MaterialChannels.UseDiffuse) != 0)
-            {
-                MaterialDiffuseComponent diffuse = oMat.Diffuse;
-                if (diffuse.Map != null && diffuse.Map.Texture != null && diffuse.Map.Texture is ImageTexture)
-                {
-                    ImageFileTexture fileTexture = (ImageFileTexture)diffuse.Map.Texture;
-                    strFile = fileTexture.SourceFileName;
-                }
-            }
-
-            return strFile;
-        }
-        public static string GetSourceFile(ObjectId nMaterial)
-        {
-            string strMat = string.Empty;
-            TransactionHelper.RunIn(nMaterial.Database, oTrans =>
-                {
-                    DBDictionary matDic = oTrans.GetObject(nMaterial.Database.MaterialDictionaryId, OpenMode.ForRead) as DBDictionary;
-
-                    if (matDic.Contains(nMaterial))
-                    {
-                        Material oMat = oTrans.GetObject(nMaterial, OpenMode.ForRead) as Material;
-                        if (oMat != null)
-                            strMat = Materials.GetSourceFile(oMat);
-                    }
-                });
-
-            return strMat;
         }
 
         public static MappingInfo SelectMaterial()

@@ -69,7 +69,7 @@ namespace braraVia.SelraTix
         /// </summary>
         private static string[] ColumnNames
         {
-            get { return Read("select name from pragma_table_info('" + ObjectTable + "')").Select(r => r["NAME"].ToString().ToUpper()).ToArray(); }
+            get { return ADO.SQLite.GetFieldNames(Database, ObjectTable, out _).Select(s => s.ToUpper()).ToArray(); }
         }
 
         /// <summary>
