@@ -279,8 +279,9 @@ namespace Tests
             var b = new Boxes(answer, f =>
             {
                 var d = (FileDialog)f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(d)).Text = zip;
-                typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(d, new object[2]);
+                d.FileName = zip; // chosen without Mono's check of the dialog's last folder (~/.mono/mwf_config), which may be gone
+                typeof(FileDialog).GetField("disable_form_closed_event", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(d, true);
+                f.DialogResult = DialogResult.OK;
             });
             try { cad.SC_ProjectRestore(); }
             finally

@@ -165,7 +165,7 @@ namespace braraVia.SelraTix.XPlanGML
 
 			// Without a feature filter all entities of the version are returned; each item is a
 			// list of ObjectId, attributes, id, class name and class id.
-			IEnumerable<XEntity> items = (xf == null ? ens : ens.OfType(xf, subtypes));
+			IEnumerable<XEntity> items = (xf == null ? ens : ens.OfType(xf, !subtypes));
 			var result = new TypedValueCollection();
 			result.AddListBegin();
 			foreach (XEntity item in items)
@@ -701,8 +701,8 @@ namespace braraVia.SelraTix.XPlanGML
 			if (rb == null)
 			{
 				// Only database files directly in the product database folder matching
-				// XPlanGML.v*.db are listed; files whose version query fails are left out.
-				string[] files = Directory.GetFiles(ScProduct.ScProductDb, "XPlanGML.v*.db", SearchOption.TopDirectoryOnly);
+				// XPlanGML.V*.db are listed; files whose version query fails are left out.
+				string[] files = Directory.GetFiles(ScProduct.ScProductDb, "XPlanGML.V*.db", SearchOption.TopDirectoryOnly);
 				if (files != null && files.Length > 0)
 				{
 					var result = new TypedValueCollection();
@@ -717,7 +717,7 @@ namespace braraVia.SelraTix.XPlanGML
 							result.Add(file);
 							result.Add(System.Convert.ToDouble(obj));
 
-							System.Data.DataTable tbl = SQLite.Select(file, "select * from qry_PLANS", ref err);
+							System.Data.DataTable tbl = SQLite.Select(file, "select * from qry_PLANS", out err);
 							if (tbl != null && tbl.Rows.Count > 0)
 								result.AddRecords(tbl);
 

@@ -9,6 +9,7 @@ using Task     = System.Threading.Tasks.Task;
 using TaskCore = System.Threading.CancellationTokenSource;
 
 using Cnvrt = braraVia.Common.Convert;
+using View = braraVia.AutoCAD.View;
 
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.ApplicationServices;

@@ -14,6 +14,12 @@ namespace braraVia
     using Autodesk.AutoCAD.Windows;
     using LispDataType = Autodesk.AutoCAD.Runtime.LispDataType;
     using SymbolType = braraVia.AutoCAD.Symbols.SymbolType;
+    using System.Diagnostics.CodeAnalysis;
+    using DialogResult = System.Windows.Forms.DialogResult;
+    using FormStartPosition = System.Windows.Forms.FormStartPosition;
+    using ImageData = braraVia.Common.ImageData;
+    using Projection = Autodesk.AutoCAD.GraphicsInterface.Projection;
+    using ScMappingMatrix = braraVia.Forms.ScMappingMatrix;
 
     public partial class ScFunctions : IExtensionApplication
     {
@@ -738,6 +744,75 @@ namespace braraVia
         }
 
         #endregion AutoCAD Plot
+
+        #region Materialereignisse
+
+        [CommandMethod("CreateFacadeMaterial")]
+        [SuppressMessage("Microsoft.Globalization", "CA1303:DoNotPassLiteralsAsLocalizedParameters", MessageId = "Autodesk.AutoCAD.Windows.OpenFileDialog.#ctor(System.String,System.String,System.String,System.String,Autodesk.AutoCAD.Windows.OpenFileDialog+OpenFileDialogFlags)")]
+        public static void CreateFacadeMaterial()
+        {
+            var fileDia = new OpenFileDialog("Select an Image file to wrap", string.Empty, "jpg;",
+                                            "Jpg File", OpenFileDialog.OpenFileDialogFlags.DefaultIsFolder);
+
+            if (fileDia.ShowDialog() == DialogResult.OK)
+				Materials.Create(fileDia.Filename, Projection.Planar);
+		}
+
+        [CommandMethod("ApplyFacade")]
+        [SuppressMessage("Microsoft.Globalization", "CA1303:DoNotPassLiteralsAsLocalizedParameters", MessageId = "Autodesk.AutoCAD.Windows.OpenFileDialog.#ctor(System.String,System.String,System.String,System.String,Autodesk.AutoCAD.Windows.OpenFileDialog+OpenFileDialogFlags)")]
+        public static void ApplyFacade()
+        {
+            var doc = Application.DocumentManager.MdiActiveDocument;
+            var db = doc.Database;
+            var ed = doc.Editor;
+
+            var ent = Docs.CurrentEd.GetEntity("\nObjekt wählen: ");
+            if (ent.Status == PromptStatus.OK)
+            {
+                var nFace = ObjectId.Null;
+                using (var tr = db.TransactionManager.StartTransaction())
+                {
+                    var face = tr.GetObject(ent.ObjectId, OpenMode.ForRead) as Face;
+                    // nFace stays null when the picked object is not a Face. The material is still
+                    // created and the change runs with a null target.
+                    if (face != null) nFace = face.ObjectId;
+                }
+
+                ImageData imgData = ImageData.Empty;
+                var fileDia = new OpenFileDialog("Bild für Fassade wählen", string.Empty, "jpg;png;",
+                                            "JPEG;PNG", OpenFileDialog.OpenFileDialogFlags.DefaultIsFolder);
+
+                // If the dialog is cancelled, imgData stays ImageData.Empty, and Materials.Create
+                // decides what to do with it.
+                if (fileDia.ShowDialog() == DialogResult.OK) imgData = new ImageData(fileDia.Filename);
+
+                var materialId = Materials.Create(imgData, Projection.Planar);
+                if (materialId.IsValid)
+                {
+                    TransactionHandler transHandler = null;
+                    // The coalescing just assigns the lambda; transHandler is always null at this
+                    // point.
+                    TransactionHelper.Run(transHandler ?? (transHandler = (t => t.Change(materialId, nFace))));
+                }
+            }
+        }
+
+        #endregion
+
+        #region SetMapping
+
+        /// <summary>
+        /// SetMapping
+        /// </summary>
+        [CommandMethod("SetMapping")]
+        public static void SetMapping()
+        {
+            var dlg = new ScMappingMatrix {StartPosition = FormStartPosition.CenterScreen, Visible = true};
+            // The dialog is modeless, so the command returns right away while the form stays open.
+            Application.ShowModelessDialog(null, dlg, true);
+        }
+
+        #endregion
 
         #region Polyline Functions
 

@@ -646,7 +646,7 @@ namespace braraVia
                                         lstCurves.Add(oCurve);
                                 }
 
-                                Curve oPline = Pline.SelectOnScreen(lstCurves, "\nWählen Sie ein Objekt: ");
+                                Curve oPline = Pline.SelectOnScreen(lstCurves, sPrompt);
 
                                 // The ObjectId is read before the curves are disposed.
                                 if (oPline != null)

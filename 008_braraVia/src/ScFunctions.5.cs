@@ -513,7 +513,7 @@ namespace braraVia
         static bool IsNumberOrText(TypedValue oVal)
         {
             return (oVal.TypeCode == (int)LispDataType.Text || oVal.TypeCode == (int)LispDataType.Int16 || oVal.TypeCode == (int)LispDataType.Int32)
-                || oVal.TypeCode == (int)LispDataType.Real;
+                || oVal.TypeCode == (int)LispDataType.Double;
         }
 
         //------------------------------------------------------------------
@@ -759,7 +759,7 @@ namespace braraVia
                 var _bPoint = (_nTopology & 4) == 4;
                 SelraTix.ScObjDatas _datas = default(SelraTix.ScObjDatas);
                 // Only objects whose wrapper reports IsValid are checked against the mask.
-                var _scs = SelraTix.ScObj.FromObjList(_arrObjects, ref _datas).FindAll(oItem => oItem.IsValid);
+                var _scs = SelraTix.ScObj.FromObjList(_arrObjects, out _datas).FindAll(oItem => oItem.IsValid);
                 if (_scs.Count > 0)
                 {
                     var _cVals = new TypedValueCollection();

@@ -168,7 +168,7 @@ namespace braraVia
                                 // closedness is not required here, unlike the islands function.
                                 if (e != null && (e is Polyline || e is Polyline2d))
                                 {
-                                    nDir = (e as Curve).GetOffsetDir();
+                                    nDir = ScObj.GetOffsetDir(e as Curve);
                                     e.Dispose();
                                 }
                             }
@@ -796,8 +796,8 @@ namespace braraVia
             // (selratix_scanalyse_report_summary)
             if (rb == null)
             {
-                ObjectId[] ids = null;
-                return Export.ReportSummaryDatabase(null, ids);
+                ObjectId[] _ids = null;
+                return Export.ReportSummaryDatabase(null, _ids);
             }
 
             int itp = 0;

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
 using braraVia.AutoCAD;
 using braraVia.Common;
 using braraVia.SelraTix;
@@ -156,6 +157,187 @@ namespace braraVia
             return ret;
         }
         #endregion
+
+        /// <summary>
+        /// Schaltet die .Net-Schnittstelle ein oder aus
+        /// </summary>
+        [LispFunction("selratix_objmanager_usedotnet")]
+        public static int LispScObjManagerUseDotNet(ResultBuffer rb)
+        {
+            WriteLog("selratix_objmanager_usedotnet", rb);
+            int iReturn = -1;
+            // Without an argument, the current mode is only read and returned as an int. It is not
+            // changed.
+            if (rb == null)
+                return (int)SelraTix.DBServer.UseDotNetForQuery;
+            else
+                if (rb.AsArray().Length == 1)
+                {
+                    TypedValue tvalue = rb.AsArray()[0];
+                    switch (tvalue.TypeCode)
+                    {
+                        case (int)LispDataType.Int16:
+                            iReturn = Common.Convert.ToInt(tvalue.Value);
+                            break;
+                        // LISP nil and T become 0 and 1, so (selratix_objmanager_usedotnet T)
+                        // selects mode 1 and nil selects mode 0. Any other argument type also
+                        // falls back to 0.
+                        case (int)LispDataType.Nil:
+                            iReturn = 0;
+                            break;
+                        case (int)LispDataType.T_atom:
+                            iReturn = 1;
+                            break;
+                        default:
+                            iReturn = 0;
+                            break;
+                    }
+                    // The double negation means the mode is stored only when the value equals
+                    // ActiveXOverLisp, ActiveXDotNet or DbfDotNet (0, 1, 2). Any other value is still returned to
+                    // LISP, but the current setting is left as it was.
+                    if (!(iReturn != (int)SelraTix.DBServerType.ActiveXOverLisp && iReturn != (int)SelraTix.DBServerType.ActiveXDotNet && iReturn != (int)SelraTix.DBServerType.DbfDotNet))
+                        SelraTix.DBServer.UseDotNetForQuery = (SelraTix.DBServerType)iReturn;
+                    return iReturn;
+                }
+                else
+                    return -1;
+        }
+
+        [LispFunction("selratix_objmanager_xplanid")]
+        public static object LispScObjManagerXPlanId(ResultBuffer rb)
+        {
+            WriteLog("selratix_objmanager_xplanid", rb);
+            int iVersion = 0;
+            string sCode = "";
+            string sProfile = "";
+            TypedValue[] tvets;
+            if (rb == null)
+            {
+                PromptEntityOptions peo;
+                PromptEntityResult per;
+                peo = new PromptEntityOptions("\nWählen Sie ein SelraTix-Objekt: ");
+                // AllowNone lets the user press Enter without picking. The status check below then
+                // skips the lookup, and the empty profile leads to a nil result.
+                peo.AllowNone = true;
+                peo.AllowObjectOnLockedLayer = true;
+                peo.SetRejectMessage("Ungültiges Objekt!");
+                // The pick is limited to polylines, 2D polylines, points and block references. The
+                // second argument also admits classes derived from these.
+                peo.AddAllowedClass(typeof(Polyline), true);
+                peo.AddAllowedClass(typeof(Polyline2d), true);
+                peo.AddAllowedClass(typeof(DBPoint), true);
+                peo.AddAllowedClass(typeof(BlockReference), true);
+                per = Docs.CurrentEd.GetEntity(peo);
+                if (per.Status == PromptStatus.OK && per.ObjectId != ObjectId.Null)
+                {
+                    SelraTix.XPlanGMLSettings set = new SelraTix.XPlanGMLSettings();
+                    braraVia.SelraTix.ScCode sc = new braraVia.SelraTix.ScObj(per.ObjectId).ScData;
+                    sProfile = sc.Prof;
+                    sCode = sc.Code;
+                    // When the caller gives no version, it is taken from the current XPlanGML
+                    // settings.
+                    iVersion = (int)set.Version;
+                }
+            }
+            else
+            {
+                tvets = rb.AsArray();
+                ObjectId oid;
+                // With one argument, an entity name reads profile and code from the object, while
+                // a string is taken as a code in the active profile.
+                if (tvets.Length == 1)
+                {
+                    SelraTix.XPlanGMLSettings set = new SelraTix.XPlanGMLSettings();
+                    if (tvets[0].TypeCode == (int)LispDataType.ObjectId)
+                    {
+                        oid = (ObjectId)tvets[0].Value;
+                        braraVia.SelraTix.ScCode sc = new braraVia.SelraTix.ScObj(oid).ScData;
+                        sProfile = sc.Prof;
+                        sCode = sc.Code;
+                        iVersion = (int)set.Version;
+                    }
+                    else
+                        if (tvets[0].TypeCode == (int)LispDataType.Text)
+                        {
+                            sProfile = braraVia.SelraTix.ObjectProfiles.ActiveProfileID;
+                            sCode = tvets[0].Value.ToString();
+                            iVersion = (int)set.Version;
+                        }
+                }
+                else if (tvets.Length == 2)
+                {
+                    // Accepted two-argument forms: (profile code), (code version) using the active
+                    // profile, and (entity version). Any other type combination leaves the profile
+                    // empty and returns nil.
+                    if (tvets[0].TypeCode == (int)LispDataType.Text && tvets[1].TypeCode == (int)LispDataType.Text)
+                    {
+                        SelraTix.XPlanGMLSettings set = new SelraTix.XPlanGMLSettings();
+                        sProfile = tvets[0].Value.ToString();
+                        sCode = tvets[1].Value.ToString();
+                        iVersion = (int)set.Version;
+                    }
+                    else if (tvets[0].TypeCode == (int)LispDataType.Text && (tvets[1].TypeCode == (int)LispDataType.Int16 || tvets[1].TypeCode == (int)LispDataType.Int32))
+                    {
+                        sProfile = braraVia.SelraTix.ObjectProfiles.ActiveProfileID;
+                        sCode = tvets[0].Value.ToString();
+                        iVersion = Common.Convert.ToInt(tvets[1].Value);
+                    }
+                    else if (tvets[0].TypeCode == (int)LispDataType.ObjectId && (tvets[1].TypeCode == (int)LispDataType.Int16 || tvets[1].TypeCode == (int)LispDataType.Int32))
+                    {
+                        oid = (ObjectId)tvets[0].Value;
+                        braraVia.SelraTix.ScCode sc = new braraVia.SelraTix.ScObj(oid).ScData;
+                        sProfile = sc.Prof;
+                        sCode = sc.Code;
+                        iVersion = Common.Convert.ToInt(tvets[1].Value);
+                    }
+                }
+                else if (tvets.Length == 3)
+                {
+                    // Three arguments are accepted only as (profile code version).
+                    if (tvets[0].TypeCode == (int)LispDataType.Text && tvets[1].TypeCode == (int)LispDataType.Text && (tvets[2].TypeCode == (int)LispDataType.Int16 || tvets[2].TypeCode == (int)LispDataType.Int32))
+                    {
+                        sProfile = tvets[0].Value.ToString();
+                        sCode = tvets[1].Value.ToString();
+                        iVersion = Common.Convert.ToInt(tvets[2].Value);
+                    }
+                }
+                else return null;
+            }
+
+            // A result is built only when both a profile and a code were found and the version is
+            // 3 or 4. A cancelled pick, an argument form not listed above, or any other version
+            // number leaves this check false, and the function returns nil.
+            if (sProfile != "" && sCode != "" && (iVersion == 3 || iVersion == 4))
+            {
+                SelraTix.ScObjDataXPlan data = SelraTix.ScObjDataXPlan.GetData(sProfile, sCode);
+                rb = new ResultBuffer();
+                rb.BeginList();
+                rb.AddDottedPair("PROF", sProfile);
+                rb.AddDottedPair("CODE", sCode);
+                // VALID and MITSYMB are returned as 1 or 0 rather than T or nil, so LISP callers
+                // must compare them numerically.
+                rb.AddDottedPair("VALID", data.ValidationState == SelraTix.ScDataState.OK ? 1 : 0);
+                rb.AddDottedPair("FLAECHE", SelraTix.GeometryTypeReader.ToInt(data.Topology));
+                rb.AddDottedPair("MITSYMB", data.HasSymbol ? 1 : 0);
+                // CASE_ID holds the identifier that matches the requested version. For example,
+                // version 3 reports Version3Id and version 4 reports Version4Id.
+                rb.AddDottedPair("CASE_ID", iVersion == 3 ? data.Version3Id : data.Version4Id);
+                rb.EndList();
+                return rb;
+            }
+            else
+                return null;
+
+        }
+
+        [LispFunction("selratix_objmanager_xplanreset")]
+        public static object LispScObjManagerXPlanReset(ResultBuffer rb)
+        {
+            WriteLog("selratix_objmanager_xplanreset", rb);
+            if (rb == null)
+                SelraTix.ScObjDataXPlan.Reset();
+            return null;
+        }
 
         #region selratix_objprof_currentid
         /// <summary>
@@ -383,7 +565,7 @@ namespace braraVia
                 return OVPassword.Set(pw) ? pw : null;
             }
             // A single T argument asks for a new password instead of setting a given one.
-            if (tv.Length == 1 && tv[0].TypeCode == (int)LispDataType.T_atomSymbol)
+            if (tv.Length == 1 && tv[0].TypeCode == (int)LispDataType.T_atom)
                 return OVPassword.New();
 
             return null;
@@ -506,7 +688,7 @@ namespace braraVia
                 // active profile, text preselects that profile, and anything else returns nil.
                 var tv = avals[0];
 
-                if (tv.TypeCode == (int)LispDataType.T_atomSymbol)
+                if (tv.TypeCode == (int)LispDataType.T_atom)
                 {
                     sel = ObjectProfiles.Select(ObjectProfiles.ActiveProfile, true, null);
                 }
@@ -519,7 +701,7 @@ namespace braraVia
                     if (avals.Length == 2)
                     {
                         tv = avals[1];
-                        if (tv.TypeCode == (int)LispDataType.T_atomSymbol)
+                        if (tv.TypeCode == (int)LispDataType.T_atom)
                             bForceNew = true;
                     }
                     else if (avals.Length > 2)
@@ -566,6 +748,48 @@ namespace braraVia
             return null;
         }
         #endregion
+
+        [LispFunction("selratix_objprof_tablename")]
+        public static string LispScObjprofTableName(ResultBuffer rb)
+        {
+            WriteLog("selratix_objprof_tablename", rb);
+            if (rb == null)
+            {
+                return SelraTix.ObjectProfiles.ActiveProfileTable;
+            }
+            else
+            {
+                if (rb.Count() == 1)
+                {
+                    SelraTix.ObjectProfile prof = SelraTix.ObjectProfiles.Installed[rb.GetItemValue(0, LispDataType.Text).ToString()];
+                    if (prof != null)
+                        return prof.Table;
+                    else
+                        return null;
+                }
+                else
+                    return null;
+            }
+        }
+
+        [LispFunction("selratix_objprof_tablefile")]
+        public static string LispScObjprofTableFile(ResultBuffer rb)
+        {
+            WriteLog("selratix_objprof_tablefile", rb);
+            if (rb == null)
+                return SelraTix.ObjectProfiles.ActiveProfile.FullPath;
+            else
+                if (rb.Count() == 1)
+                {
+                    SelraTix.ObjectProfile prof = SelraTix.ObjectProfiles.Installed[rb.GetItemValue(0, LispDataType.Text).ToString()];
+                    if (prof != null)
+                        return prof.FullPath;
+                    else
+                        return null;
+                }
+                else
+                    return null;
+        }
 
         #region ProjectFolders verteilt an 6 ResultBuffers
 

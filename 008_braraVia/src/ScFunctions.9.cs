@@ -14,6 +14,8 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
+using DataRecords = braraVia.Common.DataRecords;
+using Export = braraVia.Analyse.Export;
 
 namespace braraVia
 {
@@ -157,6 +159,31 @@ namespace braraVia
       }
 
     }
+
+        [LispFunction("selratix_survey_exportpointstodbf")]
+        public static string LispScSurveyExportPointsToDbf(ResultBuffer rb)
+        {
+            ScFunctions.WriteLog("selratix_survey_exportpointstodbf", rb);
+            if (rb != null)
+            {
+                int nStart = 0;
+                string sDbf = null;
+                TypedValue[] tvs = rb.AsArray();
+                // An optional leading text is the DBF path, and the records are read from the
+                // values after it.
+                if (tvs[0].TypeCode == (int)LispDataType.Text)
+                {
+                    sDbf = tvs[0].Value.ToString();
+                    nStart = 1;
+                }
+                DataRecords records = tvs.GetRecords(nStart);
+                // The export runs only when at least one record was read. Otherwise the result is
+                // nil.
+                if (records != null && records.Count > 0)
+                    return Export.ExportToDbf(sDbf, "PUNEX", records, "");
+            }
+            return null;
+        }
 
     /// <summary>
     /// Exportiert Punkte aus der AutoCAD-Zeichnung in eine SQLite-Datenbank
@@ -705,6 +732,174 @@ namespace braraVia
       }
       else return false;
     }
+
+        [LispFunction("selratix_manager_isactive")]
+        public static bool LispScManagerIsActive(ResultBuffer rb)
+        {
+            ScFunctions.WriteLog("selratix_manager_isactive", rb);
+            if (rb == null)
+                return ScManager.IsActive;
+            else
+                return false;
+        }
+
+        //******************************************************
+
+        [LispFunction("selratix_manager_isidle")]
+        public static bool LispScManagerIsIdle(ResultBuffer rb)
+        {
+            ScFunctions.WriteLog("selratix_manager_isidle", rb);
+            if (rb == null)
+                return ScManager.IsIdle;
+            else
+                return false;
+        }
+
+        //******************************************************
+
+        [LispFunction("selratix_manager_ovisactive")]
+        public static bool LispScManagerOVIsActive(ResultBuffer rb)
+        {
+            ScFunctions.WriteLog("selratix_manager_ovisactive", rb);
+            if (rb == null)
+                return ScManager.OVStarted;
+            else
+                return false;
+        }
+
+        //******************************************************
+
+        [LispFunction("selratix_manager_pmisactive")]
+        public static bool LispScManagerPMIsActive(ResultBuffer rb)
+        {
+            ScFunctions.WriteLog("selratix_manager_pmisactive", rb);
+            if (rb == null)
+                return ScManager.PMStarted;
+            else
+                return false;
+        }
+
+        //******************************************************
+
+        [LispFunction("selratix_manager_totop")]
+        public static bool LispScManagerToTop(ResultBuffer rb)
+        {
+            ScFunctions.WriteLog("selratix_manager_totop", rb);
+            if (rb == null)
+                return ScManager.ToTop();
+            else
+                return false;
+        }
+
+        //******************************************************
+
+        [LispFunction("selratix_manager_wait")]
+        public static bool LispScManagerWait(ResultBuffer rb)
+        {
+            ScFunctions.WriteLog("selratix_manager_wait", rb);
+            if (rb == null)
+            {
+                // Without arguments the wait uses true.
+                return ScManager.WaitForManager(true);
+            }
+            else
+            {
+                TypedValue[] tvs = rb.AsArray();
+                // A single T waits with true and a single nil with false. Any other argument list
+                // returns false without waiting.
+                if (tvs.Length == 1 && (tvs[0].TypeCode == (short)LispDataType.T_atom || tvs[0].TypeCode == (short)LispDataType.Nil))
+                {
+                    return ScManager.WaitForManager(tvs[0].TypeCode == (short)LispDataType.T_atom);
+                }
+                else
+                    return false;
+            }
+        }
+
+        //******************************************************
+
+        [LispFunction("selratix_manager_waitov")]
+        public static bool LispScManagerWaitOV(ResultBuffer rb)
+        {
+            ScFunctions.WriteLog("selratix_manager_waitov", rb);
+            if (rb == null)
+                return ScManager.WaitForOV();
+            else
+                return false;
+        }
+
+        //******************************************************
+
+        [LispFunction("selratix_manager_waitpm")]
+        public static bool LispScManagerWaitPM(ResultBuffer rb)
+        {
+            ScFunctions.WriteLog("selratix_manager_waitpm", rb);
+            if (rb == null)
+                return ScManager.WaitForPM();
+            else
+                return false;
+        }
+
+        //******************************************************
+
+        [LispFunction("selratix_manager_waitproject")]
+        public static bool LispScManagerWaitProject(ResultBuffer rb)
+        {
+            ScFunctions.WriteLog("selratix_manager_waitproject", rb);
+            if (rb != null)
+            {
+                TypedValue[] tvs = rb.AsArray();
+                if (tvs.Length == 1)
+                {
+                    if (tvs[0].TypeCode == (short)LispDataType.Text)
+                        return ScManager.WaitForProject(tvs[0].Value.ToString(), true);
+                }
+                if (tvs.Length == 2)
+                {
+                    // The optional second argument must be T or nil. A one-argument call passes
+                    // true.
+                    if (tvs[0].TypeCode == (short)LispDataType.Text && (tvs[1].TypeCode == (short)LispDataType.T_atom || tvs[1].TypeCode == (short)LispDataType.Nil))
+                        return ScManager.WaitForProject(tvs[0].Value.ToString(), tvs[1].TypeCode == (short)LispDataType.T_atom);
+                }
+            }
+            return false;
+        }
+
+        [LispFunction("selratix_dbserver_open")]
+        public static bool LispScScDbServerOpen(ResultBuffer rb)
+        {
+            WriteLog("selratix_dbserver_open", rb);
+
+            // This command takes no arguments; any argument makes it return nil without touching
+            // the server.
+            if (rb != null) return false;
+
+            // The flag is set before the server is created, so an instance opened from a script
+            // stays alive until selratix_dbserver_close clears the flag again.
+            DBServer.AvoidDestroy = true; //	Erzwingt das explizite Schliessen des Datenbank-Servers
+            // Returns true only when the instance was created and the server reports itself as
+            // available afterwards.
+            return DBServer.CreateInstance() && DBServer.Available;
+        }
+
+        [LispFunction("selratix_dbserver_close")]
+        public static bool LispScScDbServerClose(ResultBuffer rb)
+        {
+            WriteLog("selratix_dbserver_close", rb);
+
+            // This command takes no arguments; any argument leaves the server open and returns
+            // nil.
+            if (rb != null) return false;
+
+            // The flag must be cleared before DestroyInstance, so the close request is not held
+            // back by the keep-alive flag set in selratix_dbserver_open.
+            DBServer.AvoidDestroy = false;	//	Löst das explizite Schliessen des Datenbank-Servers freigeschaltet
+            DBServer.DestroyInstance();
+            // Success means the server is no longer available after the destroy call, not that the
+            // call itself reported success.
+            return !DBServer.Available;
+        }
+
     #endregion
 
     #region IExtensionApplication

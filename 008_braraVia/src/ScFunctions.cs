@@ -8,6 +8,7 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 using braraVia.AutoCAD;
 using braraVia.SelraTix;
+using MsgBox = braraVia.Common.MsgBox;
 
 namespace braraVia
 {
@@ -81,6 +82,103 @@ namespace braraVia
             ADO.SQLite.Vacuum(ObjectManager.Database, out sRueck);
             ShowError("ScDbVacuum", ObjectManager.Database);
         }
+
+        #region ScDbReindex | Lisp-Funktion DB-Indizes rebuilden
+
+        /// <summary>
+        /// (->GC) Baue Indizes für alle Datenbanktabellen neu auf
+        /// </summary>
+        [CommandMethod("ScDbReindex")]
+        public static void CmdScDbReindex()
+        {
+            var ed = Docs.CurrentEd;
+            ed.WriteMessage("\nIch erstelle neue Indizes:");
+            ed.WriteMessage("\n Projectdatenbank ... ");
+            ed.WriteMessage(Projects.ForceCreateIndex() ? "erfolgreich" : "nicht erfolgreich");
+            ed.WriteMessage("\n Liste der Objektprofile ... ");
+            ed.WriteMessage(ObjectProfiles.ForceCreateIndex() ? "erfolgreich" : "nicht erfolgreich");
+            ed.WriteMessage("\n Die einzelnen Objektprofile ... ");
+            // The installed profile list is rebuilt first, so the meter limit and the loop reflect
+            // the current set of profiles.
+            ObjectProfiles.Installed.Rebuild();
+            var progress = new ProgressMeter();
+            progress.SetLimit(ObjectProfiles.Installed.Count);
+            progress.Start("Indiziere Objektprofile: ");
+            foreach (var objP in ObjectProfiles.Installed)
+            {
+                progress.MeterProgress();
+                ed.WriteMessage("\n  " + objP.Name + " ... ");
+                ed.WriteMessage(objP.ForceCreateIndex() ? "erfolgreich" : "nicht erfolgreich");
+            }
+            progress.Stop();
+            // Stop comes before Dispose so that the meter is cleared from the status bar.
+            progress.Dispose();
+
+            MsgBox.ShowInfo(@"Ich habe die Reorganisation der Datenbanken abgeschlossen, " +
+                            ScProduct.ScUserName + "!", "Datenreorganisation");
+        }
+
+        #endregion
+
+        #region ScDbUseDotNet | Funktionen für DB-Zugriff umschalten
+
+        /// <summary>
+        /// (->GC) Funktionen für DB-Zugriff umschalten Lisp/AcxDb/AdoNet
+        /// </summary>
+        [CommandMethod("ScDbUseDotNet")]
+        public static void CmdScDbUseDotNet()
+        {
+            string defaultValue;
+            switch (DBServer.UseDotNetForQuery)
+            {
+                case DBServerType.DbfDotNet:
+                    defaultValue = @"Net";
+                    break;
+                case DBServerType.ActiveXDotNet:
+                    defaultValue = @"Activex";
+                    break;
+                default:
+                    defaultValue = @"Lisp";
+                    break;
+            }
+            const string keywords = "Lisp Activex Net";
+            // The integers 0..2 and the keywords map to the same DBServerType values that the
+            // switch above displays as defaults.
+            const int lowerLimit = 0;
+            const int upperLimit = 2;
+            var pio = new PromptIntegerOptions("\nGeben Sie eine neue Art des Datenbankzugriffs ein " +
+                                               "[Lisp/Activex/Net] <" + defaultValue + @": ", keywords, lowerLimit, upperLimit);
+            var pir = Docs.CurrentEd.GetInteger(pio);
+
+            // If the prompt is cancelled, pir.Value is still used and the mode is set from it.
+            int newValue = pir.Value;
+
+            if (pir.Status == PromptStatus.Keyword)
+            {
+                switch (pir.StringResult)
+                {
+                    case "Lisp":
+                        newValue = 0;
+                        break;
+                    case "Activex":
+                        newValue = 1;
+                        break;
+                    case "Net":
+                        newValue = 2;
+                        break;
+                }
+            }
+
+            // The change takes effect immediately, unlike the protocol switches.
+            DBServer.UseDotNetForQuery = (DBServerType) newValue;
+
+            Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(
+                @"
+Ich habe die Funktionalität für den DB-Zugriff umgeschalten. Die Änderung ist sofort wirksam.
+");
+        }
+
+        #endregion ScDbUseDotNet
 
         /// <summary>
         /// Schaltet den Fehler/Protokollbericht für den Datenbankzugriff an oder aus

@@ -14,7 +14,6 @@ using Autodesk.AutoCAD.EditorInput;
 using System.Runtime.InteropServices;
 using braraVia.AutoCAD;
 using braraVia.Common;
-using braraVia.ScCommon;
 using braraVia.Properties;
 using Microsoft.Win32;
 using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
@@ -168,7 +167,7 @@ namespace braraVia.SelraTix
 			TRANSMITTALLib.TransmittalFile TransFile;
 
 			// Create a transmittal operation object
-			TRANSMITTALLib.TransmittalOperation oTrans = (TRANSMITTALLib.TransmittalOperation)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("4687F338-59AB-48AA-9167-4B4972BFBBF3")));
+			TRANSMITTALLib.TransmittalOperation oTrans = new TRANSMITTALLib.TransmittalOperation();
 
 			ed.WriteMessage("Ich analysiere die Datei " + FileName + "\n");
 
@@ -289,7 +288,7 @@ namespace braraVia.SelraTix
 			{
 				ScObjDatas oList = new ScObjDatas();
 
-				ScObj.FromObjList(aObjectIds, ref oList);
+				ScObj.FromObjList(aObjectIds, out oList);
 
 				IEnumerable<string> query = oList.Select(oItem => oItem.ScData.Prof).Distinct();
 
@@ -330,9 +329,9 @@ namespace braraVia.SelraTix
 
 			for (int i = 0; i < supportPath.Count; i++)
 			{
-				if (!supportPath[i].EndsWith("\\"))
+				if (!supportPath[i].EndsWith("/"))
 				{
-					supportPath[i] += "\\";
+					supportPath[i] += "/";
 				}
 			}
 
@@ -349,7 +348,7 @@ namespace braraVia.SelraTix
 			Dictionary<string, string> ProjectDirs = new Dictionary<string, string>();
 			string ArchiveName;
 			
-			OpenFileDialog dlg = new OpenFileDialog();
+			System.Windows.Forms.OpenFileDialog dlg = new System.Windows.Forms.OpenFileDialog();
 			dlg.Filter = "Archiv-Dateien (*.zip)|*.zip";
 			
 			if (dlg.ShowDialog() == DialogResult.OK)
@@ -363,10 +362,10 @@ namespace braraVia.SelraTix
 					System.Windows.Forms.Application.DoEvents();
 
 					//temporäres Verzeichnis in dem die Archiv-Datei entpackt wird
-					string TempPath = System.IO.Path.GetTempPath() + "SCArchiv" + DateTime.Today.Year.ToString() + DateTime.Today.Month.ToString().PadLeft(2, '0') + DateTime.Today.Day.ToString().PadLeft(2, '0') + DateTime.Now.Hour.ToString().PadLeft(2, '0') + DateTime.Now.Minute.ToString().PadLeft(2, '0') + DateTime.Now.Second.ToString().PadLeft(2, '0') + "\\";
+					string TempPath = System.IO.Path.GetTempPath() + "SCArchiv" + DateTime.Today.Year.ToString() + DateTime.Today.Month.ToString().PadLeft(2, '0') + DateTime.Today.Day.ToString().PadLeft(2, '0') + DateTime.Now.Hour.ToString().PadLeft(2, '0') + DateTime.Now.Minute.ToString().PadLeft(2, '0') + DateTime.Now.Second.ToString().PadLeft(2, '0') + "/";
 
 					//Vorbereiten der XML-Datei zum Protokollieren des Wiederherstellungsvorganges
-					using (XmlWriter writer = XmlWriter.Create(ScProduct.ScProductDataPath + @"dbk\ArchivRestore.xml"))
+					using (XmlWriter writer = XmlWriter.Create(ScProduct.ScProductDataPath + @"DBK/ArchivRestore.xml"))
 					{
 						try
 						{
@@ -449,13 +448,13 @@ namespace braraVia.SelraTix
 
 									if (!projectExist)
 									{
+										AccountingNumber = NewID("P_NR");
+
 										if (DBServer.CreateInstance())
 										{
-											AccountingNumber = NewID("P_NR");
-
 											writer.WriteStartElement("ProjectCreate");
 
-											object c = DBServer.OpenDb(ScProduct.ScProductDataPath + @"dbk\projekte.dbf");
+											object c = DBServer.OpenDb(ScProduct.ScProductDataPath + @"DBK/projekte.dbf");
 
 											DBServer.Append(c);
 											DBServer.ValueSet(c, "P_NR", AccountingNumber);
@@ -587,7 +586,7 @@ namespace braraVia.SelraTix
 										tabNode = n.Element("ID");
 										string id = tabNode.Value;
 										tabNode = n.Element("Table");
-										string tabName = tabNode.Value;
+										string tabName = tabNode?.Value;
 										tabNode = n.Element("Description");
 										string description = tabNode.Value;
 										
@@ -665,7 +664,7 @@ namespace braraVia.SelraTix
 
 											if (DBServer.CreateInstance())
 											{
-												object c = DBServer.OpenDb(ScProduct.ScProductDataPath + @"dbk\objprof.dbf");
+												object c = DBServer.OpenDb(ScProduct.ScProductDataPath + @"DBK/objprof.dbf");
 
 												DBServer.Append(c);
 												DBServer.ValueSet(c, "DATEI", targetDir.ToUpper().Replace(".DBF",""));
@@ -674,19 +673,19 @@ namespace braraVia.SelraTix
 												DBServer.ValueSet(c, "PNAME", OP[0]);
 												writer.WriteElementString("DATEI", OP[0]);
 
-												DBServer.ValueSet(c, "UNIQEID", uniqueID);
+												DBServer.ValueSet(c, "UNIQUEID", uniqueID);
 												writer.WriteElementString("UNIQEID", uniqueID);
 
 												DBServer.ValueSet(c, "INFO", OP[2] + " wiederhergestellt am " + DateTime.Today.ToShortDateString());
 												writer.WriteElementString("INFO", OP[2]);
 
-												DBServer.ValueSet(c, "NR", Convert.ToInt32(id));
+												DBServer.ValueSet(c, "NR", System.Convert.ToInt32(id));
 												writer.WriteElementString("NR", id);
 
 												DBServer.Close(c);
 											}
 
-											string targetPath = ScProduct.ScProductDataPath + @"gfk\" + id.ToString() + @"\";
+											string targetPath = ScProduct.ScProductDataPath + @"GFK/" + id.ToString() + @"/";
 
 											if (!System.IO.Directory.Exists(targetPath))
 											{
@@ -738,7 +737,7 @@ namespace braraVia.SelraTix
 
 									writer.WriteStartElement("BlockFiles");
 
-									string BlockTargetPath = Support.Find(s => s.ToUpper().EndsWith(@"\GFK\"));
+									string BlockTargetPath = Support.Find(s => s.ToUpper().EndsWith(@"/GFK/"));
 
 									if (!System.IO.Directory.Exists(BlockTargetPath))
 									{
@@ -798,7 +797,7 @@ namespace braraVia.SelraTix
 
 									writer.WriteStartElement("HatchFiles");
 
-									string HatTargetPath = Support.Find(s => s.ToUpper().EndsWith(@"\PAT\"));
+									string HatTargetPath = Support.Find(s => s.ToUpper().EndsWith(@"/PAT/"));
 
 									if (!System.IO.Directory.Exists(HatTargetPath))
 									{
@@ -841,7 +840,7 @@ namespace braraVia.SelraTix
 
 									writer.WriteStartElement("LineTypeFiles");
 
-									string LinTargetPath = Support.Find(s => s.ToUpper().EndsWith(@"\LIN\"));
+									string LinTargetPath = Support.Find(s => s.ToUpper().EndsWith(@"/LIN/"));
 
 									if (!System.IO.Directory.Exists(LinTargetPath))
 									{
@@ -923,7 +922,7 @@ namespace braraVia.SelraTix
 
 			DBServer.CreateInstance();
 
-			object c = DBServer.OpenDb(ScProduct.ScProductDataPath + @"dbk\autoinc.dbf");
+			object c = DBServer.OpenDb(ScProduct.ScProductDataPath + @"DBK/autoinc.dbf");
 
 			DBServer.SetOrder(c, "AUTOINC");
 			DBServer.GoTop(c);
@@ -953,12 +952,12 @@ namespace braraVia.SelraTix
 		private static bool IsWithin(string baseDir, string path)
 		{
 			string root = System.IO.Path.GetFullPath(baseDir);
-			if (!root.EndsWith("\\"))
+			if (!root.EndsWith("/"))
 			{
-				root += "\\";
+				root += "/";
 			}
 			string full = System.IO.Path.GetFullPath(path);
-			return full.StartsWith(root, StringComparison.OrdinalIgnoreCase) || (full + "\\").Equals(root, StringComparison.OrdinalIgnoreCase);
+			return full.StartsWith(root, StringComparison.OrdinalIgnoreCase) || (full + "/").Equals(root, StringComparison.OrdinalIgnoreCase);
 		}
 
 		//-----------------------------------------------------------------------------------

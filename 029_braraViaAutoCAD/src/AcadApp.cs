@@ -388,6 +388,32 @@ namespace braraVia.AutoCAD
         {
             AcadApp.AcadWin.Text = strTitle;
         }
+
+        /// <summary>
+        /// zeigt eine Sprechblase (Balloon) am Statusleisten-Symbol; das Symbol wird entfernt, wenn sich die Sprechblase schließt
+        /// </summary>
+        /// <param name="strTitle">Titel</param>
+        /// <param name="strText">Meldungstext</param>
+        /// <param name="strHyperLink">Link-Adresse</param>
+        /// <param name="nType">Symboltyp (Critical, Warning, Information)</param>
+        /// <param name="strHyperText">Text des Links</param>
+        /// <param name="strText2">zweite Textzeile</param>
+        public static void ShowBubble(string strTitle, string strText, string strHyperLink, Autodesk.AutoCAD.Windows.IconType nType, string strHyperText, string strText2)
+        {
+            var oItem = new Autodesk.AutoCAD.Windows.TrayItem();
+            oItem.ToolTipText = strTitle;
+            Application.StatusBar.TrayItems.Add(oItem);
+            var oBubble = new Autodesk.AutoCAD.Windows.TrayItemBubbleWindow();
+            oBubble.Title = strTitle;
+            oBubble.Text = strText;
+            oBubble.HyperLink = strHyperLink;
+            oBubble.HyperText = strHyperText;
+            oBubble.Text2 = strText2;
+            oBubble.IconType = nType;
+            oBubble.Closed += (s, e) => { Application.StatusBar.TrayItems.Remove(oItem); Application.StatusBar.Update(); };
+            Application.StatusBar.Update();
+            oItem.ShowBubbleWindow(oBubble);
+        }
         #endregion P U B L I C   M E T H O D S
 
 
@@ -406,7 +432,7 @@ namespace braraVia.AutoCAD
                         _s = "DarkTheme.xbel";
                 }
             }
-            return DisplayTheme.FromFile( Path.Combine(AcadApp.AcadInstallPath, "Themes\\" + _s) );
+            return DisplayTheme.FromFile( Path.Combine(AcadApp.AcadInstallPath, "Themes/" + _s) );
         }
 
         /// <summary>

@@ -117,7 +117,7 @@ namespace braraVia.AutoCAD
 			// DWGPREFIX plus "Drawing1.dwg".
 			if (System.IO.Path.GetDirectoryName(strName) == "") {
 				string strDir = Application.GetSystemVariable("DWGPREFIX").ToString();
-				if (strDir.Substring(strDir.Length - 1) != "\\") strDir += "\\";
+				if (strDir.Substring(strDir.Length - 1) != System.IO.Path.DirectorySeparatorChar.ToString()) strDir += System.IO.Path.DirectorySeparatorChar;
 				strName = strDir + strName;
 			}
 			return strName;
@@ -145,9 +145,9 @@ namespace braraVia.AutoCAD
 			get {
 				String strDir = System.IO.Path.GetDirectoryName(CurrentDoc.Name);
 				// Falls back to DWGPREFIX when the active document has no directory part. The
-				// result always ends in a backslash.
+				// result always ends in a directory separator.
 				if (strDir == "") strDir = Application.GetSystemVariable("DWGPREFIX").ToString();
-				if (strDir.Substring(strDir.Length - 1) != "\\") strDir += "\\";
+				if (strDir.Substring(strDir.Length - 1) != System.IO.Path.DirectorySeparatorChar.ToString()) strDir += System.IO.Path.DirectorySeparatorChar;
 				return strDir;
 			}
 		}

@@ -7,6 +7,57 @@ namespace braraVia.AutoCAD
 {
 	public static class Faces
 	{
+        /// <summary>
+        /// Creates triangles between Vertices
+        /// </summary>
+        /// <param name="points">Point3dCollection: the vertices to be considered</param>
+        /// <returns>IEnumerable of Faces</returns>
+        public static System.Collections.Generic.IEnumerable<Autodesk.AutoCAD.DatabaseServices.Face> CreateTriangles(this Autodesk.AutoCAD.Geometry.Point3dCollection points)
+        {
+            // Each point is cast to Point3d; the collection is passed through unchanged to the
+            // IEnumerable overload.
+            return points.Cast<Point3d>().CreateTriangles();
+        }
+        /// <summary>
+        /// Creates Faces from list of Point3Ds
+        /// </summary>
+        /// <param name="points">IEnumerable<Point3d>: list of points to construct faces. Must be at least 3.</param>
+        /// <returns>IEnumerable<Autodesk.AutoCAD.DatabaseServices.Face></returns>
+        /// <example>Point3dCollection oPoints: any list of points with at least 3 vertices
+        /// IEnumerable<Autodesk.AutoCAD.DatabaseServices.Face> faces = oPoints.CreateTriangles();</example>
+        public static IEnumerable<Face> CreateTriangles(this IEnumerable<Point3d> points)
+        {
+            // Fewer than three points cannot form a triangle, so null comes back rather than an
+            // empty sequence. Callers must check for null.
+            if (points == null || points.Count() < 3)
+                return null;
+            // The sequence is enumerated more than once here (Count, then the append loop, then
+            // the caller). If Triangulate returns a lazy query, each pass may build new Face
+            // objects.
+            IEnumerable<Face> faces = points.Triangulate(false);
+            if (faces != null && faces.Count() > 0)
+            {
+                // All faces are appended inside one transaction. If any append throws, none of
+                // them is committed, assuming the helper aborts on exceptions.
+                TransactionHelper.Run(trans =>
+                {
+                    BlockTable bt = trans.GetObject(Docs.CurrentDb.BlockTableId, OpenMode.ForRead) as BlockTable;
+                    // Model space is opened ForWrite only to append. The block table itself is
+                    // only read.
+                    BlockTableRecord btr = trans.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
+                    foreach (Face fAttach in faces)
+                    {
+                        btr.AppendEntity(fAttach);
+                        // The faces must be registered with the transaction after AppendEntity so
+                        // they are committed with it. The returned faces are database-resident
+                        // afterwards.
+                        trans.AddNewlyCreatedDBObject(fAttach, true);
+                    }
+                });
+                return faces;
+            }
+            return null;
+        }
 		/// <summary>
 		///	  Berechnet den Schwerpunkt einer 3D-Fläche.
 		/// </summary>
@@ -81,6 +132,26 @@ namespace braraVia.AutoCAD
             // With the face's own centroid as the base point, the orientation is derived from the
             // face itself rather than an outside reference.
             return oFace.GetMappingInfo(oFace.GetVertices(oFace.GetCentroid()));
+        }
+        /// <summary>
+        /// Gets additional Information on the mapping of a Material on a Face with consideration of a concrete Vertex
+        /// </summary>
+        /// <param name="oFace">Face: the Face to be considered</param>
+        /// <param name="oCurve">Curve: the concrete Vertex</param>
+        /// <returns></returns>
+        public static MappingInfo GetMappingInfo(this Autodesk.AutoCAD.DatabaseServices.Face oFace, Autodesk.AutoCAD.DatabaseServices.Curve oCurve)
+        {
+            return oFace.GetMappingInfo(oFace.GetVertices(oCurve));
+        }
+        /// <summary>
+        /// Gets additional Information on the mapping of a Material on a Face with consideration of a concrete Vertex
+        /// </summary>
+        /// <param name="oFace">Face: the Face to be considered</param>
+        /// <param name="ptBase">Point3d: the concrete Vertex</param>
+        /// <returns></returns>
+        public static MappingInfo GetMappingInfo(this Autodesk.AutoCAD.DatabaseServices.Face oFace, Point3d ptBase)
+        {
+            return oFace.GetMappingInfo(oFace.GetVertices(ptBase));
         }
 
 		/// <summary>

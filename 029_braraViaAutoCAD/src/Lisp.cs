@@ -115,9 +115,6 @@ namespace braraVia.AutoCAD
         {
             if (_VLisp == null)
             {
-                // If the ProgID is not registered, the type comes back null and CreateInstance
-                // below throws. That exception is swallowed.
-                Type t = Type.GetTypeFromProgID("VL.Application.16");
                 try
                 {
                     // First try to attach to a running server; only if that fails is a new
@@ -129,7 +126,7 @@ namespace braraVia.AutoCAD
                 {
                     try
                     {
-                        _VLisp = Activator.CreateInstance(t, false);
+                        _VLisp = Microsoft.VisualBasic.Interaction.CreateObject("VL.Application.16");
                     }
                     catch { }
                 }

@@ -231,5 +231,18 @@ namespace braraVia.AutoCAD
 
             return strMat;
         }
+
+        public static MappingInfo SelectMaterial()
+        {
+            braraVia.Forms.ScMaterialsDialog dlg = new Forms.ScMaterialsDialog();
+            dlg.ShowDialog();
+
+            // Cancelling or closing the dialog without a selection returns MappingInfo.Null, whose
+            // IsEmpty is true.
+            if (dlg.DialogResult == System.Windows.Forms.DialogResult.OK && dlg.SelectedItem != null)
+                return (MappingInfo)dlg.SelectedItem;
+
+            return MappingInfo.Null;
+        }
     }
 }

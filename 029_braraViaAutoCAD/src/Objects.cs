@@ -945,6 +945,24 @@ namespace braraVia.AutoCAD
         }
 
         #endregion
+
+        #region GetPoints
+        /// <summary>
+        /// Die Punkte eines Objekts (z.B. als Stützpunkte eines Geländemodells): Punkt, Text und Block
+        /// liefern ihre Einfügepunkte, Linie und Bogen Anfang und Ende, der Kreis seinen Mittelpunkt,
+        /// Polylinien ihre Stützpunkte; null für jedes andere Objekt.
+        /// </summary>
+        public static Point3dCollection GetPoints(Entity oEnt, Transaction _tr)
+        {
+            if (oEnt is DBPoint) return new Point3dCollection { ((DBPoint)oEnt).Position };
+            if (oEnt is DBText) return new Point3dCollection { ((DBText)oEnt).Position };
+            if (oEnt is BlockReference) return new Point3dCollection { ((BlockReference)oEnt).Position };
+            if (oEnt is Line || oEnt is Arc) return new Point3dCollection { ((Curve)oEnt).StartPoint, ((Curve)oEnt).EndPoint };
+            if (oEnt is Circle) return new Point3dCollection { ((Circle)oEnt).Center };
+            if (oEnt is Polyline || oEnt is Polyline2d || oEnt is Polyline3d) return Pline.GetPoints((Curve)oEnt);
+            return null;
+        }
+        #endregion
     }
 
 }

@@ -116,6 +116,11 @@ namespace braraVia.AutoCAD
       _Points = _Segments.GetVertices(-0.5);
     }
 
+    public static PlineGeometryData FromCurve(Curve oCurve)
+    {
+      return new PlineGeometryData(oCurve);
+    }
+
     /// <summary>
     /// A larger area alone is not enough. Each of the other's vertices must lie on these segments.
     /// </summary>

@@ -522,6 +522,15 @@ namespace braraVia.AutoCAD
 														});
 			TransactionHelper.RunIn(db, oHandler);
 		}
+		/// <summary>
+		/// Eine Bemaßung als Strecke von der ersten zur zweiten Hilfslinie.
+		/// </summary>
+		public PlineSegmentCollection(AlignedDimension oDim) : this()
+		{
+			_Source = oDim.ObjectId;
+			_Layer = oDim.Layer;
+			Add(new PlineSegment(oDim.XLine1Point, oDim.XLine2Point));
+		}
 		public PlineSegmentCollection(Curve oCurve) : this()
 		{
 			Read(oCurve);
@@ -997,6 +1006,39 @@ namespace braraVia.AutoCAD
 			{
 				Add(new PlineSegment(lstPoints[i], lstPoints[i + 1]));
 			}
+		}
+		/// <summary>
+		/// true, wenn ein Segment nicht am Ende seines Vorgängers beginnt (Abstand über 0.001, wie
+		/// bei AddRange(Point3dCollection)).
+		/// </summary>
+		public bool HasGaps
+		{
+			get
+			{
+				for (int i = 0; i < LastIndex; i++)
+					if (this[i].End.DistanceTo(this[i + 1].Start) > 0.001) return true;
+				return false;
+			}
+		}
+		/// <summary>
+		/// Teilt die Kette an jeder Lücke (siehe HasGaps) in zusammenhängende Ketten, in der
+		/// Reihenfolge der Segmente; jede Teilkette ist neu indiziert.
+		/// </summary>
+		public List<PlineSegmentCollection> SplitAtGaps()
+		{
+			var lstParts = new List<PlineSegmentCollection>();
+			PlineSegmentCollection oPart = null;
+			for (int i = 0; i < Count; i++)
+			{
+				if (oPart == null || this[i - 1].End.DistanceTo(this[i].Start) > 0.001)
+				{
+					oPart = new PlineSegmentCollection();
+					lstParts.Add(oPart);
+				}
+				oPart.Add(this[i]);
+			}
+			lstParts.ForEach(oColl => oColl.ReIndex());
+			return lstParts;
 		}
 		public static bool Applicable(ObjectId nObj)
 		{

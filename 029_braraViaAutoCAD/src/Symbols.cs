@@ -31,6 +31,7 @@ namespace braraVia.AutoCAD
             Triangle = 2,
             Flag = 4,
             ArrowOpen = 8,
+            Arrow = ArrowOpen,  // die Marker-Pfeile (marker_arrow_*) sind offene Pfeile
             ArrowFilled = 16,
             ErrorCross = 32,
             ErrorDouble = 64,   // AA050: chyba v odvětví - dvojitý kroužek

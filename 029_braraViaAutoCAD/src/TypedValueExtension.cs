@@ -621,7 +621,7 @@ namespace braraVia.AutoCAD
             }
             else
             {
-                foreach (TypedValue tpArg in arrArgs)
+                foreach (TypedValue tpArg in arrArgs.Skip(nStart))
                 {
                     if (tpArg.TypeCode == (int)LispDataType.ObjectId)
                         listItems.Add((ObjectId)tpArg.Value);

@@ -647,41 +647,6 @@ namespace braraVia
             return null;
         }
 
-        [LispFunction("selratix_dbserver_open")]
-        public static bool LispScScDbServerOpen(ResultBuffer rb)
-        {
-            WriteLog("selratix_dbserver_open", rb);
-
-            // This command takes no arguments; any argument makes it return nil without touching
-            // the server.
-            if (rb != null) return false;
-
-            // The flag is set before the server is created, so an instance opened from a script
-            // stays alive until selratix_dbserver_close clears the flag again.
-            DBServer.AvoidDestroy = true; //	Erzwingt das explizite Schliessen des Datenbank-Servers
-            // Returns true only when the instance was created and the server reports itself as
-            // available afterwards.
-            return DBServer.CreateInstance() && DBServer.Available;
-        }
-
-        [LispFunction("selratix_dbserver_close")]
-        public static bool LispScScDbServerClose(ResultBuffer rb)
-        {
-            WriteLog("selratix_dbserver_close", rb);
-
-            // This command takes no arguments; any argument leaves the server open and returns
-            // nil.
-            if (rb != null) return false;
-
-            // The flag must be cleared before DestroyInstance, so the close request is not held
-            // back by the keep-alive flag set in selratix_dbserver_open.
-            DBServer.AvoidDestroy = false;	//	Löst das explizite Schliessen des Datenbank-Servers freigeschaltet
-            DBServer.DestroyInstance();
-            // Success means the server is no longer available after the destroy call, not that the
-            // call itself reported success.
-            return !DBServer.Available;
-        }
-
         #region FileBrowser
         /// <summary>
         /// Shared by the open and save file commands. doWrite picks the save dialog. The return

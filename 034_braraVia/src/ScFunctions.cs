@@ -190,72 +190,8 @@ namespace braraVia
             return rb;
         }
 
-        [CommandMethod("CreateFacadeMaterial")]
-        [SuppressMessage("Microsoft.Globalization", "CA1303:DoNotPassLiteralsAsLocalizedParameters", MessageId = "Autodesk.AutoCAD.Windows.OpenFileDialog.#ctor(System.String,System.String,System.String,System.String,Autodesk.AutoCAD.Windows.OpenFileDialog+OpenFileDialogFlags)")]
-        public static void CreateFacadeMaterial()
-        {
-            var fileDia = new OpenFileDialog("Select an Image file to wrap", string.Empty, "jpg;",
-                                            "Jpg File", OpenFileDialog.OpenFileDialogFlags.DefaultIsFolder);
-
-            if (fileDia.ShowDialog() == DialogResult.OK)
-				Materials.Create(fileDia.Filename, Projection.Planar);
-		}
-
-        [CommandMethod("ApplyFacade")]
-        [SuppressMessage("Microsoft.Globalization", "CA1303:DoNotPassLiteralsAsLocalizedParameters", MessageId = "Autodesk.AutoCAD.Windows.OpenFileDialog.#ctor(System.String,System.String,System.String,System.String,Autodesk.AutoCAD.Windows.OpenFileDialog+OpenFileDialogFlags)")]
-        public static void ApplyFacade()
-        {
-            var doc = Application.DocumentManager.MdiActiveDocument;
-            var db = doc.Database;
-            var ed = doc.Editor;
-
-            var ent = Docs.CurrentEd.GetEntity("\nObjekt wählen: ");
-            if (ent.Status == PromptStatus.OK)
-            {
-                var nFace = ObjectId.Null;
-                using (var tr = db.TransactionManager.StartTransaction())
-                {
-                    var face = tr.GetObject(ent.ObjectId, OpenMode.ForRead) as Face;
-                    // nFace stays null when the picked object is not a Face. The material is still
-                    // created and the change runs with a null target.
-                    if (face != null) nFace = face.ObjectId;
-                }
-
-                ImageData imgData = ImageData.Empty;
-                var fileDia = new OpenFileDialog("Bild für Fassade wählen", string.Empty, "jpg;png;",
-                                            "JPEG;PNG", OpenFileDialog.OpenFileDialogFlags.DefaultIsFolder);
-
-                // If the dialog is cancelled, imgData stays ImageData.Empty, and Materials.Create
-                // decides what to do with it.
-                if (fileDia.ShowDialog() == DialogResult.OK) imgData = new ImageData(fileDia.Filename);
-
-                var materialId = Materials.Create(imgData, Projection.Planar);
-                if (materialId.IsValid)
-                {
-                    TransactionHandler transHandler = null;
-                    // The coalescing just assigns the lambda; transHandler is always null at this
-                    // point.
-                    TransactionHelper.Run(transHandler ?? (transHandler = (t => t.Change(materialId, nFace))));
-                }
-            }
-        }
-
         #endregion
 
-        #region SetMapping
-
-        /// <summary>
-        /// SetMapping
-        /// </summary>
-        [CommandMethod("SetMapping")]
-        public static void SetMapping()
-        {
-            var dlg = new ScMappingMatrix {StartPosition = FormStartPosition.CenterScreen, Visible = true};
-            // The dialog is modeless, so the command returns right away while the form stays open.
-            Application.ShowModelessDialog(null, dlg, true);
-        }
-
-        #endregion
 
         #region ScExplorerPrg | Start >>SelraTix<< Explorer
 
@@ -299,43 +235,6 @@ namespace braraVia
 
         #endregion
 
-        #region ScDbReindex | Lisp-Funktion DB-Indizes rebuilden
-
-        /// <summary>
-        /// (->GC) Baue Indizes für alle Datenbanktabellen neu auf
-        /// </summary>
-        [CommandMethod("ScDbReindex")]
-        public static void CmdScDbReindex()
-        {
-            var ed = Docs.CurrentEd;
-            ed.WriteMessage("\nIch erstelle neue Indizes:");
-            ed.WriteMessage("\n Projectdatenbank ... ");
-            ed.WriteMessage(Projects.ForceCreateIndex() ? "erfolgreich" : "nicht erfolgreich");
-            ed.WriteMessage("\n Liste der Objektprofile ... ");
-            ed.WriteMessage(ObjectProfiles.ForceCreateIndex() ? "erfolgreich" : "nicht erfolgreich");
-            ed.WriteMessage("\n Die einzelnen Objektprofile ... ");
-            // The installed profile list is rebuilt first, so the meter limit and the loop reflect
-            // the current set of profiles.
-            ObjectProfiles.Installed.Rebuild();
-            var progress = new ProgressMeter();
-            progress.SetLimit(ObjectProfiles.Installed.Count);
-            progress.Start("Indiziere Objektprofile: ");
-            foreach (var objP in ObjectProfiles.Installed)
-            {
-                progress.MeterProgress();
-                ed.WriteMessage("\n  " + objP.Name + " ... ");
-                ed.WriteMessage(objP.ForceCreateIndex() ? "erfolgreich" : "nicht erfolgreich");
-            }
-            progress.Stop();
-            // Stop comes before Dispose so that the meter is cleared from the status bar.
-            progress.Dispose();
-
-            MsgBox.ShowInfo(@"Ich habe die Reorganisation der Datenbanken abgeschlossen, " +
-                            ScProduct.ScUserName + "!", "Datenreorganisation");
-        }
-
-        #endregion
-
         #region ScDbProtocol | DB-Protocol ein/ausschalten
 
         /// <summary>
@@ -356,66 +255,6 @@ Ich habe das Protokoll für den Datenbankzugriff " + (activateDb ? @"ausgeschalt
         }
 
         #endregion
-
-        #region ScDbUseDotNet | Funktionen für DB-Zugriff umschalten
-
-        /// <summary>
-        /// (->GC) Funktionen für DB-Zugriff umschalten Lisp/AcxDb/AdoNet
-        /// </summary>
-        [CommandMethod("ScDbUseDotNet")]
-        public static void CmdScDbUseDotNet()
-        {
-            string defaultValue;
-            switch (DBServer.UseDotNetForQuery)
-            {
-                case DBServerType.AdoNet:
-                    defaultValue = @"Net";
-                    break;
-                case DBServerType.ActiveX:
-                    defaultValue = @"Activex";
-                    break;
-                default:
-                    defaultValue = @"Lisp";
-                    break;
-            }
-            const string keywords = "Lisp Activex Net";
-            // The integers 0..2 and the keywords map to the same DBServerType values that the
-            // switch above displays as defaults.
-            const int lowerLimit = 0;
-            const int upperLimit = 2;
-            var pio = new PromptIntegerOptions("\nGeben Sie eine neue Art des Datenbankzugriffs ein " +
-                                               "[Lisp/Activex/Net] <" + defaultValue + @": ", keywords, lowerLimit, upperLimit);
-            var pir = Docs.CurrentEd.GetInteger(pio);
-
-            // If the prompt is cancelled, pir.Value is still used and the mode is set from it.
-            int newValue = pir.Value;
-
-            if (pir.Status == PromptStatus.Keyword)
-            {
-                switch (pir.StringResult)
-                {
-                    case "Lisp":
-                        newValue = 0;
-                        break;
-                    case "Activex":
-                        newValue = 1;
-                        break;
-                    case "Net":
-                        newValue = 2;
-                        break;
-                }
-            }
-
-            // The change takes effect immediately, unlike the protocol switches.
-            DBServer.UseDotNetForQuery = (DBServerType) newValue;
-
-            Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(
-                @"
-Ich habe die Funktionalität für den DB-Zugriff umgeschalten. Die Änderung ist sofort wirksam.
-");
-        }
-
-        #endregion ScDbUseDotNet
 
         #region ScLisp-Protokoll | [Lisp-Protokoll ein/ausschalten]
 

@@ -38,7 +38,7 @@ namespace braraVia
             }
             if (sText != null)
             {
-                ObjectId objId = Buildings.SelectOnScreen("");
+                ObjectId objId = Buildings.SelectOnScreen(sText);
                 if (objId == ObjectId.Null) return null;
                 return objId;
             }
@@ -131,7 +131,7 @@ namespace braraVia
                         // SQLite count values arrive as a 16, 32 or 64 bit integer; any of them is
                         // narrowed to int for Lisp, and any other type yields 0 rather than nil.
                         if (o.GetType() == typeof(short) || o.GetType() == typeof(int) || o.GetType() == typeof(Int64))
-                            return Convert.ToInt32(o);
+                            return System.Convert.ToInt32(o);
                         else
                             return 0;
                     }
@@ -340,9 +340,9 @@ namespace braraVia
                         // double; every other value, such as text or a blob, is returned as its
                         // string form.
                         if (o.GetType() == typeof(short) || o.GetType() == typeof(int) || o.GetType() == typeof(Int64))
-                            return Convert.ToInt32(o);
+                            return System.Convert.ToInt32(o);
                         else if (o.GetType() == typeof(decimal) || o.GetType() == typeof(double) || o.GetType() == typeof(float))
-                            return Convert.ToDouble(o);
+                            return System.Convert.ToDouble(o);
                         else
                             return o.ToString();
                     }

@@ -1,6 +1,7 @@
 // Stand-in for the SelraTix DB server COM object ("SelraTix.DBServer.Application", reached late-bound through
 // InvokeMember; found by Microsoft.VisualBasic.Interaction.CreateObject through its ProgId): it opens dBase III/IV
-// and FoxPro .dbf tables (memo texts from the .fpt beside them) read-only and walks them as a record cursor.
+// and FoxPro .dbf tables (memo texts from the .fpt beside them) and walks them as a record cursor; records are
+// appended and fields written (no memo fields) in memory, and the table file is rewritten when it is closed.
 // Only the members the SC dialogs call. Deleted records are skipped (SET DELETED ON); no index files are read, so
 // seek looks for the key in the character fields. COM names are case-insensitive: where the callers spell a member
 // differently, both spellings are here. braraVia's DBServer wrapper reaches it under the versioned ProgId
@@ -34,15 +35,20 @@ namespace SelraTix.DBServer
     public class DBTable
     {
         static readonly Encoding Ansi = Encoding.GetEncoding(1252);
-        readonly byte[] dbf, fpt;
+        readonly string file;
+        byte[] dbf;
+        readonly byte[] fpt;
+        bool dirty;
         readonly string[] names;
         readonly char[] types;
         readonly int[] offs, lens, decs;
-        readonly int count, start, size;
+        int count;
+        readonly int start, size;
         int rec;
 
         public DBTable(string file)
         {
+            this.file = file;
             dbf = File.ReadAllBytes(file);
             string memo = Path.ChangeExtension(file, ".FPT");
             if (File.Exists(memo)) fpt = File.ReadAllBytes(memo);
@@ -132,7 +138,42 @@ namespace SelraTix.DBServer
             return true;
         }
 
-        public void Close() { rec = count; closed = true; }
+        public void Close()
+        {
+            if (dirty && !closed)
+            {
+                Array.Copy(BitConverter.GetBytes(count), 0, dbf, 4, 4);
+                dbf[start + count * size] = 0x1A;
+                using (var f = File.Create(file)) f.Write(dbf, 0, start + count * size + 1);
+            }
+            rec = count; closed = true;
+        }
+
+        // APPEND BLANK: a new record of blanks, made the current one.
+        public bool Append()
+        {
+            if (dbf.Length < start + (count + 1) * size + 1) Array.Resize(ref dbf, start + (count + 1) * size + 1);
+            for (int p = start + count * size; p < start + (count + 1) * size; p++) dbf[p] = (byte)' ';
+            rec = count++;
+            return dirty = true;
+        }
+
+        // REPLACE field WITH value in the current record: text left-aligned, numbers right-aligned with the field's
+        // decimals, dates yyyyMMdd, logic T/F; cut to the field's length.
+        public bool Fieldput(string name, object value)
+        {
+            int i = Index(name);
+            if (EOF) return false;
+            string s = value is DateTime d ? d.ToString("yyyyMMdd") : value is bool b ? (b ? "T" : "F")
+                : types[i] == 'N' || types[i] == 'F' ? System.Convert.ToDouble(value, CultureInfo.InvariantCulture).ToString("F" + decs[i], CultureInfo.InvariantCulture).PadLeft(lens[i])
+                : System.Convert.ToString(value, CultureInfo.InvariantCulture);
+            byte[] v = Ansi.GetBytes(s.PadRight(lens[i]));
+            Array.Copy(v, 0, dbf, start + rec * size + offs[i], lens[i]);
+            return dirty = true;
+        }
+
+        // No index files are read: the records stay in their natural order under any tag.
+        public bool SetOrder(string tag) => true;
 
         int Index(string name) => FieldPos(name) - 1 is int i && i >= 0 ? i : throw new ArgumentException("Feld " + name + " nicht gefunden");
 

@@ -155,19 +155,6 @@ namespace braraVia.AutoCAD
             return oMatrix;
         }
 
-        public static MappingInfo SelectMaterial()
-        {
-            braraVia.Forms.ScMaterialsDialog dlg = new Forms.ScMaterialsDialog();
-            dlg.ShowDialog();
-
-            // Cancelling or closing the dialog without a selection returns MappingInfo.Null, whose
-            // IsEmpty is true.
-            if (dlg.DialogResult == DialogResult.OK && dlg.SelectedItem != null)
-                return (MappingInfo)dlg.SelectedItem;
-
-            return MappingInfo.Null;
-        }
-
         public static void SetMaterialAndMapping(IEnumerable<Face> lstFaces, MappingInfo oMaterial, Point3dCollection lstBound)
         {
             // lstBound needs at least four points. Point 0 is the origin, point 1 lies along the

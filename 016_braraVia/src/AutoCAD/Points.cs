@@ -1016,7 +1016,7 @@ namespace braraVia.AutoCAD
             return area > 0.0; //Rechnung inkl. letzter Kante n-1 -> 0; Richtung stimmt
         }
 
-        public static Boolean IsClockwise(Point3dCollection lstPoints)
+        public static Boolean IsClockwise(this Point3dCollection lstPoints)
         {
             var n = lstPoints.Count - 1;
             var area = 0.0;
@@ -1119,7 +1119,7 @@ namespace braraVia.AutoCAD
             return ptResult;
         }
 
-        public static Point3d Nearest(Point3dCollection lstPoints, Point3d ptPoint)
+        public static Point3d Nearest(this Point3dCollection lstPoints, Point3d ptPoint)
         {
             Point3d ptResult = lstPoints[0];
 
@@ -1166,6 +1166,7 @@ namespace braraVia.AutoCAD
         }
 
         public static Point2d To2d(this Point3d oPoint) { return new Point2d(oPoint.X, oPoint.Y); }
+        public static Point2d ToPoint2d(this Point3d oPoint) { return oPoint.To2d(); }
 
         public static Point2dCollection To2d(Point3dCollection lstPoints)
         {

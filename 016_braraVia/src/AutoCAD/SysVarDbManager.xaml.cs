@@ -563,7 +563,7 @@ namespace braraVia.AutoCAD
             {
                 string strError = string.Empty;
                 braraVia.Common.DataRecord oData = new braraVia.Common.DataRecord(new string[] { "NAME", "DESCRIPTION" }, new object[] { strName, strDesc });
-                int nId = braraVia.ADO.SQLite.Insert(SysVar.DatabaseFile, "SYSKAT", oData, ref strError);
+                int nId = braraVia.ADO.SQLite.Insert(SysVar.DatabaseFile, "SYSKAT", oData, out strError);
                 // New groups are created with parent 0 and are appended at the end of the list,
                 // not in name order as ReadGroups would place them.
                 Groups.Add(new SysVarGroup(nId, 0, strName, strDesc));
@@ -585,7 +585,7 @@ namespace braraVia.AutoCAD
                     oGroup.Description = strDesc;
                     string strError = string.Empty;
                     braraVia.Common.DataRecord oData = new braraVia.Common.DataRecord(new string[] { "NAME", "DESCRIPTION" }, new object[] { strName, strDesc });
-                    braraVia.ADO.SQLite.Update(SysVar.DatabaseFile, "SYSKAT", "ID", oGroup.Id, oData, ref strError);
+                    braraVia.ADO.SQLite.Update(SysVar.DatabaseFile, "SYSKAT", "ID", oGroup.Id, oData, out strError);
                 }
             }
         }
@@ -599,7 +599,7 @@ namespace braraVia.AutoCAD
                 // Members of the group are moved to PARENT_ID 0 before the group row is deleted,
                 // so no variable keeps pointing at a removed group.
                 braraVia.ADO.SQLite.Update(SysVar.DatabaseFile, "SYSVAR", "PARENT_ID", oGroup.Id, "PARENT_ID", 0, out strError);
-                braraVia.ADO.SQLite.Delete(SysVar.DatabaseFile, "SYSKAT", "ID", oGroup.Id, ref strError);
+                braraVia.ADO.SQLite.Delete(SysVar.DatabaseFile, "SYSKAT", "ID", oGroup.Id, out strError);
                 // The root is selected before the group is removed from the list, so the ListBox
                 // never holds a selection that is no longer in its items.
                 SelectedGroup = SysVarGroup.Root;

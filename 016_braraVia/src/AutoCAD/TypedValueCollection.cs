@@ -113,6 +113,15 @@ namespace braraVia.AutoCAD
         }
 
         /// <summary>
+        /// Добавить значение без данных (ListBegin, ListEnd, Nil, T_atom ...)
+        /// </summary>
+        /// <param name="type"></param>
+        public void Add(LispDataType type)
+        {
+            base.Add(new TypedValue((int)type));
+        }
+
+        /// <summary>
         /// Начало списка
         /// </summary>
         public void AddListBegin()
@@ -210,6 +219,17 @@ namespace braraVia.AutoCAD
         {
             AddListBegin();
             foreach (T value in values) Add(((object)value).ToTypedValue());
+            AddListEnd();
+        }
+
+        /// <summary>
+        /// Список из отдельных значений (TypedValue добавляются как есть)
+        /// </summary>
+        /// <param name="values"></param>
+        public void AddList(params object[] values)
+        {
+            AddListBegin();
+            foreach (object value in values) Add(value is TypedValue ? (TypedValue)value : value.ToTypedValue());
             AddListEnd();
         }
 

@@ -29,7 +29,7 @@ namespace braraVia.Analyse
     /// Writes analysis results into SQLite files in the drawing's data directory. Each export
     /// deletes its target file first, so a file only ever holds the rows of the latest run.
     /// </summary>
-    public static class Export
+    public static partial class Export
     {
         public static string UrbanMeasurementTablename
         {
@@ -313,10 +313,8 @@ namespace braraVia.Analyse
                             dicRec.Add("ID_P1", oP1.ScData.Prof);
                             dicRec.Add("ID_P2", oP2.ScData.Prof);
 
-                            // The profile name is looked up from the code, not from the profile id
-                            // stored in ID_P1 and ID_P2.
-                            dicRec.Add("PROFILE_P1", ObjectProfiles.NameOf(oP1.ScData.Code));
-                            dicRec.Add("PROFILE_P2", ObjectProfiles.NameOf(oP2.ScData.Code));
+                            dicRec.Add("PROFILE_P1", ObjectProfiles.NameOf(oP1.ScData.Prof));
+                            dicRec.Add("PROFILE_P2", ObjectProfiles.NameOf(oP2.ScData.Prof));
                             dicRec.Add("TYPUS_P1", oP1.Name);
                             dicRec.Add("TYPUS_P2", oP2.Name);
                         }

@@ -250,12 +250,10 @@ namespace braraVia.Analyse
 
             if (psr.Status == PromptStatus.OK && psr.Value.Count > 0)
             {
-                // Builds a buffer that holds only the application key and no values. Each selected
-                // object's XData is overwritten with it.
+                // Builds a buffer that holds only the application key and no values. Setting it
+                // removes the marker XData of each selected object.
                 var xd = new TypedValueCollection();
-                xd.AddListBegin();
-                xd.Add(new TypedValue(-3, _MapKey));
-                xd.AddListEnd();
+                xd.Add(new TypedValue(1001, _MapKey));
 
                 foreach (ObjectId nObj in psr.Value.GetObjectIds())
                 {
@@ -316,7 +314,6 @@ namespace braraVia.Analyse
             // enclosing polygon. For example, an island of the third polygon gets 2, 3, -1.
             ResultBuffer xd = new ResultBuffer
                 (
-                    new TypedValue(-3),
                     new TypedValue(1001, _MapKey),
                     new TypedValue((int)DxfCode.ExtendedDataInteger32, 2),
                     new TypedValue((int)DxfCode.ExtendedDataInteger32, nId),

@@ -4,14 +4,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using C = braraVia.SelraTix.Constants;
-using F = braraVia.AutoCAD.Functions;
-using SP = braraVia.SelraTix.Functions.Property;
 using braraVia.AutoCAD;
 using braraVia.SelraTix;
 using braraVia.Common;
-using braraVia.SelraTix.Project;
-using R = braraVia.Resources.Strings;
 
 namespace braraVia.Analyse
 {

@@ -83,9 +83,8 @@ namespace braraVia.SelraTix
         {
             int nReturn = 0;
             string strOvlType = AutoCAD.EED.FirstGC1000(oEnt, "UEBERL");
-            // The switch is reached for a null or empty value as well as for one character. Values
-            // longer than one character reach the else branch when they are not null.
-            if (!(strOvlType == null && strOvlType == "") || strOvlType.Length == 1) switch (strOvlType)
+            // Only a single character reaches the switch; a missing, empty or longer value gives -1.
+            if (!(strOvlType == null || strOvlType == "") && strOvlType.Length == 1) switch (strOvlType)
                 {
                     case "1":
                         nReturn = 1;

@@ -11,7 +11,19 @@ namespace braraVia.SelraTix
         Line = 2,
         Point = 3,
         /// <summary>wie <see cref="Polygon"/> (ScObj)</summary>
-        Area = Polygon
+        Area = Polygon,
+        /// <summary>wie <see cref="Line"/> (Analyse, XPlanGML)</summary>
+        Polyline = Line,
+        /// <summary>wie <see cref="Polygon"/> (ScAnalyse)</summary>
+        Flaeche = Polygon,
+        /// <summary>wie <see cref="Point"/> (ScAnalyse)</summary>
+        Punkt = Point,
+        /// <summary>wie <see cref="Unknown"/>: Gruppe/Ordner (XPlanGML-Schema)</summary>
+        UnknownOrFolder = Unknown,
+        /// <summary>Sammelobjekt mehrerer Topologien (Symbol 4 der XPlan-Listen)</summary>
+        Collection = 4,
+        /// <summary>jede Topologie (ObjectManager.SelectObject)</summary>
+        _ANY = -1
     }
 
     /// <summary>

@@ -41,27 +41,7 @@ namespace braraVia.SelraTix
         /// </summary>
         internal static DataRecords Read(string strSQL, params object[] arrArgs)
         {
-            DataRecords lstRecords = new DataRecords();
-            using (SQLiteConnection oConn = ADO.SQLite.Open(Database))
-            {
-                oConn.Open();
-                using (SQLiteCommand oCmd = new SQLiteCommand(strSQL, oConn))
-                {
-                    for (int i = 0; i < arrArgs.Length; i++)
-                        oCmd.Parameters.AddWithValue("@p" + i, arrArgs[i]);
-                    using (SQLiteDataReader oReader = oCmd.ExecuteReader())
-                    {
-                        while (oReader.Read())
-                        {
-                            DataRecord oRecord = new DataRecord();
-                            for (int i = 0; i < oReader.FieldCount; i++)
-                                oRecord[oReader.GetName(i).ToUpper()] = oReader.IsDBNull(i) ? null : oReader.GetValue(i);
-                            lstRecords.Add(oRecord);
-                        }
-                    }
-                }
-            }
-            return lstRecords;
+            return Projects.Read(Database, strSQL, arrArgs);
         }
 
         /// <summary>

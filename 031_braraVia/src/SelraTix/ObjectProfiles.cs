@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using braraVia.Common;
 
 namespace braraVia.SelraTix
@@ -16,6 +17,51 @@ namespace braraVia.SelraTix
             Name = System.Convert.ToString(oRecord["PNAME"]);
             Desc = System.Convert.ToString(oRecord["INFO"]);
             Number = System.Convert.ToInt32(oRecord["ID"]);
+            Leg1 = System.Convert.ToString(oRecord["LEG1"]);
+            Leg2 = System.Convert.ToString(oRecord["LEG2"]);
+            Wert1 = System.Convert.ToString(oRecord["WERT1"]);
+            Wert2 = System.Convert.ToString(oRecord["WERT2"]);
+            Wert3 = System.Convert.ToString(oRecord["WERT3"]);
+            Record = oRecord;
+        }
+
+        /// <summary>
+        /// Überschriften der Legende (LEG1, LEG2)
+        /// </summary>
+        public string Leg1 { get; private set; }
+        public string Leg2 { get; private set; }
+
+        /// <summary>
+        /// Werte des Profils (WERT1 bis WERT3)
+        /// </summary>
+        public string Wert1 { get; private set; }
+        public string Wert2 { get; private set; }
+        public string Wert3 { get; private set; }
+
+        /// <summary>
+        /// Die Zeile der Tabelle PROFILE
+        /// </summary>
+        public DataRecord Record { get; private set; }
+
+        /// <summary>
+        /// Verzeichnis der Vorschauzeichnungen: GFK/PREVIEWS/[ID] der Produktdaten (wie ObjectManager.ImportThumbnails);
+        /// null, wenn es nicht vorhanden ist
+        /// </summary>
+        public string PreviewFolder
+        {
+            get
+            {
+                string strDir = System.IO.Path.Combine(ScProduct.GetDir(ScProduct.GfkFolderName), "PREVIEWS", ID);
+                return System.IO.Directory.Exists(strDir) ? strDir : null;
+            }
+        }
+
+        /// <summary>
+        /// Legt die Indizes der Objekttabelle an bzw. baut sie neu auf (ScDbReindex)
+        /// </summary>
+        public bool ForceCreateIndex()
+        {
+            return ObjectManager.CreateIndex(false);
         }
 
         /// <summary>
@@ -153,6 +199,77 @@ namespace braraVia.SelraTix
         public static ObjectProfile ActiveProfile
         {
             get { return Installed[ActiveProfileID]; }
+        }
+
+        /// <summary>
+        /// Name des aktiven Profils oder null, wenn es nicht installiert ist
+        /// </summary>
+        public static string ActiveProfileName
+        {
+            get { return NameOf(ActiveProfileID); }
+        }
+
+        /// <summary>
+        /// Tabelle der Objekte des aktiven Profils oder null, wenn es nicht installiert ist
+        /// </summary>
+        public static string ActiveProfileTable
+        {
+            get { return ActiveProfile == null ? null : ActiveProfile.Table; }
+        }
+
+        /// <summary>
+        /// Name des installierten Profils mit der Kennung strID oder null
+        /// </summary>
+        public static string NameOf(string strID)
+        {
+            ObjectProfile oProf = Installed[strID];
+            return oProf == null ? null : oProf.Name;
+        }
+
+        /// <summary>
+        /// Die Feldnamen der Objekte (Spalten der Objekttabelle)
+        /// </summary>
+        public static string[] FieldNames
+        {
+            get { return ObjectManager.FieldInfo().Select(r => r["NAME"].ToString()).ToArray(); }
+        }
+
+        /// <summary>
+        /// Die Standardprofile: Kennung -> Name der installierten Profile, die die Benutzereinstellung ALLGEMEIN/STANDARDPROFIL_ID
+        /// nennt (wie im SC-Manager; mehrere durch ";" getrennt)
+        /// </summary>
+        public static Dictionary<string, string> StandardProfiles
+        {
+            get
+            {
+                Dictionary<string, string> dctProfiles = new Dictionary<string, string>();
+                string strIDs = ScProduct.GetUserSettingAsString("ALLGEMEIN", "STANDARDPROFIL_ID");
+                foreach (string strID in (strIDs ?? "").Split(';'))
+                {
+                    ObjectProfile oProf = Installed[strID.Trim()];
+                    if (oProf != null && !dctProfiles.ContainsKey(oProf.ID)) dctProfiles.Add(oProf.ID, oProf.Name);
+                }
+                return dctProfiles;
+            }
+        }
+
+        /// <summary>
+        /// Die Zeilen der Tabelle PROFILE der Profile mit den Kennungen arrIDs (in deren Reihenfolge; unbekannte fehlen)
+        /// </summary>
+        public DataRecords GetRecordsets(string[] arrIDs)
+        {
+            DataRecords lstRecords = new DataRecords();
+            foreach (string strID in arrIDs)
+                if (this[strID] != null) lstRecords.Add(this[strID].Record);
+            return lstRecords;
+        }
+
+        /// <summary>
+        /// Legt die Indizes der Profiltabelle und der Objekttabelle an bzw. baut sie neu auf (ScDbReindex)
+        /// </summary>
+        public static bool ForceCreateIndex()
+        {
+            return ObjectManager.CreateIndex(true);
         }
 
         /// <summary>

@@ -12,6 +12,10 @@ namespace braraVia.SelraTix
         CorrectData = 0,
         /// <summary>wie <see cref="CorrectData"/></summary>
         Ok = CorrectData,
+        /// <summary>wie <see cref="CorrectData"/></summary>
+        OK = CorrectData,
+        /// <summary>wie <see cref="CorrectData"/> (XPlanGML)</summary>
+        Normal = CorrectData,
         /// <summary>Das Objektprofil ist nicht installiert</summary>
         NotConfiguredProfile = 1,
         /// <summary>Der Code ist im Objektprofil nicht vorhanden</summary>

@@ -29,6 +29,14 @@ namespace braraVia.SelraTix
         }
 
         /// <summary>
+        /// Topologie (Katalogspalte FLAECHE).
+        /// </summary>
+        public GeometryType Type
+        {
+            get { return _Type; }
+        }
+
+        /// <summary>
         /// Bildindex im Codebaum: 0 Ordner, 2 Fläche, 3 Linie, 4 Punkt (1 ist der geöffnete Ordner).
         /// </summary>
         public int Icon
@@ -59,5 +67,20 @@ namespace braraVia.SelraTix
     /// </summary>
     public class ScDbObjs : List<ScDbObj>
     {
+        /// <summary>
+        /// Der Eintrag mit diesem Profil und Code oder null.
+        /// </summary>
+        public ScDbObj this[string strProf, string strCode]
+        {
+            get { return Find(o => o.Prof == strProf && o.Code == strCode); }
+        }
+
+        /// <summary>
+        /// true, wenn die Liste einen Eintrag mit diesem Profil und Code hat.
+        /// </summary>
+        public bool Contains(string strProf, string strCode)
+        {
+            return this[strProf, strCode] != null;
+        }
     }
 }

@@ -19,6 +19,8 @@ namespace braraVia.SelraTix
         protected double _Value1;
         protected double _Value2;
         protected double _Value3;
+        protected string _Legend1;
+        protected string _Legend2;
 
         /// <summary>
         /// Profil und Code; Count zählt, solange UseList gilt, die gelesenen Objekte mit diesem Code.
@@ -50,6 +52,62 @@ namespace braraVia.SelraTix
         public bool HasSymbol
         {
             get { return _HasSymbol; }
+        }
+
+        /// <summary>
+        /// Ergebnis der Prüfung von Profil und Code.
+        /// </summary>
+        public ScDataState ValidationState
+        {
+            get { return _ValidationState; }
+        }
+
+        /// <summary>
+        /// true, wenn Profil und Code im Katalog gefunden sind.
+        /// </summary>
+        public bool IsValid
+        {
+            get { return _ValidationState == ScDataState.Ok; }
+        }
+
+        /// <summary>
+        /// true, wenn die Fläche Inseln aller Codes abzieht (Katalogspalte INSEL_KENN = 1); sonst nur
+        /// Überlagerungen desselben Codes und Ausschlussflächen.
+        /// </summary>
+        public bool IslandDetection
+        {
+            get { return Common.Convert.ToInt(_IslandId) == 1; }
+        }
+
+        /// <summary>
+        /// Legendentext 1 und 2 (Katalogspalten RECHT und RECHT2).
+        /// </summary>
+        public string Legend1
+        {
+            get { return _Legend1; }
+        }
+
+        public string Legend2
+        {
+            get { return _Legend2; }
+        }
+
+        /// <summary>
+        /// Die Werte 1 bis 3 (Katalogspalten WERT1 bis WERT3).
+        /// </summary>
+        public double Value1
+        {
+            get { return _Value1; }
+        }
+
+        public double Value2
+        {
+            get { return _Value2; }
+        }
+
+        public double Value3
+        {
+            get { return _Value3; }
         }
 
         /// <summary>
@@ -125,6 +183,8 @@ namespace braraVia.SelraTix
                 _Value1 = oRead._Value1;
                 _Value2 = oRead._Value2;
                 _Value3 = oRead._Value3;
+                _Legend1 = oRead._Legend1;
+                _Legend2 = oRead._Legend2;
                 _Record = oRead._Record;
                 return _Record;
             }
@@ -141,6 +201,8 @@ namespace braraVia.SelraTix
                     _Value1 = Common.Convert.ToDouble(_Record["WERT1"]);
                     _Value2 = Common.Convert.ToDouble(_Record["WERT2"]);
                     _Value3 = Common.Convert.ToDouble(_Record["WERT3"]);
+                    _Legend1 = Common.Convert.ToString(_Record["RECHT"], false);
+                    _Legend2 = Common.Convert.ToString(_Record["RECHT2"], false);
                 }
                 else _ValidationState = ScDataState.NotConfiguredIcadClass;
             }
@@ -174,7 +236,7 @@ namespace braraVia.SelraTix
         private DataRecord _Record;
         private static bool _UseList = false;
         private static Dictionary<string, ScObjData> _ReadedData = new Dictionary<string, ScObjData>();
-        private static string[] _Fields = new string[] { "FLAECHE", "TYPUS", "MITSYMB", "UEBERL", "INSEL_KENN", "WERT1", "WERT2", "WERT3" };
+        private static string[] _Fields = new string[] { "FLAECHE", "TYPUS", "MITSYMB", "UEBERL", "INSEL_KENN", "WERT1", "WERT2", "WERT3", "RECHT", "RECHT2" };
     }
 
     /// <summary>
@@ -187,6 +249,16 @@ namespace braraVia.SelraTix
         public ScObjDatas(IEnumerable<ScObjData> lstItems)
             : base(lstItems)
         {
+        }
+
+        /// <summary>
+        /// Ein Datensatz (AsRecord) je Objektdefinition.
+        /// </summary>
+        public DataRecords AsRecords()
+        {
+            DataRecords lstRecords = new DataRecords();
+            ForEach(oItem => lstRecords.Add(oItem.AsRecord()));
+            return lstRecords;
         }
     }
 }

@@ -74,6 +74,26 @@ namespace braraVia.SelraTix
             get { return _Version4Id; }
         }
 
+        /// <summary>
+        /// Ergebnis der Prüfung von Profil und Code im Objektkatalog.
+        /// </summary>
+        public ScDataState ValidationState
+        {
+            get { return _ValidationState; }
+        }
+
+        /// <summary>
+        /// Id des Konvertierungsfalls, dem der Code in der Exporttabelle (CONV_EXPORT) der XPlanGML-Schemaversion zugeordnet
+        /// ist; -1, wenn die Katalogdaten nicht stimmen, es die Version nicht gibt oder der Code keine Zuordnung hat.
+        /// </summary>
+        public int GetIdForSchema(double version)
+        {
+            if (_ValidationState != ScDataState.CorrectData || !XPlanGML.SchemaVersion.AvailableVersions.Contains(version))
+                return -1;
+            object uId = XPlanGML.XDb.Scalar(XPlanGML.SchemaVersion.Get(version).DatabaseFile, "select CASE_ID from CONV_EXPORT where SC_PROF = @p0 and SC_CODE = @p1 order by ID", _ScData.Prof, _ScData.Code);
+            return uId == null ? -1 : System.Convert.ToInt32(uId);
+        }
+
         protected ScObjDataXPlan() { }
 
         public ScObjDataXPlan(ScCode oCode)
@@ -174,7 +194,7 @@ namespace braraVia.SelraTix
         /// and written in AsRecord.
         /// </summary>
         private static string[] _Fields = new string[] {"FLAECHE", "TYPUS", "MITSYMB", "UEBERL", "INSEL_KENN",
-                                                        "WERT1", "WERT2", "WERT3", "XPL3NAME", "XPL3DESC",
+                                                        "WERT1", "WERT2", "WERT3", "RECHT", "RECHT2", "XPL3NAME", "XPL3DESC",
                                                         "XPL3ID", "XPL4NAME", "XPL4DESC", "XPL4ID"};
         
         private static Dictionary<string, ScObjDataXPlan> _ReadedData = new Dictionary<string, ScObjDataXPlan>();

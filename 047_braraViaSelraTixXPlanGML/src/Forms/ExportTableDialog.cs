@@ -403,7 +403,7 @@ namespace braraVia.SelraTix.XPlanGML.Forms
 
             param.Add("CASE_ID", xcase.Id);
 
-            var sql                       = SQL.ResourceHelper.GetSQL("GetExportIdForScObjectAndPlan", scobj.Prof, xcase.Feature.Plan.Id.ToString());
+            var sql                       = SQL.ResourceHelper.GetSQL("GetExportIdForScObjectAndPlan", scobj.Prof, scobj.Code, xcase.Feature.Plan.Id.ToString());
 
             // One export row per object and plan is kept. If a row already exists, only its
             // CASE_ID is updated. Otherwise a new row is inserted with profile and code, so
@@ -422,7 +422,7 @@ namespace braraVia.SelraTix.XPlanGML.Forms
             {
                // The existing row id is reused as the relation id, because Update returns no new
                // id.
-               lastId                     = Convert.ToInt32(id);
+               lastId                     = System.Convert.ToInt32(id);
                SQLite.Update(this.version.DatabaseFile, "CONV_EXPORT", "ID", lastId, param, out this.sqliteErrorMessage);
             }
 
@@ -947,7 +947,7 @@ namespace braraVia.SelraTix.XPlanGML.Forms
                // and their relations.
                cbbProfiles.SelectProfile((ObjectProfile)results[1]);
 
-               MsgBox.ShowInfo("Ich habe " + results[0] + " Zuordnungen aus der Importtabelle übernommen, " + ScProduct.ScUserName + "!", "Zuordnungen kopieren");
+               MsgBox.ShowInfo("Ich habe " + results[0] + " Zuordnungen in das Zielprofil übernommen, " + ScProduct.ScUserName + "!", "Zuordnungen kopieren");
             }
             else
             {
@@ -1127,7 +1127,7 @@ namespace braraVia.SelraTix.XPlanGML.Forms
             string message                = string.Empty;
             // A cancelled or empty result counts as 0 copied, so the message falls through to the
             // cancel or "no valid mappings" branch.
-            int copied                    = (!(e.Cancelled || e.Result == null)) ? Convert.ToInt32(e.Result) : 0;
+            int copied                    = (!(e.Cancelled || e.Result == null)) ? System.Convert.ToInt32(e.Result) : 0;
 
             if (copied > 0)
             {

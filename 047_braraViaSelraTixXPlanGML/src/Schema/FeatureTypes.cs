@@ -1,5 +1,4 @@
 using braraVia.ADO;
-using braraVia.SelraTix.Common;
 using System;
 using System.Collections.Generic;
 using System.Data;

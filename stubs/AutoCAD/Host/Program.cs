@@ -180,21 +180,35 @@ namespace AcadHost
                 var named = asm.GetCustomAttributes(typeof(ExtensionApplicationAttribute), false).Cast<ExtensionApplicationAttribute>().Select(a => a.Type).ToList();
                 if (named.Count == 0)
                 {
-                    try { named = asm.GetTypes().Where(t => typeof(IExtensionApplication).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract).ToList(); }
-                    catch (ReflectionTypeLoadException ex) { named = ex.Types.Where(t => t != null && typeof(IExtensionApplication).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract).ToList(); }
+                    try { named = asm.GetTypes().Where(IsApp).ToList(); }
+                    catch (ReflectionTypeLoadException ex) { named = ex.Types.Where(t => t != null && IsApp(t)).ToList(); }
                 }
+                // One plug-in assembly may hold several extension applications: one that fails to initialize does not stop the others.
                 foreach (var t in named.Where(t => t != null))
-                {
-                    var app = (IExtensionApplication)Activator.CreateInstance(t, true);
-                    apps.Add(app);
-                    app.Initialize();
-                }
+                    try
+                    {
+                        var app = (IExtensionApplication)Activator.CreateInstance(t, true);
+                        apps.Add(app);
+                        app.Initialize();
+                    }
+                    catch (System.Exception ex)
+                    {
+                        var e = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
+                        Console.WriteLine("\n; error in Initialize of " + t.FullName + ": " + e.GetType().Name + ": " + e.Message);
+                    }
             }
             catch (System.Exception ex)
             {
                 var e = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
                 Console.WriteLine("\nCannot load assembly \"" + full + "\": " + e.GetType().Name + ": " + e.Message);
             }
+        }
+
+        // A type that names an assembly missing here (WPF's PresentationFramework under Mono) is no extension application.
+        static bool IsApp(Type t)
+        {
+            try { return typeof(IExtensionApplication).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract; }
+            catch (System.Exception e) when (e is FileNotFoundException || e is TypeLoadException) { return false; }
         }
 
         static string Ask(string prompt)

@@ -57,6 +57,14 @@ namespace braraVia.Common
         }
 
         /// <summary>
+        /// Vergleicht zwei Werte über ihren Text (zum Sortieren); null steht vor jedem Text.
+        /// </summary>
+        public static int CompareTo(object oValue1, object oValue2, bool lIgnoreCase = false)
+        {
+            return string.Compare(oValue1?.ToString(), oValue2?.ToString(), lIgnoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
+        }
+
+        /// <summary>
         /// Bild eines Ressourcen-Symbols.
         /// </summary>
         public static Image RessourceImage(Icon oIcon)

@@ -35,5 +35,31 @@ namespace braraVia.Common
         /// Name der Tabelle, aus der bzw. in die der Datensatz gehört.
         /// </summary>
         public string Table { get; set; }
+
+        /// <summary>
+        /// Der Wert des Feldes als Zahl (Common.Convert.ToInt); 0, wenn das Feld fehlt oder leer ist.
+        /// </summary>
+        public int GetInt(string strField)
+        {
+            object uVal;
+            return TryGetValue(strField, out uVal) ? Convert.ToInt(uVal) : 0;
+        }
+
+        /// <summary>
+        /// Der Wert des Feldes als Text; "", wenn das Feld fehlt oder leer ist.
+        /// </summary>
+        public string GetString(string strField)
+        {
+            object uVal;
+            return TryGetValue(strField, out uVal) && uVal != null ? uVal.ToString() : "";
+        }
+
+        /// <summary>
+        /// true, wenn der Wert des Feldes eine Zahl ungleich 0 oder true ist.
+        /// </summary>
+        public bool GetBoolean(string strField)
+        {
+            return GetInt(strField) != 0;
+        }
     }
 }

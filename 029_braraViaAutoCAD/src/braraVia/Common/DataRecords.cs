@@ -37,6 +37,14 @@ namespace braraVia.Common
         }
 
         /// <summary>
+        /// Fügt Feldnamen und Werte (paarweise in gleicher Reihenfolge) als neuen Datensatz an.
+        /// </summary>
+        public void Add(string[] arrFields, object[] arrValues)
+        {
+            Add(new DataRecord(arrFields, arrValues));
+        }
+
+        /// <summary>
         /// Sortiert nach dem Wert des Feldes strField (null-Werte zuerst).
         /// </summary>
         public void Sort(string strField)

@@ -11,6 +11,11 @@ namespace braraVia.Common
         }
 
         /// <summary>
+        /// keine Bilddatei (leerer Pfad)
+        /// </summary>
+        public static readonly ImageData Empty = new ImageData(string.Empty);
+
+        /// <summary>
         /// vollständiger Pfad der Bilddatei
         /// </summary>
         public string File { get; }

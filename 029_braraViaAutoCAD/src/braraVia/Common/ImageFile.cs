@@ -34,5 +34,25 @@ namespace braraVia.Common
             }
             return oResult;
         }
+
+        /// <summary>
+        /// Speichert ein verkleinertes Bild der Bilddatei (höchstens nEdge x nEdge Pixel, Seitenverhältnis
+        /// bleibt) als PNG unter strThumbFile bzw. ohne Angabe als "&lt;Datei&gt;_thumb.png" daneben.
+        /// Liefert den Namen des Vorschaubildes, null, wenn die Datei kein lesbares Bild ist.
+        /// </summary>
+        public static string CreateThumbnail(string strFile, int nEdge = 100, string strThumbFile = null)
+        {
+            if (strThumbFile == null) strThumbFile = System.IO.Path.ChangeExtension(strFile, null) + "_thumb.png";
+            try
+            {
+                using (Image oImage = Image.FromFile(strFile))
+                using (Image oThumb = ScaleProportionally(oImage, nEdge, nEdge))
+                    oThumb.Save(strThumbFile, System.Drawing.Imaging.ImageFormat.Png);
+                return strThumbFile;
+            }
+            catch (System.IO.FileNotFoundException) { return null; }
+            catch (OutOfMemoryException) { return null; }
+            catch (ArgumentException) { return null; }
+        }
     }
 }

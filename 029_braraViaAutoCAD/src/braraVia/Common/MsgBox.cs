@@ -26,5 +26,13 @@ namespace braraVia.Common
         {
             Show(strMessage, strTitle, MessageBoxIcon.Warning);
         }
+
+        /// <summary>
+        /// Ja/Nein-Frage (mit isWarning als Warnung, etwa vor dem Löschen); true bei Ja.
+        /// </summary>
+        public static bool Ask(string strMessage, string strTitle, bool isWarning = false)
+        {
+            return MessageBox.Show(strMessage, string.IsNullOrEmpty(strTitle) ? Properties.Version.Name : strTitle, MessageBoxButtons.YesNo, isWarning ? MessageBoxIcon.Warning : MessageBoxIcon.Question) == DialogResult.Yes;
+        }
     }
 }

@@ -60,5 +60,8 @@ namespace braraVia.Properties
         internal static System.Drawing.Icon icoPoint => (System.Drawing.Icon)ResourceManager.GetObject("icoPoint");
         internal static System.Drawing.Icon icoPolygon => (System.Drawing.Icon)ResourceManager.GetObject("icoPolygon");
         internal static System.Drawing.Icon icoProfile => (System.Drawing.Icon)ResourceManager.GetObject("icoProfile");
+        internal static System.Drawing.Icon icoMultiClass => (System.Drawing.Icon)ResourceManager.GetObject("icoMultiClass");
+        internal static System.Drawing.Icon icoTriangleRed => (System.Drawing.Icon)ResourceManager.GetObject("icoTriangleRed");
+        internal static System.Drawing.Icon icoPlan => (System.Drawing.Icon)ResourceManager.GetObject("icoPlan");
     }
 }

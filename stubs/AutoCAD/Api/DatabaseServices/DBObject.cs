@@ -13,7 +13,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public abstract class DBObject : Autodesk.AutoCAD.GraphicsInterface.Drawable
     {
         static long seq;
-        internal readonly long Uid = System.Threading.Interlocked.Increment(ref seq);
+        internal long Uid = System.Threading.Interlocked.Increment(ref seq);
         internal Database Db;
         internal long H;
         internal OpenMode Om = OpenMode.ForWrite;
@@ -110,6 +110,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public virtual DBObject Clone()
         {
             var c = Dup();
+            c.Uid = System.Threading.Interlocked.Increment(ref seq);
             c.Db = null; c.H = 0; c.OwnerId = ObjectId.Null; c.ExtDict = ObjectId.Null; c.IsErased = false;
             c.Om = OpenMode.ForWrite; c.Modified = null;
             return c;
@@ -226,6 +227,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public virtual void Explode(DBObjectCollection entitySet) { throw new Autodesk.AutoCAD.Runtime.Exception(ErrorStatus.NotApplicable); }
         public void Highlight() { }
         public void Unhighlight() { }
+        // No display to regenerate: only the write-open check of AutoCAD (eNotOpenForWrite on an entity opened for read).
+        public void RecordGraphicsModified(bool setModified) { W(); }
 
         // Intersections between this entity's line and arc pieces and another's, in the XY plane (the plane variant projects onto XY too).
         public void IntersectWith(Entity e, Intersect mode, Point3dCollection points, IntPtr thisGsMarker, IntPtr otherGsMarker) => Intersections.Of(this, e, mode, points);

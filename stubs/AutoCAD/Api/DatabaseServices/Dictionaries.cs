@@ -56,7 +56,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class DbDictionaryEnumerator : IDictionaryEnumerator
+    public class DbDictionaryEnumerator : IDictionaryEnumerator, IDisposable
     {
         readonly List<KeyValuePair<string, ObjectId>> l; int i = -1;
         internal DbDictionaryEnumerator(List<KeyValuePair<string, ObjectId>> l) { this.l = l; }
@@ -67,6 +67,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public object Value => l[i].Value;
         public bool MoveNext() => ++i < l.Count;
         public void Reset() { i = -1; }
+        public void Dispose() { }
     }
 
     public class Xrecord : DBObject

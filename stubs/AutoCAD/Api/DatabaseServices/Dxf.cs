@@ -290,7 +290,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         static void Entity(Writer w, Entity e)
         {
-            if (e is Region || e is Viewport || e is AlignedDimension) return;
+            if (e is Region || e is Solid3d || e is Viewport || e is AlignedDimension) return;
             if (e is Polyline pl && w.R12)
             {
                 w.Obj(Groups(pl, true));
@@ -671,6 +671,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 case "3DFACE":
                     int inv = r.I(70);
                     e = new Face(r.P(10), r.P(11), r.P(12), r.Has(13) ? r.P(13) : r.P(12), (inv & 1) == 0, (inv & 2) == 0, (inv & 4) == 0, (inv & 8) == 0); break;
+                case "3DSOLID": e = Solid3d.FromDxf(r.G.FindAll(p => p.Key == 1).ConvertAll(p => p.Value)); break;
                 case "SPLINE":
                     var sp = new Spline { degree = r.I(71, 3), closed = (r.I(70) & 1) != 0 };
                     for (int i = 0; i < r.G.Count; i++)
@@ -748,11 +749,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
                         }
                     }
                     return d;
+                case "VLO-VL":
                 case "XRECORD":
                     var own = r.Own();
                     int st = own.G.FindIndex(p => p.Key == 280);
                     int from = st >= 0 ? st + 1 : own.G.FindLastIndex(p => p.Key == 100 || p.Key == 330 || p.Key == 5 || p.Key == 102) + 1;
-                    return new Xrecord { data = Values(own.G, from, byHandle, later) };
+                    { var xr = r.Type == "VLO-VL" ? new Autodesk.AutoCAD.Interop.VloVl() : new Xrecord(); xr.data = Values(own.G, from, byHandle, later); return xr; }
                 case "LAYOUT":
                     var ls = r.G.FindAll(p => p.Key == 1);
                     var lo = new Layout { LayoutName = ls.Count > 1 ? ls[1].Value : ls.Count > 0 ? ls[0].Value : "", TabOrder = r.I(71) };

@@ -414,5 +414,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class AlignedDimension : Entity
     {
         internal override string DxfName => "DIMENSION";
+        public Point3d XLine1Point { get; set; }
+        public Point3d XLine2Point { get; set; }
     }
 }

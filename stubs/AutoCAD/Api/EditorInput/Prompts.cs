@@ -85,6 +85,8 @@ namespace Autodesk.AutoCAD.EditorInput
         public PromptIntegerOptions(string message) : base(message) { }
         public PromptIntegerOptions(string message, int defaultValue, int lowerLimit, int upperLimit) : base(message)
         { DefaultValue = defaultValue; UseDefaultValue = true; LowerLimit = lowerLimit; UpperLimit = upperLimit; }
+        public PromptIntegerOptions(string messageAndKeywords, string globalKeywords, int lowerLimit, int upperLimit) : base(messageAndKeywords)
+        { SetMessageAndKeywords(messageAndKeywords, globalKeywords); LowerLimit = lowerLimit; UpperLimit = upperLimit; }
         public int DefaultValue { get; set; }
         public int LowerLimit { get; set; } = int.MinValue;
         public int UpperLimit { get; set; } = int.MaxValue;

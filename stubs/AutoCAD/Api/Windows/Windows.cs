@@ -43,12 +43,61 @@ namespace Autodesk.AutoCAD.Windows
         IEnumerator IEnumerable.GetEnumerator() => l.GetEnumerator();
     }
 
-    // There is no status bar on screen: the panes are kept.
+    // There is no status bar on screen: the panes and tray items are kept.
     public class StatusBar
     {
         internal StatusBar() { }
         public PaneCollection Panes { get; } = new PaneCollection();
+        public TrayItemCollection TrayItems { get; } = new TrayItemCollection();
         public void Update() { }
+    }
+
+    public sealed class TrayItemCollection : IEnumerable<TrayItem>
+    {
+        readonly List<TrayItem> l = new List<TrayItem>();
+        public int Count => l.Count;
+        public TrayItem this[int i] => l[i];
+        public int Add(TrayItem item) { l.Add(item); return l.Count - 1; }
+        public void Remove(TrayItem item) => l.Remove(item);
+        public IEnumerator<TrayItem> GetEnumerator() => l.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => l.GetEnumerator();
+    }
+
+    // A tray icon of the status bar; its bubble window is shown on the command line (there is no screen) and then closes.
+    public class TrayItem
+    {
+        public Icon Icon { get; set; }
+        public string ToolTipText { get; set; } = "";
+        public bool Visible { get; set; } = true;
+        public void ShowBubbleWindow(TrayItemBubbleWindow bubble)
+        {
+            Console.Write("\n[" + bubble.IconType + "] " + bubble.Title + ": " + bubble.Text
+                + (string.IsNullOrEmpty(bubble.Text2) ? "" : " " + bubble.Text2)
+                + (string.IsNullOrEmpty(bubble.HyperLink) ? "" : " <" + (string.IsNullOrEmpty(bubble.HyperText) ? bubble.HyperLink : bubble.HyperText + ": " + bubble.HyperLink) + ">"));
+            Console.Out.Flush();
+            bubble.Close(TrayItemBubbleWindowCloseReason.TimedOut);
+        }
+    }
+
+    public enum TrayItemBubbleWindowCloseReason { FailedToCreate = 0, NoIcons = 1, NoNotifications = 2, TimedOut = 3, ClosedByUser = 4, HyperlinkClicked = 5, DocumentDeactivated = 6 }
+    public class TrayItemBubbleWindowClosedEventArgs : EventArgs
+    {
+        public TrayItemBubbleWindowClosedEventArgs(TrayItemBubbleWindowCloseReason reason) { CloseReason = reason; }
+        public TrayItemBubbleWindowCloseReason CloseReason { get; }
+    }
+    public delegate void TrayItemBubbleWindowClosedEventHandler(object sender, TrayItemBubbleWindowClosedEventArgs e);
+
+    public class TrayItemBubbleWindow : IDisposable
+    {
+        public string Title { get; set; } = "";
+        public string Text { get; set; } = "";
+        public string Text2 { get; set; } = "";
+        public string HyperText { get; set; } = "";
+        public string HyperLink { get; set; } = "";
+        public IconType IconType { get; set; } = IconType.None;
+        public event TrayItemBubbleWindowClosedEventHandler Closed;
+        internal void Close(TrayItemBubbleWindowCloseReason reason) => Closed?.Invoke(this, new TrayItemBubbleWindowClosedEventArgs(reason));
+        public void Dispose() { }
     }
 
     public class OpenFileDialog

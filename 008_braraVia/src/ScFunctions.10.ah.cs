@@ -1,0 +1,16 @@
+using braraVia.AutoCAD;
+
+namespace braraVia
+{
+  public partial class ScFunctions
+  {
+    /// <summary>
+    /// Ergebnis der Segment-Hilfsklassen in ScFunctions.10.cs (dort verwendet, nirgends deklariert):
+    /// nimmt die Segmentliste auf, die PlineSegmentCollection.AsList() liefert.
+    /// </summary>
+    private sealed class ah
+    {
+      public TypedValueCollection coll;
+    }
+  }
+}

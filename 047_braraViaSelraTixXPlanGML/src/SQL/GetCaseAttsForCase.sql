@@ -1,0 +1,1 @@
+select ID, ATT_NAME, ATT_VALUE, ATT_DESC, ATT_ISIDENT from qry_CASE_ATTRIBS where CASE_ID = {0} order by ATT_NAME

@@ -1,0 +1,1 @@
+select EXPORT_ID, SC_CODE, CASE_ID, OBJ_DESC, OBJ_TOPOL, OBJ_ID, OBJ_NAME from qry_EXPORT where SC_PROF = '{0}' and OBJ_PLAN = {1} order by EXPORT_ID

@@ -1,0 +1,1 @@
+select ID, PLAN_NAME from CONV_PLANART order by PLAN_NAME
