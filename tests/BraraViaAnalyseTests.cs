@@ -63,24 +63,7 @@ namespace Tests
       return p;
     }
 
-    ObjectId Add(Entity e, params string[] appValue)
-    {
-      using (Transaction tr = _doc.Database.TransactionManager.StartTransaction())
-      {
-        var rb = new ResultBuffer();
-        for (int i = 0; i < appValue.Length; i += 2)
-        {
-          EED.RegApp(_doc, appValue[i]);
-          rb.Add(new TypedValue(1001, appValue[i]));
-          rb.Add(new TypedValue(1000, appValue[i + 1]));
-        }
-        e.XData = rb;
-        ((BlockTableRecord)tr.GetObject(_doc.Database.CurrentSpaceId, OpenMode.ForWrite)).AppendEntity(e);
-        tr.AddNewlyCreatedDBObject(e, true);
-        tr.Commit();
-        return e.ObjectId;
-      }
-    }
+    ObjectId Add(Entity e, params string[] appValue) => BraraViaScObjTests.Add(_doc, e, appValue);
 
     T In<T>(Func<Transaction, T> f)
     {

@@ -26,7 +26,9 @@ namespace Tests
     }
 
     // An entity with XData (1001 app, 1000 value) per app, the way the CAD writes SelraTix_OP / SelraTix_NT.
-    ObjectId Add(Entity e, params string[] appValue)
+    ObjectId Add(Entity e, params string[] appValue) => Add(_doc, e, appValue);
+
+    internal static ObjectId Add(Document _doc, Entity e, params string[] appValue)
     {
       using (Transaction tr = _doc.Database.TransactionManager.StartTransaction())
       {
