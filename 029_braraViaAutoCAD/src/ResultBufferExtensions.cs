@@ -147,6 +147,11 @@ namespace braraVia.AutoCAD
 		}
 
 		/// <summary>
+		/// Die Werte des ResultBuffers als Array.
+		/// </summary>
+		public static TypedValue[] AsArray(this ResultBuffer rb) => rb.AsArray();
+
+		/// <summary>
 		/// The values as LISP-like text for the argument log (ScError.AddLisp), e.g. ("a" 1 (70 2)); a dotted pair is closed like a list.
 		/// </summary>
 		public static string AsString(this ResultBuffer rb)
