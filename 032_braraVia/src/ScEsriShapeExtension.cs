@@ -228,7 +228,7 @@ namespace braraVia
         /// </summary>
         /// <param name="rbArgs"> Liste mit Fächerzählung (String) und Zone mit Object und DataRecord (Liste)
         /// <code>
-        /// ( ("A" 1) ("B" 2) (("Zone" 42 ("Wert1" 47.11) ("Wert2" 0.99)) ("Zone" 43 ("Wert1" 07.11) ("Wert2" 1.99))) )
+        /// ( ("A" 1) ("B" 2) ) ( ("Zone" 42 ("Wert1" 47.11) ("Wert2" 0.99)) ("Zone" 43 ("Wert1" 07.11) ("Wert2" 1.99)) )
         /// </code></param>
         /// <returns>Dateiname</returns>
         [LispFunction("selratix_nutzwert_export")]
@@ -267,14 +267,12 @@ namespace braraVia
                     // Fächername
                     else if (tv.TypeCode == 5005) fname = tv.Value.ToString();
                     // Anzahl der Geometrien pro Fach
-                    else if (tv.TypeCode == 5003) fanzahl = Convert.ToInt32(tv.Value);
-                    // Ende der Liste oder zweiten Liste
-                    else if (tv.TypeCode == 5017) --level;
-                    // Ende der Fachliste, gefundene Daten am Dictionary hinterlegen
-                    else if (tv.TypeCode == 5018)
+                    else if (tv.TypeCode == 5003) fanzahl = System.Convert.ToInt32(tv.Value);
+                    // Ende der Fachliste (Liste oder gepunktetes Paar) oder der Liste, gefundene Daten am Dictionary hinterlegen
+                    else if (tv.TypeCode == 5017 || tv.TypeCode == 5018)
                     {
-                        // An entry is stored only when the pair ends with 5018 and has a name and
-                        // a count above zero. A repeated name makes Add throw.
+                        // An entry is stored when the pair ends and has a name and a count above
+                        // zero. A repeated name makes Add throw.
                         if (!String.IsNullOrEmpty(fname) && fanzahl > 0) dFachers.Add(fname, fanzahl);
                         --level;
                         fanzahl = 0;
@@ -323,12 +321,13 @@ namespace braraVia
                     // Feldwert
                     else if ((level == 4) && (tv.TypeCode == 5005 || tv.TypeCode == 5003 || tv.TypeCode == 5001 || tv.TypeCode == 5019))
                     {
-                        // A 5019 value leaves oValue null, so that field is dropped below.
-                        if (tv.TypeCode != 5019) oValue = tv.Value;
+                        // A 5019 value leaves oValue null, so that field is dropped below. A 5003
+                        // integer arrives as Int16 and is kept as the Int32 the exporter writes.
+                        if (tv.TypeCode != 5019) oValue = tv.TypeCode == 5003 ? System.Convert.ToInt32(tv.Value) : tv.Value;
                         --level;
                     }
                     // Wenn das Objekt endet
-                    else if ((tv.TypeCode == 5018) || ((tv.TypeCode == 5017) && (level == 4)))
+                    else if ((tv.TypeCode == 5018) || ((tv.TypeCode == 5017) && (level == 3)))
                     {
                         // Wenn alle Daten am Dictionary ablegbar sind ...
                         if (nZone != ObjectId.Null && !String.IsNullOrEmpty(fname) && oValue != null)

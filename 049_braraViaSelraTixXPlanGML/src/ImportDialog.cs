@@ -32,7 +32,7 @@ namespace braraVia.SelraTix.XPlanGML
         /// Holds the reader of the last run that finished without error. It is reset to null
         /// whenever a new run starts.
         /// </summary>
-        private SchemaReader Schema { get; set; }
+        public SchemaReader Schema { get; private set; }
 
         #endregion
 
@@ -83,8 +83,8 @@ namespace braraVia.SelraTix.XPlanGML
                 fileDlg.CheckFileExists = true;
                 // With no earlier choice, the wildcard name limits the listing to versioned
                 // database files.
-                if (String.IsNullOrEmpty(this.edtDatabase.Text)) fileDlg.FileName = "XPlanGML.v*.db"; else fileDlg.FileName = this.edtDatabase.Text;
-                fileDlg.Filter = "XPlanGML-Datenbankdateien XPlanGML.v*.db|XPlanGML.v*.db";
+                if (String.IsNullOrEmpty(this.edtDatabase.Text)) fileDlg.FileName = "XPlanGML.V*.db"; else fileDlg.FileName = this.edtDatabase.Text;
+                fileDlg.Filter = "XPlanGML-Datenbankdateien XPlanGML.V*.db|XPlanGML.V*.db";
                 fileDlg.FilterIndex = 0;
                 fileDlg.Multiselect = false;
                 fileDlg.ShowHelp = false;

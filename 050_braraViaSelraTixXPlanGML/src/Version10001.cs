@@ -34,7 +34,7 @@ namespace braraVia.SelraTix.XPlanGML
 			bool alter = true;
 			braraVia.SelraTix.XPlanGML.Schema.SchemaReader schema = null;
 			using (ImportDialog id = new ImportDialog()) {
-				if (id.ShowDialog() == DialogResult.OK)
+				id.ShowDialog();
 					schema = id.Schema;
 			}
 
@@ -633,7 +633,7 @@ namespace braraVia.SelraTix.XPlanGML
 				TBConnection.ExecuteNonQuery(TBConnection.Identifier.DatabaseType == "SQL Server" ? Resources.SqlUpdateNumericControlSQLServer : Resources.SqlUpdateNumericControlOracle);
 
 			} else {
-				// When the dialog is cancelled, the data-model code entry is deleted and no
+				// When the dialog is closed without a successful import, the data-model code entry is deleted and no
 				// structure is built.
 				DeleteDataModelCodeInformation(StructureUpdatePlugIn.XPlanGMLDMCode);
 			}

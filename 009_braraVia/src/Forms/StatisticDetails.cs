@@ -630,6 +630,7 @@ namespace braraVia.Forms {
                     TransactionHelper.Run((_tr) => {
                         List<ObjectId> oLayer = new List<ObjectId>();
                         List<ObjectId> lckLayer = new List<ObjectId>();
+                        braraVia.AutoCAD.EED.RegApp("UEBERL");
                         ResultBuffer resbuf = new ResultBuffer();
                         // XData of the "UEBERL" application carries the overlay key as text, e.g.
                         // key 2 is stored as "2". Assigning XData replaces only the data of the

@@ -26,6 +26,7 @@ namespace braraVia.Forms
 	using Autodesk.AutoCAD.Geometry;
 	using Common;
 	using braraVia.Analyse;
+	using Resources = braraVia.Properties.Resources;
 
 	/// <summary>
 	/// Docked panel listing the symbol definitions used in the current drawing with their counts,
@@ -500,7 +501,7 @@ namespace braraVia.Forms
 		{
 			if (Current == null) return;
 
-			string sDatabase = Export.ReportSummaryDatabase(Current.AcadDoc.Name);
+			string sDatabase = Export.ReportSummaryDatabase(null);
 			// A null result means nothing was exported. No message is shown then.
 			if (sDatabase != null)
 			{
@@ -569,7 +570,7 @@ namespace braraVia.Forms
 			this.lstOverview.SmallImageList = this.imgOverview;
 			this.lstOverview.TabIndex = 0;
 			this.lstOverview.UseCompatibleStateImageBehavior = false;
-			this.lstOverview.View = View.Details;
+			this.lstOverview.View = System.Windows.Forms.View.Details;
 			this.lstOverview.MouseEnter += OnMouseEnter;
 			// 
 			// buttonBar

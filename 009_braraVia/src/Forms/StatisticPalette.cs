@@ -55,7 +55,7 @@ namespace braraVia.Forms
 			{
 				// Only an Int32 value is accepted; a missing or differently typed value leaves
 				// automatic mode off (0).
-				if(oRead.GetType() == typeof(Int32)) nDoAuto = Convert.ToInt32(oRead);
+				if(oRead.GetType() == typeof(Int32)) nDoAuto = System.Convert.ToInt32(oRead);
 			}
 			return nDoAuto;
 		}
@@ -99,13 +99,13 @@ namespace braraVia.Forms
 					object oDisplay = ScProduct.ScSubKeyValueGet("\\ScAnalysis", "ScStatisticLastSort");
 					if(oDisplay != null)
 					{
-						if(oDisplay.GetType() == typeof(Int32)) nSort = Convert.ToInt32(oDisplay);
+						if(oDisplay.GetType() == typeof(Int32)) nSort = System.Convert.ToInt32(oDisplay);
 					}
 					// Sortierreihenfolge
 					oDisplay = ScProduct.ScSubKeyValueGet("\\ScAnalysis", "ScStatisticLastOrder");
 					if(oDisplay != null)
 					{
-						if(oDisplay.GetType() == typeof(Int32)) doAscending = (Convert.ToInt32(oDisplay) != 0);
+						if(oDisplay.GetType() == typeof(Int32)) doAscending = (System.Convert.ToInt32(oDisplay) != 0);
 					}
 					// The sign carries the order: with column 3 a stored order of 0 gives -3,
 					// ascending gives 3. Column 0 loses the order because -0 equals 0.
@@ -319,7 +319,7 @@ namespace braraVia.Forms
 					{
 						// A missing or non-integer value keeps the tab index from the previous
 						// session or 0.
-						if(oDisplay.GetType() == typeof(Int32)) _CurrentId = Convert.ToInt32(oDisplay);
+						if(oDisplay.GetType() == typeof(Int32)) _CurrentId = System.Convert.ToInt32(oDisplay);
 					}
 					// create and show the palette
 					_Palette = new PaletteSet(Version.Name + "-Statistik", "ScStatistic", oGuid);
@@ -329,7 +329,7 @@ namespace braraVia.Forms
 					_Palette.PaletteActivated			+= OnTabActivated;
 					AcadApplication.DocumentManager.DocumentActivated	+= OnDocActivated;			// DocumentActivated
 					//
-					_Palette.Icon						= Resources.icoProduct;		// mit XP-Stil-Icons
+					_Palette.Icon						= Properties.Resources.icoProduct;		// mit XP-Stil-Icons
 					_Palette.Name						= Version.Name + "-Statistik";
 					_Palette.Style						= PaletteSetStyles.ShowCloseButton | PaletteSetStyles.ShowPropertiesMenu | PaletteSetStyles.ShowAutoHideButton;
 					_Palette.MinimumSize				= new Size(100, 100);
@@ -355,7 +355,7 @@ namespace braraVia.Forms
 				}
 				else	// vorhanden
 				{
-					_Palette.Icon	= Resources.icoProduct;		// mit XP-Stil-Icons
+					_Palette.Icon	= Properties.Resources.icoProduct;		// mit XP-Stil-Icons
 					_Palette.Name	= Version.Name + "-Statistik";
 					_Palette.Visible	= true;
 					Redraw();
@@ -402,9 +402,9 @@ namespace braraVia.Forms
 		{
 			if(e.GlobalCommandName == "QUIT")
 			{
-				// _Statistics is set whenever this handler is attached, because the handler is
-				// only added in GetOrCreateStatistic; Close sets it to null again.
-				if(_Statistics.Count > 0)
+				// The handler stays attached to the document after Close, which sets _Statistics
+				// to null, so a QUIT after closing the palette finds nothing to clear.
+				if(_Statistics?.Count > 0)
 				{
 					_OverView.Clear();
 					_Details.Clear();

@@ -116,6 +116,15 @@ namespace braraVia.SelraTix
             return strName == null ? null : GetProjectFolder(strName, strField ?? FolderFields[0]);
         }
 
+        /// <summary>
+        /// Name der Exportdatei einer Zeichnung: ihr Name mit der Endung strExtension (ohne Punkt), z.B. "Plan.dwg", "txt"
+        /// ergibt "Plan.txt"; den Ordner bestimmt der Aufrufer.
+        /// </summary>
+        public static string GetExportFileName(string strDrawing, string strExtension)
+        {
+            return Path.GetFileNameWithoutExtension(strDrawing) + "." + strExtension;
+        }
+
         private static bool SameFolder(string strDir1, string strDir2)
         {
             return !string.IsNullOrEmpty(strDir1) && !string.IsNullOrEmpty(strDir2)

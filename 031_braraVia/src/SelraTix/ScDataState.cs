@@ -23,12 +23,12 @@ namespace braraVia.SelraTix
     }
 
     /// <summary>
-    /// Fehlerbedingungen eines Objekts der Statistik
+    /// Fehlerbedingungen eines Objekts der Statistik, als Bits von <see cref="ScDataState"/>
+    /// (ScStatisticObjDef.ErrorCode verknüpft sie mit dem Prüfstatus)
     /// </summary>
-    [Flags]
-    public enum ErrorConditions
+    public static class ErrorConditions
     {
-        /// <summary>Der Schlüssel kommt mehrfach vor</summary>
-        MultipleOccurrences = 1
+        /// <summary>Sammeleintrag der Statistik für alle Objekte ohne Profil und Code</summary>
+        public const ScDataState MultipleOccurrences = (ScDataState)32;
     }
 }

@@ -27,12 +27,12 @@ namespace braraVia.Analyse {
     /// </summary>
     public string Name { get; set; }
 
-    public ScStatBlock(Teigha.DatabaseServices.Entity oEnt) :
+    public ScStatBlock(Autodesk.AutoCAD.DatabaseServices.Entity oEnt) :
       base(oEnt) {
       _Type = SelraTix.GeometryType.Block;
       // The cast throws if the entity is not a BlockReference, so only block references may be
       // passed here.
-      Teigha.DatabaseServices.BlockReference oBlock = (Teigha.DatabaseServices.BlockReference)oEnt;
+      Autodesk.AutoCAD.DatabaseServices.BlockReference oBlock = (Autodesk.AutoCAD.DatabaseServices.BlockReference)oEnt;
       this.Name = oBlock.Name;
       this.IsDynamic = oBlock.IsDynamicBlock;
       this.EffectiveName = !IsDynamic ? Name : braraVia.AutoCAD.Blocks.GetEffectiveBlockName(oBlock);

@@ -3,7 +3,7 @@ using System.Linq;
 
 using braraVia.AutoCAD;
 using braraVia.SelraTix;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace braraVia.Analyse {
   /// <summary>
@@ -11,6 +11,16 @@ namespace braraVia.Analyse {
   /// methods update it.
   /// </summary>
   public class ScStatGeometry {
+
+    /// <summary>
+    /// Fehlerbits der Statistik zusätzlich zu ScDataState (ScStatisticObjDef.ErrorCode)
+    /// </summary>
+    public static class ErrCodes {
+      /// <summary>
+      /// Das Profil des Objekts ist nicht installiert (alt oder fremd)
+      /// </summary>
+      public const ScDataState ProfileOld = (ScDataState)16;
+    }
 
     private ObjectId _ObjectId = ObjectId.Null;
     private string _Handle = "";
@@ -24,7 +34,7 @@ namespace braraVia.Analyse {
     /// <summary>
     /// gets Mutterobjekt ObjectId
     /// </summary>
-    public Teigha.DatabaseServices.ObjectId ObjectId {
+    public Autodesk.AutoCAD.DatabaseServices.ObjectId ObjectId {
       get { return _ObjectId; }
     }
 
@@ -89,7 +99,7 @@ namespace braraVia.Analyse {
     /// <summary>
     /// ScStatGeometry ctor
     /// </summary>
-    public ScStatGeometry(Teigha.DatabaseServices.Entity oEnt) {
+    public ScStatGeometry(Autodesk.AutoCAD.DatabaseServices.Entity oEnt) {
       _ObjectId = oEnt.ObjectId;
       // Handle as upper-case hex text; SetTypus passes this same form as key to LData.
       _Handle = oEnt.Handle.Value.ToString("X");
@@ -106,7 +116,7 @@ namespace braraVia.Analyse {
     /// <summary>
     /// erase entity
     /// </summary>
-    public bool Erase(Teigha.DatabaseServices.Transaction _tr, Teigha.DatabaseServices.Entity oEnt) {
+    public bool Erase(Autodesk.AutoCAD.DatabaseServices.Transaction _tr, Autodesk.AutoCAD.DatabaseServices.Entity oEnt) {
       bool err = false;
       // A successful erase sets ObjectId to Null, so the entry no longer points to the entity.
       if (err = braraVia.AutoCAD.Objects.Erase(_tr, oEnt)) _ObjectId = ObjectId.Null;
@@ -116,11 +126,11 @@ namespace braraVia.Analyse {
     /// <summary>
     /// set an open Polyline to closed
     /// </summary>
-    public static bool SetClosed(Teigha.DatabaseServices.Transaction _tr, Teigha.DatabaseServices.Entity oEnt, ScStatisticObj oStObj) {
+    public static bool SetClosed(Autodesk.AutoCAD.DatabaseServices.Transaction _tr, Autodesk.AutoCAD.DatabaseServices.Entity oEnt, ScStatisticObj oStObj) {
       bool err = false;
       // Only plain Polyline and Polyline2d that are still open are closed; other types return
       // false.
-      if (((oEnt.GetType() == typeof(Polyline)) || (oEnt.GetType() == typeof(Polyline2d))) && !(oEnt as Teigha.DatabaseServices.Curve).Closed) {
+      if (((oEnt.GetType() == typeof(Polyline)) || (oEnt.GetType() == typeof(Polyline2d))) && !(oEnt as Autodesk.AutoCAD.DatabaseServices.Curve).Closed) {
         ObjectId oLay = oEnt.LayerId;
         // The layer is unlocked for the change and locked again in finally only if UnLock reports
         // that it unlocked it.
@@ -156,7 +166,7 @@ namespace braraVia.Analyse {
     /// <summary>
     /// set new Layer
     /// </summary>
-    public bool SetLayer(Teigha.DatabaseServices.Transaction _tr, Teigha.DatabaseServices.Entity oEnt, string strLayer) {
+    public bool SetLayer(Autodesk.AutoCAD.DatabaseServices.Transaction _tr, Autodesk.AutoCAD.DatabaseServices.Entity oEnt, string strLayer) {
       bool err = false;
       if (err = braraVia.AutoCAD.Layer.DrawnOnLayer(_tr, oEnt, strLayer)) _Layer = strLayer;
       return err;
@@ -165,7 +175,7 @@ namespace braraVia.Analyse {
     /// <summary>
     /// set special typus
     /// </summary>
-    public bool SetTypus(Teigha.DatabaseServices.Transaction _tr, Teigha.DatabaseServices.Entity oEnt, string strText = "") {
+    public bool SetTypus(Autodesk.AutoCAD.DatabaseServices.Transaction _tr, Autodesk.AutoCAD.DatabaseServices.Entity oEnt, string strText = "") {
       bool err = false;
       // Null is stored as an empty special type.
       if (strText == null) strText = "";
@@ -190,7 +200,7 @@ namespace braraVia.Analyse {
     /// <summary>
     /// set visible, if Polygon has no close-line
     /// </summary>
-    public bool SetVisible(Teigha.DatabaseServices.Transaction _tr, Teigha.DatabaseServices.Entity oEnt) {
+    public bool SetVisible(Autodesk.AutoCAD.DatabaseServices.Transaction _tr, Autodesk.AutoCAD.DatabaseServices.Entity oEnt) {
       bool err = false;
       ObjectId oLay = oEnt.LayerId;
       var doLock = AutoCAD.Layer.UnLock(oLay);

@@ -1,8 +1,8 @@
 using braraVia.AutoCAD;
 using braraVia.SelraTix;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
-using Exception = Teigha.Runtime.Exception;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Exception = Autodesk.AutoCAD.Runtime.Exception;
 using System;
 
 namespace braraVia.Analyse {

@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Teigha.DatabaseServices;
-using Teigha.Runtime;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Runtime;
 using braraVia.AutoCAD;
 using braraVia.Common;
 using braraVia.Forms;
 using Convert = braraVia.Common.Convert;
-using Exception = Teigha.Runtime.Exception;
+using Exception = Autodesk.AutoCAD.Runtime.Exception;
 using MsgBox = braraVia.Common.MsgBox;
 using Objects = braraVia.AutoCAD.Objects;
 using Properties = braraVia.Properties;

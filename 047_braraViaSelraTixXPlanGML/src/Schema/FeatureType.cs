@@ -40,6 +40,17 @@ namespace braraVia.SelraTix.XPlanGML.Schema
         public bool IsOverlay { get; set; }
         public string Description { get; set; }
         public List<FeatureAttribute> Properties { get; private set; }
+        /// <summary>Die Eigenschaften der Basistypen (die des obersten zuerst) und die eigenen</summary>
+        public FeatureAttributes AllProperties
+        {
+            get
+            {
+                var lst = new FeatureAttributes(this);
+                if (BaseType != null) lst.AddRange(BaseType.AllProperties);
+                lst.AddRange(Properties);
+                return lst;
+            }
+        }
 
         public FeatureType(string name, string type, string basetype = null, bool isabstract = false)
         {

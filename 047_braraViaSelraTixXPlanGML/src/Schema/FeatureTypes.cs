@@ -182,7 +182,7 @@ namespace braraVia.SelraTix.XPlanGML.Schema
             foreach (FeatureType ftype in this.Where(f => f.BaseType != null))
             {
                 // Each subtype gets one row at position 1 that points to its direct base.
-                oRef.Rows.Add(0, ftype.Id, ftype.BaseType.Id, 1);
+                oRef.Rows.Add(null, ftype.Id, ftype.BaseType.Id, 1);
             }
 
             // SQLiteAdapter

@@ -15,8 +15,9 @@
 //                         entity names as <Entity name: 2A> or (handent "2A"), nested calls; (setq sym value), !sym
 //   ; comment             ignored
 // and the result of a LISP call is printed AutoLISP-like. Built-in commands: SAVEAS file.dxf, SAVE, OPEN file.dxf, NEW,
-// CLOSE, NETLOAD file.dll, REGEN/REDRAW (no display), QUIT, the menu commands CUILOAD, CUIUNLOAD, WSCURRENT and RIBBON (prints
-// the ribbon) and the system variables (see Api/Customization/Menus.cs). The host ends at QUIT or at the end of the input.
+// CLOSE, NETLOAD file.dll, REGEN/REDRAW (no display), CLASSICLAYER (the layer dialog: the next line names the current
+// layer), QUIT, the menu commands CUILOAD, CUIUNLOAD, WSCURRENT and RIBBON (prints the ribbon) and the system variables
+// (see Api/Customization/Menus.cs). The host ends at QUIT or at the end of the input.
 // Commands run on the main (STA) thread; while waiting for input the WinForms message loop is pumped, so modeless forms work.
 using System;
 using System.Collections.Concurrent;
@@ -237,6 +238,8 @@ namespace AcadHost
             Host.Builtins["CLOSE"] = () => { var d = AcApp.DocumentManager.MdiActiveDocument; if (d != null) d.CloseAndDiscard(); };
             Host.Builtins["NETLOAD"] = () => { string f = Ask("Assembly file name: "); if (f != null) Load(f); };
             foreach (var n in new[] { "REGEN", "REGENALL", "REDRAW", "REDRAWALL" }) Host.Builtins[n] = () => { };
+            // _CLASSICLAYER, AutoCAD's classic layer dialog: the next line names the layer to make current (empty: keep it); left with OK.
+            Host.Builtins["CLASSICLAYER"] = () => { string l = Ask("Current layer <" + AcApp.GetSystemVariable("CLAYER") + ">: "); if (l != null) AcApp.SetSystemVariable("CLAYER", l); };
             Host.Builtins["QUIT"] = () => quit = true;
             Host.Builtins["EXIT"] = Host.Builtins["QUIT"];
             Autodesk.AutoCAD.Customization.Menus.AddCommands(Host.Builtins, Ask);

@@ -25,6 +25,16 @@ namespace braraVia.Common
         }
 
         /// <summary>
+        /// Zahl aus einem angezeigten Text (in der Schreibweise der Ländereinstellung oder mit Punkt, z.B. "12.5"); ein Text, der keine Zahl ist, gibt 0.
+        /// </summary>
+        public static double ToNumber(string strValue)
+        {
+            double dValue;
+            if (double.TryParse(strValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out dValue)) return dValue;
+            return double.TryParse(strValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dValue) ? dValue : 0;
+        }
+
+        /// <summary>
         /// Text eines Wertes; ein fehlender Wert (null, DBNull) gibt null, wenn lNull gesetzt ist, sonst "".
         /// </summary>
         public static string ToString(object oValue, bool lNull)

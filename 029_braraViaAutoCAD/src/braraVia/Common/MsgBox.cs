@@ -12,7 +12,7 @@ namespace braraVia.Common
             MessageBox.Show(strMessage, string.IsNullOrEmpty(strTitle) ? Properties.Version.Name : strTitle, MessageBoxButtons.OK, nIcon);
         }
 
-        public static void ShowError(string strMessage, string strTitle)
+        public static void ShowError(string strMessage, string strTitle = null)
         {
             Show(strMessage, strTitle, MessageBoxIcon.Error);
         }
@@ -22,7 +22,7 @@ namespace braraVia.Common
             Show(strMessage, strTitle, MessageBoxIcon.Information);
         }
 
-        public static void ShowHint(string strMessage, string strTitle)
+        public static void ShowHint(string strMessage, string strTitle = null)
         {
             Show(strMessage, strTitle, MessageBoxIcon.Warning);
         }

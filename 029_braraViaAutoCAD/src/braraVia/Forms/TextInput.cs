@@ -38,11 +38,11 @@ namespace braraVia.Forms
         }
 
         /// <summary>
-        /// Text eingeben; null bei Abbruch.
+        /// Text eingeben (strHelp: Hilfethema); null bei Abbruch.
         /// </summary>
-        public static string GetText(string strTitle, string strCaption, string strText)
+        public static string GetText(string strTitle, string strCaption, string strText, string strHelp = null)
         {
-            using (TextInput oDlg = new TextInput(strTitle, strCaption, strText))
+            using (TextInput oDlg = new TextInput(strTitle, strCaption, strText) { Help = strHelp })
                 return oDlg.ShowDialog() == DialogResult.OK ? oDlg.edtText.Text : null;
         }
 

@@ -63,5 +63,16 @@ namespace braraVia.Properties
         internal static System.Drawing.Icon icoMultiClass => (System.Drawing.Icon)ResourceManager.GetObject("icoMultiClass");
         internal static System.Drawing.Icon icoTriangleRed => (System.Drawing.Icon)ResourceManager.GetObject("icoTriangleRed");
         internal static System.Drawing.Icon icoPlan => (System.Drawing.Icon)ResourceManager.GetObject("icoPlan");
+        internal static System.Drawing.Icon icoProduct => (System.Drawing.Icon)ResourceManager.GetObject("icoProduct");
+        internal static System.Drawing.Icon icoError => (System.Drawing.Icon)ResourceManager.GetObject("icoError");
+        internal static System.Drawing.Icon icoQuest => (System.Drawing.Icon)ResourceManager.GetObject("icoQuest");
+        internal static System.Drawing.Icon icoHelp => (System.Drawing.Icon)ResourceManager.GetObject("icoHelp");
+        internal static System.Drawing.Icon icoDatabase => (System.Drawing.Icon)ResourceManager.GetObject("icoDatabase");
+        internal static System.Drawing.Icon icoExcel => (System.Drawing.Icon)ResourceManager.GetObject("icoExcel");
+        internal static System.Drawing.Icon icoOoCalc => (System.Drawing.Icon)ResourceManager.GetObject("icoOoCalc");
+        internal static System.Drawing.Icon icoText => (System.Drawing.Icon)ResourceManager.GetObject("icoText");
+        internal static System.Drawing.Icon icoRebuild => (System.Drawing.Icon)ResourceManager.GetObject("icoRebuild");
+        internal static System.Drawing.Icon icoFilter => (System.Drawing.Icon)ResourceManager.GetObject("icoFilter");
+        internal static System.Drawing.Icon icoDwg => (System.Drawing.Icon)ResourceManager.GetObject("icoDwg");
     }
 }
