@@ -29,20 +29,9 @@ namespace Tests
       var db = new Database(true, true);
       using (var tr = db.TransactionManager.StartTransaction())
       {
-        var rat = (RegAppTable)tr.GetObject(db.RegAppTableId, OpenMode.ForWrite);
-        foreach (var n in new[] { "SelraTix_OP", "SelraTix_NT" }) { var r = new RegAppTableRecord { Name = n }; rat.Add(r); tr.AddNewlyCreatedDBObject(r, true); }
-        var ms = (BlockTableRecord)tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite);
-        var sq = new Polyline { Closed = true };
-        for (int i = 0; i < 4; i++) sq.AddVertexAt(i, new Point2d(i == 1 || i == 2 ? 10 : 0, i > 1 ? 10 : 0), 0, 0, 0);
-        Entity[] e = { sq, new Circle(new Point3d(50, 50, 0), Vector3d.ZAxis, 1) };
+        Entity[] e = { BraraViaStatisticTests.Pl(true, 0, 0, 10, 0, 10, 10, 0, 10), new Circle(new Point3d(50, 50, 0), Vector3d.ZAxis, 1) };
         string[] codes = { "0100010010", "0300020010" };
-        for (int i = 0; i < e.Length; i++)
-        {
-          ms.AppendEntity(e[i]);
-          tr.AddNewlyCreatedDBObject(e[i], true);
-          e[i].XData = new ResultBuffer(new TypedValue(1001, "SelraTix_OP"), new TypedValue(1000, CatalogueEnv.P1), new TypedValue(1001, "SelraTix_NT"), new TypedValue(1000, codes[i]));
-          H[i] = e[i].Handle.ToString();
-        }
+        for (int i = 0; i < e.Length; i++) H[i] = BraraViaStatisticTests.Add(db, tr, e[i], CatalogueEnv.P1, codes[i]);
         tr.Commit();
       }
       db.SaveAs(Path.Combine(_dir, "a.dxf"), DwgVersion.Current);

@@ -28,33 +28,19 @@ namespace Tests
       var db = new Database(true, true);
       using (var tr = db.TransactionManager.StartTransaction())
       {
-        var rat = (RegAppTable)tr.GetObject(db.RegAppTableId, OpenMode.ForWrite);
-        foreach (var n in new[] { "SelraTix_OP", "SelraTix_NT" }) { var r = new RegAppTableRecord { Name = n }; rat.Add(r); tr.AddNewlyCreatedDBObject(r, true); }
         var lt = (LayerTable)tr.GetObject(db.LayerTableId, OpenMode.ForWrite);
         var ly = new LayerTableRecord { Name = "NEU" }; lt.Add(ly); tr.AddNewlyCreatedDBObject(ly, true);
-        var ms = (BlockTableRecord)tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite);
         Entity[] e = { Pl(true, 0, 0, 10, 0, 10, 10, 0, 10), Pl(false, 20, 0, 30, 0, 30, 10), Pl(false, 0, 20, 10, 20), new Circle(new Point3d(50, 50, 0), Vector3d.ZAxis, 1),
           Pl(true, 40, 0, 40.5, 0, 40.5, 0.5, 40, 0.5), Pl(true, 60, 0, 70, 10, 70, 0, 60, 10) };
         string[] codes = { "0100010010", "0100010020", "0200020010", "0300020010", "9999999999", "0300010010" };
         e[2].Visible = false;
-        for (int i = 0; i < e.Length; i++)
-        {
-          ms.AppendEntity(e[i]);
-          tr.AddNewlyCreatedDBObject(e[i], true);
-          e[i].XData = new ResultBuffer(new TypedValue(1001, "SelraTix_OP"), new TypedValue(1000, CatalogueEnv.P1), new TypedValue(1001, "SelraTix_NT"), new TypedValue(1000, codes[i]));
-          H[i] = e[i].Handle.ToString();
-        }
+        for (int i = 0; i < e.Length; i++) H[i] = BraraViaStatisticTests.Add(db, tr, e[i], CatalogueEnv.P1, codes[i]);
         tr.Commit();
       }
       db.SaveAs(Path.Combine(_dir, "a.dxf"), DwgVersion.Current);
     }
 
-    static Polyline Pl(bool closed, params double[] xy)
-    {
-      var p = new Polyline { Closed = closed };
-      for (int i = 0; i < xy.Length; i += 2) p.AddVertexAt(i / 2, new Point2d(xy[i], xy[i + 1]), 0, 0, 0);
-      return p;
-    }
+    static Polyline Pl(bool closed, params double[] xy) => BraraViaStatisticTests.Pl(closed, xy);
 
     public override void Dispose()
     {

@@ -43,7 +43,7 @@ namespace Tests
 
     const string WA = "0100010010";
 
-    static Polyline Pl(bool closed, params double[] xy)
+    internal static Polyline Pl(bool closed, params double[] xy)
     {
       var p = new Polyline { Closed = closed };
       for (int i = 0; i < xy.Length; i += 2) p.AddVertexAt(i / 2, new Point2d(xy[i], xy[i + 1]), 0, 0, 0);
@@ -51,7 +51,7 @@ namespace Tests
     }
 
     // Appends the entity with SelraTix_OP (profile, unless null) and SelraTix_NT (code) XData; its handle.
-    static string Add(Database db, Transaction tr, Entity e, string prof, string code)
+    internal static string Add(Database db, Transaction tr, Entity e, string prof, string code)
     {
       var rat = (RegAppTable)tr.GetObject(db.RegAppTableId, OpenMode.ForWrite);
       foreach (var n in new[] { "SelraTix_OP", "SelraTix_NT" })
