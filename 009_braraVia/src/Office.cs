@@ -25,11 +25,16 @@ namespace braraVia.Office
 		/// </summary>
 		public static bool IsInstalled
 		{
-			get
-			{
-				using (RegistryKey oKey = Registry.ClassesRoot.OpenSubKey(ProgId))
-					return oKey != null;
-			}
+			get { return IsRegistered(ProgId); }
+		}
+
+		/// <summary>
+		/// Die ProgId eines COM-Servers ist unter HKCR eingetragen.
+		/// </summary>
+		internal static bool IsRegistered(string strProgId)
+		{
+			using (RegistryKey oKey = Registry.ClassesRoot.OpenSubKey(strProgId))
+				return oKey != null;
 		}
 
 		/// <summary>
@@ -181,11 +186,7 @@ namespace braraVia.Office
 		/// </summary>
 		public static bool IsInstalled
 		{
-			get
-			{
-				using (RegistryKey oKey = Registry.ClassesRoot.OpenSubKey(ProgId))
-					return oKey != null;
-			}
+			get { return Excel.IsRegistered(ProgId); }
 		}
 
 		/// <summary>
