@@ -150,6 +150,18 @@ namespace Tests
       using (Transaction tr = db.TransactionManager.StartTransaction())
         Assert.Equal(2, ((BlockTableRecord)tr.GetObject(((BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead))[BlockTableRecord.ModelSpace], OpenMode.ForRead)).Cast<ObjectId>().Count());
     }
+
+    // (selratix_scanalyse_report_validpolygons): a record per polygon, the outline's ISL listing its islands.
+    // Known fault: the islands (ObjectIds, no IEnumerable<object>) came back as ("ISL" . nil).
+    [Fact]
+    public void QuantityReport_Lisp_ValidPolygonsListTheOutlinesIslands()
+    {
+      QuantityReports.GetOrCreate(_doc).Analyse();
+      var tv = ((ResultBuffer)braraVia.ScFunctions.LispScAnalyseReportValidPolygons(null)).AsArray();
+      int isl = Array.FindLastIndex(tv, Array.FindIndex(tv, v => O.Equals(v.Value)), v => "ISL".Equals(v.Value));
+      Assert.Equal(new[] { I1, I3, I4 }, tv.Skip(isl + 1).TakeWhile(v => v.Value is ObjectId).Select(v => (ObjectId)v.Value).OrderBy(i => i.Handle.Value));
+    }
+
     static DataRecord Rec(params object[] kv)
     {
       var r = new DataRecord();
@@ -159,14 +171,15 @@ namespace Tests
 
     string Handle(ObjectId id) => id.Handle.Value.ToString("X");
 
-    // The summary export <dwg>_stat_ov.sqlite (ScReportSummary): table Summary, a row per SelraTix object sorted by code.
+    // The summary export <dwg>_stat_ov.sqlite (ScReportSummary): table Summary, a row per SelraTix object sorted by code, each
+    // counting one entity (NUMBOFENT). Known fault: NUMBOFENT was 0 in every row.
     [Fact]
     public void Export_ReportSummary_SummaryTable()
     {
       string f = Export.ReportSummaryDatabase(null, (ObjectId[])null);
       Assert.Equal(Path.Combine(Projects.GetDrawingDataDir(Docs.CurrentFile), "plan_stat_ov.sqlite"), f);
-      Assert.Equal("0100010010 Allgemeines Wohngebiet (WA) 1|0999999999 Unbekanntes Objekt: 0999999999 0|9",
-        SQLite.ExecuteScalar(f, "select (select SC_ID||' '||SC_NAME||' '||TOPOL from Summary order by ID limit 1)||'|'||(select SC_ID||' '||SC_NAME||' '||TOPOL from Summary order by ID desc limit 1)||'|'||count(*) from Summary", out _));
+      Assert.Equal("0100010010 Allgemeines Wohngebiet (WA) 1|0999999999 Unbekanntes Objekt: 0999999999 0|9|9",
+        SQLite.ExecuteScalar(f, "select (select SC_ID||' '||SC_NAME||' '||TOPOL from Summary order by ID limit 1)||'|'||(select SC_ID||' '||SC_NAME||' '||TOPOL from Summary order by ID desc limit 1)||'|'||count(*)||'|'||sum(NUMBOFENT) from Summary", out _));
     }
 
     // The overlap table <dwg>_ovl.sqlite (OVL): both parents' codes, profile ids and names (mended: the name was looked up

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -73,15 +74,23 @@ namespace Tests
       Assert.Equal(Themes(a), Themes(b));
     }
 
-    // Known fault: ltm_data_set returned nil even after it had written the Xrecord.
+    // ltm_data_set writes the (code . value) pairs, or (code value) lists, it is given as the Xrecord's data (a list of two
+    // numbers reaches it as a point, as in AutoCAD).
+    // Known faults: it returned nil even after it had written the Xrecord; the pairs' values were lost (each item went in under
+    // its LISP type code, a dotted pair was never closed).
     [Fact]
-    public void DataSet_ReturnsTrueAfterWrite()
+    public void DataSet_WritesTheGivenPairs()
     {
-      string h = Drawings(), dxf = Path.Combine(_dir, "c.dxf");
-      string o = Host("a.dxf", "(ltm_data_set (handent \"" + h + "\") \"Neu\")", "SAVEAS " + dxf);
-      Assert.Contains("\nT\n", o);
-      Assert.Contains("\nNeu\r\n", File.ReadAllText(dxf));
+      string h = Drawings(), c = Path.Combine(_dir, "c.dxf"), d = Path.Combine(_dir, "d.dxf");
+      string o = Host("a.dxf", "(ltm_data_set (handent \"" + h + "\") '((1 . \"Neu\") (62 . 7)))", "SAVEAS " + c, "(ltm_data_set (handent \"" + h + "\") '((1 \"Drei\") (8 \"Mauern\")))", "SAVEAS " + d);
+      Assert.Equal(2, o.Split(new[] { "\nT\n" }, StringSplitOptions.None).Length - 1);
+      Assert.Equal("  1 Neu  62 7 ", Data(c, h));
+      Assert.Equal("  1 Drei   8 Mauern ", Data(d, h));
     }
+
+    // The data of the Xrecord <c>h</c> in the saved drawing <c>dxf</c>: its groups after the 280 flag, up to the next object.
+    static string Data(string dxf, string h) =>
+      Regex.Match(File.ReadAllText(dxf), "XRECORD\r\n  5\r\n" + h + "\r\n(?:.+\r\n)*?280\r\n1\r\n((?:.+\r\n)*?)  0\r\n").Groups[1].Value.Replace("\r\n", " ");
 
     // IxvaTroTest, IxvaTroRegister / ltm_register, IxvaTroUnRegister / ltm_unregister: the load entry under HKCU.
     [Fact]

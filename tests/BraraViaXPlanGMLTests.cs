@@ -154,6 +154,16 @@ public class Drv : Autodesk.AutoCAD.Runtime.IExtensionApplication {
       Assert.Equal("((\"DESC\" . \"SelraTix-Codes der Muster-Profile beim Einlesen von XPlanGML-Dateien\") (\"ID\" . 1) (\"NAME\" . \"Standard\"))", Results(o)[0]);
     }
 
+    // An unknown version has no schema database: the import table dialog finds none, and the data folder stays as it was, so
+    // the next session still works with 5.2. Known fault: reading created an empty XPlanGML.V9.9.db, the newest version from then on.
+    [Fact]
+    public void ImportTable_UnknownVersion_CreatesNoDatabase()
+    {
+      HostWith(@"if (f is braraVia.SelraTix.XPlanGML.Forms.ImportTableDialog) f.DialogResult = DialogResult.Cancel;", "(xplangml_import_table 9.9 1)");
+      Assert.False(File.Exists(Path.Combine(_env.Dir, "DBK", "XPlanGML.V9.9.db")));
+      Assert.StartsWith("((<Entity name: " + _area.ToLower() + ">", Results(Host("(xplangml_getobjects)"))[0]);
+    }
+
     // ScXPlanImportCities reads "AGS;RS;Gemeinde;Ortsteil" lines (the header is skipped); xplangml_selectcity returns the city
     // chosen in the filtered list.
     [Fact]

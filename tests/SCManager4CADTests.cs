@@ -27,6 +27,7 @@ namespace Tests
         const string Projekt = "B-Plan Nr. 1 Am Stadtpark", Profil = "07E80115093000000ABCDEF01";
         readonly SCManager4CAD cad = new SCManager4CAD();
         readonly Autodesk.AutoCAD.ApplicationServices.Document doc = AcApp.DocumentManager.Add("");
+        Form archive; // the archive dialog, closed but not disposed by SCManager_ProjectArchiv
 
         public SCManager4CADTests()
         {
@@ -37,6 +38,7 @@ namespace Tests
         public override void Dispose()
         {
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose();
+            archive?.Dispose();
             doc.CloseAndDiscard();
             base.Dispose();
         }
@@ -151,13 +153,17 @@ namespace Tests
         }
 
         [Fact]
-        public void OVRegen_ReloadsTheObjectManagement()
+        public void OVRegen_ReloadsTheObjectManagement_AndDropsItOnceClosed()
         {
             cad.SCManager_StartObjVW(null);
             Query("SCObjects.db", "insert into OBJEKTE (CODE_NR, UNIQUEID) values ('0100010030', '" + Profil + "')");
             cad.SCManager_OVRegen(null);
             cad.SCManager_StartObjVW(Rb("0100010030"));
-            Assert.Equal("0100010030", F<TreeView>(Application.OpenForms.OfType<dlgObjectManagment>().Single(), "treeViewObjects").SelectedNode.Tag);
+            var ov = Application.OpenForms.OfType<dlgObjectManagment>().Single();
+            Assert.Equal("0100010030", F<TreeView>(ov, "treeViewObjects").SelectedNode.Tag);
+            M(ov, "buttonClose_Click"); // Beenden
+            cad.SCManager_OVRegen(null);
+            Assert.Null(F<dlgObjectManagment>(cad, "m_dlgOV"));
         }
 
         [Fact]
@@ -172,15 +178,28 @@ namespace Tests
         [Fact]
         public void GetUsedProfiles_ListsTheProfilesInTheDrawingsXData()
         {
-            var db = doc.Database;
+            Lines(doc.Database, null, Profil, "FREMD", Profil);
+            Assert.Equal(new[] { Profil, "FREMD" }, cad.SCManager_GetUsedProfiles(null));
+        }
+
+        /// <summary>Adds an xref REF to <c>xref</c> (unless null) and a line in model space per profile, the profile in its XData.</summary>
+        static void Lines(Database db, string xref, params string[] profiles)
+        {
             using (var t = db.TransactionManager.StartTransaction())
             {
+                var bt = (BlockTable)t.GetObject(db.BlockTableId, OpenMode.ForWrite);
+                if (xref != null)
+                {
+                    var x = new BlockTableRecord { Name = "REF", PathName = xref };
+                    bt.Add(x);
+                    t.AddNewlyCreatedDBObject(x, true);
+                }
                 var rat = (RegAppTable)t.GetObject(db.RegAppTableId, OpenMode.ForWrite);
                 var app = new RegAppTableRecord { Name = "SelraTix_OP" };
                 rat.Add(app);
                 t.AddNewlyCreatedDBObject(app, true);
-                var ms = (BlockTableRecord)t.GetObject(db.CurrentSpaceId, OpenMode.ForWrite);
-                foreach (var p in new[] { Profil, "FREMD", Profil })
+                var ms = (BlockTableRecord)t.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
+                foreach (var p in profiles)
                 {
                     var l = new Line(Point3d.Origin, new Point3d(1, 1, 0));
                     ms.AppendEntity(l);
@@ -189,7 +208,6 @@ namespace Tests
                 }
                 t.Commit();
             }
-            Assert.Equal(new[] { Profil, "FREMD" }, cad.SCManager_GetUsedProfiles(null));
         }
 
         [Fact]
@@ -204,8 +222,11 @@ namespace Tests
         }
 
         [Fact]
-        public void ShowFlBil_HideFlBil_ShowAndCloseTheDrawingsBalance()
+        public void ShowFlBil_HideFlBil_ShowAndCloseTheBalanceOfADrawingOfTheProject()
         {
+            cad.SCManager_ShowFlBil(Rb("fremd"));
+            Assert.Empty(Application.OpenForms.OfType<dlgBalance>());
+            Assert.False(File.Exists(Path.Combine(DBK, "SCError.LOG")));
             cad.SCManager_ShowFlBil(Rb("bplan_nr1"));
             var d = Application.OpenForms.OfType<dlgBalance>().Single();
             Assert.Equal(("1", "1"), (F<string>(d, "m_ProjectID"), F<string>(d, "m_DrawingID")));
@@ -228,50 +249,65 @@ namespace Tests
             Assert.Equal(z, Scalar("SCProjekte.db", "select Z_PFAD from PROJEKTE where NAME = 'Neues Projekt'"));
             Assert.Equal("Neues Projekt", Application.OpenForms.OfType<dlgProject>().Single().ProjectName);
         }
-        /// <summary>Project 1's drawing folder in the temp folder.</summary>
-        string ZFolder()
+        string P => Path.Combine(Dir, "P") + "/";
+
+        /// <summary>Project 1's folders under P: Z (PLAN.DWG, with an xref to ref.dxf and a line of profile Profil),
+        /// S (BRIEF.PDF) and T (NOTIZ.TXT); the profile's preview of 0100010010.</summary>
+        string Folders()
         {
-            string z = Path.Combine(Dir, "Z") + "/";
-            Directory.CreateDirectory(z);
-            Query("SCProjekte.db", "update PROJEKTE set Z_PFAD = '" + z + "' where ID = 1");
-            return z;
+            string p = P;
+            foreach (string f in new[] { "Z", "S", "T" })
+            {
+                Directory.CreateDirectory(p + f);
+                Query("SCProjekte.db", "update PROJEKTE set " + f + "_PFAD = '" + p + f + "/' where ID = 1");
+            }
+            File.WriteAllText(p + "S/BRIEF.PDF", "B");
+            File.WriteAllText(p + "T/NOTIZ.TXT", "N");
+            File.WriteAllText(Directory.CreateDirectory(Path.Combine(Dir, "GFK", "PREVIEWS", Profil)).FullName + "/0100010010.DWG", "V");
+            new Database(true, false).SaveAs(p + "Z/ref.dxf", DwgVersion.Current);
+            var db = new Database(true, false);
+            Lines(db, "ref.dxf", Profil);
+            db.SaveAs(p + "Z/PLAN.DWG", DwgVersion.Current);
+            return p;
+        }
+
+        /// <summary>Archives project 1 with SCManager_ProjectArchiv, the archive dialog writing Dir/archiv.zip; returns the dialog's tree.</summary>
+        TreeNode Archive()
+        {
+            TreeNode root = null;
+            using (new Boxes(other: f =>
+            {
+                if (!(f is dlgProjektarchivierung) || root != null) { f.Close(); return; }
+                archive = f;
+                root = F<TreeView>(f, "treeViewArchive").Nodes[0];
+                F<TextBox>(f, "textBoxArchivdatei").Text = Path.Combine(Dir, "archiv.zip");
+                f.BeginInvoke((MethodInvoker)(() => { M(f, "buttonZip_Click"); f.Close(); }));
+            }))
+                cad.SCManager_ProjectArchiv(Rb(Projekt));
+            return root;
         }
 
         [Fact]
-        public void ProjectArchiv_ListsTheProjectsDrawingsWithTheirXrefsAndProfiles()
+        public void ProjectArchiv_ListsAndZipsTheFilesOfEachTabsTypes_TheXrefsAndProfiles()
         {
-            string z = ZFolder(), dwg = z + "PLAN.DWG";
-            new Database(true, false).SaveAs(z + "ref.dxf", DwgVersion.Current);
-            var db = new Database(true, false);
-            using (var t = db.TransactionManager.StartTransaction())
-            {
-                var bt = (BlockTable)t.GetObject(db.BlockTableId, OpenMode.ForWrite);
-                var x = new BlockTableRecord { Name = "REF", PathName = "ref.dxf" };
-                bt.Add(x);
-                t.AddNewlyCreatedDBObject(x, true);
-                t.Commit();
-            }
-            db.SaveAs(dwg, DwgVersion.Current);
-            TreeNode root = null;
-            using (new Boxes(other: f => { root = F<TreeView>(f, "treeViewArchive").Nodes[0]; f.Close(); }))
-                cad.SCManager_ProjectArchiv(Rb(Projekt));
+            string p = Folders();
+            TreeNode root = Archive();
             Assert.Equal(Projekt, root.Name);
-            Assert.Equal(z + "ref.dxf", root.Nodes.Find(dwg, true).Single().Nodes.Cast<TreeNode>().Single().Name);
+            Assert.Equal(new[] { p + "Z/ref.dxf", "Objektprofile" }, root.Nodes.Find(p + "Z/PLAN.DWG", true).Single().Nodes.Cast<TreeNode>().Select(n => n.Name));
+            Assert.Equal(p + "S/BRIEF.PDF", root.Nodes["Schriftverkehr"].Nodes.Cast<TreeNode>().Single().Name);
+            Assert.Equal(p + "T/NOTIZ.TXT", root.Nodes["Texte"].Nodes.Cast<TreeNode>().Single().Name);
+            using (var a = ZipFile.OpenRead(Path.Combine(Dir, "archiv.zip")))
+                Assert.Equal("0100010010.DWG ArchivInfo.xml BRIEF.PDF Bebauungsplan (Muster).XML NOTIZ.TXT PLAN.DWG ref.dxf",
+                    string.Join(" ", a.Entries.Select(e => e.FullName).OrderBy(n => n, StringComparer.Ordinal)));
         }
 
-        /// <summary>Restores an archive of project <c>name</c> with a.txt and profile <c>Profil</c> as "Bebauungsplan (Archiv)",
-        /// picked in the file dialog; message boxes are answered with <c>answer</c>.</summary>
-        Boxes Restore(string name, DialogResult answer)
+        /// <summary>Archives project 1 through the archive dialog, runs <c>before</c>, then restores the archive, picked in the
+        /// file dialog; message boxes are answered with <c>answer</c>.</summary>
+        Boxes Restore(DialogResult answer, Action before = null)
         {
-            string zip = Path.Combine(Dir, "archiv.zip"), src = Path.Combine(Dir, "archiv");
-            Directory.CreateDirectory(src);
-            File.WriteAllText(Path.Combine(src, "a.txt"), "A");
-            File.WriteAllText(Path.Combine(src, "ArchivInfo.xml"), "<P><ProjectInfo><Name>" + name + "</Name>" + string.Concat("Z_PFAD,R_PFAD,S_PFAD,T_PFAD,K_PFAD,M_PFAD".Split(',').Select(f =>
-                "<ProjectDirectories><TabName>" + f + "</TabName><TabDirectory>" + Dir + "/Neu/" + f + "/</TabDirectory><DBFieldName>" + f + "</DBFieldName></ProjectDirectories>")) +
-                "</ProjectInfo><Files><File><FileName>a.txt</FileName><PathName>Z_PFAD</PathName>" +
-                "<FullFileName>a.txt</FullFileName></File></Files><ObjectProfiles><Profile><Name>Bebauungsplan (Archiv)</Name><ID>" + Profil +
-                "</ID><Table>OBJEKTE</Table><Description>aus dem Archiv</Description></Profile></ObjectProfiles></P>");
-            ZipFile.CreateFromDirectory(src, zip);
+            Folders();
+            Archive();
+            before?.Invoke();
             const string key = @"Software\Autodesk\AutoCAD\R18.0\ACAD-8001:409\Profiles";
             bool had = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(key) != null;
             using (var k = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(key + @"\<<Unnamed Profile>>\General"))
@@ -279,7 +315,7 @@ namespace Tests
             var b = new Boxes(answer, f =>
             {
                 var d = (FileDialog)f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-                d.FileName = zip; // chosen without Mono's check of the dialog's last folder (~/.mono/mwf_config), which may be gone
+                d.FileName = Path.Combine(Dir, "archiv.zip"); // chosen without Mono's check of the dialog's last folder (~/.mono/mwf_config), which may be gone
                 typeof(FileDialog).GetField("disable_form_closed_event", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(d, true);
                 f.DialogResult = DialogResult.OK;
             });
@@ -291,28 +327,29 @@ namespace Tests
                 if (had) using (var k = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(key + @"\<<Unnamed Profile>>\General", true)) k.DeleteValue("ACAD");
                 else Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(key);
             }
+            Assert.DoesNotContain("<Error>", File.ReadAllText(Path.Combine(DBK, "ArchivRestore.xml")));
             return b;
         }
 
         [Fact]
         public void SC_ProjectRestore_IntoTheExistingProject_OverwritesTheProfileOnYes()
         {
-            string z = ZFolder();
-            var b = Restore(Projekt, DialogResult.Yes);
+            var b = Restore(DialogResult.Yes);
             Assert.Equal(2, b.Seen.Count);
             Assert.Equal(1L, Scalar("SCProjekte.db", "select count(*) from PROJEKTE where NAME = '" + Projekt + "'"));
-            Assert.Equal("A", File.ReadAllText(z + "a.txt"));
-            Assert.Equal("Bebauungsplan (Archiv)", Scalar("SCObjects.db", "select group_concat(PNAME) from PROFILE where PNAME like 'Bebauungsplan%'"));
-            Assert.Contains("Projektwiederherstellung", File.ReadAllText(Path.Combine(DBK, "ArchivRestore.xml")));
+            string id = (string)Scalar("SCObjects.db", "select UNIQUEID from PROFILE where PNAME = 'Bebauungsplan (Muster)'");
+            Assert.NotEqual(Profil, id);
+            Assert.Equal("V", File.ReadAllText(Path.Combine(Dir, "GFK", "PREVIEWS", id, "0100010010.DWG")));
         }
 
         [Fact]
         public void SC_ProjectRestore_AsANewProject_KeepsTheProfileOnNo()
         {
-            Restore("Neu aus Archiv", DialogResult.No);
-            Assert.Equal(Dir + "/Neu/Z_PFAD/", Scalar("SCProjekte.db", "select Z_PFAD from PROJEKTE where NAME = 'Neu aus Archiv'"));
-            Assert.Equal("A", File.ReadAllText(Dir + "/Neu/Z_PFAD/a.txt"));
-            Assert.Equal("Bebauungsplan (Muster)", Scalar("SCObjects.db", "select group_concat(PNAME) from PROFILE where PNAME like 'Bebauungsplan%'"));
+            var b = Restore(DialogResult.No, () => { Query("SCProjekte.db", "delete from PROJEKTE where ID = 1"); Directory.Delete(P, true); });
+            Assert.Single(b.Seen);
+            Assert.Equal(P + "T/", Scalar("SCProjekte.db", "select T_PFAD from PROJEKTE where NAME = '" + Projekt + "'"));
+            Assert.Equal("N", File.ReadAllText(P + "T/NOTIZ.TXT"));
+            Assert.Equal(Profil, Scalar("SCObjects.db", "select group_concat(UNIQUEID) from PROFILE where PNAME = 'Bebauungsplan (Muster)'"));
         }
     }
 }

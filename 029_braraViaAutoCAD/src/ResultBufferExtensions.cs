@@ -37,13 +37,13 @@ namespace braraVia.AutoCAD
 		public static void AddDottedPair(this ResultBuffer rbRes, object oKey, object oValue)
 		{
 			// Layout is (key . value) for a single value and (key v1 v2 ...) for an
-			// IEnumerable<object>; an empty enumerable leaves just (key).
+			// IEnumerable (ObjectIds too); an empty enumerable leaves just (key).
 			rbRes.BeginList( );
 			rbRes.Add(oKey.ToTypedValue());
-			// A string is not an IEnumerable<object>, so it always takes the dotted-pair branch.
-			if (oValue is IEnumerable<object>)
+			// A string always takes the dotted-pair branch.
+			if (oValue is IEnumerable && !(oValue is string))
 			{
-				IEnumerable<object> oList = (IEnumerable<object>)oValue;
+				IEnumerable<object> oList = ((IEnumerable)oValue).Cast<object>();
 				if (oList.Count() > 0)
 					oList.ToList().ForEach(nObj => rbRes.Add(nObj.ToTypedValue()));
 			}

@@ -919,8 +919,9 @@ namespace braraVia.AutoCAD
 
                     nLevel++;
 
-                } else if (nType == ListEnd) {      // deconstruct level
-                    // Closing a pair at level 1 with a pending key commits that pair. Any other
+                } else if (nType == ListEnd || (nLevel == 2 && nType == (short)LispDataType.DottedPair)) { // deconstruct level
+                    // Closing a pair (a ListEnd, or the DottedPair that ends a (key . value) pair)
+                    // at level 1 with a pending key commits that pair. Any other
                     // close must return to level 0, which ends parsing; otherwise the input is
                     // malformed.
                     nLevel--;
@@ -940,11 +941,11 @@ namespace braraVia.AutoCAD
                         break;
                     }
 
-                } else if (nLevel > 1 && nType == (short)LispDataType.Int16) { // it is key of DataRecord
-                    // Inside a pair, an Int16 item sets the DXF key for the DataRecord entry.
+                } else if (nLevel > 1 && pairKey == pairKey_Default && nType == (short)LispDataType.Int16) { // it is key of DataRecord
+                    // Inside a pair, the first item, an Int16, sets the DXF key for the DataRecord entry.
                     pairKey = Convert.ToInt32(arrArgs[lastPosition].Value);
-                } else if (arrArgs[lastPosition].TypeCode.GetType() == typeof(int) || arrArgs[lastPosition].TypeCode.GetType() == typeof(short)) { // key - DxfCode
-                    lstResult.Add((int)nType, arrArgs[lastPosition].Value);
+                } else if (nLevel > 1 && pairKey != pairKey_Default) { // value of the pair
+                    value = arrArgs[lastPosition].Value;
 
                 } else if (nLevel == 0 && nType == (int)LispDataType.Nil) {
                     break;                      // normal variable correct end

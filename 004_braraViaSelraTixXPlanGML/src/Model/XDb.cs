@@ -26,6 +26,7 @@ namespace braraVia.SelraTix.XPlanGML
 		{
 			using (var oConn = ADO.SQLite.Open(strFile))
 			{
+				oConn.ConnectionString += "FailIfMissing=True;"; // liest nur eine vorhandene Datei, legt keine an
 				oConn.Open();
 				using (var oCmd = Command(oConn, strSQL, values))
 				{

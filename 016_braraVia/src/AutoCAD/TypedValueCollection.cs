@@ -187,9 +187,9 @@ namespace braraVia.AutoCAD
             Add(oKey.ToTypedValue());
             // A value that is a sequence of objects becomes the tail of the key's list instead of
             // a dotted pair; an empty sequence leaves just the key.
-            if (oValue is IEnumerable<object>)
+            if (oValue is IEnumerable && !(oValue is string))
             {
-                IEnumerable<object> val = (IEnumerable<object>)oValue;
+                IEnumerable<object> val = ((IEnumerable)oValue).Cast<object>();
                 if (val.Count() > 0) val.ToList().ForEach(nObj => Add(nObj.ToTypedValue()));
             }
             else

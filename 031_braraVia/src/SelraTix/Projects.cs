@@ -150,6 +150,7 @@ namespace braraVia.SelraTix
             DataRecords lstRecords = new DataRecords();
             using (SQLiteConnection oConn = ADO.SQLite.Open(strFile))
             {
+                oConn.ConnectionString += "FailIfMissing=True;"; // liest nur eine vorhandene Datei, legt keine an
                 oConn.Open();
                 using (SQLiteCommand oCmd = new SQLiteCommand(strSQL, oConn))
                 {

@@ -165,7 +165,7 @@ namespace braraVia.SelraTix
 
         /// <summary>
         /// Liest die Felder des Codes aus dem Katalog; null, wenn die Prüfung fehlschlug oder der Code fehlt.
-        /// Solange UseList gilt, übernimmt ein schon gelesener Code die Daten aus ReadedData und zählt dort mit.
+        /// Count zählt die Objekte mit diesen Daten: solange UseList gilt, übernimmt ein schon gelesener Code die Daten aus ReadedData und zählt dort mit, sonst 1.
         /// </summary>
         protected virtual DataRecord ReadFromDatabase(string[] arrFields)
         {
@@ -206,11 +206,8 @@ namespace braraVia.SelraTix
                 }
                 else _ValidationState = ScDataState.NotConfiguredIcadClass;
             }
-            if (_UseList)
-            {
-                _ScData.Count = 1;
-                _ReadedData.Add(_ScData.Comb, this);
-            }
+            _ScData.Count = 1;
+            if (_UseList) _ReadedData.Add(_ScData.Comb, this);
             return _Record;
         }
 

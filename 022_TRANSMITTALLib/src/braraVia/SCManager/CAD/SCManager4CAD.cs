@@ -465,7 +465,7 @@ namespace braraVia.SCManager.CAD
         {
             if (m_dlgOV != null)
             {
-                if (m_dlgOV.Text != "")
+                if (!m_dlgOV.IsDisposed && m_dlgOV.Text != "")
                 {
                     m_dlgOV.InitData();
                 }
@@ -662,7 +662,7 @@ namespace braraVia.SCManager.CAD
                     {
                         _DrawingID = _Drawings.GetString("ID", "PROJEKT_ID=" + _ProjNr.ToString() + " AND upper(Z_NAME)='" + EscapeSql(_Drawing.ToUpper()) + "'");
                     }
-                    if (_ProjNr > 0 || _DrawingID.Length > 0)
+                    if (_ProjNr > 0 && _DrawingID.Length > 0)
                     {
                         dlgBalance _BalanceDlg = new dlgBalance(_ProjNr.ToString(), _DrawingID, true);
                         m_BalanceHandle = _BalanceDlg.Handle;
@@ -1272,7 +1272,7 @@ namespace braraVia.SCManager.CAD
                                     _XProfile = _Profile.Element("ID");
                                     string _ProfileId = _XProfile.Value;
                                     _XProfile = _Profile.Element("Table");
-                                    string _ProfileTable = _XProfile.Value;
+                                    string _ProfileTable = _XProfile?.Value;
                                     _XProfile = _Profile.Element("Description");
                                     string _ProfileDescr = _XProfile.Value;
                                     _Profiles.Add(new string[] { _ProfileName, _ProfileId, _ProfileDescr, _ProfileTable });
@@ -1613,7 +1613,7 @@ namespace braraVia.SCManager.CAD
                     string _FileTypes = SCStd.GetUserSettingAsString("PROJEKTMAPPE_DATEITYPEN", (i + 1).ToString("D2"));
                     if (Directory.Exists(_TabPath[i]))
                     {
-                        string[] _Files = Directory.GetFiles(_TabPath[i], _FileTypes);
+                        string[] _Files = _FileTypes.Split(',').SelectMany(p => Directory.GetFiles(_TabPath[i], p)).ToArray();
                         foreach (string _File in _Files)
                         {
                             _Archive.AddFileNode(_TabNames[i], _File + "#" + _FieldNames[i]);
