@@ -249,11 +249,13 @@ namespace Tests
             Assert.Equal(z, Scalar("SCProjekte.db", "select Z_PFAD from PROJEKTE where NAME = 'Neues Projekt'"));
             Assert.Equal("Neues Projekt", Application.OpenForms.OfType<dlgProject>().Single().ProjectName);
         }
+
         string P => Path.Combine(Dir, "P") + "/";
+        string Zip => Path.Combine(Dir, "archiv.zip");
 
         /// <summary>Project 1's folders under P: Z (PLAN.DWG, with an xref to ref.dxf and a line of profile Profil),
         /// S (BRIEF.PDF) and T (NOTIZ.TXT); the profile's preview of 0100010010.</summary>
-        string Folders()
+        void Folders()
         {
             string p = P;
             foreach (string f in new[] { "Z", "S", "T" })
@@ -268,10 +270,9 @@ namespace Tests
             var db = new Database(true, false);
             Lines(db, "ref.dxf", Profil);
             db.SaveAs(p + "Z/PLAN.DWG", DwgVersion.Current);
-            return p;
         }
 
-        /// <summary>Archives project 1 with SCManager_ProjectArchiv, the archive dialog writing Dir/archiv.zip; returns the dialog's tree.</summary>
+        /// <summary>Archives project 1 with SCManager_ProjectArchiv, the archive dialog writing Zip; returns the dialog's tree.</summary>
         TreeNode Archive()
         {
             TreeNode root = null;
@@ -280,7 +281,7 @@ namespace Tests
                 if (!(f is dlgProjektarchivierung) || root != null) { f.Close(); return; }
                 archive = f;
                 root = F<TreeView>(f, "treeViewArchive").Nodes[0];
-                F<TextBox>(f, "textBoxArchivdatei").Text = Path.Combine(Dir, "archiv.zip");
+                F<TextBox>(f, "textBoxArchivdatei").Text = Zip;
                 f.BeginInvoke((MethodInvoker)(() => { M(f, "buttonZip_Click"); f.Close(); }));
             }))
                 cad.SCManager_ProjectArchiv(Rb(Projekt));
@@ -290,13 +291,14 @@ namespace Tests
         [Fact]
         public void ProjectArchiv_ListsAndZipsTheFilesOfEachTabsTypes_TheXrefsAndProfiles()
         {
-            string p = Folders();
+            Folders();
             TreeNode root = Archive();
+            string p = P;
             Assert.Equal(Projekt, root.Name);
             Assert.Equal(new[] { p + "Z/ref.dxf", "Objektprofile" }, root.Nodes.Find(p + "Z/PLAN.DWG", true).Single().Nodes.Cast<TreeNode>().Select(n => n.Name));
             Assert.Equal(p + "S/BRIEF.PDF", root.Nodes["Schriftverkehr"].Nodes.Cast<TreeNode>().Single().Name);
             Assert.Equal(p + "T/NOTIZ.TXT", root.Nodes["Texte"].Nodes.Cast<TreeNode>().Single().Name);
-            using (var a = ZipFile.OpenRead(Path.Combine(Dir, "archiv.zip")))
+            using (var a = ZipFile.OpenRead(Zip))
                 Assert.Equal("0100010010.DWG ArchivInfo.xml BRIEF.PDF Bebauungsplan (Muster).XML NOTIZ.TXT PLAN.DWG ref.dxf",
                     string.Join(" ", a.Entries.Select(e => e.FullName).OrderBy(n => n, StringComparer.Ordinal)));
         }
@@ -315,7 +317,7 @@ namespace Tests
             var b = new Boxes(answer, f =>
             {
                 var d = (FileDialog)f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-                d.FileName = Path.Combine(Dir, "archiv.zip"); // chosen without Mono's check of the dialog's last folder (~/.mono/mwf_config), which may be gone
+                d.FileName = Zip; // chosen without Mono's check of the dialog's last folder (~/.mono/mwf_config), which may be gone
                 typeof(FileDialog).GetField("disable_form_closed_event", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(d, true);
                 f.DialogResult = DialogResult.OK;
             });
