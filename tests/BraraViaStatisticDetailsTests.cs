@@ -146,12 +146,14 @@ public class Drv : Autodesk.AutoCAD.Runtime.IExtensionApplication {
       Assert.Null(Saved((tr, e) => e(4)));
     }
 
-    // Assign code: the code chosen in the object dialog (WA) is written to the selected object.
+    // Assign code: the code chosen in the object dialog (WA) is written to the selected object. The dialog fills its tree
+    // after it is shown, so the timer waits for the node.
     [Fact]
     public void AssignCode_WritesChosenCode()
     {
       string o = Host(@"var tv = f.Controls.OfType<braraVia.Controls.ScObjSelector>().Single().ScCodeTree;
-        tv.SelectedNode = tv.Nodes.Find(""0100010010"", true)[0]; f.DialogResult = DialogResult.OK;", $"Sel(\"{H[1]}\"); Do(\"mnuDataCode_Click\"); Rows(0);");
+        var wa = tv.Nodes.Find(""0100010010"", true); if (wa.Length == 0) return;
+        tv.SelectedNode = wa[0]; f.DialogResult = DialogResult.OK;", $"Sel(\"{H[1]}\"); Do(\"mnuDataCode_Click\"); Rows(0);");
       Assert.Contains($" {H[1]}=0100010010 ", o);
       Assert.Equal("0100010010", Saved((tr, e) => Xd(e(1), "SelraTix_NT")));
     }

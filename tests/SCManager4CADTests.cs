@@ -226,7 +226,11 @@ namespace Tests
         {
             cad.SCManager_ShowFlBil(Rb("fremd"));
             Assert.Empty(Application.OpenForms.OfType<dlgBalance>());
+            SCStd.SetUserSetting("PROJEKTMAPPE", "AKTIVESPROJEKT", "Unbekannt");
+            cad.SCManager_ShowFlBil(Rb("bplan_nr1"));
+            Assert.Empty(Application.OpenForms.OfType<dlgBalance>());
             Assert.False(File.Exists(Path.Combine(DBK, "SCError.LOG")));
+            SCStd.SetUserSetting("PROJEKTMAPPE", "AKTIVESPROJEKT", Projekt);
             cad.SCManager_ShowFlBil(Rb("bplan_nr1"));
             var d = Application.OpenForms.OfType<dlgBalance>().Single();
             Assert.Equal(("1", "1"), (F<string>(d, "m_ProjectID"), F<string>(d, "m_DrawingID")));

@@ -656,7 +656,7 @@ namespace braraVia.SCManager.CAD
                     _Project = SCStd.GetUserSettingAsString("PROJEKTMAPPE", "AKTIVESPROJEKT");
                     using (JALVOVO _Projekte = new JALVOVO(SCStd.GetProjectDBDir() + "SCProjekte.db", "PROJEKTE"))
                     {
-                        _ProjNr = Convert.ToInt32(_Projekte.GetString("ID", "NAME='" + EscapeSql(_Project) + "'"));
+                        int.TryParse(_Projekte.GetString("ID", "NAME='" + EscapeSql(_Project) + "'"), out _ProjNr);
                     }
                     using (JALVOVO _Drawings = new JALVOVO(SCStd.GetProjectDBDir() + "SCProjekte.db", "ZEICHNUNGEN"))
                     {
