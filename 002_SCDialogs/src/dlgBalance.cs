@@ -155,11 +155,12 @@ namespace SCDialogs
                             if (double.TryParse(drBilanz["SUMFLAECHE"].ToString(), out double _) == true)//andere ergänzende Infos zb. Anzahl etc.
                             {
                                 string schemeCode = (string)drBilanz["CODE_NR"];
-                                if(Scheme.Exists("CODE_NR", schemeCode) == true)
+                                // Quotes are doubled so a code containing an apostrophe keeps
+                                // the filter string intact. Only rows of the current scheme are searched.
+                                DataRow[] schemeRows = scheme.Select("CODE_NR='" + schemeCode.Replace("'", "''") + "'");
+                                if(schemeRows.Length > 0)
                                 {
-                                    // Quotes are doubled so a code containing an apostrophe keeps
-                                    // the filter string intact.
-                                    int reciveID = Convert.ToInt32(Scheme.GetValue("PARENT_ID", "CODE_NR='" + schemeCode.Replace("'", "''") + "'").ToString());
+                                    int reciveID = Convert.ToInt32(schemeRows[0]["PARENT_ID"].ToString());
                                     if (foundIDs.Contains(reciveID) == false)
                                     {
                                         foundIDs.Add(reciveID);
@@ -347,9 +348,10 @@ namespace SCDialogs
                 }
             }
             string lastusedScheme = SCStd.GetUserSettingAsString("FLAECHENBILANZ", "AKTUELLESSCHEMA");
-            if (lastusedScheme.Length > 0 && this.comboBoxScheme.Items.Contains(lastusedScheme) == true)
+            HPComboboxItem lastItem = this.comboBoxScheme.Items.OfType<HPComboboxItem>().FirstOrDefault(i => i.Text == lastusedScheme);
+            if (lastusedScheme.Length > 0 && lastItem != null)
             {
-                this.comboBoxScheme.Text = lastusedScheme;
+                this.comboBoxScheme.SelectedItem = lastItem;
             }
             else
             {
@@ -698,6 +700,11 @@ namespace SCDialogs
                 this.m_CurrentScheme = Convert.ToInt32(hpItem.Value.ToString());
                 // The scheme name, not its ID, is stored as the last used scheme.
                 SCStd.SetUserSetting("FLAECHENBILANZ", "AKTUELLESSCHEMA", this.comboBoxScheme.Text);
+                // During construction the constructor builds the tree itself.
+                if (this.IsHandleCreated)
+                {
+                    this.FillBalanceScheme();
+                }
             }
         }
         private void tabControlBalance_TabIndexChanged(object sender, EventArgs e)
