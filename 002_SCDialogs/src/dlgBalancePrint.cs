@@ -63,6 +63,7 @@ namespace SCDialogs
             else
             {
                 reportViewerBalance.LocalReport.ReportPath = AreaReport;
+                reportViewerBalance.LocalReport.SetParameters(RptParaArr);
                 // Clearing stops data sources from earlier loads stacking up on the same local
                 // report.
                 reportViewerBalance.LocalReport.DataSources.Clear();
@@ -91,6 +92,7 @@ namespace SCDialogs
 
                     areaDataSource1.Value = CurrentSet.DataTableBalanceArea;
                     areaDataSource2.Value = CurrentSet.DataTableBalanceArea;
+                    reportViewerBalance.LocalReport.DataSources.Add(areaDataSource2);
 
 
                 }

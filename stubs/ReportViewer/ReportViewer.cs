@@ -2,7 +2,9 @@
 // that the project calls. The viewer does not interpret the report definition (.rdlc); it shows the
 // report's data source as a table and prints that table through a PrintDocument.
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
@@ -12,8 +14,9 @@ namespace Microsoft.Reporting.WinForms
 {
     public class ReportParameter
     {
-        // The project builds parameters but never hands them to the viewer.
-        public ReportParameter(string name, string value) { }
+        public ReportParameter(string name, string value) { Name = name; Values.Add(value); }
+        public string Name { get; set; }
+        public StringCollection Values { get; } = new StringCollection();
     }
 
     public class ReportDataSource
@@ -27,6 +30,14 @@ namespace Microsoft.Reporting.WinForms
     {
         public string ReportPath { get; set; }
         public Collection<ReportDataSource> DataSources { get; } = new Collection<ReportDataSource>();
+
+        // The values handed over, by parameter name; the viewer does not show them.
+        internal readonly Dictionary<string, StringCollection> Parameters = new Dictionary<string, StringCollection>();
+
+        public void SetParameters(IEnumerable<ReportParameter> parameters)
+        {
+            foreach (ReportParameter p in parameters) Parameters[p.Name] = p.Values;
+        }
     }
 
     public class ServerReport
