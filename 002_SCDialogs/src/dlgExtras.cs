@@ -247,6 +247,9 @@ namespace SCDialogs {
             if (File.Exists(strFileName)) {
                 // The timer polls the CAD settings every 500 ms while the external manager runs.
                 // It stays enabled until the next save.
+                if (m_Timer != null) {
+                    m_Timer.Dispose();
+                }
                 m_Timer = new Timer {Interval = 500};
                 m_Timer.Tick += UpdateCADInfo;
                 m_Timer.Enabled = true;
@@ -360,6 +363,11 @@ namespace SCDialogs {
             // The selected tab is stored on every close, including Cancel and the constructor that
             // opens a named tab.
             SCStd.SetUserSetting("DIALOG", "EXTRAS_TAB", tabExtras.SelectedIndex);
+            if (m_Timer != null) {
+                m_Timer.Enabled = false;
+                m_Timer.Dispose();
+                m_Timer = null;
+            }
         }
     }
 }
