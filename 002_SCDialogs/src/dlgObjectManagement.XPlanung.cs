@@ -107,7 +107,13 @@ namespace SCDialogs
         /*****************************************************************************/
         public void SelectXPlanElement(string XPlanVersion, int XPLID)
         {
-            this.XPlanVersion = XPlanVersion;
+            if (this.XPlanVersion != XPlanVersion)
+            {
+                this.XPlanVersion = XPlanVersion;
+                InitXPlanDatabase();
+                BuildTreeViewItems();
+                listViewXPlan.Items.Clear();
+            }
             SelectCurrentXPlanItem(XPLID);
         }
 
