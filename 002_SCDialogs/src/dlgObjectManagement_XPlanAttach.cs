@@ -309,7 +309,10 @@ namespace SCDialogs
             ListViewItem.ListViewSubItem lvsi = listViewXPlan.SelectedItems[0].SubItems[idname];
             if (lvsi != null)
             {
-                int oldid = Convert.ToInt32(lvsi.Text);
+                int oldid;
+                // An unassigned ID shows the placeholder text and is treated as 0.
+                if (!int.TryParse(lvsi.Text, out oldid))
+                    oldid = 0;
                 dlgObjectManagement_XPlanung dlgo = new dlgObjectManagement_XPlanung(cols.ToString(), oldid);
                 dlgo.ShowDialog(this);
                 if(dlgo.DialogResult == DialogResult.OK)
@@ -500,6 +503,7 @@ namespace SCDialogs
         {
             try
             {
+                string empty = SCStd.GetUserSettingAsString("XPLAN", "LISTVIEWINHALT_OHNEZUWEISUNG");
                 foreach (ListViewItem lvit in listViewXPlan.Items)
                 {
                     string cols = lvit.Text;
@@ -513,18 +517,18 @@ namespace SCDialogs
                         DataRow[] dr = m_dbObjekteTable.Select("CODE_NR='" + cols.Replace("'", "''") + "'");
                         if (dr.Length > 0)
                         {
-                            dr[0]["XPL3DESC"] = lvit.SubItems["XPL3DESC"].Text;
-                            dr[0]["XPL3NAME"] = lvit.SubItems["XPL3NAME"].Text;
-                            dr[0]["XPL3ID"] = lvit.SubItems["XPL3ID"].Text;
-                            dr[0]["XPL4DESC"] = lvit.SubItems["XPL4DESC"].Text;
-                            dr[0]["XPL4NAME"] = lvit.SubItems["XPL4NAME"].Text;
-                            dr[0]["XPL4ID"] = lvit.SubItems["XPL4ID"].Text;
+                            dr[0]["XPL3DESC"] = SaveValue(lvit, dr[0], "XPL3DESC", empty);
+                            dr[0]["XPL3NAME"] = SaveValue(lvit, dr[0], "XPL3NAME", empty);
+                            dr[0]["XPL3ID"] = SaveValue(lvit, dr[0], "XPL3ID", empty);
+                            dr[0]["XPL4DESC"] = SaveValue(lvit, dr[0], "XPL4DESC", empty);
+                            dr[0]["XPL4NAME"] = SaveValue(lvit, dr[0], "XPL4NAME", empty);
+                            dr[0]["XPL4ID"] = SaveValue(lvit, dr[0], "XPL4ID", empty);
                             // The list has no XPL5 subitems when the V5 database is absent.
                             if (this.m_XPlan5Exists)
                             {
-                                dr[0]["XPL5DESC"] = lvit.SubItems["XPL5DESC"].Text;
-                                dr[0]["XPL5NAME"] = lvit.SubItems["XPL5NAME"].Text;
-                                dr[0]["XPL5ID"] = lvit.SubItems["XPL5ID"].Text;
+                                dr[0]["XPL5DESC"] = SaveValue(lvit, dr[0], "XPL5DESC", empty);
+                                dr[0]["XPL5NAME"] = SaveValue(lvit, dr[0], "XPL5NAME", empty);
+                                dr[0]["XPL5ID"] = SaveValue(lvit, dr[0], "XPL5ID", empty);
                             }
                         }
                         // The marks are removed before Update runs. If Update throws, the rows are
@@ -545,6 +549,13 @@ namespace SCDialogs
             // Save is disabled even after a logged failure.
             this.buttonSave.Enabled = false;
         }        
+
+        private object SaveValue(ListViewItem lvit, DataRow row, string col, string empty)
+        {
+            // Placeholder text keeps the stored (empty) value of the row.
+            string text = lvit.SubItems[col].Text;
+            return text == empty ? row[col] : text;
+        }
 
         private void comboBoxX3_SelectedIndexChanged(object sender, EventArgs e)
         {
