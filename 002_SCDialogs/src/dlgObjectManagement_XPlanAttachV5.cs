@@ -79,7 +79,7 @@ namespace SCDialogs
 			// column Names.
 			BuildListViewColumns();
 			// The data must be loaded before the combo boxes are filled, because their change
-			// handlers rebuild the list from m_dbObjekte.
+			// handlers rebuild the list from the loaded data.
 			InitDBObjekte();
 
 			// XPlanungs-Anzeige
@@ -253,7 +253,7 @@ namespace SCDialogs
 			
 			string XPlanIDFeldName = "XPL" + m_XPlanVersion.Replace(".", "") + "ID" + (wsLenkung ? "_FP" : "");
 
-			foreach (DataRow dr in m_dbObjekte.Rows)
+			foreach (DataRow dr in m_dbObjekteTable.Select("", "CODE_NR"))
 			{
 				int flType = Convert.ToInt32(dr["FLAECHE"].ToString());
 				// Codes ending in "000" and rows with FLAECHE 0 or less are never listed.
@@ -271,7 +271,9 @@ namespace SCDialogs
 						}
 					}
 					Item = new ListViewItem();
-					Item.Text = (string)dr["CODE_NR"];
+					// Rows with unsaved changes in the shown fields keep their mark.
+					bool changed = dr.RowState == DataRowState.Modified && XPlanFeldNamen.Exists(f => !dr[f, DataRowVersion.Original].Equals(dr[f]));
+					Item.Text = (changed ? "*" : "") + (string)dr["CODE_NR"];
 					Item.Tag = 0;
 					Item.SubItems.Add((string)dr["TYPUS"]);
 
@@ -362,6 +364,7 @@ namespace SCDialogs
 					listViewXPlan.SelectedItems[0].SubItems["XPLNAME"].Text = dlgXplan.XPlanName;
 					// Marks the row for buttonSave_Click.
 					listViewXPlan.SelectedItems[0].Text = "*" + listViewXPlan.SelectedItems[0].Text;
+					WriteItemToTable(listViewXPlan.SelectedItems[0]);
 					buttonSave.Enabled = true;
 				}
 			}
@@ -409,6 +412,7 @@ namespace SCDialogs
                                     item.SubItems["XPLDESC"].Text = info[1];
                                     item.SubItems["XPLNAME"].Text = info[2];
                                     item.Text = "*" + item.Text.Replace("*", "");
+                                    WriteItemToTable(item);
                                 }
                             }
                         }
@@ -465,13 +469,22 @@ namespace SCDialogs
 				}
 				this.m_dbObjekteTable.GetChanges();
 				// With ContinueUpdateOnError set, rows that fail are skipped without an exception.
-				// Other exceptions are only logged, and the save button is disabled either way.
+				// Failed rows stay modified and the save button stays enabled.
+				foreach (DataRow dr in this.m_dbObjekteTable.GetErrors())
+					dr.ClearErrors();
 				this.m_dbObjekteAdapter.Update(this.m_dbObjekteTable);
+				if (this.m_dbObjekteTable.HasErrors)
+				{
+					MessageBox.Show("Die geänderten Daten konnten nicht vollständig gespeichert werden.", "XPlan-Objektzuweisung", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					return;
+				}
 				this.m_dbObjekteTable.AcceptChanges();
 			}
 			catch (Exception ex)
 			{
 				SCStd.WriteSCErrorLog(ex, "Update DB bei XPlan-Massenzuweisung");
+				MessageBox.Show("Beim Speichern der Daten ist ein Fehler aufgetreten (" + ex.Message + ").", "XPlan-Objektzuweisung", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
 			}
 			buttonSave.Enabled = false;
 		}
@@ -487,7 +500,8 @@ namespace SCDialogs
 			comboBoxPlanart.DisplayMember = "Key";
 			comboBoxPlanart.ValueMember = "Value";
 
-			comboBoxPlanart.SelectedIndex = 0;
+			if (plArten.Count > 0)
+				comboBoxPlanart.SelectedIndex = 0;
 			BuildListViewItems();
 		}
 
@@ -495,6 +509,22 @@ namespace SCDialogs
 		{
 			BuildListViewItems();
 			SCStd.SetUserSetting("XPLAN", "PLANARTX5", comboBoxPlanart.SelectedIndex);
+		}
+
+		/// <summary>
+		/// Überträgt die XPlan-Werte einer Zeile in die Tabelle, mit denselben Feldern wie beim Sichern.
+		/// </summary>
+		private void WriteItemToTable(ListViewItem item)
+		{
+			string extFlaechenschluss = string.Empty;
+			if (Convert.ToDouble(m_XPlanVersion) > 4.2 && comboBoxPlanart.Text.ToUpper().Contains("FLÄCHEN"))
+				extFlaechenschluss = "_FP";
+			DataRow[] rows = this.m_dbObjekteTable.Select("CODE_NR='" + item.Text.Replace("*", "").Replace("'", "''") + "'");
+			if (rows.Length > 0)
+			{
+				foreach (string feld in new string[] { "DESC", "NAME", "ID" })
+					rows[0]["XPL" + m_XPlanVersion.Replace(".", "") + feld + extFlaechenschluss] = item.SubItems["XPL" + feld].Text;
+			}
 		}
 		#region Windows Form Designer generated code
 		/// <summary>
@@ -724,9 +754,9 @@ namespace SCDialogs
             string[] retVal = {string.Empty, string.Empty, string.Empty};
             try
             {
-                // The _FP fields are used only for the plan type names FLÄCHENNUTZUNGSPLAN or FNP,
-                // compared case-insensitively.
-                if (Planart.ToUpper() == "FLÄCHENNUTZUNGSPLAN" || Planart.ToUpper() == "FNP")
+                // The _FP fields are used for plan types containing FLÄCHEN above version 4.1,
+                // as in BuildListViewItems.
+                if (Planart.ToUpper().Contains("FLÄCHEN") && Convert.ToDouble(m_XPlanVersion) > 4.1)
                     extFlaechenschluss = "_FP";
 
                 using (JALVOVO dbA = new JALVOVO(Path.Combine(SCStd.GetDBKDir(), "SCObjects"), "OBJEKTE"))
