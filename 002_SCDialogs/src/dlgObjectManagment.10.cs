@@ -512,7 +512,7 @@ namespace SCDialogs
                                         //Bei Objektwechsler keine Legende vorhanden eine Legende durch den ersten Satz erzeugen.
                                         Object[] paraCodeNr = { "CODE_NR" };
                                         Object[] paraLegsatzung = { "LEGSATZUNG" };
-                                        while ((bool)tmpDB.GetType().InvokeMember("EoF", BindingFlags.GetProperty, null, tmpDB, null))
+                                        while (!(bool)tmpDB.GetType().InvokeMember("EoF", BindingFlags.GetProperty, null, tmpDB, null))
                                         {
                                             string CNr = (string)tmpDB.GetType().InvokeMember("FieldGet", BindingFlags.GetProperty, null, tmpDB, paraCodeNr);
                                             string Legsatz = (string)tmpDB.GetType().InvokeMember("FieldGet", BindingFlags.GetProperty, null, tmpDB, paraLegsatzung);
