@@ -192,7 +192,7 @@ namespace SCDialogs
         {
             bool IsOV = false;
 
-            if (m_CurrentRow != null)
+            if (m_CurrentRow != null && m_CurrentRow["FLAECHE"].ToString() != "")
             {
                 int TopologyType = Convert.ToInt32(m_CurrentRow["FLAECHE"]);
                 IsOV = TopologyType == 1 || TopologyType == 4;
@@ -892,7 +892,7 @@ namespace SCDialogs
         /// </summary>
         private void CheckLineControls()
         {
-            bool IsOV = m_CurrentRow != null &&
+            bool IsOV = m_CurrentRow != null && m_CurrentRow["FLAECHE"].ToString() != "" &&
                 (Convert.ToInt32(m_CurrentRow["FLAECHE"]) == 2 ||
                 Convert.ToInt32(m_CurrentRow["FLAECHE"]) == 5);
 
