@@ -89,15 +89,15 @@ namespace SCDialogs
             // its partner only when it is -1. Any other stored value, such as 0, leaves both
             // unchecked.
             b.Format += (s, args) => args.Value = Convert.ToInt16(args.Value) == 1;
-            // Parse writes 1 or -1 from either button's state. The Left binding therefore writes 1
-            // when Left is checked, so the value written depends on which binding pushes last.
+            // Parse writes 1 when this button is checked and -1 otherwise. The Left binding writes
+            // the mirror, so both bindings agree on the value.
             b.Parse += (s, args) => args.Value = (bool)args.Value ? 1 : -1;
             radioButtonP2Right.DataBindings.Add(b);
 
             b = new Binding("Checked", objectsBindingSource, "RSFP1VSZ");
             // The Left button is checked only for -1, the mirror of the Right button above.
             b.Format += (s, args) => args.Value = Convert.ToInt16(args.Value) == -1;
-            b.Parse += (s, args) => args.Value = (bool)args.Value ? 1 : -1;
+            b.Parse += (s, args) => args.Value = (bool)args.Value ? -1 : 1;
             radioButtonP2Left.DataBindings.Add(b);
 
             // The same right/left pattern as RSFP1VSZ, applied to RSFP3VSZ for the P3 buttons.
@@ -108,7 +108,7 @@ namespace SCDialogs
 
             b = new Binding("Checked", objectsBindingSource, "RSFP3VSZ");
             b.Format += (s, args) => args.Value = Convert.ToInt16(args.Value) == -1;
-            b.Parse += (s, args) => args.Value = (bool)args.Value ? 1 : -1;
+            b.Parse += (s, args) => args.Value = (bool)args.Value ? -1 : 1;
             radioButtonP3Left.DataBindings.Add(b);
         }
 
@@ -280,9 +280,14 @@ namespace SCDialogs
         {
             if (m_CurrentRow != null)
             {
+                string val = (string)m_CurrentRow["S_WIN"];
                 checkBoxSymbolInsertWithout.Checked  = (string)m_CurrentRow["MITDLG"] == "0";
                 checkBoxSymbolAddText.Checked        = (string)m_CurrentRow["MITTBOX"] == "1";
                 checkBoxSymbolAngleScreen.Checked    = (string)m_CurrentRow["S_WIN"] == "pause";
+                if ((string)m_CurrentRow["S_WIN"] != val)
+                {
+                    m_CurrentRow["S_WIN"] = val;
+                }
 
                 radioButtonSymbolNumeric.Checked     = (string)m_CurrentRow["M_SCAL"] == "0";
                 radioButtonSymbolScale.Checked       = (string)m_CurrentRow["M_SCAL"] == "1";
@@ -291,7 +296,6 @@ namespace SCDialogs
 
                 // The angle combo shows S_WIN unless it is "pause" in any case. The checkbox above
                 // tests the exact lower-case "pause".
-                string val = (string)m_CurrentRow["S_WIN"];
                 if (val.ToUpper() == "PAUSE")
                 {
                     comboBoxSymbolAngle.Text = "";
