@@ -90,10 +90,17 @@ namespace SCDialogs
 
             if (hpTextboxHatchGradientColor1.Text.Length > 0)
             {
-                string[] rgb = hpTextboxHatchGradientColor1.Text.Split(',');
-                // The field must hold "R,G,B". Fewer parts or non-numeric parts throw here, and
-                // this method has no catch. Color.FromArgb throws for components outside 0 to 255.
-                colorDialogRGB.Color = Color.FromArgb(Convert.ToInt16(rgb[0]), Convert.ToInt16(rgb[1]), Convert.ToInt16(rgb[2]));
+                try
+                {
+                    string[] rgb = hpTextboxHatchGradientColor1.Text.Split(',');
+                    // The field must hold "R,G,B". Fewer parts, non-numeric parts or components
+                    // outside 0 to 255 are logged, and the dialog opens with its previous colour.
+                    colorDialogRGB.Color = Color.FromArgb(Convert.ToInt16(rgb[0]), Convert.ToInt16(rgb[1]), Convert.ToInt16(rgb[2]));
+                }
+                catch (Exception ex)
+                {
+                    SCStandard.SCStd.WriteSCErrorLog(ex, "Fehler beim Lesen der Verlaufsfarbe 1");
+                }
             }
             colorDialogRGB.FullOpen = true;
             DialogResult res = colorDialogRGB.ShowDialog(this);
@@ -466,10 +473,11 @@ namespace SCDialogs
                 m_GradientCO = radioButtonGradientCO.Checked;
             }
 
-            // The bindings are rebuilt first so that the bound text boxes switch to the columns of
-            // the newly checked variant before the rest of the tab is refreshed.
-            CreateHatchDataBindings();
+            // The group visibility is updated first and the bindings are rebuilt from it, so that
+            // the bound text boxes switch to the columns of the newly checked variant before the
+            // rest of the tab is refreshed.
             SetGroupBoxVisibility();
+            CreateHatchDataBindings();
             string Island = string.Empty;
             string HPNAME = string.Empty;
             if (radioButtonHatchBW.Checked || radioButtonGradientBW.Checked)
@@ -543,12 +551,14 @@ namespace SCDialogs
                 try
                 {
                     hpTextboxStepHatchName.DataBindings[0].ReadValue();
-                    comboBoxStepHatchAngle.DataBindings[0].ReadValue();
+                    if (comboBoxStepHatchAngle.DataBindings.Count > 0)
+                        comboBoxStepHatchAngle.DataBindings[0].ReadValue();
                     hpTextboxStepHatchIntervals.DataBindings[0].ReadValue();
                     hpTextboxStepHatchWidth.DataBindings[0].ReadValue();
                     hpTextboxStepHatchStartFactor.DataBindings[0].ReadValue();
                     hpTextboxStepHatchEndFactor.DataBindings[0].ReadValue();
-                    comboBoxStepHatchTransparency.DataBindings[0].ReadValue();
+                    if (comboBoxStepHatchTransparency.DataBindings.Count > 0)
+                        comboBoxStepHatchTransparency.DataBindings[0].ReadValue();
                 }
                 catch (Exception ex)
                 {
@@ -723,6 +733,7 @@ namespace SCDialogs
                             // resolved through the support path, and files that do not exist are
                             // skipped.
                             string[] patFiles = val.Split(';');
+                            bool found = false;
                             foreach (string fileName in  patFiles)
                             {
                                 string filePath = Path.Combine(SCStd.GetSupportPathForFile(fileName), fileName);
@@ -738,12 +749,13 @@ namespace SCDialogs
                                         if (line.Contains(HPName))
                                         {
                                             HPFile = fileName;
+                                            found = true;
                                             break;
                                         }
                                     }
                                     // This leaves the file loop as soon as the inner loop has
-                                    // found a match. HPFile is non-empty from that point on.
-                                    if (HPFile.Length > 0) break; 
+                                    // found a match.
+                                    if (found) break; 
                                 }
                             }
                         }
