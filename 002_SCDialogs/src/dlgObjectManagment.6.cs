@@ -269,7 +269,7 @@ namespace SCDialogs
             
             // An open assignment window is switched to the new version: its database and tree are
             // rebuilt before the element for this object is selected.
-            if (m_dlgObjectManagement_XPlanung != null)
+            if (m_dlgObjectManagement_XPlanung != null && !m_dlgObjectManagement_XPlanung.IsDisposed)
             {
                 this.m_dlgObjectManagement_XPlanung.XPlanVersion = this.m_XPlanVersion;
                 this.m_dlgObjectManagement_XPlanung.InitXPlanDatabase();
@@ -595,7 +595,6 @@ namespace SCDialogs
                             // Re-sorting with a null sender forces ascending order on the stored
                             // sort column after the items are rebuilt.
                             listViewXPlanV3_ColumnClick(null, new ColumnClickEventArgs(lvXPlanColumnSorter.SortColumn));
-                            listViewXPlanV3.EndUpdate();
                         }
                     }
                     catch (Exception ex)
@@ -603,6 +602,7 @@ namespace SCDialogs
                         SCStd.WriteSCErrorLog(ex, "Fehler beim Aufbau der Attributliste XPlanung");
                     }
                 }
+                listViewXPlanV3.EndUpdate();
             }
         }
 
@@ -643,6 +643,12 @@ namespace SCDialogs
             }
 
             return l_XPlanObject;
+        }
+
+        private static string SqlValueOrNull(object p_value)
+        {
+            string l_value = p_value == null ? "" : p_value.ToString();
+            return l_value.Length > 0 ? l_value : "null";
         }
 
         /// <summary>
@@ -735,8 +741,8 @@ namespace SCDialogs
                     using (var l_jalvovo = new SelveDor.JALVOVO(l_xplan_path, "CONV_CASES"))
                     {
                         string l_OBJ_ID = ((object)l_jalvovo.GetValue("OBJ_ID", "ID=" + m_dlgObjectManagement_XPlanung.XPlanID.ToString())).ToString();
-                        string l_PPOATTID = ((object)l_jalvovo.GetValue("OBJ_PPOATTID", "ID=" + m_dlgObjectManagement_XPlanung.XPlanID.ToString())).ToString();
-                        string l_TOPOL = ((object)l_jalvovo.GetValue("OBJ_TOPOL", "ID=" + m_dlgObjectManagement_XPlanung.XPlanID.ToString())).ToString();
+                        string l_PPOATTID = SqlValueOrNull((object)l_jalvovo.GetValue("OBJ_PPOATTID", "ID=" + m_dlgObjectManagement_XPlanung.XPlanID.ToString()));
+                        string l_TOPOL = SqlValueOrNull((object)l_jalvovo.GetValue("OBJ_TOPOL", "ID=" + m_dlgObjectManagement_XPlanung.XPlanID.ToString()));
                         l_OBJ_DESC = ((object)l_jalvovo.GetValue("OBJ_DESC", "ID=" + m_dlgObjectManagement_XPlanung.XPlanID.ToString())).ToString().Replace("'", "''");
                         l_PARENT_ID = ((object)l_jalvovo.GetValue("PARENT_ID", "ID=" + m_dlgObjectManagement_XPlanung.XPlanID.ToString())).ToString();
                         // The new case row gets its ID only when the script runs. Later statements
