@@ -140,16 +140,16 @@ namespace SCDialogs
                 // The version string loses its dots to form column names, e.g. "5.1" gives the
                 // prefix "XPL51" and columns XPL51DESC, XPL51ID, XPL51NAME.
                 string v = m_XPlanVersion.Replace(".", "");
-                // A plan type containing "ALLE" writes both the B-plan columns and the "_FP"
-                // F-plan columns.
-                if (m_XPlanPlanArt.ToUpper().Contains("B-PLAN") || m_XPlanPlanArt.ToUpper().Contains("ALLE"))
+                // A plan type containing "ALLE" writes both the B-plan columns and, above version
+                // 4.1, the "_FP" F-plan columns; for 4.1 and below only the base columns exist.
+                if (m_XPlanPlanArt.ToUpper().Contains("B-PLAN") || m_XPlanPlanArt.ToUpper().Contains("ALLE") || Convert.ToDouble(m_XPlanVersion) <= 4.1)
                 {
                     m_CurrentRow["XPL" + v + "DESC"] = m_dlgObjectManagement_XPlanung.XPlanDesc;
                     m_CurrentRow["XPL" + v + "ID"] = m_dlgObjectManagement_XPlanung.XPlanID;
                     m_CurrentRow["XPL" + v + "NAME"] = m_dlgObjectManagement_XPlanung.XPlanName;
                 }
 
-                if (m_XPlanPlanArt.ToUpper().Contains("F-PLAN") || m_XPlanPlanArt.ToUpper().Contains("ALLE"))
+                if (Convert.ToDouble(m_XPlanVersion) > 4.1 && (m_XPlanPlanArt.ToUpper().Contains("F-PLAN") || m_XPlanPlanArt.ToUpper().Contains("ALLE")))
                 {
                     m_CurrentRow["XPL" + v + "DESC_FP"] = m_dlgObjectManagement_XPlanung.XPlanDesc;
                     m_CurrentRow["XPL" + v + "ID_FP"] = m_dlgObjectManagement_XPlanung.XPlanID;
@@ -500,7 +500,7 @@ namespace SCDialogs
                     {
                         string lastParentID = ParentID;
                         ParentID = m_ParentIDList.Where(kvp => kvp.Value.Contains(ParentID)).FirstOrDefault().Key;
-                        if (lastParentID == ParentID || innerCount > NrList.Count)
+                        if (ParentID == null || lastParentID == ParentID || innerCount > NrList.Count)
                             ParentID = "0000000000";
                         foundNodes = treeViewObjects.Nodes.Find(ParentID, true);
                         innerCount++;
@@ -616,7 +616,7 @@ namespace SCDialogs
                 string lastVal = "";
                 // The rows are sorted by PARENT_ID, so consecutive rows form groups; each group
                 // becomes one entry of parent ID to its codes joined with ";". The first entry
-                // added has an empty key, and the last group is never added after the loop ends.
+                // added has an empty key, and the last group is added after the loop ends.
                 foreach (DataRow dr in m_dbObjekte.Rows)
                 {
                     if (dr["PARENT_ID"].ToString() != lastKey)
@@ -628,6 +628,7 @@ namespace SCDialogs
                     }
                     lastVal += (dr["CODE_NR"]).ToString() + ";";
                 }
+                m_ParentIDList.Add(new KeyValuePair<string, string>(lastKey, lastVal));
                 m_dbObjekte = null;
                 // A flag's FLAECHE value is its bit position plus one, e.g. a flag value of 4
                 // gives log2(4)+1 = 3; FLAECHE 0 is always included.
