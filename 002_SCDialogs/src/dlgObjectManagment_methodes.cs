@@ -261,7 +261,7 @@ namespace SCDialogs
             LineWidthValues.Add("1.40 mm", 140);
             LineWidthValues.Add("1.58 mm", 158);
             LineWidthValues.Add("2.00 mm", 200);
-            LineWidthValues.Add("2.11 mm", 210);
+            LineWidthValues.Add("2.11 mm", 211);
 
             foreach (var LineWidthValue in LineWidthValues)
             {
