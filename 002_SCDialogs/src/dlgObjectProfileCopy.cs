@@ -148,6 +148,9 @@ namespace SCDialogs {
 		}
 
 		private void buttonSave_Click(object sender, EventArgs e) {
+			if (m_BW.IsBusy) {
+				return;
+			}
 			this.progressBarCopy.Show();
 			m_BW.RunWorkerAsync();
 		}
@@ -232,6 +235,11 @@ namespace SCDialogs {
 		private void BwRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
 			this.progressBarCopy.Hide();
 			BuildListViewItems();
+			if (m_DSProfiles != null) {
+				m_DSProfiles.Dispose();
+			}
+			JALVOVO myFile = new JALVOVO( SCStd.GetDBKDir()+"scobjects.db" , "profile");
+			m_DSProfiles = myFile.GetData("pname");
 			ResetLabels();
 		}
 
