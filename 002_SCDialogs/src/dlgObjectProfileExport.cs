@@ -274,7 +274,7 @@ namespace SCDialogs
                         foreach (string fbField in BlockFactor)
                         {
                             //Blockname holen
-                            var BlockName = (string)dr[fbField];
+                            var BlockName = dr.IsNull(fbField) ? string.Empty : (string)dr[fbField];
                             // Empty block names are skipped.
                             if (BlockName.Length > 0)
                             {
@@ -304,7 +304,7 @@ namespace SCDialogs
                         foreach (string fhField in HatchFactor)
                         {
                             //Holen
-                            var HatchName = (string)dr[fhField];
+                            var HatchName = dr.IsNull(fhField) ? string.Empty : (string)dr[fhField];
                             if (HatchName.Length > 0)
                             {
                                 //Hatch vorhanden?
@@ -341,7 +341,7 @@ namespace SCDialogs
                         foreach (string fbField in LTPFactor)
                         {
                             //Holen
-                            var LineType = (string)dr[fbField];
+                            var LineType = dr.IsNull(fbField) ? string.Empty : (string)dr[fbField];
                             // Empty line type names are skipped.
                             if (LineType.Length > 0)
                             {
