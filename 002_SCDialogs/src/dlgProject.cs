@@ -565,7 +565,10 @@ namespace SCDialogs
         private void ComobBoxFileType_DropDownClosed(object sender, EventArgs e)
         {
             ComboBox CB = (ComboBox)sender;
-            CB.Text = (string)CB.SelectedItem;
+            if (CB.SelectedItem != null)
+            {
+                CB.Text = (string)CB.SelectedItem;
+            }
             // Closing the drop-down does not move focus, so the Leave handling is run directly.
             ComboBoxFileType_Leave(sender, e);
         }
@@ -1346,7 +1349,7 @@ namespace SCDialogs
                         // characters. The LIKE prefix then matches every row of that file whose
                         // date begins with them. The general entry is passed as an empty date.
                         cDate = SCStd.MakeDateTimeString(cDate,"").Substring(0,10);
-                        string cSQL = $"update ZEICHNUNGEN set INFO='{SqlText(hpTextboxDWGInfo.Text)}' WHERE Z_NAME='{SqlText(cFilename)}' AND DATUM_BEARBEITET like '{cDate.TrimEnd()}%'";
+                        string cSQL = $"update ZEICHNUNGEN set INFO='{SqlText(hpTextboxDWGInfo.Text)}' WHERE Z_NAME='{SqlText(cFilename)}' AND PROJEKT_ID='{SqlText(m_ProjectID)}' AND DATUM_BEARBEITET like '{cDate.TrimEnd()}%'";
                         hpDB.Execute(cSQL);
                         // Rebuilding the history clears the list selection and the note box.
                         UpdateDWGInfoList();
@@ -1430,7 +1433,7 @@ namespace SCDialogs
                     cNewFileName = cNewFileName + ".DWG";
                 }
                 bool bDo = true;
-                if (File.Exists(Path.Combine(hpTextboxPath0.Text, cNewFileName)))
+                if (File.Exists(Path.Combine(SavePath, cNewFileName)))
                 {
                     bDo = System.Windows.Forms.MessageBox.Show(
                         $"Die Datei {cNewFileName} existiert bereits.{Environment.NewLine}" +
@@ -1457,9 +1460,12 @@ namespace SCDialogs
         /// <param name="e"></param>
         private void löschenToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (listViewFiles0.SelectedItems.Count > 0)
+            TabPage CurPage = TabControlProject.SelectedTab;
+            string cTag = (string)CurPage.Tag;
+            ListView LV = (ListView)CurPage.Controls["listViewFiles" + cTag];
+            if (LV != null && LV.SelectedItems.Count > 0)
             {
-                string DelFile = System.IO.Path.Combine(hpTextboxPath0.Text, listViewFiles0.SelectedItems[0].Text);
+                string DelFile = System.IO.Path.Combine(CurPage.Controls["hpTextboxPath" + cTag].Text, LV.SelectedItems[0].Text);
                 if (System.IO.File.Exists(DelFile))
                 {
                     if (System.Windows.Forms.MessageBox.Show("Soll ich die Datei " + DelFile + " löschen?", "Zeichnung löschen", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes)
@@ -1467,7 +1473,7 @@ namespace SCDialogs
                         // The list and preview are rebuilt so the deleted file disappears from
                         // both.
                         HPWin32API.DeleteFileOrFolder(DelFile);
-                        BuildListViewItems(tabPage0);
+                        BuildListViewItems(CurPage);
                         UpdatePreview();
                     }
                 }
@@ -3479,6 +3485,7 @@ namespace SCDialogs
             this.ButtonDirectory5.TabIndex = 1;
             this.ButtonDirectory5.Text = "button1";
             this.ButtonDirectory5.UseVisualStyleBackColor = true;
+            this.ButtonDirectory5.Click += new System.EventHandler(this.ButtonDirectory_Click);
             // 
             // ButtonXRef5
             // 
@@ -3493,6 +3500,7 @@ namespace SCDialogs
             this.ButtonXRef5.Text = "Als &XRef zuordnen";
             this.ButtonXRef5.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             this.ButtonXRef5.UseVisualStyleBackColor = true;
+            this.ButtonXRef5.Click += new System.EventHandler(this.buttonXRef_Click);
             // 
             // ButtonOpen5
             // 
