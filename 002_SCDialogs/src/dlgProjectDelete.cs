@@ -170,11 +170,11 @@ namespace SCDialogs
 					// A NULL group reads as DBNull, whose ToString is empty, so the string cast is
 					// skipped for it.
 					item.SubItems.Add(row["GRUPPENNAME"].ToString() == ""? "" : (string)row["GRUPPENNAME"]);
-					item.SubItems.Add((string)row["ZEICHNUNGSPFAD"]);
-					item.SubItems.Add((string)row["BEARBEITER"]);
+					item.SubItems.Add(row["ZEICHNUNGSPFAD"].ToString());
+					item.SubItems.Add(row["BEARBEITER"].ToString());
 					// INFO is a fifth subitem with no matching column, so it is not shown in the
 					// table.
-					item.SubItems.Add((string)row["INFO"]);
+					item.SubItems.Add(row["INFO"].ToString());
 					item.Tag = row["PROJEKT_ID"];
 					item.ImageIndex = 0;
 
@@ -399,7 +399,7 @@ namespace SCDialogs
 				SQLDB = new SelveDor.JALVOVO(Path.Combine(SCStd.GetProjectDBDir(), "SCProjekte"), "PROJEKTE");
 				DataSet myDb = SQLDB.GetData("INFO", "ID=" + item.Tag.ToString()  );
 				// Reads the first row returned for the project's ID.
-				labelInfo.Text = (string)myDb.Tables[0].Rows[0]["INFO"];
+				labelInfo.Text = myDb.Tables[0].Rows.Count > 0 ? myDb.Tables[0].Rows[0]["INFO"].ToString() : string.Empty;
 			}
 			else
 			{
