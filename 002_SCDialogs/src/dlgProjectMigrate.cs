@@ -121,7 +121,7 @@ namespace SCDialogs
                     {
                         foreach (string s in fields)
                         {
-                            string s0 = (string)reader[s];
+                            string s0 = reader[s] is DBNull ? "" : (string)reader[s];
                             // Drops one trailing "\" so the walk starts at the folder itself.
                             if (s0.Length>0 && s0.LastIndexOf(B) == s0.Length-1)
                             {
