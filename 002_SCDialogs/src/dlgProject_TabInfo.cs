@@ -193,7 +193,7 @@ namespace SCDialogs
                 for (int i = 0; i < 6; ++i)
                 {
                     string cDriveOld = (Controls["gbSystem"].Controls["sleTab" + Convert.ToString(i)].Text
-                        .Substring(0, 2));
+                        .PadRight(2).Substring(0, 2));
 
                     // Only paths that start with a drive letter are rewritten, e.g.
                     // "C:\Daten\Plot\" becomes "D:\Daten\Plot\". Other paths are kept.
@@ -225,7 +225,7 @@ namespace SCDialogs
 
             string cPath = GetNewPath(cOldPath);
 
-            if (cPath.Length > 0 && Directory.Exists(cPath))
+            if (cPath.Length > 0 && Directory.Exists(cPath) && cOldPath.Length > 0)
             {
                 for (int i = 0; i < 6; ++i)
                 {
