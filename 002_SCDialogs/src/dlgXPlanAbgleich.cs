@@ -805,7 +805,7 @@ namespace SCDialogs
 
         private void dlgXPlanAbgleich_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == 'p')
+            if (e.KeyChar == 'p' && !this.hpTextboxFilter.Focused)
             {
                 SCStd.SCHelp(this, @"1082");
             }
@@ -825,14 +825,16 @@ namespace SCDialogs
         private void hpTextboxFilter_TextChanged(object sender, EventArgs e)
         {
             // Each keystroke queries the database again for the source list.
-            this.BuildQuellListViewItems();
+            if (comboBoxQuellprofil.SelectedItem != null)
+                this.BuildQuellListViewItems();
         }
 
         private void checkBoxDifference_CheckedChanged(object sender, EventArgs e)
         {
             // The whole table is rebuilt, so manual drag-and-drop corrections are lost when the
             // filter is toggled.
-            this.BuildListViewItems();
+            if (comboBoxQuellprofil.SelectedItem != null && comboBoxZielprofil.SelectedItem != null)
+                this.BuildListViewItems();
         }
 
         #region "Windows Form Designer generated code"
