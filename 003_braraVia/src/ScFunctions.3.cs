@@ -545,9 +545,9 @@ namespace braraVia
                         {
                             try
                             {
-                                // The entity is only read here, but it is opened ForWrite. Any
+                                // The entity is only read here, so it is opened ForRead. Any
                                 // failure is swallowed and leads to a nil result.
-                                var oEnt = oTrans.GetObject(nObj, OpenMode.ForWrite) as Entity;
+                                var oEnt = oTrans.GetObject(nObj, OpenMode.ForRead) as Entity;
                                 if (oEnt != null)
                                 {
                                     uTrans = oEnt.Transparency;
