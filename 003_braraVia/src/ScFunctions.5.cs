@@ -31,7 +31,7 @@ namespace braraVia
             if (rb != null)
             {
                 var arrVals = rb.AsArray();
-                if (arrVals.Length == 1)
+                if (arrVals.Length == 1 || arrVals[0].TypeCode == (short)LispDataType.ListBegin)
                 {
                     var oVal = arrVals[0];
                     if (oVal.TypeCode == (short)LispDataType.Point3d)
