@@ -140,7 +140,7 @@ namespace braraVia
                     return null;
 
             }
-            else if (bList && (tvArgs[0].TypeCode != (int)LispDataType.ListEnd) && (iCount > 4))
+            else if (bList && (tvArgs[0].TypeCode != (int)LispDataType.ListEnd) && (tvArgs[0].TypeCode != (int)LispDataType.ListBegin) && (iCount > 4))
             { // if the arguments are more than 4 and a list is present
 
                 // The position of the first list opener decides which argument layout is meant: 1
@@ -388,10 +388,10 @@ namespace braraVia
                 // remaining ones and can leave fewer than the indexes below expect.
                 sNames = (from string sItem in sNames where !string.IsNullOrEmpty(sItem) select sItem).ToArray();
 
-                bool bReturn;
+                bool bReturn = false;
                 if (sNames.Length == 2)
                     bReturn = SelraTix.ObjectManager.FieldPut(null, sNames[0], "TYPUS", sNames[1]);
-                else
+                else if (sNames.Length == 3)
                     bReturn = SelraTix.ObjectManager.FieldPut(sNames[0], sNames[1], "TYPUS", sNames[2]);
 
                 ProtocolPrint(rb);
@@ -417,6 +417,9 @@ namespace braraVia
             if ((sNames != null) && ((sNames.Length == 1) || (sNames.Length == 2)))
             {
                 sNames = (from string sItem in sNames where !string.IsNullOrEmpty(sItem) select sItem).ToArray();
+
+                if (sNames.Length == 0)
+                    return null;
 
                 string oProfileId, oCodeNr;
 
@@ -586,7 +589,7 @@ namespace braraVia
             {
 
                 // Aktuellen Profilnamen zurückgeben: 
-                return SelraTix.ObjectProfiles.ActiveProfile.Desc;
+                return (SelraTix.ObjectProfiles.ActiveProfile == null) ? null : SelraTix.ObjectProfiles.ActiveProfile.Desc;
 
             }
             else if (rb.Count() == 1)
@@ -594,7 +597,7 @@ namespace braraVia
 
                 // Profiles are looked up by ID; an unknown ID yields nil rather than an error when
                 // the indexer returns null.
-                SelraTix.ObjectProfile oProfile = SelraTix.ObjectProfiles.Installed[rb.GetItemValue(0).ToString()];
+                SelraTix.ObjectProfile oProfile = (rb.GetItemValue(0) == null) ? null : SelraTix.ObjectProfiles.Installed[rb.GetItemValue(0).ToString()];
 
                 if (oProfile != null)
                     return oProfile.Desc;
