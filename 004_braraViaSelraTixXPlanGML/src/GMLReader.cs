@@ -192,12 +192,12 @@ namespace braraVia.SelraTix.XPlanGML
       private double[] ReadCoords(string value)
       {
          // Pulls every signed decimal number from the text regardless of separators. Exponent
-         // notation is not matched, so "1e5" gives the two numbers 1 and 5.
-         var matches = Regex.Matches(value, "((\\-)?(\\d)+(\\.\\d*)?)", RegexOptions.Multiline);
+         // notation is matched as part of the number, so "1e5" gives the single number 100000.
+         var matches = Regex.Matches(value, "((\\-)?(\\d)+(\\.\\d*)?([eE][+\\-]?\\d+)?)", RegexOptions.Multiline);
          return matches
                   .OfType<Match>()
                   .Where(m => m.Success)
-                  .Select(m => double.Parse(m.Value, NumberStyle, Culture))
+                  .Select(m => double.Parse(m.Value, NumberStyle | System.Globalization.NumberStyles.AllowExponent, Culture))
                   .ToArray();
       }
       /// <summary>
