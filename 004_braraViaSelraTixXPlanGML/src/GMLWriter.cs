@@ -281,8 +281,8 @@ namespace braraVia.SelraTix.XPlanGML
       /// <returns></returns>
       private XElement GetPoints(Point3dCollection points)
       {
-         // The count holds the number of values (two per point), e.g. 4 points give count 8.
-         return new XElement(gml + "posList", dim, new XAttribute("count", (points.Count*2).ToString()), string.Join(" ", points.Cast<Point3d>().Select(p => GetPoint(p))));
+         // The count holds the number of positions, e.g. 4 points give count 4.
+         return new XElement(gml + "posList", dim, new XAttribute("count", points.Count.ToString()), string.Join(" ", points.Cast<Point3d>().Select(p => GetPoint(p))));
       }
       /// <summary>
       /// Gibt eine Fläche (Polygon) zurück
