@@ -59,9 +59,9 @@ namespace braraVia.SelraTix
                                             DBDictionary scdic = ExtDic.GetOrCreateDictionary(_tr, wdic, "ScDbGlobals");
                                             DBDictionary dic = ExtDic.GetOrCreateDictionary(_tr, scdic, "Global");
                                             // Stored as a short; only the value 1 counts as true,
-                                            // so any other stored number, or a missing key read as
-                                            // 0, turns auto assignment off.
-                                            _AutoAssign = Convert.ToInt32(ExtDic.GetFirstValue(_tr, dic, "XPLAN_ID", (short)0)) == Convert.ToInt32(true);
+                                            // so any other stored number turns auto assignment
+                                            // off, while a missing key keeps the current value.
+                                            _AutoAssign = Convert.ToInt32(ExtDic.GetFirstValue(_tr, dic, "XPLAN_ID", (_AutoAssign ? (short)1 : (short)0))) == Convert.ToInt32(true);
                                             // The current field value is passed as the fallback,
                                             // so a missing key keeps what the constructor or an
                                             // earlier read set. A stored number is cast without a
