@@ -273,7 +273,7 @@ namespace braraVia.Analyse
 													if (oId != oCurve.ObjectId && !objIdsFence.Contains(oId))
 													{
 														lOk = true;
-														foreach (AcG.Point3d p3d in braraVia.AutoCAD.Pline.GetPoints(oCurve, _Settings.AngleForSegmentation))
+														foreach (AcG.Point3d p3d in braraVia.AutoCAD.Pline.GetPoints(oId.GetObject(OpenMode.ForRead) as Curve, _Settings.AngleForSegmentation))
 														{
 															if (!oPsc1.Contains(p3d))
 															{
