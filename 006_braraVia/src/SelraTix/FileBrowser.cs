@@ -45,7 +45,7 @@ namespace braraVia.SelraTix
 				oDialog.Filter = strFilter;
 				// With a bare file name or an empty strPath, the dialog starts in the folder of
 				// the current drawing.
-				if (Path.GetDirectoryName(strPath) == "") oDialog.InitialDirectory = strCurrent;
+				if (strPath == "" || Path.GetDirectoryName(strPath) == "") oDialog.InitialDirectory = strCurrent;
 				else oDialog.InitialDirectory = Path.GetDirectoryName(strPath);
 				oDialog.Multiselect = false;
 				oDialog.ShowHelp = false;
@@ -107,7 +107,7 @@ namespace braraVia.SelraTix
 				if ((Path.GetFileName(strPath) != "") && (Path.GetFileNameWithoutExtension(strPath) != "*"))
 					oDialog.FileName = Path.GetFileName(strPath);
 				oDialog.Filter = strFilter;
-				if (Path.GetDirectoryName(strPath) == "") oDialog.InitialDirectory = strCurrent;
+				if (strPath == "" || Path.GetDirectoryName(strPath) == "") oDialog.InitialDirectory = strCurrent;
 				else oDialog.InitialDirectory = Path.GetDirectoryName(strPath);
 				oDialog.ShowHelp = false;
 				oDialog.SupportMultiDottedExtensions = true;
