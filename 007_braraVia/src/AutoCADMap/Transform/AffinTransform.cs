@@ -118,6 +118,11 @@ namespace braraVia.AutoCADMap.Transform
                         opt.AllowObjectOnLockedLayer = true;
 
                         var result = ActiveDocument.Editor.GetEntity(opt);
+                        if (result.Status != ate.PromptStatus.OK)
+                        {
+                            PSActive = false;
+                            return;
+                        }
 
                         if (result.Status == ate.PromptStatus.OK)
                         {
