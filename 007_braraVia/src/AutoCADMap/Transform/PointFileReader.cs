@@ -236,6 +236,7 @@ namespace braraVia.AutoCADMap.Transform
                 }
                 else
                 {
+                    e.Cancel = true;
                     break;
                 }
             }
