@@ -23,9 +23,14 @@ namespace braraVia.AutoCADMap.Transform
         /// </summary>
         private string NextId
         {
-            // The next id is the count plus one. After removals or with custom ids it can match an
-            // id that already exists; the overloads that use it do not check.
-            get { return (this.Count + 1).ToString(); }
+            // The next id starts at the count plus one and is increased until no point in the
+            // list has that id yet.
+            get
+            {
+                int n = this.Count + 1;
+                while (this.Contains(n.ToString())) n++;
+                return n.ToString();
+            }
         }
 
         /// <summary>
