@@ -43,7 +43,7 @@ namespace braraVia.AutoCADMap.Transform
         #endregion
 
         /// <summary>
-        /// Counts reads started from the file pickers that have not reported back yet. Accept stays
+        /// Counts reads started that have not reported back yet. Accept stays
         /// disabled until it is back at zero.
         /// </summary>
         private int pointsreading;
@@ -99,7 +99,10 @@ namespace braraVia.AutoCADMap.Transform
             {
                 object val = ScProduct.ScSubKeyValueGet("Transformation", key);
                 if (val != null && File.Exists(val.ToString()))
+                {
                     points.ReadAsync(val.ToString());
+                    pointsreading++;
+                }
             }
         }
 
@@ -257,7 +260,7 @@ namespace braraVia.AutoCADMap.Transform
             // Runs on success and on failure alike, with ExceptionObject set on failure, so the
             // flag and Accept are reset here in both cases.
             readvectorsrunning = false;
-            if (!pbAccept.Enabled) pbAccept.Enabled = true;
+            if (!pbAccept.Enabled && pointsreading == 0) pbAccept.Enabled = true;
             progress.Value = 0;
             if (e.ExceptionObject != null)
                 MessageBox.Show("Ich konnte keine Transformationsvektoren ermitteln: " + ((Exception)e.ExceptionObject).Message,
@@ -274,6 +277,13 @@ namespace braraVia.AutoCADMap.Transform
 
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				SourcePoints.ReadingCompleted -= OnReadingFinished;
+				TargetPoints.ReadingCompleted -= OnReadingFinished;
+				Reader.ReadingProgress -= OnReadingProgress;
+				Reader.ReadingCompleted -= OnGeneratingVectorsCompleted;
+			}
 			if (disposing && components != null)
 			{
 				components.Dispose();
