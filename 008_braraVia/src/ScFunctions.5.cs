@@ -263,12 +263,12 @@ namespace braraVia
                 if (_strs != null && _strs.Length > 0)
                 {
                     var _theme = AcadApp.GetActiveTheme();
-                    rb = new ResultBuffer();
+                    var tvs = new TypedValueCollection();
                     foreach (var item in _strs)
                     {
-                        if (_theme.Has(_strs[0])) return _theme[_strs[0]].ToArgb();
+                        if (_theme.Has(item)) tvs.AddDottedPair(item, _theme[item].ToArgb());
                     }
-                    return rb;
+                    return tvs.ToResultBuffer();
                 }
             }
 
@@ -339,8 +339,8 @@ namespace braraVia
             {
                 var _args = rb.AsArray();
                 TypedValue dxfItem;
-                // More than one top-level argument does nothing.
-                if (_args.Length == 1)
+                // More than one top-level argument does nothing unless the arguments are a list.
+                if (_args.Length == 1 || _args[0].TypeCode == 5016)
                 {
                     dxfItem = _args[0];
                     // The type codes are LispDataType values: Point3d 5009, Point2d 5002, ObjectId
