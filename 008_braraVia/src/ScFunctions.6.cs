@@ -583,7 +583,7 @@ namespace braraVia
             }
 
             // (scanalyse_report_objects selSet)
-            if (arrVals.Length == 1 && IsNumberOrText(arrVals[0]) && arrVals[0].TypeCode == (int)LispDataType.SelectionSet)
+            if (arrVals.Length == 1 && arrVals[0].TypeCode == (int)LispDataType.SelectionSet)
             {
                 SelectionSet ss = (SelectionSet)arrVals[0].Value;
 
