@@ -363,6 +363,7 @@ Ich habe die Funktionalität für den DB-Zugriff umgeschalten. Die Änderung ist
                 if (nLength > 1 && !bIsLocal && (arrArgs[1].TypeCode == nCodeGroup || arrArgs[1].TypeCode == nCodeBoolean)) bIsTotal = (arrArgs[1].TypeCode == nCodeBoolean);
                 else if (nLength > 2 &  bIsLocal && (arrArgs[2].TypeCode == nCodeGroup || arrArgs[2].TypeCode == nCodeBoolean)) bIsTotal = (arrArgs[2].TypeCode == nCodeBoolean);
                 else if (!bIsLocal && nLength > 1 && arrArgs[1].TypeCode == nCodeFilter || (bIsLocal && nLength > 2 && arrArgs[2].TypeCode == nCodeFilter)) bIsTotal = false;
+                else if (nLength == (bIsLocal ? 2 : 1)) bIsTotal = false;
                 else return null;
 
                 //
@@ -370,6 +371,7 @@ Ich habe die Funktionalität für den DB-Zugriff umgeschalten. Die Änderung ist
                 else if (nLength > 2 && !bIsLocal && (arrArgs[2].TypeCode == nCodeFilter || arrArgs[2].TypeCode == nCodeGroup)) nIndexOfFilterOrGroup = 2;
                 else if (nLength > 2 && bIsLocal && (arrArgs[2].TypeCode == nCodeFilter || arrArgs[2].TypeCode == nCodeGroup)) nIndexOfFilterOrGroup = 2;
                 else if (nLength > 3 && bIsLocal && (arrArgs[3].TypeCode == nCodeFilter || arrArgs[3].TypeCode == nCodeGroup)) nIndexOfFilterOrGroup = 3;
+                else if (nLength == (bIsLocal ? 2 : 1) || nLength == (bIsLocal ? 3 : 2)) nIndexOfFilterOrGroup = 0;
                 else return null;
 
                 // Only a list produces a filter. nil leaves arrFilter null.
