@@ -252,7 +252,7 @@ namespace braraVia
 							sCodeNumber = sFields[0];
 							sField = sFields[1];
 						}
-						else
+						else if (sFields.Length == 3)
 						{
 							sProfileID = sFields[0];
 							sCodeNumber = sFields[1];
@@ -977,10 +977,10 @@ namespace braraVia
 			{
 				// The call returns whatever FieldPut reports. Wrong argument counts return false.
 				sArr = sArr.Where(sItem => !string.IsNullOrEmpty(sItem)).ToArray();
-				bool bReturn;
+				bool bReturn = false;
 				if (sArr.Length == 2)
 					bReturn = SelraTix.ObjectManager.FieldPut(null, sArr[0], "TYPUS", sArr[1]);
-				else
+				else if (sArr.Length == 3)
 					bReturn = SelraTix.ObjectManager.FieldPut(sArr[0], sArr[1], "TYPUS", sArr[2]);
 				ProtocolPrint(rb);
 
