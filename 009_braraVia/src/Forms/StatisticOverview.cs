@@ -294,7 +294,7 @@ namespace braraVia.Forms
 						string sTyp = "";
 						if (oDef.IsValid) sTyp = GeometryTypeReader.DisplayName(oDef.GeomDef);
 
-						sw.WriteLine(oDef.ProfileName.ToString() + "\t" + oDef.Code.ToString() + "\t" + sTyp + "\t" +
+						sw.WriteLine(oDef.ProfileName.ToString() + "\t" + (oDef.Code ?? "") + "\t" + sTyp + "\t" +
 							oDef.Count.ToString() + "\t" + oDef.Typus.ToString());
 					}
 
@@ -389,7 +389,7 @@ namespace braraVia.Forms
 				if (oDef.IsValid) sTyp = GeometryTypeReader.DisplayName(oDef.GeomDef);
 
 				Excel.SetCellContent(oCells, iRow, 1, oDef.ProfileName.ToString(), 3, oOptions);
-				Excel.SetCellContent(oCells, iRow, 2, oDef.Code.ToString(), 3, oOptions);
+				Excel.SetCellContent(oCells, iRow, 2, oDef.Code ?? "", 3, oOptions);
 				Excel.SetCellContent(oCells, iRow, 3, sTyp, 1, oOptions);
 				Excel.SetCellContent(oCells, iRow, 4, oDef.Count, 3, oOptions);
 				Excel.SetCellContent(oCells, iRow, 5, oDef.Typus.ToString(), 3, oOptions);
@@ -476,7 +476,7 @@ namespace braraVia.Forms
 				if (oDef.IsValid) sTyp = GeometryTypeReader.DisplayName(oDef.GeomDef);
 
 				OOCalc.SetCellContent(oTable, iRow, 0, oDef.ProfileName.ToString(), true, oOptions);
-				OOCalc.SetCellContent(oTable, iRow, 1, oDef.Code.ToString(), true, oOptions);
+				OOCalc.SetCellContent(oTable, iRow, 1, oDef.Code ?? "", true, oOptions);
 				OOCalc.SetCellContent(oTable, iRow, 2, sTyp, true, oOptions);
 				OOCalc.SetCellContent(oTable, iRow, 3, oDef.Count, true, oOptions);
 				OOCalc.SetCellContent(oTable, iRow, 4, oDef.Typus.ToString(), true, oOptions);
