@@ -23,7 +23,7 @@ namespace braraVia.Civil {
     }
 
     public void Initialize() {
-      Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n" + Properties.Version.Name + "-Erweiterung für AutoCAD Civil 3D wird geladen...");
+      Application.DocumentManager.MdiActiveDocument?.Editor.WriteMessage("\n" + Properties.Version.Name + "-Erweiterung für AutoCAD Civil 3D wird geladen...");
     }
     public void Terminate() {
     }
@@ -66,9 +66,9 @@ namespace braraVia.Civil {
                 if (!cutfillVolumes.ContainsKey(curveId)) {
                   Polyline curve;
                   curve = tr.GetObject(curveId, OpenMode.ForRead) as Polyline;
-                  // Area is read before the null check, so the polyline must already be non-null
-                  // here; only polylines with a positive area are used.
-                  if (curve.Area > 0) {
+                  // The polyline is checked for null before its Area is read; only polylines with
+                  // a positive area are used.
+                  if (curve != null && curve.Area > 0) {
                     if (curve != null && base_surface != null) {
                       // The same point collection is reused for every pick, so it is cleared first
                       // to drop the previous polyline's vertices.
@@ -190,7 +190,7 @@ namespace braraVia.Civil {
             TransactionHelper.Run((oTrans) => {
               oDgm = oTrans.GetObject((ObjectId)arrArgs[0].Value, OpenMode.ForRead) as CivilSurf.Surface;
               if (oDgm != null)
-                lstElev = arrArgs.GetValues<Point3d>(LispDataType.Point3d, 1).Select(ptPoint => oDgm.FindElevationAtXY(ptPoint.X, ptPoint.Y));
+                lstElev = arrArgs.GetValues<Point3d>(LispDataType.Point3d, 1).Select(ptPoint => oDgm.FindElevationAtXY(ptPoint.X, ptPoint.Y)).ToList();
             });
             // lstElev stays null when the object is not a surface.
             return lstElev.CreateResultBuffer();
@@ -198,7 +198,7 @@ namespace braraVia.Civil {
             TransactionHelper.Run((oTrans) => {
               oDgm = oTrans.GetObject((ObjectId)arrArgs[0].Value, OpenMode.ForRead) as CivilSurf.Surface;
               if (oDgm != null)
-                lstElev = arrArgs.GetValues<Point2d>(LispDataType.Point2d, 1).Select(ptPoint => oDgm.FindElevationAtXY(ptPoint.X, ptPoint.Y));
+                lstElev = arrArgs.GetValues<Point2d>(LispDataType.Point2d, 1).Select(ptPoint => oDgm.FindElevationAtXY(ptPoint.X, ptPoint.Y)).ToList();
             });
             return lstElev.CreateResultBuffer();
           }
