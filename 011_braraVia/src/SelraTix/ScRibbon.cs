@@ -76,7 +76,7 @@ namespace braraVia.SelraTix
         if (oTab == null)
           return false;
         // Already active counts as success without touching visibility.
-        if (oRibbon.ActiveTab.Equals(oTab))
+        if (oTab.Equals(oRibbon.ActiveTab))
           return true;
         bResult = true;
         // A hidden tab must be made visible before it can become the active tab.
