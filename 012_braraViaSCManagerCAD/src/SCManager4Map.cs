@@ -14,9 +14,8 @@ namespace braraVia.SCManager.CAD
     {
         public void Initialize()
         {
-            // This needs an active document when the plug-in loads.
-            Editor ed = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor;
-            ed.WriteMessage("\nIch initialisiere SelraTix-Manager-GIS-Funktionen...\n");
+            Editor ed = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument?.Editor;
+            ed?.WriteMessage("\nIch initialisiere SelraTix-Manager-GIS-Funktionen...\n");
         }
 
         public void Terminate()
@@ -60,17 +59,24 @@ namespace braraVia.SCManager.CAD
                         for (int n = 0; n < aliases.AliasesCount; n++)
                         {
                             DriveAlias alias = aliases[n];
-                            // The name match ignores case, and an existing alias is reused even if
-                            // it points to a folder other than this file's.
+                            // The name match ignores case; an existing alias is reused only if
+                            // it points to this file's folder, otherwise it is redefined.
                             if (alias.Name.ToUpper() == aliasname.ToUpper())
                             {
-                                aliaslisted = false;
+                                if (string.Equals(alias.Value.TrimEnd('\\'), pfad.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase))
+                                {
+                                    aliaslisted = false;
+                                }
+                                else
+                                {
+                                    aliases.RemoveAlias(alias.Name);
+                                }
                                 break;
                             }
                         }
                         if (aliaslisted)
                         {
-                            // The alias is only added when no alias of that name exists yet.
+                            // The alias is added when no alias of that name points to this folder.
                             aliases.AddAlias(aliasname, pfad);          // Alias definieren
                         }
 

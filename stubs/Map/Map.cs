@@ -64,6 +64,12 @@ namespace Autodesk.Gis.Map.Project
             return a;
         }
 
+        public void RemoveAlias(string name)
+        {
+            if (list.RemoveAll(a => a.Name.Equals(name, StringComparison.OrdinalIgnoreCase)) == 0)
+                throw new MapException(2002, "Alias not defined: " + name);
+        }
+
         // "ALIAS:\sub\file.dwg" to the file path under the alias's folder; null when the alias is not defined.
         internal string Resolve(string aliasPath)
         {
