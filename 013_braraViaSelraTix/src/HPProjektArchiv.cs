@@ -178,7 +178,7 @@ namespace braraVia.SelraTix
                                 }
                                 // Entry layout: [0] referencing file, [1] referenced file, [2]
                                 // "file", [3] empty, since only object profiles carry a path.
-                                XRefList.Add(new string[] { TF.sourcePath, TFChild.sourcePath, "file", "" });
+                                XRefList.Add(new string[] { TF.sourcePath, XrefPath, "file", "" });
                             }
                         }
                     }
@@ -204,7 +204,10 @@ namespace braraVia.SelraTix
                 // unchanged.
                 ActDoc.CloseAndDiscard();
             }
-            catch { }
+            catch (System.Exception ex)
+            {
+                pEditor.WriteMessage("Fehler beim Analysieren der Datei " + pszPath + ": " + ex.Message + "\n");
+            }
             return XRefList;
         }
 
