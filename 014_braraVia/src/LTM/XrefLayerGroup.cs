@@ -62,7 +62,7 @@ namespace braraVia.LTM
         var oLTM = _tr.GetObject(oLGr.OwnerId, OpenMode.ForRead, false) as DBDictionary;
         // The xrecord's owner must be stored under ScDbLayerthemes; otherwise the chain is not a
         // theme link and null is returned.
-        if (oLTM.NameAt(oLGr.ObjectId) == "ScDbLayerthemes") {
+        if (oLTM != null && oLTM.NameAt(oLGr.ObjectId) == "ScDbLayerthemes") {
           var oObj = _tr.GetObject(oLTM.OwnerId, OpenMode.ForRead, false);
           BlockTableRecord oBTR = null;
           if (oObj is BlockTableRecord && (oBTR = oObj as BlockTableRecord) != null && oBTR.IsFromExternalReference)
@@ -71,7 +71,8 @@ namespace braraVia.LTM
             oBTR.Dispose();
           oObj.Dispose();
         }
-        oLTM.Dispose();
+        if (oLTM != null)
+          oLTM.Dispose();
         oLGr.Dispose();
         oRec.Dispose();
       }
@@ -98,12 +99,14 @@ namespace braraVia.LTM
         var oLTM = _tr.GetObject(oLGr.OwnerId, OpenMode.ForRead, false) as DBDictionary;
         // The key is read before disposal and tested last; a true result needs both a block owner
         // and the ScDbLayerthemes key.
-        var strRecType = oLTM.NameAt(oLGr.ObjectId);
-        var oObj = _tr.GetObject(oLTM.OwnerId, OpenMode.ForRead, false);
+        var strRecType = oLTM != null ? oLTM.NameAt(oLGr.ObjectId) : null;
+        var oObj = oLTM != null && !oLTM.OwnerId.IsNull ? _tr.GetObject(oLTM.OwnerId, OpenMode.ForRead, false) : null;
         // Unlike GetName, any block owner counts here, not just an external reference.
         isXref = oObj is BlockTableRecord;
-        oObj.Dispose();
-        oLTM.Dispose();
+        if (oObj != null)
+          oObj.Dispose();
+        if (oLTM != null)
+          oLTM.Dispose();
         oLGr.Dispose();
         oRec.Dispose();
         isXref = isXref && strRecType == "ScDbLayerthemes";
