@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 
 using Bricscad.Windows;
@@ -32,9 +33,9 @@ namespace braraVia.AutoCAD
             _AcadKey = AcadProductKey.Get;
             _AcadVer = AcadProductKey.Version;
             // Only the first four characters of ACADVER are parsed, so a value such as "23.1s (LMS
-            // Tech)" yields 23.1. The parse follows the current culture, so with a comma decimal
-            // separator it can give a different number or throw.
-            _AcadRel = Convert.ToDouble(Bricscad.ApplicationServices.Application.GetSystemVariable("ACADVER").ToString().Substring(0, 4));
+            // Tech)" yields 23.1. The parse uses the invariant culture, so the result does not
+            // depend on the decimal separator of the current culture.
+            _AcadRel = Convert.ToDouble(Bricscad.ApplicationServices.Application.GetSystemVariable("ACADVER").ToString().Substring(0, 4), CultureInfo.InvariantCulture);
             _AcadProduct = HostApplicationServices.Current.Product;
         }
 
