@@ -47,6 +47,14 @@ namespace braraVia.AutoCAD
             ang = ptCen.GetVectorTo(ptStart).AngleOnPlane(Angle.WCS);
             ang2 = ptCen.GetVectorTo(ptEnd).AngleOnPlane(Angle.WCS);
 
+            // A clockwise arc uses the clockwise sweep from start to end, with a negative bulge.
+            if (isClockwise)
+            {
+                if (ang < ang2)
+                    ang += Math.PI * 2;
+                return -Math.Tan((ang - ang2) / 4);
+            }
+
             // Forces a counter-clockwise sweep from start to end. For example, 270° to 90° becomes
             // -90° to 90°, a 180° sweep.
             if (ang > ang2)
@@ -79,9 +87,8 @@ namespace braraVia.AutoCAD
             // curve itself.
             ptCir = oCurve.GetClosestPointTo(ptMid, false);
 
-            // Zero distance means the curve passes through the chord midpoint, so the segment is
-            // treated as straight with bulge 0.
-            if (ptCir.DistanceTo(ptMid) > 0)
+            // A curve running through the chord midpoint counts as straight, giving 0.
+            if (!ptCir.IsEqualTo(ptMid))
             {
                 return GetBulge(new CircularArc3d(ptStart, ptCir, ptEnd));
             }
