@@ -115,12 +115,8 @@ namespace braraVia.AutoCAD
             {
                 TypedValueCollection tvcList = new TypedValueCollection();
                 #region Build the actual extented entity data for this line 
-                // Start the list
-                tvcList.AddListBegin();
-                // Now add the managed ID
-                tvcList.Add(new TypedValue((int)DxfCode.XDataStart, strApp));
-                // Close the list
-                tvcList.AddListEnd();
+                // Add the registered application name
+                tvcList.Add(new TypedValue((int)DxfCode.ExtendedDataRegAppName, strApp));
                 #endregion
                 // Assigning xdata containing only the application name removes that application's
                 // data from the entity.
