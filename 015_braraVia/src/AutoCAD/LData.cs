@@ -34,7 +34,7 @@ namespace braraVia.AutoCAD
 
     /// <summary>
     /// A null value deletes the key. Returns the stored string, "" when the delete succeeded, or
-    /// null otherwise. ret is not checked for null before GetType.
+    /// null otherwise. A nil result from Lisp yields null.
     /// </summary>
     public static string SetString(string strHandle, string strKey, string strNewValue)
     {
@@ -45,6 +45,7 @@ namespace braraVia.AutoCAD
         strCmd = "(vlax-ldata-put (vlax-ename->vla-object (handent \"" + ToLispText(strHandle) + "\")) \"" + ToLispText(strKey) + "\" \"" + ToLispText(strNewValue) + "\")";
       string strRet = null;
       object ret = Lisp.VLispExecute(strCmd);
+      if (ret == null) return strRet;
       if (ret.GetType() == typeof(String)) strRet = ret.ToString();
       else if (ret.GetType() == typeof(Boolean) && (Boolean)ret == true) strRet = "";      //Löschung wird mit '(vlax-ldata-delete (VLA-Object xxx)) (leer) berichtet; strRet = "" ...
 
