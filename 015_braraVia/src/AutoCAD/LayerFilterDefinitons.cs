@@ -97,8 +97,8 @@ namespace braraVia.AutoCAD
                   {
                     // Backslashes are removed and one leading quote is stripped. A trailing quote
                     // is dropped only when the string ends with two quotes, so "\"A\"\"" becomes
-                    // "A\"". An empty Filter would throw here, and the catch turns that into a
-                    // null result.
+                    // "A\"". An empty Filter is left as it is.
+                    if (string.IsNullOrEmpty(oDef.Filter)) continue;
                     string strFilter = oDef.Filter.Replace("\\", string.Empty);
                     if (strFilter[0] == '"')
                     {
