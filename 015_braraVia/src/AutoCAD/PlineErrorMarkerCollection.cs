@@ -159,7 +159,7 @@ namespace braraVia.AutoCAD
     public static void Remove (Curve oPoly)
     {
       if (PlineErrorMarkerCollection.Has (oPoly))
-        PlineErrorMarkerCollection.Get (oPoly).Remove ();
+        PlineErrorMarkerCollection.Get (oPoly).Remove (oPoly);
       PlineErrorMarkerCollection.Purge (Docs.Get (oPoly));
     }
 
@@ -233,7 +233,13 @@ namespace braraVia.AutoCAD
     {
       // A copy is iterated because Remove takes the marker out of _Polylines.
       foreach (PlineErrorMarker o in _Polylines.ToList ())
-        o.Remove ();
+        TransactionHelper.RunIn (o.Polyline.Database, (Transaction _tr) =>
+        {
+          using (Curve oCurve = _tr.GetObject (o.Polyline, OpenMode.ForRead) as Curve)
+          {
+            o.Remove (oCurve);
+          }
+        });
       _Polylines.Clear ();
 
       foreach (Document oDoc in _Documents.ToList ())
