@@ -48,6 +48,8 @@ namespace braraVia.AutoCAD
             {
                 ADE.Vertex2d vertex2D;
                 int nCount = 0;
+                Point3d ptFirst = new Point3d();
+                bool bEndSet = false;
                 // Iterating a database-resident polyline yields ObjectIds that must be opened,
                 // while an in-memory one yields the vertices themselves. Both cases are handled.
                 foreach (object item in p2dPline)
@@ -65,6 +67,10 @@ namespace braraVia.AutoCAD
                     if (vertex2D.VertexType == ADE.Vertex2dType.SimpleVertex
                         || vertex2D.VertexType == ADE.Vertex2dType.CurveFitVertex)
                     {
+                        if (nCount == 0)
+                        {
+                            ptFirst = vertex2D.Position;
+                        }
                         if (nCount == nIndex)
                         {
                             this._Start = vertex2D.Position;
@@ -73,10 +79,15 @@ namespace braraVia.AutoCAD
                         else if (nCount > nIndex)
                         {
                             this._End = vertex2D.Position;
+                            bEndSet = true;
                             break;
                         }
                         nCount++;
                     }
+                }
+                if (!bEndSet && nCount > nIndex && p2dPline.Closed)
+                {
+                    this._End = ptFirst;
                 }
             }
             else
@@ -835,9 +846,9 @@ namespace braraVia.AutoCAD
         //          false
         public Boolean IsIntersecting(PlineSegment oSeg)
         {
-            // Because IntersectWith can return null, this throws when the intersection cannot be
-            // computed.
-            return this.IntersectWith(oSeg).Length != 0;
+            // IntersectWith can return null, which is treated as no intersection.
+            Point3d[] arrPoints = this.IntersectWith(oSeg);
+            return arrPoints != null && arrPoints.Length != 0;
         }
         // Description summary:
         //     Gets a value indicating that the ptPoint is located on the segment (include
