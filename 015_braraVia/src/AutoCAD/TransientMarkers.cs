@@ -826,25 +826,25 @@ namespace braraVia.AutoCAD
         }
 
         /// <summary>
-        /// These lookups always use the active document's collection through Current, whatever oDoc
-        /// is passed.
+        /// The lookups that take a document use that document's collection, and return an empty
+        /// list when it has none.
         /// </summary>
         public static List<long> GetMarkers(Document oDoc) =>
-               Current.Select(oMarker => oMarker.Id)
+               !HasMarkers(oDoc) ? new List<long>() : Get(oDoc).Select(oMarker => oMarker.Id)
                    .ToList<long>();
 
         public static List<long> GetMarkers(ObjectId nBlockDef) =>
-               Current.GetMarkers(nBlockDef)
+               !HasMarkers(Docs.Get(nBlockDef)) ? new List<long>() : Get(Docs.Get(nBlockDef)).GetMarkers(nBlockDef)
                    .Select(oMarker => oMarker.Id)
                    .ToList<long>();
 
         public static List<long> GetMarkers(Document oDoc, Point3d ptAtPosition) =>
-               Current.GetMarkers(ptAtPosition)
+               !HasMarkers(oDoc) ? new List<long>() : Get(oDoc).GetMarkers(ptAtPosition)
                    .Select(oMarker => oMarker.Id)
                    .ToList<long>();
 
         public static List<long> GetMarkers(Document oDoc, string strTag) =>
-               Current.GetMarkers(strTag)
+               !HasMarkers(oDoc) ? new List<long>() : Get(oDoc).GetMarkers(strTag)
                    .Select(oMarker => oMarker.Id)
                    .ToList<long>();
 
@@ -857,8 +857,7 @@ namespace braraVia.AutoCAD
         public static bool HasMarkers(ObjectId nBlockDef)
         {
             Document oDoc = Docs.Get(nBlockDef);
-            // GetMarkers queries the active document, while the HasMarkers check uses the document
-            // that owns nBlockDef.
+            // Both checks use the document that owns nBlockDef.
             return HasMarkers(oDoc) && GetMarkers(nBlockDef).Count > 0;
         }
 
@@ -945,14 +944,14 @@ namespace braraVia.AutoCAD
         }
 
         /// <summary>
-        /// oDoc only gates the call. The removal itself works on the active document's collection.
+        /// Removes every marker of the given document's collection.
         /// </summary>
         public static void Remove(Document oDoc)
         {
             if (HasMarkers(oDoc))
             {
                 InitTransientManager();
-                Current.RemoveAll();
+                Get(oDoc).RemoveAll();
             }
         }
 
@@ -961,7 +960,7 @@ namespace braraVia.AutoCAD
             if (HasMarkers(oDoc))
             {
                 InitTransientManager();
-                Current.Remove(nMarker, true);
+                Get(oDoc).Remove(nMarker, true);
             }
         }
 
@@ -970,7 +969,7 @@ namespace braraVia.AutoCAD
             if (HasMarkers(oDoc))
             {
                 InitTransientManager();
-                Current.Remove(strTag, true);
+                Get(oDoc).Remove(strTag, true);
             }
         }
 
@@ -979,7 +978,7 @@ namespace braraVia.AutoCAD
             if (HasMarkers(oDoc))
             {
                 InitTransientManager();
-                Current.Remove(ptAtPosition, true);
+                Get(oDoc).Remove(ptAtPosition, true);
             }
         }
 
@@ -989,7 +988,7 @@ namespace braraVia.AutoCAD
             if (HasMarkers(oDoc))
             {
                 InitTransientManager();
-                Current.Remove(nBlockDef, true);
+                Get(oDoc).Remove(nBlockDef, true);
             }
         }
 
@@ -999,7 +998,7 @@ namespace braraVia.AutoCAD
             if (HasMarkers(oDoc))
             {
                 InitTransientManager();
-                Current.Remove(nBlockDef, ptAtPosition, true);
+                Get(oDoc).Remove(nBlockDef, ptAtPosition, true);
             }
         }
 
