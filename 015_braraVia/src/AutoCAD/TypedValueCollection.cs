@@ -253,7 +253,7 @@ namespace braraVia.AutoCAD {
 		public void AddRecordStringValues(DataRecord oRec) {
 			AddListBegin();
 			foreach(KeyValuePair<string, object> oItem in oRec)
-				AddDottedPair(oItem.Key, oItem.Value.ToString());
+				AddDottedPair(oItem.Key, Convert.ToString(oItem.Value));
 			AddListEnd();
 		}
 		
