@@ -113,7 +113,7 @@ namespace braraVia.AutoCAD
                     }
                     else nLevel++;
                 }
-                else if (shType == shListEnd)
+                else if (shType == shListEnd || (nLevel == 2 && shType == (short)LispDataType.DottedPair))
                 {
                     nLevel--;
 
@@ -134,11 +134,15 @@ namespace braraVia.AutoCAD
                         break;
                     }
                 }
-                else if (nLevel > 1 && shType == (short)LispDataType.Int16)
+                else if (nLevel > 1 && nKey == nKeyIdx && shType == (short)LispDataType.Int16)
                 {		// INT
                     nKey = Convert.ToInt32(arrArgs[lastPosition].Value);
                 }
-                else if ((shType.GetType() == typeof(int)) || (shType.GetType() == typeof(short)))
+                else if (nLevel > 1 && nKey != nKeyIdx)
+                {
+                    oVal = arrArgs[lastPosition].Value;
+                }
+                else if (nLevel == 1)
                 {	// gc index is INT
                     oValues.Add((int)shType, arrArgs[lastPosition].Value);
                 }
@@ -366,7 +370,7 @@ namespace braraVia.AutoCAD
                 }
             }
             else
-                foreach (TypedValue oItem in arrArgs)
+                foreach (TypedValue oItem in arrArgs.Skip(nStart))
                 {
                     short shType = oItem.TypeCode;
 
@@ -599,7 +603,7 @@ namespace braraVia.AutoCAD
                 }   
             }
             else
-                foreach (TypedValue oItem in arrArgs)
+                foreach (TypedValue oItem in arrArgs.Skip(nStart))
                 {
                     if (oItem.TypeCode == (short)LispDataType.ObjectId)
                         lstItems.Add((ObjectId)oItem.Value);
@@ -641,7 +645,7 @@ namespace braraVia.AutoCAD
                 }
             }
             else
-                foreach (TypedValue oItem in arrArgs)
+                foreach (TypedValue oItem in arrArgs.Skip(nStart))
                 {
                     if (oItem.TypeCode == (short)LispDataType.Point3d)
                         lstItems.Add((Teigha.Geometry.Point3d)oItem.Value);
@@ -714,7 +718,7 @@ namespace braraVia.AutoCAD
                 }
             }
             else
-                foreach (TypedValue oItem in arrArgs)
+                foreach (TypedValue oItem in arrArgs.Skip(nStart))
                 {
                     if (oItem.TypeCode == (short)LispDataType.Text)
                         lstItems.Add(oItem.Value.ToString());
