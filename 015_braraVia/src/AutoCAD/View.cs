@@ -46,12 +46,13 @@ namespace braraVia.AutoCAD
 		/// <param name="ptPoint"></param>
 		public static void EnsureVisible(Point2d ptPoint)
 		{
-			// Only the target is moved, so the zoom level stays the same and the point lands in
+			// The target is moved and the centre offset cleared, so the zoom level stays the same and the point lands in
 			// the middle of the view.
 			if (!View.IsVisible(ptPoint))
 			{
 					ViewTableRecord oView = Docs.CurrentEd.GetCurrentView();
 					oView.Target = ptPoint.To3d(0);
+					oView.CenterPoint = Point2d.Origin;
 					Docs.CurrentEd.SetCurrentView(oView);
 			}
 		}
@@ -86,6 +87,7 @@ namespace braraVia.AutoCAD
 			{
 				ViewTableRecord oView = Docs.CurrentEd.GetCurrentView();
 				oView.Target = ptPoint;
+				oView.CenterPoint = Point2d.Origin;
 
 				// Anzeigen an aktuellem Bereich anpassen
 				Docs.CurrentEd.SetCurrentView(oView);
@@ -126,7 +128,7 @@ namespace braraVia.AutoCAD
 				ViewTableRecord oView = Docs.CurrentEd.GetCurrentView();
 
 				// Ansicht-Anpassung, bedingt zufolge Rechteck-Maße
-				if (ptMax.Y - ptMin.Y > oView.Height)
+				if (ptMax.Y - ptMin.Y > oView.Height || ptMax.X - ptMin.X > oView.Width)
 				{
 					// A 10% margin keeps the edges of the box off the screen border. Example: a
 					// box 200 high becomes a view 220 high.
@@ -150,6 +152,7 @@ namespace braraVia.AutoCAD
 
 					// Aussehen ändern
 					oView.Target = ptCenter;  // Zentrum der Anzeige verschieben zum Zentrum
+					oView.CenterPoint = Point2d.Origin;
 				}
 				// Anzeigen an aktuellem Bereich anpassen
 				Docs.CurrentEd.SetCurrentView(oView);
@@ -170,7 +173,7 @@ namespace braraVia.AutoCAD
 				ViewTableRecord oView = Docs.CurrentEd.GetCurrentView();
 
 				// Ansicht-Anpassung, bedingt zufolge Rechteck-Maße
-				if (ptMax.Y - ptMin.Y > oView.Height)
+				if (ptMax.Y - ptMin.Y > oView.Height || ptMax.X - ptMin.X > oView.Width)
 				{
 					// A 10% margin, the same as in the Extents3d overload.
 					double nExtPuffer = 1.1;
@@ -185,6 +188,7 @@ namespace braraVia.AutoCAD
 				{
 					// Aussehen ändern
 					oView.Target = Points.Center3d(oExt);  // Zentrum der Anzeige verschieben zum Zentrum
+					oView.CenterPoint = Point2d.Origin;
 				}
 				// Anzeigen an aktuellem Bereich anpassen
 				Docs.CurrentEd.SetCurrentView(oView);
