@@ -80,6 +80,7 @@ namespace braraVia.AutoCAD
             if (exterior == null) _Type = PlineGeometryRingType.Exterior;
             else
             {
+                _Topology = PlineGeometryType.Polygon;
                 _Parent = exterior; _Type = PlineGeometryRingType.Interior;
             }
             _Segments.ReplaceWith(lstSegments); CheckSegments();
