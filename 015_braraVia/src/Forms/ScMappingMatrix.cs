@@ -485,9 +485,9 @@ namespace braraVia.Forms
                                 Mapper oMapper = oMap.Mapper;
                                 oMapper = new Mapper(oMapper.Projection, oMapper.UTiling, oMapper.VTiling, oMapper.AutoTransform, GetMatrix(grdMatMatrix));
                                 oMap = new MaterialMap(oMap.Source, oMap.Texture, oMap.BlendFactor, oMapper);
-                                // The diffuse component is rebuilt with a default MaterialColor.
-                                // Only the map is carried over from the old one.
-                                oMaterial.Diffuse = new MaterialDiffuseComponent(new MaterialColor(), oMap);
+                                // The diffuse component is rebuilt with the existing color and
+                                // the new map.
+                                oMaterial.Diffuse = new MaterialDiffuseComponent(oMaterial.Diffuse.Color, oMap);
                             }
                         }
                     }
@@ -516,7 +516,7 @@ namespace braraVia.Forms
                                 Mapper oMapper = oMap.Mapper;
                                 oMapper = new Mapper(GetProjection(cbbMatProj), oMapper.UTiling, oMapper.VTiling, oMapper.AutoTransform, oMapper.Transform);
                                 oMap = new MaterialMap(oMap.Source, oMap.Texture, oMap.BlendFactor, oMapper);
-                                oMaterial.Diffuse = new MaterialDiffuseComponent(new MaterialColor(), oMap);
+                                oMaterial.Diffuse = new MaterialDiffuseComponent(oMaterial.Diffuse.Color, oMap);
                             }
                         }
                     }
