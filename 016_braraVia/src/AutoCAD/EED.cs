@@ -23,9 +23,7 @@ namespace braraVia.AutoCAD
 				TypedValueCollection tvs = new TypedValueCollection();
 				// The written list holds only the application name; assigning it to XData leaves
 				// that application's entry with no values.
-				tvs.AddListBegin();
-				tvs.Add(new TypedValue((Int32)DxfCode.XDataStart, strApp));
-				tvs.AddListEnd();
+				tvs.Add(new TypedValue((Int32)DxfCode.ExtendedDataRegAppName, strApp));
 				// Any failure is swallowed and reported only as a false return.
 				oEnt.XData = (ResultBuffer)tvs;
 				b = true;
