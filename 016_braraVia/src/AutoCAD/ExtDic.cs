@@ -186,7 +186,7 @@ namespace braraVia.AutoCAD
 			if (oDic.Contains(strKey))
 			{
 				// A key holding a non-Xrecord gives null, which callers that use the result
-				// directly do not check.
+				// directly must check.
 				if (oDic[strKey] is ObjectId && (oChild = (ObjectId)oDic[strKey]) != ObjectId.Null && oChild.ObjectClass.Name == "AcDbXrecord")
 					return _tr.GetObject(oChild, OpenMode.ForRead) as Xrecord;
 				else
@@ -231,6 +231,8 @@ namespace braraVia.AutoCAD
 		{
 			Object oGes = null;
 			Xrecord oRecord = GetOrCreateXrecord(_tr, oDic, strKey);
+			if (oRecord == null)
+				return oDefault;
 
 			if (oRecord.Data != null)
 				oGes = oRecord.Data.AsArray()[0].Value;
@@ -276,6 +278,8 @@ namespace braraVia.AutoCAD
 		public static void SetFirstValue(Transaction _tr, DBDictionary oDic, String strKey, Object oVal)
 		{
 			Xrecord oRecord = GetOrCreateXrecord(_tr, oDic, strKey);
+			if (oRecord == null)
+				return;
 			try
 			{
 				if (!oRecord.IsWriteEnabled)
