@@ -52,9 +52,8 @@ namespace braraVia.AutoCAD
                 // two unit vectors below are therefore orthogonal, and their cross product is a
                 // unit normal.
                 Point3d pt4 = pt1 + ptPerp.GetVectorTo(pt3);
-                // If pt3 falls exactly on pt1's perpendicular foot (t2 = 0), this length is 0 and
-                // the vector becomes NaN.
-                Vector3d vec1 = pt1.GetVectorTo(ptPerp) * (1.0 / pt1.GetVectorTo(ptPerp).Length);
+                // The first unit vector follows the first edge, whose length is non-zero here.
+                Vector3d vec1 = vecP * (1.0 / vecP.Length);
                 Vector3d vec2 = pt1.GetVectorTo(pt4) * (1.0 / pt1.GetVectorTo(pt4).Length);
                 // The normal's direction follows vertex order pt1, pt2, pt3. Reversing the vertex
                 // order flips it.
