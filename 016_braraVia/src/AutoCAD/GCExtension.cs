@@ -200,9 +200,8 @@ namespace braraVia.AutoCAD
         /// <returns></returns>
         public bool Contains(GCValue value)
         {
-            // == on object compares references. Boxed ints, doubles and ObjectIds with equal
-            // values do not match, and only shared or interned strings do.
-            return items.Any(item => item.Code == value.Code && item.Value == value.Value);
+            // Values are compared with object.Equals, so boxed values and strings match by value.
+            return items.Any(item => item.Code == value.Code && object.Equals(item.Value, value.Value));
         }
         /// <summary>
         /// Returns a Boolean information whether the Graphic Code is part of this instance
@@ -233,9 +232,9 @@ namespace braraVia.AutoCAD
             int nIdx = -1;
             if (this.Contains(value))
             {
-                // This repeats the reference comparison from Contains, so it finds the same item
+                // This repeats the value comparison from Contains, so it finds the same item
                 // Contains matched.
-                GCValue item = items.First(item2 => item2.Code == value.Code && item2.Value == value.Value);
+                GCValue item = items.First(item2 => item2.Code == value.Code && object.Equals(item2.Value, value.Value));
                 nIdx = items.IndexOf(item);
             }
             return nIdx;
