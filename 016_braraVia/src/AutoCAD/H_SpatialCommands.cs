@@ -49,7 +49,7 @@ namespace braraVia.AutoCAD
         private static int GetInt(System.Data.IDataReader oReader, int nCol)
         {
             // A null column reads as 0.
-            return oReader.GetValue(nCol) == null ? 0 : oReader.GetInt32(nCol);
+            return oReader.IsDBNull(nCol) ? 0 : oReader.GetInt32(nCol);
         }
 
         private static string GetString(System.Data.IDataReader oReader, int nCol)
@@ -216,18 +216,24 @@ namespace braraVia.AutoCAD
                         {
                             // While a commit is running, the handler is not called here, so it
                             // never runs inside a transaction that is being committed.
-                            if (!_CommittingInProgress)
+                            bool bWasCommitting = _CommittingInProgress;
+                            if (!bWasCommitting)
                                 expFun(oTran);
 
                             // The flag spans the commit. Run calls made during Commit then start
                             // their own transaction instead of joining the one being committed.
                             _CommittingInProgress = true;
 
-                            oTran.Commit();
+                            try
+                            {
+                                oTran.Commit();
+                            }
+                            finally
+                            {
+                                _CommittingInProgress = bWasCommitting;
+                            }
 
-                            _CommittingInProgress = false;
-
-                            bCalled = true;
+                            bCalled = !bWasCommitting;
                         } // unter using wird automatisch dispose aufgerufen
                     }
                     catch (NullReferenceException)
