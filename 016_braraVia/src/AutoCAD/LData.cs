@@ -38,11 +38,11 @@ namespace braraVia.AutoCAD
 			else
 				strLisp = "(vlax-ldata-put (vlax-ename->vla-object (handent \"" + LispEscape(strHandle) + "\")) \"" + LispEscape(strKey) + "\" \"" + LispEscape(strNewValue) + "\")";
 			object oVal = Lisp.VLispExecute(strLisp);
-			// Reading GetType throws when VLispExecute returns null. A string return passes
+			// A null result from VLispExecute stays null. A string return passes
 			// through; true becomes "", and any other result stays null.
-			if (oVal.GetType() == typeof(string))
+			if (oVal != null && oVal.GetType() == typeof(string))
 				strRetVal = oVal.ToString();
-			else if (oVal.GetType() == typeof(bool))
+			else if (oVal != null && oVal.GetType() == typeof(bool))
 				if ((bool)oVal)
 					strRetVal = "";
 			return strRetVal;
