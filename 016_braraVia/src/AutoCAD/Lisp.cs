@@ -123,7 +123,7 @@ namespace braraVia.AutoCAD
         /// <summary>
         /// Closes the VLisp activex object
         /// </summary>
-        private static void Close() { Close(_VLisp); }
+        private static void Close() { Close(_VLisp); _VLisp = null; }
 
         /// <summary>
         /// Releases the COM object
