@@ -139,7 +139,7 @@ namespace braraVia.AutoCAD
 
         public static void Remove(acDBEntities.Curve oPoly)
         {
-            if (PlineErrorMarkerCollection.Has(oPoly)) PlineErrorMarkerCollection.Get(oPoly).Remove();
+            if (PlineErrorMarkerCollection.Has(oPoly)) PlineErrorMarkerCollection.Get(oPoly).Remove(oPoly);
             Purge(Docs.Get(oPoly));
         }
 
@@ -203,7 +203,9 @@ namespace braraVia.AutoCAD
 
         public static void RemoveAll()
         {
-            // Iterates over a copy because each Remove deletes the marker from _Polylines.
+            // Iterates over a copy because each Remove deletes the marker from _Polylines. Modified
+            // handlers are detached per open document first.
+            foreach (acApp.Document oDoc in _Documents.ToList()) RemoveAll(oDoc, true);
             foreach (PlineErrorMarker oPlineErr in _Polylines.ToList()) oPlineErr.Remove();
             _Polylines.Clear();
             foreach (acApp.Document oDoc in _Documents.ToList()) oDoc.BeginDocumentClose -= new acApp.DocumentBeginCloseEventHandler(PlineErrorMarkerCollection.OnClose);
