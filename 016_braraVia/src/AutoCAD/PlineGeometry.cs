@@ -96,6 +96,7 @@ namespace braraVia.AutoCAD
             {
                 _Parent = exterior;
                 _Type = PlineGeometryRingType.Interior;
+                _Topology = PlineGeometryType.Polygon;
             }
             _Segments.ReplaceWith(lstSegments);
             CheckSegments();
@@ -111,7 +112,7 @@ namespace braraVia.AutoCAD
         /// </summary>
         public void SetParent(PlineGeometry exterior)
         {
-            if (_Topology == PlineGeometryType.Line) _Topology = PlineGeometryType.Polygon;
+            if (exterior != null && _Topology == PlineGeometryType.Line) _Topology = PlineGeometryType.Polygon;
             _Parent = exterior;
             _Type = exterior == null ? PlineGeometryRingType.Exterior : PlineGeometryRingType.Interior;
             CheckSegments();
