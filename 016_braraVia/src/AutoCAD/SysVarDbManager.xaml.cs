@@ -550,7 +550,9 @@ namespace braraVia.AutoCAD
             List<string> oValues = SysVar.SupportedReleases.ToList();
             oValues.Sort();
             string strRel = SysVar.CurrentReleaseFieldName;
-            string strRelPrev = oValues[oValues.IndexOf(strRel) - 1];
+            int nRelIdx = oValues.IndexOf(strRel);
+            if (nRelIdx < 1) return;
+            string strRelPrev = oValues[nRelIdx - 1];
             edtFilter.Text = strRel + " and not " + strRelPrev + " and substr(VARNAME,1,1)!='*'";
             OnSearch(sender, e);
         }
@@ -786,23 +788,23 @@ namespace braraVia.AutoCAD
                             switch (strTyp)
                             {
                                 case "Point2d":
-                                    Point2d pt2d = Points.ToPoint2d(oNode.Value);
+                                    Point2d pt2d = Points.ToPoint2d(oNode.InnerText.Trim('(', ')'));
                                     oVal = pt2d;
                                     break;
                                 case "Point3d":
-                                    Point3d pt3d = Points.ToPoint3d(oNode.Value);
+                                    Point3d pt3d = Points.ToPoint3d(oNode.InnerText.Trim('(', ')'));
                                     oVal = pt3d;
                                     break;
                                 case "Int16":
                                     int nVal = 0;
-                                    oVal = nVal;
+                                    if (int.TryParse(oNode.InnerText, out nVal)) oVal = nVal;
                                     break;
                                 case "Double":
                                     double dVal = 0.0;
-                                    oVal = dVal;
+                                    if (double.TryParse(oNode.InnerText, out dVal)) oVal = dVal;
                                     break;
                                 case "String":
-                                    oVal = oNode.Value;
+                                    oVal = oNode.InnerText;
                                     break;
                             }
                             string strName = oNode.Attributes["name"].Value;
