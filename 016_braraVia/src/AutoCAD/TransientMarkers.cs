@@ -325,19 +325,20 @@ namespace braraVia.AutoCAD
         #region Public methods
         public static List<long> GetMarkers(ADoc oDoc)
         {
-            return Current.Cast<TransientMarker>().Select(oMarker => oMarker.Id).ToList();
+            return HasMarkers(oDoc) ? Get(oDoc).Cast<TransientMarker>().Select(oMarker => oMarker.Id).ToList() : new List<long>();
         }
         public static List<long> GetMarkers(ObjectId nBlockDef)
         {
-            return Current.GetMarkers(nBlockDef).Cast<TransientMarker>().Select(oMarker => oMarker.Id).ToList();
+            ADoc oDoc = Docs.Get(nBlockDef);
+            return HasMarkers(oDoc) ? Get(oDoc).GetMarkers(nBlockDef).Cast<TransientMarker>().Select(oMarker => oMarker.Id).ToList() : new List<long>();
         }
         public static List<long> GetMarkers(ADoc oDoc, Point3d ptAtPosition)
         {
-            return Current.GetMarkers(ptAtPosition).Cast<TransientMarker>().Select(oMarker => oMarker.Id).ToList();
+            return HasMarkers(oDoc) ? Get(oDoc).GetMarkers(ptAtPosition).Cast<TransientMarker>().Select(oMarker => oMarker.Id).ToList() : new List<long>();
         }
         public static List<long> GetMarkers(ADoc oDoc, string strTag)
         {
-            return Current.GetMarkers(strTag).Cast<TransientMarker>().Select(oMarker => oMarker.Id).ToList();
+            return HasMarkers(oDoc) ? Get(oDoc).GetMarkers(strTag).Cast<TransientMarker>().Select(oMarker => oMarker.Id).ToList() : new List<long>();
         }
         public static bool HasMarkers(ADoc oDoc)
         {
@@ -348,8 +349,7 @@ namespace braraVia.AutoCAD
         public static bool HasMarkers(ObjectId nBlockDef)
         {
             ADoc oDoc = Docs.Get(nBlockDef);
-            // The per-document check uses the document that owns the block definition. GetMarkers
-            // then reads the collection of the current document.
+            // Both checks use the document that owns the block definition.
             return HasMarkers(oDoc) ? (GetMarkers(nBlockDef).Count > 0) : false;
         }
         public static long Add(Point3d ptPosition, ObjectId nBlockDef, double nSize, double nRotation, int nACIColor, bool doAutoScale, string strTag = "")
@@ -442,7 +442,7 @@ namespace braraVia.AutoCAD
             if (HasMarkers(oDoc))
             {
                 InitTransientManager();
-                Current.RemoveAll();
+                Get(oDoc).RemoveAll();
             }
         }
         public static void Remove(ADoc oDoc, long nMarker)
@@ -450,7 +450,7 @@ namespace braraVia.AutoCAD
             if (HasMarkers(oDoc))
             {
                 InitTransientManager();
-                Current.Remove(nMarker, true);
+                Get(oDoc).Remove(nMarker, true);
             }
         }
         public static void Remove(ADoc oDoc, string strTag)
@@ -458,7 +458,7 @@ namespace braraVia.AutoCAD
             if (HasMarkers(oDoc))
             {
                 InitTransientManager();
-                Current.Remove(strTag, true);
+                Get(oDoc).Remove(strTag, true);
             }
         }
         public static void Remove(ADoc oDoc, Point3d ptAtPosition)
@@ -466,7 +466,7 @@ namespace braraVia.AutoCAD
             if (HasMarkers(oDoc))
             {
                 InitTransientManager();
-                Current.Remove(ptAtPosition, true);
+                Get(oDoc).Remove(ptAtPosition, true);
             }
         }
         public static void Remove(ObjectId nBlockDef)
@@ -475,7 +475,7 @@ namespace braraVia.AutoCAD
             if (HasMarkers(oDoc))
             {
                 InitTransientManager();
-                Current.Remove(nBlockDef, true);
+                Get(oDoc).Remove(nBlockDef, true);
             }
         }
         public static void Remove(ObjectId nBlockDef, Point3d ptAtPosition)
@@ -484,7 +484,7 @@ namespace braraVia.AutoCAD
             if (HasMarkers(oDoc))
             {
                 InitTransientManager();
-                Current.Remove(nBlockDef, ptAtPosition, true);
+                Get(oDoc).Remove(nBlockDef, ptAtPosition, true);
             }
         }
         public static void Remove(ADoc oDoc, IEnumerable<long> lstMarkers, bool doDispose)
@@ -492,7 +492,7 @@ namespace braraVia.AutoCAD
             if (HasMarkers(oDoc))
             {
                 InitTransientManager();
-                var oMarkers = Current;
+                var oMarkers = Get(oDoc);
                 foreach (long nMarker in lstMarkers)
                 {
                     var oMarker = oMarkers[nMarker];
@@ -519,11 +519,15 @@ namespace braraVia.AutoCAD
         public static bool GetAutoScale(ADoc oDoc = null)
         {
             InitTransientManager();
+            if (oDoc == null)
+                oDoc = Docs.CurrentDoc;
             return HasMarkers(oDoc) ? Get(oDoc).AutoScale : false;
         }
         public static void SetAutoScale(ADoc oDoc = null, bool doAutoScale = true)
         {
             InitTransientManager();
+            if (oDoc == null)
+                oDoc = Docs.CurrentDoc;
             if (HasMarkers(oDoc))
                 Get(oDoc).AutoScale = doAutoScale;
         }
