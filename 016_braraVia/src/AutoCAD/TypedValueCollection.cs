@@ -304,7 +304,7 @@ namespace braraVia.AutoCAD
         {
             AddListBegin();
             foreach (KeyValuePair<string, object> item in oRec)
-                AddDottedPair(item.Key, item.Value.ToString());
+                AddDottedPair(item.Key, item.Value != null ? item.Value.ToString() : string.Empty);
             AddListEnd();
         }
 
