@@ -16,6 +16,7 @@ namespace braraVia.Forms
 
 		private MaterialListBox MaterialList;
 		private Button pbAdd;
+		private string _SelectedName = null;
 
 		public System.Windows.Forms.ListBox.ObjectCollection Items { get { return MaterialList.Items; } }
 
@@ -46,7 +47,9 @@ namespace braraVia.Forms
 
 		public void SelectItem(braraVia.AutoCAD.MappingInfo oInfo)
 		{
-			MaterialList.SelectedValue = oInfo;
+			// The name is kept, because Load reads the materials again.
+			_SelectedName = oInfo.Name;
+			MaterialList.SelectedItem = oInfo;
 		}
 
 		#endregion
@@ -56,6 +59,8 @@ namespace braraVia.Forms
 		private void OnInitialize(object sender, EventArgs e)
 		{
 			ReadMaterials();
+			if (_SelectedName != null)
+				MaterialList.SelectedItem = MaterialList.Items.Cast<braraVia.AutoCAD.MappingInfo>().FirstOrDefault(oData => oData.Name == _SelectedName);
 		}
 
 		private void OnDblClicked(object sender, EventArgs e)
@@ -98,7 +103,7 @@ namespace braraVia.Forms
 						// Sort before selecting, so the selection lands on the new item at its
 						// sorted position.
 						MaterialList.SortItems();
-						MaterialList.SelectedValue = oInfo;
+						MaterialList.SelectedItem = oInfo;
 					}
 					else
 					{
