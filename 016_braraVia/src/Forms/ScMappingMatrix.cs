@@ -348,7 +348,8 @@ namespace braraVia.Forms {
               oOptions.Message="\r\nPunkt auf der positiven Y-Achse: ";
               PromptPointResult pprY=oEdit.GetPoint(oOptions);
               if(pprY.Status==PromptStatus.OK) {
-                ApplyToObject(pprZero.Value, pprX.Value, pprY.Value);
+                Geometry.Matrix3d oUcs=oEdit.CurrentUserCoordinateSystem;
+                ApplyToObject(pprZero.Value.TransformBy(oUcs), pprX.Value.TransformBy(oUcs), pprY.Value.TransformBy(oUcs));
               }
             }
           }
@@ -417,9 +418,9 @@ namespace braraVia.Forms {
                 ajg.Mapper oMapper=oMap.Mapper;
                 oMapper=new ajg.Mapper(oMapper.Projection,oMapper.UTiling,oMapper.VTiling,oMapper.AutoTransform,GetMatrix(grdMatMatrix));
                 oMap=new ajg.MaterialMap(oMap.Source,oMap.Texture,oMap.BlendFactor,oMapper);
-                // The diffuse component is rebuilt with a default MaterialColor. Only the map,
-                // with its new matrix, carries over from the old component.
-                oMat.Diffuse=new ajg.MaterialDiffuseComponent(new ajg.MaterialColor(),oMap);
+                // The diffuse component is rebuilt with its current MaterialColor. Only the map
+                // gets its new matrix.
+                oMat.Diffuse=new ajg.MaterialDiffuseComponent(oMat.Diffuse.Color,oMap);
               }
             }
           });
@@ -447,8 +448,8 @@ namespace braraVia.Forms {
                 ajg.Mapper oMapper=oMap.Mapper;
                 oMapper=new ajg.Mapper(GetProjection(cbbMatProj),oMapper.UTiling,oMapper.VTiling,oMapper.AutoTransform,oMapper.Transform);
                 oMap=new ajg.MaterialMap(oMap.Source,oMap.Texture,oMap.BlendFactor,oMapper);
-                // As in OnApplyMaterial, the diffuse colour is reset to a default MaterialColor.
-                oMat.Diffuse=new ajg.MaterialDiffuseComponent(new ajg.MaterialColor(),oMap);
+                // As in OnApplyMaterial, the diffuse colour is kept.
+                oMat.Diffuse=new ajg.MaterialDiffuseComponent(oMat.Diffuse.Color,oMap);
               }
             }
           });
