@@ -47,7 +47,7 @@ namespace braraVia.Forms
         }
 
         /// <summary>
-        /// Holds the last positive snap mode chosen, which callers read after use.
+        /// Holds the last snap mode chosen (0 = none), which callers read after use.
         /// </summary>
         public int Osmode
         {
@@ -160,9 +160,10 @@ namespace braraVia.Forms
 
         private void SetOsmode(int nOsnap)
         {
-            // Only a positive mode replaces the stored one. For -1 from pbArbitrary the stored
-            // mode is written back to OSMODE, so object snap resumes after "real point" picking.
-            if (nOsnap > 0)
+            // A mode of 0 or more, 0 being no snap, replaces the stored one. For -1 from
+            // pbArbitrary the stored mode is written back to OSMODE, so object snap resumes after
+            // "real point" picking.
+            if (nOsnap >= 0)
                 _Osmode = nOsnap;
 
             // Choosing any snap ends "real point" picking, which moves the check mark to
@@ -170,7 +171,7 @@ namespace braraVia.Forms
             if (_GetRealPoint)
                 this.GetRealPoint = false;
 
-            SysVar.Set("OSMODE", nOsnap > 0 ? nOsnap : _Osmode);
+            SysVar.Set("OSMODE", nOsnap >= 0 ? nOsnap : _Osmode);
             this.Move(true); AcadApp.SetFocusToAutoCAD();
         }
 
