@@ -56,7 +56,7 @@ namespace braraVia.Analyse
                 // The columns are taken from the keys of the first record, so every record must
                 // use the same keys. Keys are inserted into the statement as written, so they must
                 // be valid column names.
-                foreach (var item in lstData[0]) strStatement += ("," + item.Key + " varchar2(255)");
+                if (lstData.Count > 0) foreach (var item in lstData[0]) strStatement += ("," + item.Key + " varchar2(255)");
                 strStatement += ")";
                 SQLite.Execute(strDestFile, strStatement, out strError);
                 IEnumerable<int> arrErrors;
