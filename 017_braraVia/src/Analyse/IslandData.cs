@@ -303,10 +303,11 @@ namespace braraVia.Analyse
                                             if (nId != oCurve.ObjectId && !nObjects.Contains(nId))
                                             {
                                                 lOk = true;
-                                                // Every sampled point of the outline is tested
-                                                // against a collection built from the outline
-                                                // itself, so the result does not depend on nId.
-                                                foreach (ASGeo.Point3d oPoint in AutoCAD.Pline.GetPoints(oCurve, _Settings.AngleForSegmentation))
+                                                // Every sampled point of the candidate is tested
+                                                // against a collection built from the outline.
+                                                ASDb.Curve oCandidate = nId.GetObject(ASDb.OpenMode.ForRead) as ASDb.Curve;
+                                                if (oCandidate == null) lOk = false;
+                                                else foreach (ASGeo.Point3d oPoint in AutoCAD.Pline.GetPoints(oCandidate, _Settings.AngleForSegmentation))
                                                 {
                                                     if (!col.Contains(oPoint))
                                                     {
