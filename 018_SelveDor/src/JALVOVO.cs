@@ -348,6 +348,15 @@ namespace SelveDor
                                         {
                                             string FieldListToMigrate = GetFieldList(DataBase, Table + "_OLD", true);
                                             string FieldListToTransfer = GetFieldList(DataBase, Table, true);
+                                            // Nur Felder übernehmen, die in beiden Tabellen vorhanden sind
+                                            List<string> CommonFields = new List<string>();
+                                            List<string> NewFields = new List<string>(FieldListToTransfer.ToUpper().Split(','));
+                                            foreach (string Field in FieldListToMigrate.Split(','))
+                                            {
+                                                if (NewFields.Contains(Field.ToUpper()))
+                                                    CommonFields.Add(Field);
+                                            }
+                                            FieldListToMigrate = string.Join(",", CommonFields.ToArray());
                                             if (Table.ToUpper() == "GRUPPEN") //Hack in case of Grosschreibung 
                                             {
                                                 FieldListToMigrate += ",ID";
@@ -521,7 +530,7 @@ namespace SelveDor
                             string cSQLView = (string)oSQLReaderSys["SQLVIEW"];
                             cSQLView = cSQLView.Replace(System.Environment.NewLine," ");
                             oSQLCmd.CommandText = "create view " + cViewName + " as " + cSQLView;
-                            oSQLCmd.ExecuteReader();
+                            oSQLCmd.ExecuteNonQuery();
                         }
                         oSQLReader.Close();
                     }
@@ -863,8 +872,10 @@ namespace SelveDor
                         {
                             cm.ExecuteNonQuery();
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            _cError = ex.Message;
+                            throw;
                         }
                     }
                 }
@@ -885,7 +896,12 @@ namespace SelveDor
         /// <returns>Anzahl der betroffenen Zeilen wichtig wegen Exception auf ROW-UPDATE</returns>
         public int Update()
         {
-            return _oDataAdapter.Update(_oDataSet, _cTable);
+            using (SQLiteConnection cn = new SQLiteConnection("Data Source=" + ChkDBFileName(_cDataBaseFile)))
+            {
+                cn.Open();
+                _oDataAdapter.SelectCommand.Connection = cn;
+                return _oDataAdapter.Update(_oDataSet, _cTable);
+            }
         }
 
         #endregion Updates
