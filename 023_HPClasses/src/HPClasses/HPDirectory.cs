@@ -65,7 +65,10 @@ namespace HPClasses
             }
 
             // Dialog anzeigen
-            FolderBrowserDialog1.ShowDialog();
+            if (FolderBrowserDialog1.ShowDialog() != DialogResult.OK)
+            {
+                return string.Empty;
+            }
 
             string cFolder = FolderBrowserDialog1.SelectedPath;
             if (cFolder != string.Empty)
