@@ -230,6 +230,15 @@ namespace HPClasses
         // Wird ausgeführt, wenn der Worker fertig ist
         private void backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                _cErrorMessage = e.Error.Message;
+                _lSuccess = false;
+            }
+            else if (e.Cancelled)
+            {
+                _lSuccess = false;
+            }
             odlgProgress.Close();
         }
 
@@ -238,46 +247,61 @@ namespace HPClasses
         {
             //  Lokale Datei anlegen
             FileStream objStream = new FileStream(_cLocalFile, FileMode.Create);
-
-            // Verbindung herstellen
-            FtpWebRequest objRequest = 
-                (FtpWebRequest)FtpWebRequest.Create((new Uri("ftp://" + _cUrl + _cRemoteFile)));
-            objRequest.Method = "RETR";
-            objRequest.UseBinary = true;
-            objRequest.Credentials = new NetworkCredential(_cUserID, _cPassword);
-            FtpWebResponse objResponse = (FtpWebResponse)objRequest.GetResponse();
-            Stream objReader = objResponse.GetResponseStream();
-            long l64Length = objResponse.ContentLength;
-
-            // Lesen in den Buffer jeweils 2KB laden
-            int iBufferSize = 2048;
-            Int32 iBytesRead;
-            Byte[] bBuffer = new Byte[iBufferSize];
-
-            // Gelesene Bytes holen
-            iBytesRead = objReader.Read(bBuffer, 0, iBufferSize);
-
-            // Positionsmarker: Wieviel wurde schon gelesen
-            int iPos = iBytesRead;
-
-            // Solange noch Bytes gelesen werden können
-            while (iBytesRead > 0)
+            FtpWebResponse objResponse = null;
+            try
             {
-                // Erst mal in die Datei schreiben
-                objStream.Write(bBuffer, 0, iBytesRead);
+                // Verbindung herstellen
+                FtpWebRequest objRequest = 
+                    (FtpWebRequest)FtpWebRequest.Create((new Uri("ftp://" + _cUrl + _cRemoteFile)));
+                objRequest.Method = "RETR";
+                objRequest.UseBinary = true;
+                objRequest.Credentials = new NetworkCredential(_cUserID, _cPassword);
+                objResponse = (FtpWebResponse)objRequest.GetResponse();
+                Stream objReader = objResponse.GetResponseStream();
+                long l64Length = objResponse.ContentLength;
 
-                // Neues Lesen ausführen
+                // Lesen in den Buffer jeweils 2KB laden
+                int iBufferSize = 2048;
+                Int32 iBytesRead;
+                Byte[] bBuffer = new Byte[iBufferSize];
+
+                // Gelesene Bytes holen
                 iBytesRead = objReader.Read(bBuffer, 0, iBufferSize);
-                iPos += iBytesRead;
-                backgroundWorker.ReportProgress(iPos);
+
+                // Positionsmarker: Wieviel wurde schon gelesen
+                int iPos = iBytesRead;
+
+                // Solange noch Bytes gelesen werden können
+                while (iBytesRead > 0)
+                {
+                    if (backgroundWorker.CancellationPending)
+                    {
+                        e.Cancel = true;
+                        break;
+                    }
+
+                    // Erst mal in die Datei schreiben
+                    objStream.Write(bBuffer, 0, iBytesRead);
+
+                    // Neues Lesen ausführen
+                    iBytesRead = objReader.Read(bBuffer, 0, iBufferSize);
+                    iPos += iBytesRead;
+                    backgroundWorker.ReportProgress(iPos);
+                }
+
+                _lSuccess = iPos == odlgProgress.progbar.Maximum; 
+
+                objReader.Close();
             }
-
-            _lSuccess = iPos == odlgProgress.progbar.Maximum; 
-
-            // Alles schließen
-            objReader.Close();
-            objStream.Close();
-            objResponse.Close();
+            finally
+            {
+                // Alles schließen
+                objStream.Close();
+                if (objResponse != null)
+                {
+                    objResponse.Close();
+                }
+            }
         }
 
         #endregion
