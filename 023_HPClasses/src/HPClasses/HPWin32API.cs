@@ -9,11 +9,13 @@ namespace HPClasses
         // Findet den Namen der Anwendung, die mit der übergebenen Datei verknüpft ist
         [DllImport("shell32.dll", EntryPoint = "FindExecutable")]
         public static extern long FindExecutableA(string lpFile, string lpDirectory, StringBuilder lpResult);
+        [DllImport("shell32.dll", EntryPoint = "FindExecutable")]
+        private static extern IntPtr FindExecutableNative(string lpFile, string lpDirectory, StringBuilder lpResult);
         public static string FindExecutable(string pv_strFilename)
         {
             StringBuilder objResultBuffer = new StringBuilder(1024);
             long lngResult = 0;
-            lngResult = FindExecutableA(pv_strFilename, string.Empty, objResultBuffer);
+            lngResult = FindExecutableNative(pv_strFilename, string.Empty, objResultBuffer).ToInt64();
             if (lngResult < 32)
             {
                 return string.Format("Error: ({0})", lngResult);
