@@ -34,7 +34,8 @@ namespace HPRegistry
             //copy all the values
             foreach (string valueName in sourceKey.GetValueNames())
             {
-                object objValue = sourceKey.GetValue(valueName);
+                object objValue = sourceKey.GetValue(valueName, null,
+                    RegistryValueOptions.DoNotExpandEnvironmentNames);
                 RegistryValueKind valKind = sourceKey.GetValueKind(valueName);
 
                 destinationKey.SetValue(valueName, objValue, valKind);
