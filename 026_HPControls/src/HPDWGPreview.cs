@@ -357,7 +357,9 @@ namespace HPControls
                         Bitmap returnBitmap;
                         br.BaseStream.Seek(PNGPos, SeekOrigin.Begin);
 
-                        using (var tmpStream = new MemoryStream())
+                        // The stream is not disposed, because GDI+ needs the source stream for the
+                        // lifetime of a Bitmap built from it.
+                        var tmpStream = new MemoryStream();
                         {
                             // The second argument is the buffer size. Everything from PNGPos to
                             // the end of the file is copied, and the decoder reads the image from
