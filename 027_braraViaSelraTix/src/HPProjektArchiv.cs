@@ -541,6 +541,11 @@ namespace braraVia.SelraTix
 										else
 										{
 											TargetDir = new string[] { "", CopyFile[1] };
+
+											if (!ProjectDirectories.Exists(d => !string.IsNullOrEmpty(d[1]) && IsWithin(d[1], CopyFile[1])) && MessageBox.Show("Die Datei " + CopyFile[0] + " soll im Verzeichnis " + CopyFile[1] + " außerhalb der Projektverzeichnisse wiederhergestellt werden.\nSoll ich die Datei dorthin kopieren?", "Projektwiederherstellung", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+											{
+												continue;
+											}
 										}
 
 										if (!IsWithin(TempPath, TempPath + CopyFile[0]) || !IsWithin(TargetDir[1], TargetDir[1] + CopyFile[0]))
