@@ -50,6 +50,7 @@ namespace braraVia.AutoCAD
             double ang2 = ptCen.GetVectorTo(ptEnd).AngleOnPlane(Angle.WCS);
 
             // Makes the sweep positive: start 350°, end 10° becomes -10° to 10°, a 20° sweep.
+            if( isClockwise ) { double t = ang1; ang1 = ang2; ang2 = t; }
             if( ang1 > ang2) ang1 -= Angle.Ang360;
 
             // Bulge is tan(sweep/4); a half circle (π) gives 1.
@@ -70,7 +71,7 @@ namespace braraVia.AutoCAD
             var ptMid = Points.Mid( ptStart, ptEnd );
             var ptClosest = oCurve.GetClosestPointTo( ptMid, false );
             // A curve running through the chord midpoint counts as straight, giving 0.
-            if( ptClosest.DistanceTo(ptMid)> 0)
+            if( !ptClosest.IsEqualTo(ptMid) )
                 return GetBulge( new CircularArc3d( ptStart, ptClosest, ptEnd ) );
             else
                 return 0;
