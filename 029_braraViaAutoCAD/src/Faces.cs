@@ -188,7 +188,7 @@ namespace braraVia.AutoCAD
             // below are at right angles. The sign of the result follows the vertex order.
             Point3d ptTmp = ptA + ptProj.GetVectorTo(ptC);
             // Direction of the Normal
-            Vector3d vecNormal1 = (ptA.GetVectorTo(ptProj)) * (1.0d / ((ptA.GetVectorTo(ptProj)).Length));
+            Vector3d vecNormal1 = vDirAB * (1.0d / vDirAB.Length);
             Vector3d vecNormal2 = (ptA.GetVectorTo(ptTmp)) * (1.0d / ((ptA.GetVectorTo(ptTmp)).Length));
             return vecNormal1.CrossProduct(vecNormal2);
 
