@@ -101,6 +101,8 @@ namespace braraVia.AutoCAD
                 foreach (string pPath in AcadApp.AcadSearchPaths)
                 {
 					DirectoryInfo oDir = new DirectoryInfo(pPath);
+					if (!oDir.Exists)
+						continue;
 					FileInfo[] oFiles = oDir.GetFiles("*.pat");
 
                     if (oFiles != null && oFiles.Length > 0)
