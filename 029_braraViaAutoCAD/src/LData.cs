@@ -41,10 +41,10 @@ namespace braraVia.AutoCAD
         command = "(vlax-ldata-put (vlax-ename->vla-object (handent \"" + LispEscape(strHandle) + "\")) \"" + LispEscape(strKey) + "\" \"" + LispEscape(strNewValue) + "\")";
       object oRes = Lisp.VLispExecute(command);
       // A string result is the stored value; true from delete or put gives "", anything else gives
-      // null. oRes must not be null here.
-      if (oRes.GetType() == typeof(string))
+      // null. oRes may be null here.
+      if (oRes is string)
         strRet = oRes.ToString();
-      else if (oRes.GetType() == typeof(bool) && (bool)oRes)
+      else if (oRes is bool && (bool)oRes)
         strRet = "";
       return strRet;
     }
