@@ -96,7 +96,7 @@ namespace braraVia.AutoCAD
         if (File.Exists(strFile)) {
           // Opened with ReadWrite sharing so a file held open by another program can still be
           // read.
-          using (FileStream oStream = new FileStream(strFile, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite)) {
+          using (FileStream oStream = new FileStream(strFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)) {
             using (TextReader oText = new StreamReader(oStream, Encoding.Default, true)) {
               using (XmlReader oXmlReader = XmlReader.Create(oText, readerSetting)) {
                 XmlSerializer serializer = new XmlSerializer(typeof(LayerFilterDefinitons));
@@ -106,12 +106,12 @@ namespace braraVia.AutoCAD
                   foreach (LayerFilterDefinition o in oRoot.Items) {
                     // Backslashes are dropped, then one leading quote; a trailing doubled quote
                     // loses one quote. Example: "\"NAME==\"\"A*\"\"\"" turns into "NAME==\"A*\"".
+                    if (string.IsNullOrEmpty(o.Filter)) continue;
                     string s = o.Filter.Replace("\\", "");
-                    // An empty filter text would throw here; the catch below then returns the
-                    // definitions read so far as null.
-                    if (s[0] == '"') {
+                    // Filter texts too short for these checks are left as they are.
+                    if (s.Length > 0 && s[0] == '"') {
                       s = s.Substring(1);
-                      if (s[s.Length - 1] == '"' && s[s.Length - 2] == '"')
+                      if (s.Length >= 2 && s[s.Length - 1] == '"' && s[s.Length - 2] == '"')
                         s = s.Substring(0, s.Length - 1);
                     }
                     o.Filter = s;
