@@ -41,7 +41,9 @@ namespace braraVia.AutoCAD
         bool doIso = AcadApp.AcadUsesIsometric;
         foreach (string strDir in AcadApp.AcadSearchPaths) {
           DirectoryInfo dir = new DirectoryInfo(strDir);
-          // GetFiles throws when a search path does not exist; no check is made for that here.
+          // GetFiles throws when a search path does not exist; such paths are skipped here.
+          if (!dir.Exists)
+            continue;
           FileInfo[] fis = dir.GetFiles("*.lin");
           if (fis != null && fis.Length > 0) {
             foreach (FileInfo fi in fis)
