@@ -236,7 +236,7 @@ namespace braraVia.AutoCAD
         {
             // An id that does not open as an Entity, such as a table record, returns false without
             // any change.
-            if (_tr.GetObject(oObj, Az.DatabaseServices.OpenMode.ForWrite) is Az.DatabaseServices.Entity oEnt)
+            if (_tr.GetObject(oObj, Az.DatabaseServices.OpenMode.ForRead) is Az.DatabaseServices.Entity oEnt)
             {
                 using (oEnt)
                 {
@@ -396,7 +396,7 @@ namespace braraVia.AutoCAD
                     {
                         // ToObjectId needs every token to be valid hex. A single bad token throws
                         // and stops the whole conversion.
-                        if ((nObj = strHandle.ToObjectId()) != null && !(nObj.Erased()))
+                        if (!(nObj = strHandle.ToObjectId()).IsNull && !(nObj.Erased()))
                         {
                             idsLayer.Add(nObj);
                         }
@@ -931,10 +931,10 @@ namespace braraVia.AutoCAD
                     // unchanged entities are never opened for write.
                     if (!(oEnt.Visible == isVis))
                     {
-                        oEnt.UpgradeOpen();
                         // The layer is unlocked before the write, because a locked layer rejects
                         // changes to its entities. It is not locked again afterwards.
                         Layer.UnLock(oEnt.LayerId);
+                        oEnt.UpgradeOpen();
                         oEnt.Visible= isVis;
                         oEnt.Dispose();
                     };
