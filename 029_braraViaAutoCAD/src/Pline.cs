@@ -326,7 +326,7 @@ namespace braraVia.AutoCAD
 
                                         if (sClassName == "AcDbPolyline" || sClassName == "AcDb2dPolyline")
                                         {
-                                            using (Curve oPlyLine = _tr.GetObject(nRow, OpenMode.ForWrite) as Curve)
+                                            using (Curve oPlyLine = _tr.GetObject(nRow, OpenMode.ForRead) as Curve)
                                             {
                                                 string sLayerName = oPlyLine.Layer;
                                                 // Substring(4) drops the four-character class
