@@ -306,7 +306,7 @@ public static class PlineErrorMarkerCollection
 
     public static void Remove(Curve oPoly)
     {
-      if (Has(oPoly)) Get(oPoly).Remove();
+      if (Has(oPoly)) Get(oPoly).Remove(oPoly);
       PlineErrorMarkerCollection.Purge(Docs.Get(oPoly));
     }
     
@@ -379,8 +379,9 @@ public static class PlineErrorMarkerCollection
 
     public static void RemoveAll()
     {
-      // Iterates over a copy because Remove changes _Polylines. Modified handlers stay attached
-      // here.
+      // Iterates over a copy because Remove changes _Polylines. Modified handlers are detached
+      // per open document first.
+      foreach (Document oDoc in _Documents.ToList()) RemoveAll(oDoc, true);
       foreach (PlineErrorMarker oPolyline in _Polylines.ToList()) oPolyline.Remove();
       _Polylines.Clear();
       foreach(Document oDoc in _Documents.ToList()) oDoc.BeginDocumentClose -= new DocumentBeginCloseEventHandler(OnClose);
