@@ -47,6 +47,7 @@ namespace braraVia.AutoCAD
       else
       {
         _Parent = exterior;
+        _Topology = PlineGeometryType.Polygon;
         _Type = PlineGeometryRingType.Interior;
       }
       _Segments.ReplaceWith(lstSegments);
@@ -55,8 +56,8 @@ namespace braraVia.AutoCAD
 
     public void SetParent(PlineGeometry exterior)
     {
-      // Setting a parent, even null, turns a line into a polygon.
-      if (_Topology == PlineGeometryType.Line) _Topology = PlineGeometryType.Polygon;
+      // Giving a parent turns a line into a polygon.
+      if (exterior != null && _Topology == PlineGeometryType.Line) _Topology = PlineGeometryType.Polygon;
       _Parent = exterior;
       _Type = exterior == null ? PlineGeometryRingType.Exterior : PlineGeometryRingType.Interior;
       CheckSegments();
