@@ -244,7 +244,7 @@ namespace braraVia.AutoCAD
 			// Divide repeats the start point at the end for a closed ellipse; that duplicate is
 			// removed before segments are built.
 			Point3dCollection lstPoints = Divide(oEllipse, 4);
-			lstPoints.RemoveAt(lstPoints.Count - 1);
+			if (oEllipse.Closed) lstPoints.RemoveAt(lstPoints.Count - 1);
 			for (int i = 0; i < lstPoints.Count - 1; i++) Add(new PlineSegment(lstPoints[i], lstPoints[i + 1], ArcBulge.GetBulge(lstPoints[i], lstPoints[i + 1], oEllipse), i));
 			// The closing segment gets Id lstPoints.Count, one higher than Count at this point.
 			// ReIndex would be needed for contiguous ids.
@@ -1121,7 +1121,7 @@ namespace braraVia.AutoCAD
 				// Es ist möglich, einen Endpunkt nach Löschung von Doppelfänger zu verschieben. 
 				// Weil das bei geschlossenen Polygonen kein Problem ist,
 				// betrifft diese Anpassung nur offene Polylines.
-				if (closed && End.DistanceTo(ptEnd) > 0) Last.End = ptEnd;
+				if (closed && !Empty && End.DistanceTo(ptEnd) > 0) Last.End = ptEnd;
 				ReIndex();
 			}
 		}
