@@ -316,7 +316,7 @@ namespace braraVia.AutoCAD
         /// <returns>An integer value or a standard value</returns>
         private static int GetInt(IDataReader oReader, int nCol)
         {
-            return oReader.GetValue(nCol) == null ? 0 : oReader.GetInt32(nCol);
+            return oReader.IsDBNull(nCol) ? 0 : oReader.GetInt32(nCol);
         }
         /// <summary>Returns a boolean value from a datarow in a save way</summary>
         /// <param name="oReader">The reader with initialized command text</param>
@@ -324,7 +324,7 @@ namespace braraVia.AutoCAD
         /// <returns>An boolean value or a standard value</returns>
         private static bool GetBoole(IDataReader oReader, int nCol)
         {
-            return oReader.GetValue(nCol) == null ? false : oReader.GetBoolean(nCol);
+            return oReader.IsDBNull(nCol) ? false : oReader.GetBoolean(nCol);
         }
 
         private static string GetString(IDataReader oReader, int nCol)
@@ -576,7 +576,8 @@ namespace braraVia.AutoCAD
                                 // existing release. The two statements below then adjust only the
                                 // names whose support has changed.
                                 cmd.CommandText = "update sysvar set " + strCurrentFieldName + " = " + strOldFieldName + " where " + strOldFieldName;
-                                cmd.ExecuteNonQuery();
+                                if (strOldFieldName != null)
+                                    cmd.ExecuteNonQuery();
                             }
                             catch (Exception ex)
                             {
