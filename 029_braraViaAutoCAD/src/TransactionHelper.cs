@@ -45,17 +45,23 @@ namespace braraVia.AutoCAD
                     {
                         using (Transaction oTrans = oTM.StartTransaction())
                         {
-                            // While a commit is running, a re-entrant call only starts and commits
-                            // an empty transaction.
-                            if (!_CommittingInProgress)
+                            // While a commit is running, a re-entrant call does not run its handler
+                            // and returns false.
+                            bool bWasCommitting = _CommittingInProgress;
+                            if (!bWasCommitting)
                                 expFun(oTrans);
-                            // The flag stays true if Commit throws, since it is reset only after a
-                            // successful commit.
+                            // The flag is reset once the commit finishes, whether or not it succeeds.
                             _CommittingInProgress = true;
 
-                            oTrans.Commit();
-                            _CommittingInProgress = false;
-                            bResult = true;
+                            try
+                            {
+                                oTrans.Commit();
+                            }
+                            finally
+                            {
+                                _CommittingInProgress = bWasCommitting;
+                            }
+                            bResult = !bWasCommitting;
                         }
                     }
                     catch (NullReferenceException nr)
