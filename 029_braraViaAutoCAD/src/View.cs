@@ -69,6 +69,7 @@ namespace braraVia.AutoCAD {
 
         // Setting the view target to the target
         oView.Target = braraVia.AutoCAD.Points.To3d(ptPoint);
+        oView.CenterPoint = adg.Point2d.Origin;
 
         // Setting view
         Docs.CurrentEd.SetCurrentView(oView);
@@ -103,13 +104,14 @@ namespace braraVia.AutoCAD {
     /// <param name="ptPoint"></param>
     public static void EnsureVisible(adg.Point3d ptPoint) {
 
-      // Only the target moves, so the zoom level stays as it was.
+      // The view is re-centered on the point, so the zoom level stays as it was.
       if (!IsVisible(ptPoint)) {
         // Getting the actual view
         adb.ViewTableRecord oView = Docs.CurrentEd.GetCurrentView();
 
         // Setting the view target to the target
         oView.Target = ptPoint;
+        oView.CenterPoint = adg.Point2d.Origin;
 
         // Setting view
         Docs.CurrentEd.SetCurrentView(oView);
@@ -152,9 +154,8 @@ namespace braraVia.AutoCAD {
         // Getting the actual view
         adb.ViewTableRecord oView = Docs.CurrentEd.GetCurrentView();
 
-        // Only height is compared, so extents wider than the view but not taller are panned, not
-        // zoomed, and may still be partly off screen.
-        if (ptMax.Y - ptMin.Y > oView.Height) {
+        // Extents taller or wider than the view are zoomed to; otherwise the view is only moved.
+        if (ptMax.Y - ptMin.Y > oView.Height || ptMax.X - ptMin.X > oView.Width) {
           // Setting the view size
           double reaBias = 1.1;
           // A new record replaces the current one, so only center, width and height are set here.
@@ -174,6 +175,7 @@ namespace braraVia.AutoCAD {
 
           // Setting the view target to the target
           oView.Target = ptCenter;
+          oView.CenterPoint = adg.Point2d.Origin;
         }
         // Setting view
         Docs.CurrentEd.SetCurrentView(oView);
@@ -194,9 +196,8 @@ namespace braraVia.AutoCAD {
         // Getting the actual view
         adb.ViewTableRecord oView = Docs.CurrentEd.GetCurrentView();
 
-        // Only height is compared, so extents wider than the view but not taller are panned, not
-        // zoomed.
-        if (ptMax.Y - ptMin.Y > oView.Height) {
+        // Extents taller or wider than the view are zoomed to; otherwise the view is only moved.
+        if (ptMax.Y - ptMin.Y > oView.Height || ptMax.X - ptMin.X > oView.Width) {
           // Setting the view size
           double reaBias = 1.1;
           // A fresh record with a ten percent margin replaces the view. For example, extents 0 to
@@ -209,9 +210,11 @@ namespace braraVia.AutoCAD {
           if (ptMax.Y - ptMin.Y > 0)
             oView.Height = (ptMax.Y - ptMin.Y) * reaBias;
         }
-        else
+        else {
           // Setting the view target to the target
           oView.Target = braraVia.AutoCAD.Points.Center3d(oExt);
+          oView.CenterPoint = adg.Point2d.Origin;
+        }
 
         // Setting view
         Docs.CurrentEd.SetCurrentView(oView);
