@@ -32,14 +32,14 @@ namespace braraVia.AutoCAD {
     }
 
     /// <summary>
-    /// Maps each global reserved name to its localized name. Hashtable.Add throws on a duplicate
-    /// global name.
+    /// Maps each global reserved name to its localized name. A duplicate global name overwrites
+    /// the earlier entry.
     /// </summary>
     private static Hashtable VisualStyleNames {
       get {
         Hashtable hshDict = new Hashtable();
         foreach (adb.ReservedStringEnumType oName in VisualStyleTypes)
-          hshDict.Add(aut.GetReservedString(oName, false), aut.GetReservedString(oName, true));
+          hshDict[aut.GetReservedString(oName, false)] = aut.GetReservedString(oName, true);
         return hshDict;
       }
     }
