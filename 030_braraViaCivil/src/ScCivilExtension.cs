@@ -123,7 +123,7 @@ namespace braraVia.Civil
                                     // Polylines with zero area are rejected before any vertices
                                     // are read, so open or collapsed shapes never enter the result
                                     // set.
-                                    if (oPl.Area > 0)
+                                    if (oPl != null && oPl.Area > 0)
                                     {
                                         if (oPl != null && oSurface != null)
                                         {
@@ -148,12 +148,11 @@ namespace braraVia.Civil
                                                 if (ptColl[ptColl.Count - 1].DistanceTo(ptColl[0]) > 0)
                                                     ptColl.Add(ptColl[0]);
 
-                                                // The volume read here is the whole surface's
-                                                // unadjusted cut, fill and net; the closed point
-                                                // list built from the polyline is not passed in, so
-                                                // every accepted polyline records the same three
-                                                // values.
-                                                Autodesk.Civil.Land.DatabaseServices.VolumeSurfaceProperties oVolumeProperties = oSurface.GetVolumeProperties();
+                                                // The volume read here is the unadjusted cut, fill
+                                                // and net inside the closed point list built from
+                                                // the polyline, so each accepted polyline records
+                                                // its own three values.
+                                                Autodesk.Civil.Land.DatabaseServices.VolumeSurfaceProperties oVolumeProperties = oSurface.GetBoundedVolumes(ptColl);
                                                 htRes.Add(oidPl, new SurfaceVolumeInfo(oVolumeProperties.UnadjustedCutVolume, oVolumeProperties.UnadjustedFillVolume, oVolumeProperties.UnadjustedNetVolume));
                                             }
                                             else
@@ -335,7 +334,7 @@ namespace braraVia.Civil
 
                                     if (oDgm != null)
                                         lstElev = arrArgs.GetValues<Autodesk.AutoCAD.Geometry.Point3d>(LispDataType.Point3d, 1)
-                                            .Select(ptPoint => oDgm.FindElevationAtXY(ptPoint.X, ptPoint.Y));
+                                            .Select(ptPoint => oDgm.FindElevationAtXY(ptPoint.X, ptPoint.Y)).ToList();
                                 }
                                 );
 
@@ -352,7 +351,7 @@ namespace braraVia.Civil
 
                                     if (oDgm != null)
                                         lstElev = arrArgs.GetValues<Autodesk.AutoCAD.Geometry.Point2d>(LispDataType.Point2d, 1)
-                                            .Select(ptPoint => oDgm.FindElevationAtXY(ptPoint.X, ptPoint.Y));
+                                            .Select(ptPoint => oDgm.FindElevationAtXY(ptPoint.X, ptPoint.Y)).ToList();
                                 }
                                 );
 
