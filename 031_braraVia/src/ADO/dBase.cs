@@ -451,13 +451,14 @@ namespace braraVia.ADO
 
             if (!string.IsNullOrEmpty(strOrderBy))
             {
-                // The sort column is upper-cased before the check, so the output field names must
-                // be given in upper case for it to match. For example "Name" becomes "NAME", which
-                // is not found in { "Name" }.
+                // The sort column is upper-cased before the check and matched against the output
+                // field names regardless of case. The matching field name is then used for sorting.
                 strOrderBy = strOrderBy.ToUpper();
-                if (!lstFields.Contains(strOrderBy))
+                string strMatch = lstFields.FirstOrDefault(f => f != null && f.ToUpper() == strOrderBy);
+                if (strMatch == null)
                     throw new ArgumentException("Die Sortierspalte muss in der Liste der Ausgabefelder enthalten sein!",
                         "strOrderBy");
+                strOrderBy = strMatch;
             }
 
             // Empty, not null, when the file is missing. Unlike the other Select overloads, this
