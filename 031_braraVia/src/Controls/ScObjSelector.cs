@@ -152,7 +152,6 @@ namespace braraVia.Controls
 		{
 			if (_IsInit)
 			{
-				if (SelectedProfileChanged != null)
 				{
 					txtProgress.Visible = true;
                     tree.LoadObjectProfileAsync(cbbProfile.SelectedProfile);
