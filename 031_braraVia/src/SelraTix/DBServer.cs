@@ -211,7 +211,7 @@ namespace braraVia.SelraTix
             // Only a boxed int is converted; anything else, including the false from a failed
             // call, gives 0.
             if (oRes.GetType() == typeof(int))
-                return System.Convert.ToInt16(oRes);
+                return System.Convert.ToInt32(oRes);
             return 0;
         }
 
@@ -234,7 +234,7 @@ namespace braraVia.SelraTix
         {
             object oRes = ValueGet(oDb, strField);
             if (oRes.GetType() == typeof(int))
-                return System.Convert.ToInt16(oRes);
+                return System.Convert.ToInt32(oRes);
             return 0;
         }
 
@@ -349,7 +349,7 @@ namespace braraVia.SelraTix
         {
             object oRet = Do(oDb, "Count");
             if (oRet.GetType() == typeof(int))
-                return System.Convert.ToInt16(oRet);
+                return System.Convert.ToInt32(oRet);
             else
                 return 0;
         }
