@@ -137,7 +137,7 @@ namespace braraVia.EsriShape
         }
         public void Modify( ShapeFieldType Type, Int16 Size, Int16 Decimal )
         {
-            ChangeField( null, missing, Size, Decimal );
+            ChangeField( null, Type, Size, Decimal );
         }
         public void Modify( Int16 Size, Int16 Decimal )
         {
@@ -271,9 +271,8 @@ namespace braraVia.EsriShape
         {
             get
             {
-                // Status starts out null. Reading Delete, or clearing it, throws until some change
-                // or deletion has set it.
-                if ( mvarStatus.Contains( "D" ) )
+                // Status starts out null, which counts as not deleted.
+                if ( mvarStatus != null && mvarStatus.Contains( "D" ) )
                 {
                     return true;
                 }
@@ -291,7 +290,7 @@ namespace braraVia.EsriShape
                 else
                 {
                     // Clearing removes every D from the status.
-                    mvarStatus = mvarStatus.Replace( "D", "" );
+                    mvarStatus = mvarStatus == null ? null : mvarStatus.Replace( "D", "" );
                 }
             }
         }
