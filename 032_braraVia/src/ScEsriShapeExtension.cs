@@ -327,12 +327,13 @@ namespace braraVia
                         --level;
                     }
                     // Wenn das Objekt endet
-                    else if ((tv.TypeCode == 5018) || ((tv.TypeCode == 5017) && (level == 3)))
+                    else if ((tv.TypeCode == 5018) || ((tv.TypeCode == 5017) && (level == 3 || level == 4)))
                     {
                         // Wenn alle Daten am Dictionary ablegbar sind ...
                         if (nZone != ObjectId.Null && !String.IsNullOrEmpty(fname) && oValue != null)
                             dZone.Add(fname, oValue);
                         fname = null;
+                        if ((tv.TypeCode == 5017) && (level == 4)) --level;
                         --level;
                         oValue = null;
                     }
