@@ -97,7 +97,7 @@ namespace braraVia.EsriShape
 
 		public void Modify(ShapeFieldType Type, short Size,short Decimal)
 		{
-			ChangeField(null,missing,Size,Decimal);
+			ChangeField(null,Type,Size,Decimal);
 		}
 		public void Modify(short Size,short Decimal)
 		{
@@ -227,9 +227,9 @@ namespace braraVia.EsriShape
 					mvarFieldDecimal = Decimal;
 				}
 			}
-			else 
+			else if (Type!=missing) 
 			{
-				// Decimal -1 takes the type default, which is 0 when no type was given.
+				// Decimal -1 takes the type default when a type was given.
 				mvarFieldDecimal = _Decimal;
 			}
 		}
@@ -242,7 +242,7 @@ namespace braraVia.EsriShape
 		{
 			get 
 			{
-				if (mvarStatus.Contains("D")) 
+				if (mvarStatus!=null && mvarStatus.Contains("D")) 
 				{
 					return true;
 				}
@@ -259,7 +259,7 @@ namespace braraVia.EsriShape
 				}
 				else 
 				{
-					mvarStatus= mvarStatus.Replace("D","");
+					if (mvarStatus!=null) mvarStatus= mvarStatus.Replace("D","");
 				}
 			}
 		}
