@@ -133,6 +133,9 @@ namespace braraVia
 
 					strName = null;
 					iIn--;
+					// A list end without a value also closes the field sublist itself.
+					if (oArg.TypeCode == (int)LispDataType.ListEnd)
+						iIn--;
 					oValue = null;
 				}
 				else if (oArg.TypeCode == (int)LispDataType.ListEnd)
