@@ -194,9 +194,9 @@ namespace braraVia.SelraTix.DalroNia
 
 			field = CheckField(field);
 
-			// Null or empty text is not assigned, so the field keeps whatever value it holds.
+			// Null or empty text is written as an empty string.
 			if (string.IsNullOrEmpty(value))
-				return;
+				value = string.Empty;
 
 			try { shpfile.Fields[field].Value = value; }
 			catch (Exception ex)
