@@ -79,7 +79,7 @@ namespace braraVia
 					IEnumerable<ObjectId> oObjIds = null;
 					bool includeExisting = false;
 					// collect the arguments
-					for (int i = 1; i < 3; i++)
+					for (int i = 1; i < aValues.Length; i++)
 					{
 						if (aValues[i].TypeCode == (short)LispDataType.SelectionSet)
 						{
@@ -266,7 +266,7 @@ namespace braraVia
 		}
 
 		/// <summary>
-		/// Arguments: layer name or id, a percentage in 0..255, and an optional flag. Without the
+		/// Arguments: layer name or id, a percentage in 0..100, and an optional flag. Without the
 		/// flag, or with T, the value is also stored in the layer's extension data.
 		/// </summary>
 		[LispFunction("autocad_layer_transparency")]
@@ -281,12 +281,11 @@ namespace braraVia
 				TypedValue[] arrArgs = rb.AsArray();
 				if (arrArgs.Length == 2 || arrArgs.Length == 3)
 				{
-					// Only Int16 is accepted, and values above 100 pass this range check.
-					if (arrArgs[1].TypeCode == (int)LispDataType.Int16 && (short)arrArgs[1].Value < 256 && (short)arrArgs[1].Value >= 0)
+					// Only Int16 is accepted, and only values from 0 to 100 pass this range check.
+					if (arrArgs[1].TypeCode == (int)LispDataType.Int16 && (short)arrArgs[1].Value <= 100 && (short)arrArgs[1].Value >= 0)
 					{
 						// Percent is mapped to an alpha byte, inverted: 0 gives 255 (opaque), 100
-						// gives 0, 50 gives floor(127.5) = 127. A value above 100 makes the result
-						// negative and Convert.ToByte throws.
+						// gives 0, 50 gives floor(127.5) = 127.
 						byte nTrans = Convert.ToByte(Math.Floor(255.0 * ((100 - (short)arrArgs[1].Value) / 100.0)));
 						bool isSuc = false;
 						// With two arguments the save defaults to true; with three, only T enables
@@ -432,10 +431,11 @@ namespace braraVia
 							lstPoints.Add(Points.To3d((Point2d)aArgs[i].Value, 0.0));
 						else if (aArgs[i].TypeCode == (short)LispDataType.ListBegin)
 						{
-							// A point list starting at i adds its points; later list items may
-							// still be read as further arguments by this loop.
+							// A point list starting at i adds its points and ends the argument
+							// scan.
 							foreach (Point3d pnt3 in aArgs.GetPoints(i))
 								lstPoints.Add(pnt3);
+							break;
 						}
 						else
 							return null;
