@@ -185,7 +185,7 @@ namespace braraVia
             };
             Action<int> oAcxSelFirst = delegate(int nIdx)
             {
-                arrObjects = Document.AcxSelectFirstObjects();
+                arrObjects = ((SelectionSet)arrArgs[nIdx].Value).GetObjectIds();
             };
             //  Argumente prüfen
             if (rb != null)
@@ -212,7 +212,9 @@ namespace braraVia
                 {
                     // With two or more arguments the second is read and any further ones are
                     // ignored; a second argument of the same kind replaces the first.
-                    nLispType = arrArgs[++nIdx].TypeCode;
+                    if (nLispType == (int)LispDataType.ListBegin)
+                        while (nIdx < arrArgs.Length - 1 && arrArgs[nIdx].TypeCode != (int)LispDataType.ListEnd) nIdx++;
+                    nLispType = ++nIdx < arrArgs.Length ? arrArgs[nIdx].TypeCode : (int)LispDataType.None;
                     if (nLispType == (int)LispDataType.Int16)
                         nType = System.Convert.ToInt32(arrArgs[nIdx].Value);
                     else if (nLispType == (int)LispDataType.SelectionSet)
