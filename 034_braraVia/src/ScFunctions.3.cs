@@ -649,22 +649,21 @@ namespace braraVia
 											TransactionHelper.Run(cbStart1);
 										}
 
-										// nLen is the argument count, and this branch only runs
-										// with nLen == 1, so j is never below nLen here and only
-										// the first segment added at j == 1 ends up in rbTmp1.
-										if (nLen > j)
+										// Each pass adds the segment that follows vertex j, so
+										// every segment of the polyline ends up in rbTmp1.
+										if (lstPoints.Count > j)
 										{
 											int k = j + 1;
 
 											TransactionHandler h1 = delegate(Transaction tr)
 											{
 												// j runs to Count-1, so k equals Count on the last
-												// pass; the lstPoints[k] read inside h1 is only
-												// reached when the polyline is closed, because the
-												// check below breaks out of the loop first when it
-												// is open.
+												// pass; that pass is only reached when the polyline
+												// is closed, because the check below breaks out of
+												// the loop first when it is open, and k then wraps
+												// to the first vertex.
 												if (lstPoints[j - 1] != lstPoints[j]) rbTmp1.Add(new TypedValue((int)LispDataType.Point3d, lstPoints[j]));
-												rbTmp1.Add(new TypedValue((int)LispDataType.Point3d, lstPoints[k]));
+												rbTmp1.Add(new TypedValue((int)LispDataType.Point3d, lstPoints[k % lstPoints.Count]));
 												return (true);
 											};
 
@@ -680,11 +679,10 @@ namespace braraVia
 									rbRes.Add(new TypedValue((int)LispDataType.ObjectId, nObj));
 									int m = 0;
 
-									// rbTmp1 holds the object id and the first two points, three
-									// values, which never equals nLen - 1 in this branch, so rbRes
-									// is replaced by rbTmp1 and the list markers added just above
-									// are dropped.
-									if (rbTmp1.Cast<TypedValue>().ToList().Count != nLen - 1) rbRes = rbTmp1;
+									// rbTmp1 holds the object id and the collected points, which
+									// never equals nLen - 1 in this branch, so the values of rbTmp1
+									// after its object id are appended inside the list markers.
+									if (rbTmp1.Cast<TypedValue>().ToList().Count != nLen - 1) { foreach (TypedValue tv in rbTmp1.Cast<TypedValue>().Skip(1)) rbRes.Add(tv); }
 									else while (m < nLen - 1)
 										{
 											rbRes.Add(rbTmp1.Cast<TypedValue>().ToList()[m]);
@@ -789,7 +787,7 @@ namespace braraVia
 										// The middle point is inserted as a doubled pair next to
 										// the vertex it lies beside, so the pair pattern holds
 										// with the extra point.
-										if (i == nMidIdx || i + 1 == nMidIdx)
+										if (i == nMidIdx)
 										{
 											if (i == nMidIdx)
 											{
@@ -859,11 +857,11 @@ namespace braraVia
 								rbRes = new ResultBuffer();
 								rbRes.Add(new TypedValue((int)LispDataType.ListBegin, -2));
 								rbRes.Add(new TypedValue((int)LispDataType.ObjectId, nObj));
-								rbRes.Add(new TypedValue((int)LispDataType.Point3d, lstPoints[nStartIdx]));
+								rbRes.Add(new TypedValue((int)LispDataType.Point3d, lstPoints[nDir == (short)eCurveDir.Position ? nStartIdx : nEndIdx]));
 								int k = 1;
 
 								// Only eCurveDir.Position walks forward. Any other value emits the
-								// same range in reverse, pairing lstPoints[i+1] with lstPoints[i].
+								// same range in reverse, from lstPoints[nEndIdx] down to lstPoints[nStartIdx].
 								if (nDir == (short)eCurveDir.Position)
 								{
 									for (int i = nStartIdx + 1; i <= nEndIdx; i++)
@@ -877,7 +875,7 @@ namespace braraVia
 								{
 									for (int i = nEndIdx - 1; i >= nStartIdx; i--)
 									{
-										rbRes.Add(new TypedValue((int)LispDataType.Point3d, lstPoints[i + 1]));
+										rbRes.Add(new TypedValue((int)LispDataType.Point3d, lstPoints[i]));
 										if (i != nStartIdx) rbRes.Add(new TypedValue((int)LispDataType.Point3d, lstPoints[i]));
 										k++;
 									}
