@@ -718,7 +718,7 @@ namespace braraVia
 			{
 				TypedValue[] atv = rb.AsArray();
 				TypedValue tv;
-				if (atv.Length == 1)
+				if (atv.Length == 1 || atv[0].TypeCode == (int)LispDataType.ListBegin)
 				{
 					tv = atv[0];
 					if (tv.TypeCode == (int)LispDataType.Point3d) View.EnsureVisible((Point3d)tv.Value);
@@ -738,7 +738,7 @@ namespace braraVia
 					else  
 					{
 						ObjectId[] anObj = null;
-						// With several arguments nothing happens; a list argument is read first as
+						// With several arguments that do not form a list nothing happens; a list argument is read first as
 						// object ids and only then as points.
 						if (atv.ContainsList() && (anObj = atv.GetObjectIds(0)) != null && anObj.Length > 0) View.EnsureVisible(anObj); else
 						{
