@@ -184,7 +184,7 @@ namespace braraVia
 
                 if (values[1].TypeCode == (int) LispDataType.Text)
                 {
-                    report.Name = values[0].Value.ToString();
+                    report.Name = values[1].Value.ToString();
                     return report.Name;
                 }
 
@@ -212,7 +212,7 @@ namespace braraVia
 
                 if (values[1].TypeCode == (int) LispDataType.Text)
                 {
-                    report.Path = values[0].Value.ToString();
+                    report.Path = values[1].Value.ToString();
                     return report.Path;
                 }
 
@@ -286,7 +286,7 @@ namespace braraVia
 
             }
 
-            if (values.Length == 1 && IsNumberOrText(values[0]) && values[0].TypeCode == (int) LispDataType.SelectionSet)
+            if (values.Length == 1 && values[0].TypeCode == (int) LispDataType.SelectionSet)
             {
                 var selection = (SelectionSet) values[0].Value;
                 var report = QuantityReports.GetOrCreate(Docs.CurrentDoc);
