@@ -268,8 +268,8 @@ namespace braraVia
                 if (sArr != null && (sArr.Length == 2 || sArr.Length == 3))
                 {
                     sArr = sArr.Where(sItem => !String.IsNullOrEmpty(sItem)).ToArray();
-                    string sProfID;
-                    string sCodeNr;
+                    string sProfID = null;
+                    string sCodeNr = null;
                     string sField = null;
 
                     if (sArr.Length == 2)
@@ -278,7 +278,7 @@ namespace braraVia
                         sCodeNr = sArr[0];
                         sField = sArr[1];
                     }
-                    else
+                    else if (sArr.Length == 3)
                     {
                         sProfID = sArr[0];
                         sCodeNr = sArr[1];
@@ -725,7 +725,7 @@ namespace braraVia
                 }
                 else return null;
             }
-            else if (bIsValueList && tvs[0].TypeCode != (int)Arx.LispDataType.ListBegin && iCount > 4)
+            else if (bIsValueList && tvs[0].TypeCode != (int)Arx.LispDataType.ListBegin && iCount >= 4)
             {
 
                 int iStart = tvs.IndexOfListBegin(0);
