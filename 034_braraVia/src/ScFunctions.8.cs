@@ -33,13 +33,13 @@ namespace braraVia
                 // without a table.
                 sTemp = sTemp.Where(sItem => !String.IsNullOrEmpty(sItem)).ToArray(); // null und leere Strings raus.
 
-                bool bRet;
+                bool bRet = false;
                 // With two entries, the first is the code and the second the new TYPUS value.
                 // Passing null as the table lets FieldPut pick its own default. With three
                 // entries, the table comes first.
                 if (sTemp.Length == 2)
                     bRet = braraVia.SelraTix.ObjectManager.FieldPut(null, sTemp[0], "TYPUS", sTemp[1]);
-                else
+                else if (sTemp.Length == 3)
                     bRet = braraVia.SelraTix.ObjectManager.FieldPut(sTemp[0], sTemp[1], "TYPUS", sTemp[2]);
                 // Protocol output is printed only on a successful argument check. Calls rejected
                 // by the length check return false without printing anything.
@@ -61,6 +61,8 @@ namespace braraVia
             {
                 sTemp = sTemp.Where(sItem => !String.IsNullOrEmpty(sItem)).ToArray(); // null und leere Strings raus.
 
+                if (sTemp.Length == 0)
+                    return null;
                 string sProfile, sCode;
                 if (sTemp.Length == 1)
                 {
