@@ -218,6 +218,7 @@ namespace braraVia.Analyse
                   catch (System.Exception e)
                   {
                     string s = e.Message;
+                    _ValidData = false;
                   }
 
                   if (oOffset != null && oOffset.IsReadEnabled)
@@ -265,8 +266,9 @@ namespace braraVia.Analyse
                         // selection, so no id is listed twice.
                         if (curObjId != oCurve.ObjectId && !oFencedPolygons.Contains(curObjId))
                         {
-                          lSex = true;
-                          Point3dCollection oPoints = Pline.GetPoints(oCurve, _Settings.AngleForSegmentation);
+                          Curve oFenceCurve = curObjId.GetObject(OpenMode.ForRead) as Curve;
+                          lSex = oFenceCurve != null;
+                          Point3dCollection oPoints = oFenceCurve == null ? new Point3dCollection() : Pline.GetPoints(oFenceCurve, _Settings.AngleForSegmentation);
 
                           foreach (Point3d oPoint in oPoints)
                           {
