@@ -58,10 +58,11 @@ namespace braraVia.Analyse
         /// </summary>
         public void Replace(IEnumerable<QuantityReportGeometry> lstObj)
         {
+            var lstNew = lstObj.ToList();
             Clear();
-            // Clearing first means that passing this same list as the source empties it before
-            // AddRange reads it, so the list ends up empty rather than unchanged.
-            AddRange(lstObj);
+            // The source is copied before clearing, so a source built over this same list is
+            // read in full before the content is removed.
+            AddRange(lstNew);
         }
         #endregion
     }
