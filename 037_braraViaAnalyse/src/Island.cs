@@ -199,8 +199,8 @@ namespace braraVia.Analyse
             double dlbValue = 0.0;
             // Only a close with OK can be cancelled here.
             e.Cancel = (DialogResult == System.Windows.Forms.DialogResult.OK) &&
-                        !double.TryParse(edtNumber.Text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out dlbValue) &&
-                        !double.TryParse(edtArcSeg.Text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out dlbValue);
+                        (!double.TryParse(edtNumber.Text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out dlbValue) ||
+                        !double.TryParse(edtArcSeg.Text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out dlbValue));
         }
         #endregion
 
