@@ -65,8 +65,8 @@ namespace braraVia.LTM {
     /// Initialisierung wird beim Laden der Assembly aufgerufen.
     /// </summary>
     public void Initialize() {
-      // Needs an open document, because the message goes to the editor of the active document.
-      Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n" + braraVia.Properties.Version.Name + "-Layerthemen-Manager wird geladen...");
+      // The message goes to the editor of the active document, if one is open.
+      Application.DocumentManager.MdiActiveDocument?.Editor.WriteMessage("\n" + braraVia.Properties.Version.Name + "-Layerthemen-Manager wird geladen...");
     }
     /// <summary>
     /// Application is terminating
