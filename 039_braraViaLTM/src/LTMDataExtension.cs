@@ -16,7 +16,7 @@ namespace braraVia.LTM {
       DxfCodeValue oIds = DxfCode.SoftPointerId.CreateValue(ObjectId.Null);
       while (values.Contains(oIds)) {
         var n0 = values.IndexOf(oIds);
-        var n1 = values.IndexOf(DxfCode.SoftPointerId, 0);
+        var n1 = values.IndexOf(DxfCode.SoftPointerId, n0 + 1);
         if (n1 >= 0) values.RemoveItems(n0, n1 - n0);
         else values.RemoveItems(n0, values.Count - n0);
       }
