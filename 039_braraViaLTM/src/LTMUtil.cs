@@ -93,7 +93,7 @@ namespace braraVia.LTM {
                     cValue = oLayer.Name;
                   }
                   break;
-                case "AcDbLinetype":
+                case "AcDbLinetypeTableRecord":
                   cType = "ltype";
                   using (var oLType = _tr.GetObject(oid, OpenMode.ForRead) as LinetypeTableRecord) {
                     cValue = oLType.Name;
@@ -207,7 +207,7 @@ namespace braraVia.LTM {
     public string ValueData {
       get {
         // An ampersand is written as "#amp;", so "R&D" is stored as "R#amp;D".
-        return Value.Replace("&", "#amp;");
+        return Value == null ? "" : Value.Replace("&", "#amp;");
       }
       set {
         // Null and empty strings pass through unchanged. Literal text "#amp;" in the file is
