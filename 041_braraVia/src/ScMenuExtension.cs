@@ -142,9 +142,9 @@ namespace braraVia {
 			// Abgang speichern.
 			WriteLog("selratix_menu_ribbon_layout", rb);
 
-			// Before the first idle event this returns false without registering the layout
-			// append, unlike a direct AppendLayoutGroup call.
-			return rb == null && ScMenuExtension._IsInit ? SelraTix.ScMenu.AppendLayoutGroup() : false;
+			// Any argument gives false; without one the layout append is run or, before idle, set
+			// up as pending.
+			return rb == null ? SelraTix.ScMenu.AppendLayoutGroup() : false;
 		}
 
 
