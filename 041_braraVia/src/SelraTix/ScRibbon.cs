@@ -58,10 +58,9 @@ namespace braraVia.SelraTix {
 				RibbonControl rbn = GetRibbonControl();
 
 				if (rbn != null) {
-					// Only the requested name is uppercased here, so tabs whose name contains
-					// lowercase letters are never matched.
+					// Both sides are uppercased, so matching ignores case.
 					RibbonTab oTab = rbn.Tabs.FirstOrDefault(
-						(oItem) => GetTabName(oItem) == value.ToUpper()
+						(oItem) => GetTabName(oItem).ToUpper() == value.ToUpper()
 					);
 
 					if (oTab != null) rbn.ActiveTab = oTab;
@@ -76,7 +75,7 @@ namespace braraVia.SelraTix {
 		/// </summary>
 		public static bool Activate(string strTabName) {
 			bool boRet = false;
-			// Both sides are uppercased, so matching ignores case, unlike the ActiveTab setter.
+			// Both sides are uppercased, so matching ignores case, as in the ActiveTab setter.
 			strTabName = strTabName.ToUpper();
 			RibbonControl rbn = GetRibbonControl();
 
