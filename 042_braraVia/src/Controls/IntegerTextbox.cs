@@ -82,7 +82,7 @@ namespace braraVia.Controls
 				// already begins with "-" and nothing is selected.
 				if (this.SelectionStart != 0 || (s.Length != 0 && this.SelectionLength <=0 && s.Substring(0,1) == "-")) e.SuppressKeyPress = true;
 			}
-			else if((48 > e.KeyValue || e.KeyValue > 57) && (int)e.KeyCode >= 47)
+			else if((48 > e.KeyValue || e.KeyValue > 57) && (e.KeyCode < Keys.NumPad0 || e.KeyCode > Keys.NumPad9) && (int)e.KeyCode >= 47)
 			{
 				e.SuppressKeyPress = true;
 			}
@@ -95,6 +95,7 @@ namespace braraVia.Controls
 
 		private void OnTextChanged(object sender, EventArgs e)
 		{
+			if (_AllowNegative && base.Text == "-") return;
 			AssignText(base.Text);
 		}
 	}
