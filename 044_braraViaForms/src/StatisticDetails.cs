@@ -230,6 +230,7 @@ namespace braraVia.Forms {
       treeStructure.Nodes.Clear();
       /* profildefinition einlesen */
       var oRoot = treeStructure.Nodes.Add("*", "Alle", "DWG", "DWG");
+      if (Current != null)
       foreach (var oProfile in Current.UsedProfiles) {
         strNewTyp = GetParentPicture(oProfile.Id);
         oChild = treeStructure.Nodes.Add(oProfile.Id, oProfile.Name, strNewTyp, strNewTyp);
