@@ -320,9 +320,9 @@ namespace braraVia.Forms {
     }
 
     private static void OnQuitCommand(object sender, Bricscad.ApplicationServices.CommandEventArgs e) {
-      // _OverView and _Details are used without a null check, so a QUIT while the palette is
-      // closed (after Close) cannot take this path safely.
-      if (e.GlobalCommandName == "QUIT" && (_Statistics.Count > 0)) {
+      // _OverView and _Details are used without a null check; after Close _Statistics is null, so
+      // a QUIT while the palette is closed skips this path.
+      if (e.GlobalCommandName == "QUIT" && (_Statistics != null) && (_Statistics.Count > 0)) {
         _OverView.Clear();
         _Details.Clear();
         _Statistics.Clear();
