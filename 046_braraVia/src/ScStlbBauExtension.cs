@@ -382,8 +382,9 @@ namespace braraVia
             if (ProcessXML(aRequest, aRequestData, out strResponse, out strChangedData))
             {
                 _StlbBauResult = strChangedData;
+                return CheckResponse(strResponse);
             }
-            return CheckResponse(strResponse);
+            return false;
         }
 
         /// <summary>
@@ -401,8 +402,7 @@ namespace braraVia
 
         /// <summary>
         /// Accepts only Status "0" with no UserAbort attribute; the Message attribute is read but
-        /// does not affect the result. A null or malformed Response makes LoadXml throw, which can
-        /// happen after a failed ProcessXML.
+        /// does not affect the result. A null or malformed Response makes LoadXml throw.
         /// </summary>
         private bool CheckResponse(string Response)
         {
@@ -427,8 +427,9 @@ namespace braraVia
             if (ProcessXML(aRequest, aRequestData, out strResponse, out strChangedData))
             {
                 _StlbBauResult = strChangedData;
+                return (CheckResponse(strResponse));
             }
-            return (CheckResponse(strResponse));
+            return false;
         }
 
         private bool ProcessXMLGAEBIn(string cData)
@@ -440,8 +441,9 @@ namespace braraVia
             if (ProcessXML(aRequest, cData, out strResponse, out strChangedData))
             {
                 _StlbBauResult = strChangedData;
+                return (CheckResponse(strResponse));
             }
-            return (CheckResponse(strResponse));
+            return false;
         }
         /// <summary>
         /// The TE edit request enables short-text editing, referenced and summed sub-items, with
@@ -468,7 +470,7 @@ namespace braraVia
                 aRequest = "<Request xmlns=\"http://www.dbd.de/ProcessXML\"><Edit/></Request>";
             }
 
-            // Unlike the other requests, a failed ProcessXML returns false without calling
+            // A failed ProcessXML returns false without calling
             // CheckResponse on a possibly null response.
             if (ProcessXML(aRequest, aRequestData, out strResponse, out strChangedData))
             {
