@@ -321,6 +321,12 @@ namespace braraVia.SelraTix.XPlanGML.Forms
       {
          var prof                         = this.ActiveProfile;
          var plan                         = this.ActivePlan;
+
+         if (plan == null)
+         {
+            return;
+         }
+
          #region Get Xocuments
          // The export rows for the active profile and plan are loaded once and then matched to
          // each code in the list.
