@@ -435,7 +435,7 @@ namespace braraVia.SelraTix.XPlanGML
             return new XElement(
                 gml + "posList",
                 dim,
-                new XAttribute("count", (points.Count * 2).ToString()),
+                new XAttribute("count", points.Count.ToString()),
                 string.Join(" ", points.Cast<Point3d>().Select(p => GetPoint(p))));
         }
 
