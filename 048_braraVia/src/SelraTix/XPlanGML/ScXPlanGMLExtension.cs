@@ -338,9 +338,9 @@ namespace braraVia.SelraTix.XPlanGML {
 				// Collected objects take precedence over a point argument; with no objects and no
 				// point type the result stays null.
 				if(geometries.Count > 0) {
-					coords = GMLWriter.Get(geometries, gt, srsname, coords, coordNum, coordDim);
+					coords = GMLWriter.Get(geometries, gt, srsname, gmlPos, coordNum, coordDim);
 				} else if(gt == GeometryType.Point) {
-					coords = GMLWriter.Get(pos, srsname, coords, coordNum, coordDim);
+					coords = GMLWriter.Get(pos, srsname, gmlPos, coordNum, coordDim);
 				}
 				return coords;
 			}
