@@ -61,7 +61,7 @@ namespace braraVia.SelraTix.XPlanGML
                 DBDictionary settings = ExtDic.GetOrCreateDictionary(_tr, gl, "Global");
                 // Stored as a short. Only the value 1 enables auto-assignment, and anything else
                 // reads as false.
-                _AutoAssign = Convert.ToInt32(ExtDic.GetFirstValue(_tr, settings, "XPLAN_ID", (short)0)) == 1;
+                _AutoAssign = Convert.ToInt32(ExtDic.GetFirstValue(_tr, settings, "XPLAN_ID", (short)(_AutoAssign ? 1 : 0))) == 1;
                 _PlanType = (PlanType)Convert.ToInt32(ExtDic.GetFirstValue(_tr, settings, "XPLAN_ART", (short)_PlanType));
                 // The version is stored as its release number and mapped back through
                 // SchemaVersion.Get.
