@@ -88,25 +88,43 @@ namespace braraVia.SelraTix.XPlanGML
         {
             XEntities result = new XEntities(schema);
 
-            // Selection runs through the current document's editor, so the objects come from the
-            // active drawing regardless of db. Only the NOD lookup below uses db.
+            // For the active drawing the selection runs through the current document's editor;
+            // any other database is read from its layout blocks in a transaction of its own.
             braraVia.AutoCAD.TransactionHelper.Run(trans =>
             {
-                PromptSelectionResult psres = Docs.CurrentEd.SelectAll();
-                if (psres.Status == PromptStatus.OK)
+                using (Transaction own = db == Docs.CurrentDb ? null : db.TransactionManager.StartTransaction())
                 {
-                    foreach (ObjectId id in psres.Value.GetObjectIds())
+                    Transaction tr = own ?? trans;
+                    List<ObjectId> ids = new List<ObjectId>();
+                    if (own == null)
+                    {
+                        PromptSelectionResult psres = Docs.CurrentEd.SelectAll();
+                        if (psres.Status == PromptStatus.OK)
+                            ids.AddRange(psres.Value.GetObjectIds());
+                    }
+                    else
+                    {
+                        BlockTable bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead);
+                        foreach (ObjectId btrId in bt)
+                        {
+                            BlockTableRecord btr = (BlockTableRecord)tr.GetObject(btrId, OpenMode.ForRead);
+                            if (btr.IsLayout)
+                                foreach (ObjectId entId in btr)
+                                    ids.Add(entId);
+                        }
+                    }
+                    foreach (ObjectId id in ids)
                     {
                         try
                         {
                             // Erased objects are not opened. Objects on locked layers are
                             // force-opened.
-                            Entity ent = trans.GetObject(id, OpenMode.ForRead, false, true) as Entity;
+                            Entity ent = tr.GetObject(id, OpenMode.ForRead, false, true) as Entity;
                             // Only entities with "SelraTix_NT" XData are read. Other entities are
                             // skipped silently.
                             if (ent.GetXDataForApplication("SelraTix_NT") != null)
                             {
-                                result.Add(XEntity.Read(trans, ent, schema));
+                                result.Add(XEntity.Read(tr, ent, schema));
                                 ent.Dispose();
                             }
                         }
@@ -115,10 +133,12 @@ namespace braraVia.SelraTix.XPlanGML
                             Docs.CurrentEd.WriteMessage("\r\nKann Objekt " + id.Handle.Value.ToString("X") + " nicht auslesen: " + ex.Message);
                         }
                     }
+                    // Objects stored directly in the named objects dictionary are appended after the
+                    // drawing entities.
+                    result.AddRange(XEntity.Read(tr, db.NamedObjectsDictionaryId, schema)); // falls es Daten direkt im NOD gibt
+                    if (own != null)
+                        own.Commit();
                 }
-                // Objects stored directly in the named objects dictionary are appended after the
-                // drawing entities.
-                result.AddRange(XEntity.Read(trans, db.NamedObjectsDictionaryId, schema)); // falls es Daten direkt im NOD gibt
             });
 
             return result;
