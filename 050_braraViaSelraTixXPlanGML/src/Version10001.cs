@@ -236,7 +236,7 @@ namespace braraVia.SelraTix.XPlanGML
 									if (alter)
 									{
 										classes.Add(this.AddFeatureClass(StructureUpdateExceptionHandling.Throw, "REL", rel_table_name, p.Feature.Name + " " + p.Name, FeatureClassType.Table));
-										base.AddFeatureClassAttributeVarchar2(StructureUpdateExceptionHandling.Throw, rel_table_name, "FID_PARENT", 255, "Objekt-ID", "Gehört zu " + f.Name);
+										base.AddFeatureClassAttributeNumber(StructureUpdateExceptionHandling.Throw, rel_table_name, "FID_PARENT", 10, 0, "Objekt-ID", "Gehört zu " + f.Name, Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit.None);
 									}
 
 									switch (p.Type)
@@ -561,6 +561,7 @@ namespace braraVia.SelraTix.XPlanGML
 				// the tooltips of the FID_ columns. A duplicate key would make Add throw.
 				cmd.CommandText = Resources.GetDestClassesOracle;
 
+				if (TBConnection.Identifier.DatabaseType != "SQL Server")
 				using (DataReader reader = cmd.ExecuteReader()) {
 					while (reader.Read()) {
 						dict.Add(reader.GetString(0), reader.GetString(1));
