@@ -136,6 +136,38 @@ namespace Tests
         }
 
         [Fact]
+        public void BalancePrint_HandsTitleDateAndBothAreaDataSetsToTheReport()
+        {
+            using (var d = new dlgBalance("1", "1", true))
+            {
+                F<TabControl>(d, "tabControlBalance").SelectedIndex = 0;
+                M(d, "buttonPrint_Click");
+                var r = F<ReportViewer>(Application.OpenForms.OfType<dlgBalancePrint>().Single(), "reportViewerBalance").LocalReport;
+                Assert.Equal("DataSet1,DataSet2", string.Join(",", r.DataSources.Select(s => s.Name).OrderBy(n => n)));
+                var p = F<Dictionary<string, System.Collections.Specialized.StringCollection>>(r, "Parameters");
+                Assert.Equal("SelraTix-Bilanz", p.ContainsKey("rpTitle") ? p["rpTitle"][0] : null);
+                Assert.True(p.ContainsKey("rpDate"));
+            }
+        }
+
+        [Fact]
+        public void BalanceScheme_OpensOnTheLastSchemeAndRebuildsTheTreeOnAnotherPick()
+        {
+            Query("SCObjects.db", "insert into BILANZEN (ID,NAME) values (2,'Zweites Schema')");
+            Query("SCUsers.db", $"insert into SETTINGS (CATEGORIE,NAME,VALUE,USERNAME) values ('FLAECHENBILANZ','AKTUELLESSCHEMA','Zweites Schema','{SCStd.ShortUserName()}')");
+            using (var d = new dlgBalance("1", "1", true))
+            {
+                var cb = F<ComboBox>(d, "comboBoxScheme");
+                var tv = F<TreeView>(d, "treeViewScheme");
+                Assert.Equal("Zweites Schema", cb.Text);
+                Assert.StartsWith("Zweites Schema", tv.Nodes[0].Text);
+                d.Show();
+                cb.SelectedIndex = 0;
+                Assert.StartsWith("Flächenbilanz Bebauungsplan (", tv.Nodes[0].Text);
+            }
+        }
+
+        [Fact]
         public void SchemeEditor_BuildsANewSchemeFromGroupsAndProfileAreas()
         {
             var names = new Queue<string>(new[] { "Neu", "Summe", "Gruppe A" });
