@@ -48,6 +48,22 @@ namespace Tests
             Assert.Equal("1", Row(FNP, "0100010020", "XPL52ID"));
         }
 
+        [Fact]
+        public void XPlanAttachV5_KeepsUnsavedSuggestionsWhenTheListIsRebuilt()
+        {
+            var d = new dlgObjectManagement_XPlanAttachV5(FNP);
+            var lv = F<ListView>(d, "listViewXPlan");
+            var filter = F<CheckBox>(d, "checkBoxFilterXPlan");
+            F<ComboBox>(d, "comboBoxPlanart").Text = "Bebauungsplan";
+            Click(d, "buttonStart");
+            filter.Checked = !filter.Checked;
+            filter.Checked = !filter.Checked;
+            Assert.Equal("1", Sub(lv, "0100010010", "XPLID"));
+            Click(d, "buttonSave");
+            d.Dispose();
+            Assert.Equal("1|Baugebietsteilfläche", Row(FNP, "0100010010", "XPL52ID,XPL52DESC"));
+        }
+
         dlgObjectManagement_XPlanAttach OldAttach(string prof)
         {
             File.Copy(Path.Combine(DBK, "XPlanGML.V5.2.db"), Path.Combine(DBK, "XPlanGML.V5.db"));
@@ -66,6 +82,17 @@ namespace Tests
             Assert.Equal("2|Mischgebiet|BP_BaugebietsTeilFlaeche", Row(BP, "0100010020", "XPL5ID,XPL5DESC,XPL5NAME"));
             Assert.Equal("4|Straßenbegrenzungslinie|BP_StrassenbegrenzungsLinie", Row(BP, "0200020010", "XPL5ID,XPL5DESC,XPL5NAME"));
             Assert.Equal("0", Row(BP, "0200020020", "XPL5ID"));
+        }
+
+        [Fact]
+        public void XPlanAttach_SavesUnassignedFieldsEmptyNotAsTheirPlaceholder()
+        {
+            var d = OldAttach(BP);
+            F<ComboBox>(d, "comboBoxX5").Text = "Bebauungsplan";
+            Click(d, "buttonStart");
+            Click(d, "buttonSave");
+            d.Dispose();
+            Assert.Equal("2||", Row(BP, "0100010020", "XPL5ID,XPL3DESC,XPL4NAME"));
         }
 
         [Fact]
