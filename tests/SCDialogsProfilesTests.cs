@@ -123,6 +123,25 @@ namespace Tests
         }
 
         [Fact]
+        public void CopyProfileRefusesTheNameOfTheCopyJustMade()
+        {
+            using (var f = new dlgObjectProfileCopy())
+            {
+                f.Show();
+                var lv = F<ListView>(f, "listViewProfiles");
+                lv.Items.Cast<ListViewItem>().First(i => i.Text == "Bebauungsplan (Muster)").Selected = true;
+                var t = F<HPTextbox>(f, "hpTextboxNewName");
+                t.Text = "Kopie";
+                F<Button>(f, "buttonSave").PerformClick();
+                for (int n = 0; n < 200 && (F<BackgroundWorker>(f, "m_BW").IsBusy || lv.Items.Count < 3); n++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+                lv.Items.Cast<ListViewItem>().First(i => i.Text == "Bebauungsplan (Muster)").Selected = true;
+                t.Text = "Kopie";
+                Assert.EndsWith("ist bereits vorhanden!", F<Label>(f, "ftNameInfo").Text);
+                Assert.False(F<Button>(f, "buttonSave").Enabled);
+            }
+        }
+
+        [Fact]
         public void ExportProfileWritesOedxWithPreviewsAndPackAndGo()
         {
             string s = Support(), o = Directory.CreateDirectory(Path.Combine(Dir, "out")).FullName, x = Path.Combine(Dir, "x");
