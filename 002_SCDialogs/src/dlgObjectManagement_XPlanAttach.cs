@@ -538,15 +538,24 @@ namespace SCDialogs
                 }
                 m_dbObjekteTable.GetChanges();
                 // With ContinueUpdateOnError set, a failing row does not throw here. It gets a
-                // RowError and the remaining rows are still sent.
+                // RowError and the remaining rows are still sent. Failed rows stay modified and
+                // the save button stays enabled.
+                foreach (DataRow row in m_dbObjekteTable.GetErrors())
+                    row.ClearErrors();
                 m_dbObjekteAdapter.Update(m_dbObjekteTable);
+                if (m_dbObjekteTable.HasErrors)
+                {
+                    MessageBox.Show("Die geänderten Daten konnten nicht vollständig gespeichert werden.", "XPlan-Objektzuweisung", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
                 m_dbObjekteTable.AcceptChanges();
             }
             catch (Exception ex)
             {
                 SCStd.WriteSCErrorLog(ex, "Update DB bei XPlan-Massenzuweisung");
+                MessageBox.Show("Beim Speichern der Daten ist ein Fehler aufgetreten (" + ex.Message + ").", "XPlan-Objektzuweisung", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }            
-            // Save is disabled even after a logged failure.
             this.buttonSave.Enabled = false;
         }        
 
