@@ -403,6 +403,8 @@ namespace braraVia
 
               foreach (var p in lst)
                 lstPoints.Add(p);
+              // The list's items are not read again as arguments.
+              break;
             }
             else
               return null;
