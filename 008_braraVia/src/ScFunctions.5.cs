@@ -723,9 +723,13 @@ namespace braraVia
                 // (5007) or an opened list of ObjectIds (ListBegin, 5016). Any other type code
                 // leaves both the mask and the object list unchanged here.
                 var _nTypeCode = _arrArgs[0].TypeCode;
+                // A list in first place ends at its ListEnd; the second argument follows it.
+                var _nSecond = 1;
+                if (_nTypeCode == 5016)
+                    while (_nSecond < _nArgCount && _arrArgs[_nSecond - 1].TypeCode != 5017) _nSecond++;
                 if (_nTypeCode == 5003) _nTopology = System.Convert.ToInt32(_arrArgs[0].Value);
                 else if (_nTypeCode == 5007) _setObj(0);
-                else if (_nTypeCode == 5016) _arrObjects = _arrArgs.GetObjectIds();
+                else if (_nTypeCode == 5016) _arrObjects = _arrArgs.Take(_nSecond).ToArray().GetObjectIds();
 
                 // With only one argument, a missing or empty object list falls back to every
                 // object matched by the model space filter. This also covers the case where the
@@ -737,14 +741,14 @@ namespace braraVia
                 else
                 {
                     // The second argument is read the same way as the first, so mask and objects
-                    // can come in either order. A list in second place is read from index 1
-                    // onward.
-                    switch (_arrArgs[1].TypeCode)
-                    {
-                        case 5003: _nTopology = System.Convert.ToInt32(_arrArgs[1].Value); break;
-                        case 5007: _setObj(1); break;
-                        case 5016: _arrObjects = _arrArgs.GetObjectIds(1); break;
-                    }
+                    // can come in either order.
+                    if (_nSecond < _nArgCount)
+                        switch (_arrArgs[_nSecond].TypeCode)
+                        {
+                            case 5003: _nTopology = System.Convert.ToInt32(_arrArgs[_nSecond].Value); break;
+                            case 5007: _setObj(_nSecond); break;
+                            case 5016: _arrObjects = _arrArgs.GetObjectIds(_nSecond); break;
+                        }
                 }
             }
             else _initObj();
