@@ -46,9 +46,10 @@ namespace braraVia
             {
                 // Empty strings are dropped only after the length check, so ("" "ID") arrives here
                 // as one element and is read as an ID under the active profile. A list made only
-                // of empty strings leaves args empty and args[0] throws.
+                // of empty strings leaves args empty and gives nil.
                 args = (from sItem in args where !string.IsNullOrEmpty(sItem) select sItem).ToArray();
                 // del Leerstrings
+                if (args.Length == 0) return null;
                 string sProfileID;
                 string sID;
                 if (args.Length == 1)
@@ -386,13 +387,13 @@ namespace braraVia
             WriteLog("selratix_objprof_desc", rb);
             if (rb == null)
             {
-                return ObjectProfiles.ActiveProfile.Desc;
+                return ObjectProfiles.ActiveProfile == null ? null : ObjectProfiles.ActiveProfile.Desc;
             }
             else if (rb.Count() == 1)
             {
-                // A non-text argument makes GetItemValue yield null, and ToString then throws;
-                // only an unknown ID of type text reaches the null check.
-                ObjectProfile oprof = ObjectProfiles.Installed[rb.GetItemValue(0, LispDataType.Text).ToString()];
+                // A non-text argument makes GetItemValue yield null, which gives nil.
+                object oProfId = rb.GetItemValue(0, LispDataType.Text);
+                ObjectProfile oprof = oProfId == null ? null : ObjectProfiles.Installed[oProfId.ToString()];
                 if (oprof != null)
                 {
                     return oprof.Desc;
