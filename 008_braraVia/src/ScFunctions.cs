@@ -447,10 +447,10 @@ Ich habe die Funktionalität für den DB-Zugriff umgeschalten. Die Änderung ist
                     IEnumerable<ObjectId> colIds = null;
                     bool blnCreateLocalBlockDef = false;
                     //
-                    for (int i = 1; i < 3; i++)
+                    for (int i = 1; i < arrArgs.Length; i++)
                     {
-                        // Only arguments 1 and 2 are examined, in either order. Anything from
-                        // argument 3 on is read only as part of an object list.
+                        // The arguments after the name are examined in any order; an object list
+                        // ends the scan.
                         if (arrArgs[i].TypeCode == (int)LispDataType.SelectionSet)
                         {
                             // ein Selektionssatz wurde hinzugefügt
@@ -662,7 +662,7 @@ Ich habe die Funktionalität für den DB-Zugriff umgeschalten. Die Änderung ist
                 if (arrArgs.Length == 2 || arrArgs.Length == 3)
                 {
                     // 1. Prüfen, ob das 2. Argument passt
-                    if (arrArgs[1].TypeCode == (int)LispDataType.Int16 && (short)arrArgs[1].Value < 256 && (short)arrArgs[1].Value >= 0)
+                    if (arrArgs[1].TypeCode == (int)LispDataType.Int16 && (short)arrArgs[1].Value <= 100 && (short)arrArgs[1].Value >= 0)
                     {
                         // Prozentwert in den Alpha-Wert umrechnen
                         byte nTrans = Convert.ToByte(Math.Floor(255 * ((100 - (short)arrArgs[1].Value) / 100.0)));
