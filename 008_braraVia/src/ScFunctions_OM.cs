@@ -726,7 +726,7 @@ namespace braraVia
 					return null;
 				}
 			}
-			else if (contains_List && tvArgsAll[0].TypeCode != (short)LispDataType.ListBegin && count > 4)
+			else if (contains_List && tvArgsAll[0].TypeCode != (short)LispDataType.ListBegin && count >= 4)
 			{
 				// query [ProfileName] (LIST list of fieldnames) (LIST sort order)
 				// query [[ProfileName] Field] [(LIST list of values)] [(LIST sort order)]
