@@ -58,9 +58,10 @@ namespace Tests
         string[] h = Drawing();
         string[] r = Host(Path.Combine(_dir, "a.dxf") + " /ld braraVia.dll", "(selratix_scanalyse_area (handent \"" + h[0] + "\"))",
           "(setq r (selratix_scanalyse_report_analyse))", "(selratix_scanalyse_report_name r \"Plan\")", "(selratix_scanalyse_report_name r 5)",
-          "(selratix_scanalyse_report_invalidobjects r)", "(selratix_scanalyse_filterfortopology 6)", "(selratix_scanalyse_report_islands 1 2 3)");
-        Assert.Equal(new[] { "100.0", "\"Plan\"", "nil", $"(<Entity name: {h[1]}>)", $"(<Entity name: {h[1]}> <Entity name: {h[2]}>)", "nil" },
-          r.Take(7).Where((s, i) => i != 1));
+          "(selratix_scanalyse_report_invalidobjects r)", "(selratix_scanalyse_filterfortopology 6)", "(selratix_scanalyse_report_islands 1 2 3)",
+          $"(selratix_scanalyse_filterfortopology (<Entity name: {h[0]}> <Entity name: {h[1]}>) 2)");
+        Assert.Equal(new[] { "100.0", "\"Plan\"", "nil", $"(<Entity name: {h[1]}>)", $"(<Entity name: {h[1]}> <Entity name: {h[2]}>)", "nil",
+          $"(<Entity name: {h[1]}>)" }, r.Take(8).Where((s, i) => i != 1));
       }
     }
 
@@ -115,18 +116,21 @@ namespace Tests
       {
         string o = AcadHost.Run(_dir, "/ld braraVia.dll", "(autocad_showballoon \"Titel\" \"Text\" \"http://x.example/\" \"Warning\")");
         Assert.Contains("\n[Warning] Titel: Text <http://x.example/>\n", o);
-        Assert.Equal(new[] { "T", "nil", "-16711936", "((\"Text\" . -16711936))", "nil", "T" }, Host("/ld braraVia.dll", "(autocad_statustext \"Hallo\")",
-          "(autocad_statustext 1 2)", "(autocad_theme_getcolor \"Text\")", "(autocad_theme_getcolors)", "(autocad_transactionstarted)", "(autocad_windowtotop)").Take(6));
+        Assert.Equal(new[] { "T", "nil", "-16711936", "((\"Text\" . -16711936))", "nil", "T", "((\"Text\" . -16711936))" }, Host("/ld braraVia.dll", "(autocad_statustext \"Hallo\")",
+          "(autocad_statustext 1 2)", "(autocad_theme_getcolor \"Text\")", "(autocad_theme_getcolors)", "(autocad_transactionstarted)", "(autocad_windowtotop)",
+          "(autocad_theme_getcolors \"Text\" \"X\")").Take(7));
       }
       finally { using (var k = Registry.LocalMachine.OpenSubKey(AcadKey, true)) k.DeleteValue("Location"); }
     }
 
-    // view_*: a point outside the view becomes visible after view_ensurevisible; a text is no point.
+    // view_*: a point outside the view becomes visible after view_ensurevisible, so do the points of a list; a text is no point.
     [Fact]
     public void View_FromHost_EnsureVisibleBringsPointIntoView()
     {
       Assert.Equal(new[] { "((-75.0 -50.0) (75.0 50.0))", "nil", "nil", "T", "nil" }, Host("/ld braraVia.dll", "(view_extents)",
         "(view_pointisvisible (500 500))", "(view_ensurevisible (500 500 0))", "(view_pointisvisible (500 500))", "(view_pointisvisible \"x\")").Take(5));
+      Assert.Equal(new[] { "nil", "T", "T" }, Host("/ld braraVia.dll", "(view_ensurevisible ((-900 -900 0) (-800 -800 0)))",
+        "(view_pointisvisible (-900 -900))", "(view_pointisvisible (-800 -800))").Take(3));
     }
   }
 }
