@@ -90,6 +90,11 @@ namespace Tests
           "(selratix_objmanager_rename \"\" \"0100010010\" \"WA\")", "(selratix_objmanager_name \"" + P1 + "\" \"0100010010\")", "(selratix_objmanager_new 1)",
           "(selratix_objmanager_getfields \"0100010010\" T T)", "(selratix_objprof_currentid \"0000\")", "(selratix_objprof_currentid)",
           "(selratix_objmanager_next \"" + P1 + "\" \"0100099990\")"));
+      // Empty strings leaving too few names, a nil profile: nil; a profile with a list of one column gives that column.
+      string[] r = Host("(selratix_objmanager_rootitem \"\")", "(selratix_objprof_desc nil)", "(selratix_objmanager_getfieldsasstring \"0200010010\" \"\")",
+          "(selratix_objmanager_rename \"0100010010\" \"\")", "(selratix_objmanager_query \"" + P2 + "\" (\"CODE_NR\"))");
+      Assert.Equal(new[] { "nil", "nil", "nil", "nil" }, r.Take(4));
+      Assert.StartsWith("(((\"CODE_NR\" . \"0100000000\")) ((\"CODE_NR\" . ", r[4]);
     }
 
     // In-process (the host's script cannot answer a modal dialog), on a drawing a.dxf.
