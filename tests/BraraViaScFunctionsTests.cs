@@ -239,6 +239,10 @@ namespace Tests
       Assert.Equal(r[0], r[1]);
       Assert.Equal("(<Entity name: " + h.ToLower() + ">)", r[2]);
       Assert.EndsWith("\nT\nCommand: (autocad_layer_transparency \"X\" 50)\nnil", o.Substring(0, o.LastIndexOf("\nCommand: QUIT")));
+      // A block name with T and no filter also gives the references; a transparency above 100 is refused with nil.
+      o = Host("(autocad_blocks_selectreferences \"BAUM\" T)", "(autocad_layer_transparency \"0\" 150)");
+      Assert.Contains("(autocad_blocks_selectreferences \"BAUM\" T)\n(<Entity name: " + h.ToLower() + ">)\n", o);
+      Assert.Contains("(autocad_layer_transparency \"0\" 150)\nnil\n", o);
     }
 
     // ScObjCompare opens the object compare window on the installed profiles.
