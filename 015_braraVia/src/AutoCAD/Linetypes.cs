@@ -22,7 +22,7 @@ namespace braraVia.AutoCAD
 
     /// <summary>
     /// Scans every search path for *.lin files that fit the ISO setting. A missing search directory
-    /// makes GetFiles throw.
+    /// is skipped.
     /// </summary>
     public static List<string> LinetypeFiles
     {
@@ -36,6 +36,8 @@ namespace braraVia.AutoCAD
         foreach(string strPath in AcadApp.AcadSearchPaths)
         {
           DirectoryInfo oDir = new DirectoryInfo(strPath);
+          if (!oDir.Exists)
+            continue;
           FileInfo[] arrFiles = oDir.GetFiles("*.lin");
           if (arrFiles != null && arrFiles.Length > 0)
           {
