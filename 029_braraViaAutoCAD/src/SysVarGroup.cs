@@ -68,12 +68,11 @@ namespace braraVia.AutoCAD
         }
 
         /// <summary>
-        /// Nulls from the database arrive as DBNull, not null, so a NULL column reaches GetInt32
-        /// and throws.
+        /// Nulls from the database arrive as DBNull, not null; a NULL column gives 0.
         /// </summary>
         private static int GetInt(IDataReader oReader, int nCol)
         {
-            return oReader.GetValue(nCol) == null ? 0 : oReader.GetInt32(nCol);
+            return oReader.IsDBNull(nCol) ? 0 : oReader.GetInt32(nCol);
         }
 
         /// <summary>
