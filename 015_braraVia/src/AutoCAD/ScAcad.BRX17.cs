@@ -139,7 +139,7 @@ namespace braraVia.AutoCAD
 
 		private static int GetInt(System.Data.IDataReader oReader, int nCol)
 		{
-			return oReader.GetValue(nCol) == null ? (int)0 : oReader.GetInt32(nCol);
+			return oReader.IsDBNull(nCol) ? (int)0 : oReader.GetInt32(nCol);
 		}
 
 		private static string GetString(System.Data.IDataReader oReader, int nCol)
@@ -246,8 +246,14 @@ namespace braraVia.AutoCAD
 							// is underway starts and commits its own transaction but skips its
 							// handler.
 							_CommittingInProgress = true;
-							oT.Commit();
-							_CommittingInProgress = false;
+							try
+							{
+								oT.Commit();
+							}
+							finally
+							{
+								_CommittingInProgress = false;
+							}
 							bRet = true;
 						}
 					}
