@@ -41,6 +41,8 @@ namespace Tests
       s.Start = P(5, -5);
       Assert.Equal(Math.Sqrt(2) - 1, s.Bulge, 9);
       Near(P(5, 0), s.Center);
+      // the clockwise quarter from 90° to 0° around the origin
+      Assert.Equal(1 - Math.Sqrt(2), ArcBulge.GetBulge(P(0, 1), P(1, 0), P(0, 0), true), 9);
     }
 
     [Fact]
@@ -63,6 +65,11 @@ namespace Tests
       g.Type = PlineGeometryRingType.Interior;
       Assert.True(g.Segments.Clockwise);
       Assert.Equal(100 + 12.5 * Math.PI, g.Segments.Area, 9);
+      // a ring given with its exterior is a hole: closed and clockwise
+      var hole = new PlineGeometry(new PlineSegmentCollection(Pl(false, 2, 2, 0, 4, 2, 0, 4, 4, 0, 2, 4, 0)), g);
+      Assert.Equal(PlineGeometryRingType.Interior, hole.Type);
+      Assert.True(hole.Segments.Closed);
+      Assert.True(hole.Segments.Clockwise);
     }
 
     [Fact]
@@ -109,6 +116,13 @@ namespace Tests
         Assert.Single(TransientMarkers.GetMarkers(doc, tag));
         PlineErrorMarkerCollection.Remove(pl);
         Assert.Empty(TransientMarkers.GetMarkers(doc, tag));
+        // once removed, later edits of the polyline no longer reach the marker
+        using (var tr = db.TransactionManager.StartTransaction())
+        {
+          ((Polyline)tr.GetObject(pl.ObjectId, OpenMode.ForWrite)).AddVertexAt(5, new Point2d(0, -5), 0, 0, 0);
+          tr.Commit();
+        }
+        Assert.Empty(TransientMarkers.GetMarkers(doc, tag));
       }
       finally { doc.CloseAndDiscard(); }
     }
@@ -148,6 +162,17 @@ namespace Tests
       Near(P(2 / 3.0, 1 / 3.0), new[] { P(0, 0), P(2, 0), P(0, 1) }.Centroid());
       Near(P(1, 1), P(0, 0).Polar(Math.PI / 4, Math.Sqrt(2)));
       Assert.Equal(Angle.Grd2Rad(20), Angle.Delta(Angle.Grd2Rad(350), Angle.Grd2Rad(10)), 9);
+    }
+
+    [Fact]
+    public void FaceNormalFollowsTheVertexOrder()
+    {
+      // obtuse and right angle at the first vertex, both counterclockwise seen from +Z
+      foreach (var c in new[] { P(-1, 1), P(0, 1) })
+      {
+        var n = new Face(P(0, 0), P(1, 0), c, c, true, true, true, true).GetNormal();
+        Assert.True(n.GetNormal().IsEqualTo(Vector3d.ZAxis), n.ToString());
+      }
     }
 
     [Fact]
