@@ -121,6 +121,37 @@ namespace Tests
       finally { Directory.Delete(dir, true); }
     }
 
+    // Erasing by id unlocks the entity's layer for the erase and locks it again.
+    [Fact]
+    public void Erase_ById_OnLockedLayer()
+    {
+      ObjectId id = AddLine(), layer = ObjectId.Null;
+      Run(tr =>
+      {
+        var lt = (LayerTable)tr.GetObject(_doc.Database.LayerTableId, OpenMode.ForWrite);
+        var l = new LayerTableRecord { Name = "GESPERRT" };
+        lt.Add(l);
+        tr.AddNewlyCreatedDBObject(l, true);
+        ((Entity)tr.GetObject(id, OpenMode.ForWrite)).LayerId = l.ObjectId;
+        l.IsLocked = true;
+        layer = l.ObjectId;
+      });
+      Assert.True(Objects.Erase(id));
+      Assert.True(id.IsErased);
+      Run(tr => Assert.True(((LayerTableRecord)tr.GetObject(layer, OpenMode.ForRead)).IsLocked));
+    }
+
+    // A point off screen is brought to the middle of the view, also when the view center is kept as an offset.
+    [Fact]
+    public void EnsureVisible_CentersOnThePoint()
+    {
+      _doc.Editor.SetCurrentView(new ViewTableRecord { CenterPoint = new Autodesk.AutoCAD.Geometry.Point2d(50, 50), Width = 10, Height = 10 });
+      var pt = new Autodesk.AutoCAD.Geometry.Point2d(200, 0);
+      View.EnsureVisible(pt);
+      Assert.True(View.IsVisible(pt));
+      Assert.Equal(10, _doc.Editor.GetCurrentView().Height);
+    }
+
     // sqlite_append/sqlite_update read their field list with GetList: (("NAME" . "x") ("N" . 70000) ...).
     // Known fault: values beyond a short come as Int32 and made the whole list null.
     [Fact]
