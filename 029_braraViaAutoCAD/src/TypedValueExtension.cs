@@ -355,8 +355,8 @@ namespace braraVia.AutoCAD
             }
             else
             {
-                // In the flat form every element is read, starting from index 0.
-                foreach (TypedValue tpArg in arrArgs)
+                // In the flat form every element is read, starting from nStart.
+                foreach (TypedValue tpArg in arrArgs.Skip(nStart))
                 {
                     var nTypeCode = tpArg.TypeCode;
 
@@ -673,7 +673,7 @@ namespace braraVia.AutoCAD
             }
             else
             {
-                foreach (TypedValue tpArg in arrArgs)
+                foreach (TypedValue tpArg in arrArgs.Skip(nStart))
                 {
                     if (tpArg.TypeCode == (int)LispDataType.Point3d)
                         listItems.Add((Autodesk.AutoCAD.Geometry.Point3d)(tpArg.Value));
@@ -760,7 +760,7 @@ namespace braraVia.AutoCAD
             }
             else
             {
-                foreach (TypedValue tpArg in arrArgs)
+                foreach (TypedValue tpArg in arrArgs.Skip(nStart))
                 {
                     if (tpArg.TypeCode == (int)LispDataType.Text)
                         listItems.Add(tpArg.Value.ToString());
