@@ -651,9 +651,7 @@ namespace braraVia.Forms
 
         /// <summary>
         /// Rebuilds the material's diffuse map with the grid matrix. The source, texture, blend
-        /// factor and mapper settings of the map are kept. The diffuse component is created with a
-        /// new default MaterialColor, so the material's previous diffuse colour is not carried
-        /// over.
+        /// factor and mapper settings of the map are kept, and so is the material's diffuse colour.
         /// </summary>
         private void OnApplyMaterial(object sender, EventArgs e)
         {
@@ -674,7 +672,7 @@ namespace braraVia.Forms
                                 oMapper = new Autodesk.AutoCAD.GraphicsInterface.Mapper(oMapper.Projection,
                                         oMapper.UTiling, oMapper.VTiling, oMapper.AutoTransform, this.GetMatrix(grdMatMatrix));
                                 oMap = new Autodesk.AutoCAD.GraphicsInterface.MaterialMap(oMap.Source, oMap.Texture, oMap.BlendFactor, oMapper);
-                                oMaterial.Diffuse = new Autodesk.AutoCAD.GraphicsInterface.MaterialDiffuseComponent(new Autodesk.AutoCAD.GraphicsInterface.MaterialColor(),
+                                oMaterial.Diffuse = new Autodesk.AutoCAD.GraphicsInterface.MaterialDiffuseComponent(oMaterial.Diffuse.Color,
                                         oMap);
                             }
                         }
@@ -702,13 +700,12 @@ namespace braraVia.Forms
                             {
                                 MaterialMap oMap = oMaterial.Diffuse.Map;
                                 Mapper oMapper = oMap.Mapper;
-                                // Only the projection changes. Tiling, auto-transform and the
-                                // existing transform are kept, and the diffuse colour is replaced
-                                // as in OnApplyMaterial.
+                                // Only the projection changes. Tiling, auto-transform, the
+                                // existing transform and the diffuse colour are kept.
                                 oMapper = new Autodesk.AutoCAD.GraphicsInterface.Mapper(this.GetProjection(this.cbbMatProj),
                                         oMapper.UTiling, oMapper.VTiling, oMapper.AutoTransform, oMapper.Transform);
                                 oMap = new Autodesk.AutoCAD.GraphicsInterface.MaterialMap(oMap.Source, oMap.Texture, oMap.BlendFactor, oMapper);
-                                oMaterial.Diffuse = new Autodesk.AutoCAD.GraphicsInterface.MaterialDiffuseComponent(new Autodesk.AutoCAD.GraphicsInterface.MaterialColor(),
+                                oMaterial.Diffuse = new Autodesk.AutoCAD.GraphicsInterface.MaterialDiffuseComponent(oMaterial.Diffuse.Color,
                                         oMap);
                             }
                         }
