@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using Xunit;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
 using braraVia.AutoCAD;
 
 namespace Tests
@@ -26,6 +29,45 @@ namespace Tests
       b[b.Length - 1] ^= 1;
       File.WriteAllBytes(pc3, b);
       Assert.Null(Plot.DecompressPlotParam(pc3));
+    }
+
+    // The last segment of a closed 2d polyline ends at the first vertex.
+    [Fact]
+    public void PlineSegment_ClosedPolyline2d_LastSegmentEndsAtFirstVertex()
+    {
+      var db = new Database(true, true);
+      using (var tr = db.TransactionManager.StartTransaction())
+      {
+        var pts = new Point3dCollection { new Point3d(1, 1, 0), new Point3d(11, 1, 0), new Point3d(11, 11, 0), new Point3d(1, 11, 0) };
+        var p = new Polyline2d(Poly2dType.SimplePoly, pts, 0, true, 0, 0, null);
+        ((BlockTableRecord)tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite)).AppendEntity(p);
+        tr.AddNewlyCreatedDBObject(p, true);
+        var s = new PlineSegment(p, 3);
+        Assert.Equal(new Point3d(1, 11, 0), s.Start);
+        Assert.Equal(new Point3d(1, 1, 0), s.End);
+      }
+    }
+
+    // Segments without a common point do not intersect (IntersectWith gives null for them).
+    [Fact]
+    public void PlineSegment_IsIntersecting_ParallelAndCrossing()
+    {
+      var a = new PlineSegment(new Point3d(0, 0, 0), new Point3d(10, 0, 0));
+      Assert.False(a.IsIntersecting(new PlineSegment(new Point3d(0, 5, 0), new Point3d(10, 5, 0))));
+      Assert.True(a.IsIntersecting(new PlineSegment(new Point3d(5, -5, 0), new Point3d(5, 5, 0))));
+    }
+
+    // Flat LISP arguments read from nStart on, after leading arguments of another type.
+    [Fact]
+    public void TypedValues_FlatArgumentsReadFromStart()
+    {
+      var args = new[] { new TypedValue((int)LispDataType.Text, "f.txt"), new TypedValue((int)LispDataType.Int16, (short)1),
+        new TypedValue((int)LispDataType.Text, "a"), new TypedValue((int)LispDataType.Text, "b") };
+      Assert.Equal(new[] { "a", "b" }, args.GetStrings(2));
+      var nums = new[] { new TypedValue((int)LispDataType.Text, "x"), new TypedValue((int)LispDataType.Double, 1.5), new TypedValue((int)LispDataType.Int16, (short)2) };
+      Assert.Equal(new[] { 1.5, 2.0 }, nums.GetDoubles(1));
+      var pts = new[] { new TypedValue((int)LispDataType.Text, "x"), new TypedValue((int)LispDataType.Point3d, new Point3d(1, 2, 3)) };
+      Assert.Equal(new[] { new Point3d(1, 2, 3) }, pts.GetPoints(1));
     }
   }
 }
