@@ -144,8 +144,7 @@ namespace braraVia.AutoCAD
 			return null;
 		}
 		/// <summary>
-		/// Returns null when the key is used by something other than an xrecord, and callers below
-		/// dereference the result without checking it.
+		/// Returns null when the key is used by something other than an xrecord.
 		/// </summary>
 		public static Xrecord GetOrCreateXrecord(Transaction _tr, DBDictionary oDic, string strKey) {
 			if (oDic.Contains(strKey)) {
@@ -181,6 +180,7 @@ namespace braraVia.AutoCAD
 		public static object GetFirstValue(Transaction _tr, DBDictionary oDic, string strKey, object oDefault = null) {
 			object oVal = null;
 			Xrecord oXrec = GetOrCreateXrecord(_tr, oDic, strKey);
+			if (oXrec == null) return oDefault;
 			if (oXrec.Data != null)
 				oVal = oXrec.Data.AsArray()[0].Value;
 			if (oDefault != null && oVal != null) if (oVal.GetType() != oDefault.GetType()) oVal = null;
@@ -212,6 +212,7 @@ namespace braraVia.AutoCAD
 		/// </summary>
 		public static void SetFirstValue(Transaction _tr, DBDictionary oDic, string strKey, object oVal) {
 			Xrecord oXrec = GetOrCreateXrecord(_tr, oDic, strKey);
+			if (oXrec == null) return;
 			try {
 				if (!oXrec.IsWriteEnabled) oXrec.UpgradeOpen();
 				oXrec.Data = FirstValue(oVal);
