@@ -143,9 +143,9 @@ namespace braraVia.AutoCAD
         }
         private static void Close()
         {
-            // This releases the cached wrapper but leaves the field set. A later Init therefore
-            // keeps using the released object.
+            // The field is cleared so that a later Init attaches or creates a new object.
             Close(_VLisp);  // Must release managed wrappers to closeout the application.
+            _VLisp = null;
         }
 
         private static void Close(object oComObj)
