@@ -179,7 +179,7 @@ namespace braraVia.AutoCAD
 		{
 			rbRes.BeginList();
 			foreach (KeyValuePair<string, object> oItem in oRec)
-				rbRes.AddDottedPair(oItem.Key, oItem.Value.ToString());
+				rbRes.AddDottedPair(oItem.Key, oItem.Value != null ? oItem.Value.ToString() : string.Empty);
 			rbRes.EndList();
 		}
 
