@@ -563,7 +563,8 @@ namespace braraVia.Forms
                             PromptPointResult ry = oEd.GetPoint(opts);
                             if (ry.Status == PromptStatus.OK)
                             {
-                                ApplyToObject(r.Value, rd.Value, ry.Value);
+                                Matrix3d oUcs = oEd.CurrentUserCoordinateSystem;
+                                ApplyToObject(r.Value.TransformBy(oUcs), rd.Value.TransformBy(oUcs), ry.Value.TransformBy(oUcs));
                             }
                         }
                     }
