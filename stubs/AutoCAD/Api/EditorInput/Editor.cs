@@ -382,6 +382,7 @@ namespace Autodesk.AutoCAD.EditorInput
         public ObjectId ActiveViewportId => Document.Database.CurrentViewportTableRecordId;
         ObjectId cvport;
         public ObjectId CurrentViewportObjectId { get => cvport.IsNull ? Document.Database.CurrentViewportTableRecordId : cvport; set => cvport = value; }
+        public Matrix3d CurrentUserCoordinateSystem { get; set; } = Matrix3d.Identity;
 
         public ViewTableRecord GetCurrentView()
         {
