@@ -117,9 +117,8 @@ namespace braraVia
     public static bool LispScMenuRibbonLayout(ResultBuffer rb)
     {
       WriteLog("selratix_menu_ribbon_layout", rb);
-      // Unlike the command, the script function does not queue the work before initialisation but
-      // returns false.
-      if (rb == null && _IsInit)
+      // Before initialisation AppendLayoutGroup queues the work for OnIdle.
+      if (rb == null)
         return braraVia.SelraTix.ScMenu.AppendLayoutGroup();
       return false;
     }
