@@ -85,7 +85,7 @@ namespace braraVia.SelraTix {
 				);
 				if (oTab == null) {
 					return false;
-				} else if (rbn.ActiveTab.Equals(oTab)) return true;
+				} else if (oTab.Equals(rbn.ActiveTab)) return true;
 				boRet = true;
 				rbn.ActiveTab = oTab;
 			}
