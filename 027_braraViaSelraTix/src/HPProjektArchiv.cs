@@ -224,7 +224,7 @@ namespace braraVia.SelraTix
 									xRefFullPath = GetSupportPath(xRefFullPath) + xRefFullPath;
 								}
 
-								Files.Add(new string[] { TransFile.sourcePath, oDepFile.sourcePath, "file", "" });
+								Files.Add(new string[] { TransFile.sourcePath, xRefFullPath, "file", "" });
 							}
 						}
 					}
@@ -254,8 +254,9 @@ namespace braraVia.SelraTix
 
 				doc.CloseAndDiscard();
 			}
-			catch
+			catch (System.Exception ex)
 			{
+				ed.WriteMessage("Fehler beim Analysieren der Datei " + FileName + ": " + ex.Message + "\n");
 			}
 			
 			return Files;
