@@ -93,10 +93,8 @@ namespace braraVia.LTM
             while (values.Contains(nextObj))
             {
                 int objcontIndex = values.IndexOf(nextObj);
-                // The search starts at index 0, so it finds the first 330 in the values. The null
-                // pointer itself is a 330, so this index can land on or before it. The count
-                // handed to RemoveItems is then zero or negative.
-                int type330Index = values.IndexOf(DxfCode.SoftPointerId, 0);
+                // The search starts after the null pointer, so the run ends before the next 330.
+                int type330Index = values.IndexOf(DxfCode.SoftPointerId, objcontIndex + 1);
                 if (type330Index >= 0) values.RemoveItems(objcontIndex, type330Index - objcontIndex);
                 else values.RemoveItems(objcontIndex, values.Count - objcontIndex);
             }
@@ -219,7 +217,7 @@ namespace braraVia.LTM
                                 vals = oLay.Name;
                                 oLay.Dispose(); oLay = null;
                             }
-                            else if (name == "AcDbLinetype")
+                            else if (name == "AcDbLinetypeTableRecord")
                             {
                                 type = "ltype";
                                 LinetypeTableRecord oLTyp = _tr.GetObject(oId, OpenMode.ForRead) as LinetypeTableRecord;
@@ -365,9 +363,9 @@ namespace braraVia.LTM
         public string ValueData
         {
             // Ampersands are written as "#amp;" in the XML text and turned back on read. A literal
-            // "#amp;" already in a value therefore comes back as "&". Value must not be null when
-            // serialising, because Replace is called on it.
-            get { return Value.Replace("&", "#amp;"); }
+            // "#amp;" already in a value therefore comes back as "&". A null value is written as
+            // empty text.
+            get { return Value == null ? "" : Value.Replace("&", "#amp;"); }
             // A null or empty text is kept as it is, so no Replace is called on null when the
             // element has no text.
             set { Value = string.IsNullOrEmpty(value) ? value : value.Replace("#amp;", "&"); }
@@ -845,7 +843,7 @@ namespace braraVia.LTM
 
         public void Initialize()
         {
-            Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n" + braraVia.Properties.Version.Name + "-Layerthemen-Manager wird geladen...");
+            Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument?.Editor.WriteMessage("\n" + braraVia.Properties.Version.Name + "-Layerthemen-Manager wird geladen...");
         }
 
         public void Terminate()
