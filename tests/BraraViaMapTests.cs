@@ -150,14 +150,15 @@ public class Drv : Autodesk.AutoCAD.Runtime.IExtensionApplication {
       Assert.Equal(new[] { "1", "A_1", "4" }, PointFileReader.GenerateVectors(a, b).Select(v => v.Source.Id));
     }
 
-    // Known fault: Add(x, y) went through the checked Add(id, point), so a next id already taken threw.
+    // Known faults: Add(x, y) went through the checked Add(id, point), so a next id already taken threw; the next id (count
+    // plus one) could repeat an id already in the list.
     [Fact]
     public void Points_AddXY_DoesNotCheckIds()
     {
       var p = new Points();
       p.Add("2", 0, 0);
       p.Add(1.0, 1.0);
-      Assert.Equal(new[] { "2", "2" }, p.Select(x => x.Id));
+      Assert.Equal(new[] { "2", "3" }, p.Select(x => x.Id));
     }
   }
 }
