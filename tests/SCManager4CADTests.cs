@@ -143,6 +143,19 @@ namespace Tests
             Assert.Equal(("SC" + Path.GetFileName(Dir) + ":\\\\plan.dwg", dwg), (d.AliasPath, d.ActualPath));
         }
 
+        // Known fault: an alias of the configured name that named another folder was reused, so the drawing was looked for there.
+        [Fact]
+        public void AttachDWG_RedefinesAnAliasOfAnotherFolder()
+        {
+            string dwg = Path.Combine(Dir, "plan.dwg"), alias = "SC2" + Path.GetFileName(Dir);
+            File.WriteAllText(dwg, "");
+            HostMapApplicationServices.Application.Aliases.AddAlias(alias, Path.Combine(Dir, "alt"));
+            SCStd.SetUserSetting("GIS", "ALIASNAME", alias);
+            new SCManager4Map().SCManager_AttachDWG(Rb(dwg));
+            var d = HostMapApplicationServices.Application.ActiveProject.DrawingSet.DirectAttachedDrawings.LastOrDefault();
+            Assert.Equal((alias + ":\\\\plan.dwg", dwg), (d?.AliasPath, d?.ActualPath));
+        }
+
         [Fact]
         public void StartObjVW_ShowsTheObjectManagementAtTheCode_OnceOnly()
         {
