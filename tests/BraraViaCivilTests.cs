@@ -63,5 +63,10 @@ namespace Tests
     // Known fault: the totals were computed and never shown.
     [Fact]
     public void ScCivilVolume_ShowsTotals() => Assert.Contains("\nAbtrag: 90.000, Auftrag: 80.000, Netto: -10.000", Host("ScCivilVolume", "{3}", "{4}", "{5}", ""));
+
+    // Known fault: the volume surface picked again at the polyline prompt (the options still allow it) aborted the command.
+    [Fact]
+    public void ScCivilVolume_SkipsTheSurfacePickedAsPolyline() =>
+      Assert.Contains("\nAbtrag: 90.000, Auftrag: 80.000, Netto: -10.000", Host("ScCivilVolume", "{3}", "{3}", "{4}", "{5}", ""));
   }
 }
