@@ -48,6 +48,16 @@ namespace Tests
       Assert.True(queued > 0 && done > o.IndexOf("Command: RIBBON", queued), o);
     }
 
+    // Asked for by the LISP function before the first Idle, the layout panel is queued (T) and added at that Idle. Known
+    // fault: the call gave nil and the panel was never added.
+    [Fact]
+    public void Idle_PutsLayoutPanelAskedBefore()
+    {
+      string o = Host("", "AddedToWorkspace", "(command \"NETLOAD\" \"braraVia.dll\")(selratix_menu_ribbon_layout)(command \"RIBBON\")", "RIBBON");
+      int queued = o.IndexOf("\nT\n* Home"), done = o.IndexOf("[ACAD.RBN_LayoutTools] (hidden): Layout, Layout Viewports, Plan\n");
+      Assert.True(queued > 0 && done > o.IndexOf("Command: RIBBON", queued), o);
+    }
+
     // The panel joins the host's layout tab once; a second call finds it there and gives T as well.
     [Fact]
     public void ScRibbonLayout_PutsLayoutPanelIntoHostLayoutTab()
