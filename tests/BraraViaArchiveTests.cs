@@ -101,6 +101,20 @@ public class Drv : Autodesk.AutoCAD.Runtime.IExtensionApplication {
           string.Join(" ", a.Entries.Select(e => e.FullName).OrderBy(n => n, StringComparer.Ordinal)));
     }
 
+    // Known fault: an xref named without a folder and found in a support folder was listed by its bare name, so it was not archived.
+    [Fact]
+    public void ProjectArchiv_TakesAnXrefFromTheSupportPath()
+    {
+      string z = Directory.CreateDirectory(Dir + "/P/Z").FullName + "/";
+      new Database(true, false).SaveAs(Dir + "/GFK/sref.dwg", DwgVersion.Current);
+      Drawing(z + "PLAN.DWG", "sref.dwg");
+      Query("SCProjekte.db", "insert into PROJEKTE (NAME, Z_PFAD, R_PFAD) values ('Archivtest', '" + z + "', '" + Dir + "/P/R/')");
+      Host("(SC_ProjectArchiv \"Archivtest\")");
+      Assert.Contains("  " + z + "PLAN.DWG\n   " + Dir + "/GFK/sref.dwg\n", File.ReadAllText(Dir + "/tree.txt"));
+      using (var a = ZipFile.OpenRead(Dir + "/a.zip"))
+        Assert.Contains("sref.dwg", a.Entries.Select(e => e.FullName));
+    }
+
     // The job: SC_ProjectRestore (archive picked in the file dialog) makes the new project a row of projekte.dbf (number from
     // autoinc.dbf) and, as the existing profile is not overwritten (No), a new profile in objprof.dbf; copies the project file,
     // the preview (GFK/<profile nr>), block, hatch and linetype files; logs to DBK/ArchivRestore.xml.
