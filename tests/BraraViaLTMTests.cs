@@ -143,5 +143,33 @@ namespace Tests
       }
       finally { doc.CloseAndDiscard(); }
     }
+
+    // Export data: an id of a linetype is written as type ltype with its name; a property without a value as empty text.
+    // Known faults: the linetype's class name was taken as AcDbLinetype, so it became an empty placeholder; a null value threw.
+    [Fact]
+    public void ExportProperties_LinetypeAndEmptyValue()
+    {
+      var db = new Database(true, true);
+      using (var tr = db.TransactionManager.StartTransaction())
+      {
+        var x = ExtDic.GetOrCreateXrecord(tr, (DBDictionary)tr.GetObject(db.NamedObjectsDictionaryId, OpenMode.ForWrite), "L");
+        x.Data = new ResultBuffer(new TypedValue(330, ((LayerTableRecord)tr.GetObject(db.LayerZero, OpenMode.ForRead)).LinetypeObjectId));
+        var p = new LTMExportProperties(x, false, tr).Single();
+        Assert.Equal(("ltype", "Continuous"), (p.Type, p.Value));
+      }
+      Assert.Equal("", new LTMExportProperty(1, "char", null).ValueData);
+    }
+
+    // RemoveMissingLayers drops a null layer pointer (330) with the values up to the next 330. Known fault: for a null
+    // pointer that was the first 330 it removed nothing and never returned.
+    [Fact]
+    public void RemoveMissingLayers_DropsTheRunOfANullPointer()
+    {
+      var db = new Database(true, true);
+      var v = new GCValues();
+      v.Add(DxfCode.SoftPointerId, ObjectId.Null); v.Add(DxfCode.Text, "weg"); v.Add(DxfCode.SoftPointerId, db.LayerZero);
+      Assert.True(System.Threading.Tasks.Task.Run(() => v.RemoveMissingLayers()).Wait(5000));
+      Assert.Equal(new object[] { db.LayerZero }, v.ToResultBuffer().AsArray().Select(tv => tv.Value));
+    }
   }
 }
