@@ -265,6 +265,7 @@ namespace braraVia.Analyse
                                 catch (System.Exception nException)
                                 {
                                     string strExeption = nException.Message;
+                                    _ValidData = false;
                                 }
                                 if (oExtend != null && oExtend.IsReadEnabled)
                                 {
