@@ -233,6 +233,7 @@ namespace braraVia.Analyse
 										catch (Exception oEx)
 										{
 											var sEx = oEx.Message;
+											_ValidData = false;
 										}
 										if (oObj != null && oObj.IsReadEnabled)
 										{
