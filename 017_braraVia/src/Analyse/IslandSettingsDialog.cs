@@ -96,8 +96,8 @@ namespace braraVia.Analyse
         {
             double n = 0.0;
             e.Cancel = (DialogResult == DialogResult.OK
-            && !Double.TryParse(edtNumber.Text, NumberStyles.Number, CultureInfo.InvariantCulture, out n)
-            && !Double.TryParse(edtArcSeg.Text, NumberStyles.Number, CultureInfo.InvariantCulture, out n)
+            && (!Double.TryParse(edtNumber.Text, NumberStyles.Number, CultureInfo.InvariantCulture, out n)
+            || !Double.TryParse(edtArcSeg.Text, NumberStyles.Number, CultureInfo.InvariantCulture, out n))
             );
         }
 
