@@ -40,11 +40,13 @@ namespace braraVia.Analyse
 
         /// <summary>
         /// Clears the list first and then adds the new items, so the result holds only lstObj.
+        /// lstObj is read before clearing, so it may be a query over this list.
         /// </summary>
         public void Replace(IEnumerable<QuantityReportGeometry> lstObj)
         {
+            var lstNew = lstObj.ToList();
             Clear();
-            AddRange(lstObj);
+            AddRange(lstNew);
         }
     }
 }
