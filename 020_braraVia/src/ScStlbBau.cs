@@ -457,9 +457,10 @@ namespace braraVia
             if (ProcessXML(strRequest, strRequestData, out strResponse, out strResponseData))
             {
                 _StlbBauResult = strResponseData;
+                return CheckResponse(strResponse);
             }
 
-            return CheckResponse(strResponse);
+            return false;
         }
 
         private bool ProcessXML(string aRequest, string aRequestData, out string aResponse, out string aResponseData)
@@ -501,9 +502,10 @@ namespace braraVia
             if (ProcessXML(strRequest, strRequestData, out strResponse, out strResponseData))
             {
                 _StlbBauResult = strResponseData;
+                return CheckResponse(strResponse);
             }
 
-            return CheckResponse(strResponse);
+            return false;
         }
 
         private bool ProcessXMLGAEBIn(string cData)
@@ -517,9 +519,10 @@ namespace braraVia
             if (ProcessXML(strRequest, cData, out strResponse, out strResponseData))
             {
                 _StlbBauResult = strResponseData;
+                return CheckResponse(strResponse);
             }
 
-            return CheckResponse(strResponse);
+            return false;
         }
 
 
