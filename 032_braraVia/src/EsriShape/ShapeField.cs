@@ -258,10 +258,10 @@ namespace braraVia.EsriShape
                     mvarFieldDecimal = Decimal;
                 }
             }
-            else
+            else if ( Type != missing )
             {
                 // Without decimals given, the type's default applies, e.g. 10 for shpDouble. When
-                // no type was given either, decimals are reset to 0.
+                // no type was given either, decimals stay as they are.
                 mvarFieldDecimal = tmpDecimal;
             }
         }
