@@ -24,7 +24,7 @@ namespace braraVia.SelraTix
                 oFileDialog.CheckPathExists = true;
                 if (System.IO.Path.GetFileName(strPath) != "") oFileDialog.DefaultExt = System.IO.Path.GetExtension(strPath);
                 oFileDialog.DereferenceLinks = true;                if (System.IO.Path.GetFileName(strPath) != "" && System.IO.Path.GetFileNameWithoutExtension(strPath) != "*") oFileDialog.FileName = System.IO.Path.GetFileName(strPath);
-                oFileDialog.Filter = strFilter;                if (System.IO.Path.GetDirectoryName(strPath) == "") oFileDialog.InitialDirectory = strLastDir;
+                oFileDialog.Filter = strFilter;                if (strPath == "" || System.IO.Path.GetDirectoryName(strPath) == "") oFileDialog.InitialDirectory = strLastDir;
                 else oFileDialog.InitialDirectory = System.IO.Path.GetDirectoryName(strPath);
                 oFileDialog.Multiselect = false;
                 oFileDialog.ShowHelp = false;
@@ -70,7 +70,7 @@ namespace braraVia.SelraTix
                 oFileDialog.OverwritePrompt = true;
                 if (System.IO.Path.GetFileName(strPath) != "") oFileDialog.DefaultExt = System.IO.Path.GetExtension(strPath);
                 oFileDialog.DereferenceLinks = true;                if (System.IO.Path.GetFileName(strPath) != "" && System.IO.Path.GetFileNameWithoutExtension(strPath) != "*") oFileDialog.FileName = System.IO.Path.GetFileName(strPath);
-                oFileDialog.Filter = strFilter;                if (System.IO.Path.GetDirectoryName(strPath) == "") oFileDialog.InitialDirectory = strLastDir;
+                oFileDialog.Filter = strFilter;                if (strPath == "" || System.IO.Path.GetDirectoryName(strPath) == "") oFileDialog.InitialDirectory = strLastDir;
                 else oFileDialog.InitialDirectory = System.IO.Path.GetDirectoryName(strPath);
                 oFileDialog.ShowHelp = false;
                 oFileDialog.SupportMultiDottedExtensions = true;
