@@ -48,7 +48,7 @@ namespace braraVia.Analyse
                 strCrtTable = "create table " + strTable + " (ID integer not null primary key autoincrement unique";
                 // The column set comes from the first record only, so lstData needs at least one
                 // entry and every record should carry the same keys.
-                foreach (KeyValuePair<string, object> oItem in ((SortedList<string, object>)(lstData[0])))
+                if (lstData.Count > 0) foreach (KeyValuePair<string, object> oItem in ((SortedList<string, object>)(lstData[0])))
                 { strCrtTable += ",\"" + oItem.Key.Replace("\"", "\"\"") + "\" varchar2(255)"; }
                 strCrtTable += ")";
                 SQLite.Execute(strDestFile, strCrtTable, out strErrInfo);
