@@ -86,6 +86,16 @@ namespace Tests
       Assert.Equal(4400d, In(tr => Islands.GetArea((Curve)tr.GetObject(O, OpenMode.ForRead))));
     }
 
+    // Fence: an island candidate crossing the outline (95..105 x 20..30) is no island. Known fault: the outline's own
+    // points were tested instead of the candidate's, so every fence hit was taken and its area subtracted.
+    [Fact]
+    public void Islands_Fence_CrossingObjectIsNoIsland()
+    {
+      Add(Rect(95, 20, 105, 30), "SelraTix_NT", "0200010010", "UEBERL", "0");
+      IslandData d = In(tr => Islands.Get((Curve)tr.GetObject(O, OpenMode.ForRead), new IslandSettings { Method = IslandSettingsType.UsingFence }));
+      Assert.Equal((4400d, 2), (d.Area, d.Islands.Count));
+    }
+
     // Mended rule: GetOvlType gave 0 (plain island) for a missing, empty or longer UEBERL text; -1 (default island) is meant.
     [Fact]
     public void Islands_OverlayType_UnsetIsDefaultIsland()
@@ -127,6 +137,28 @@ namespace Tests
       }))
         Assert.Equal(DialogResult.OK, new IslandSettingsDialog(s).ShowDialog());
       Assert.Equal((IslandSettingsType.UsingFence, 7.5, 0.05), (s.Method, s.AngleForSegmentation, s.Offset));
+    }
+
+    // OK with one box unreadable ("x" as offset, a valid angle) does not close the dialog. Known fault: only both boxes
+    // unreadable kept it open.
+    [Fact]
+    public void IslandSettingsDialog_OkRefusedWhileOneBoxUnreadable()
+    {
+      var s = new IslandSettings();
+      int ticks = 0;
+      using (new Boxes(other: f =>
+      {
+        if (ticks++ > 0) { f.DialogResult = DialogResult.Cancel; return; }
+        Control num = f.Controls.Find("edtNumber", true)[0], arc = f.Controls.Find("edtArcSeg", true)[0], ok = f.Controls.Find("pbAccept", true)[0];
+        num.Focus();
+        num.Text = "x";
+        arc.Focus();
+        arc.Text = "7.5";
+        f.Controls.Find("cbbMethod", true)[0].Focus();
+        ok.Focus();
+        ((Button)ok).PerformClick();
+      }))
+        Assert.Equal(DialogResult.Cancel, new IslandSettingsDialog(s).ShowDialog());
     }
 
     // The quantity report of model space: valid and invalid objects by kind, net areas (here I4 counts: an unset overlay
