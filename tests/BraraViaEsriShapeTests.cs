@@ -116,5 +116,28 @@ namespace Tests
         Assert.Equal("NUTZUNGSAR Character 255.0 GRZ Numeric 20.8", string.Join(" ", r.Fields.Select(f => f.Name + " " + f.FieldType + " " + f.Length + "." + f.NumericScale)));
       Assert.Equal(new[] { "WA|0.4", "|0.6" }, Read("a_nutzwerte.shp").Select(z => Values(z, "NUTZUNGSAR", "GRZ")));
     }
+
+    // A field given by its name only ("GRZ") is left empty and the zones after it are still read. Known fault: the level
+    // stayed one too high, so the next zone's object was refused and the export gave nil.
+    [Fact]
+    public void NutzwertExport_FieldWithoutValue()
+    {
+      string[] h = Drawing(false);
+      Host("(selratix_nutzwert_export '((\"Gebiet\" 1) (\"GRZ\" 3)) (list (list (handent \"" + h[0] + "\") '(\"Gebiet\" \"WA\") '(\"GRZ\")) (list (handent \"" + h[1] + "\") '(\"Gebiet\" \"MI\") '(\"GRZ\" 0.6))))");
+      Assert.Equal(new[] { "WA|", "MI|0.6" }, Read("a_nutzwerte.shp").Select(z => Values(z, "GEBIET", "GRZ")));
+    }
+
+    // A shape field: Modify with a type takes it; a size alone keeps the decimals; an unchanged field is not deleted.
+    // Known faults: the type was dropped, the decimals reset to 0, and Delete threw on a never changed field.
+    [Fact]
+    public void ShapeField_ModifyTypeKeepsDecimalsAndDelete()
+    {
+      var f = new braraVia.EsriShape.ShapeField();
+      Assert.False(f.Delete);
+      f.Delete = false;
+      f.Modify(braraVia.EsriShape.ShapeFieldType.shpDouble, 12, 3);
+      f.Modify(14);
+      Assert.Equal((braraVia.EsriShape.ShapeFieldType.shpDouble, (short)14, (short)3), (f.Type, f.Size, f.Decimal));
+    }
   }
 }
