@@ -53,9 +53,8 @@ namespace braraVia.SelraTix.XPlanGML
 				DBDictionary oExtDic = ExtDic.GetOrCreateDictionary(_tr, oDbDic, "ScDbGlobals");
 				DBDictionary oGlobDic = ExtDic.GetOrCreateDictionary(_tr, oExtDic, "Global");
 
-				// A missing key reads as 0, so auto-assign is off unless the drawing stores
-				// exactly 1; this differs from the constructor default of true.
-				this._AutoAssign = (Convert.ToInt32(ExtDic.GetFirstValue(_tr, oGlobDic, "XPLAN_ID", (short)0)) == 1);
+				// Only a stored 1 turns auto-assign on; a missing key keeps the current value.
+				this._AutoAssign = (Convert.ToInt32(ExtDic.GetFirstValue(_tr, oGlobDic, "XPLAN_ID", (short)(this._AutoAssign ? 1 : 0))) == 1);
 				// Missing plan type or version keys fall back to the current field values, so a
 				// fresh drawing keeps the constructor defaults.
 				this._PlanType = (PlanType)Convert.ToInt32(ExtDic.GetFirstValue(_tr, oGlobDic, "XPLAN_ART", (short)this._PlanType));
