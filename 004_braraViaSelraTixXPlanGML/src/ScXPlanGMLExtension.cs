@@ -554,8 +554,8 @@ namespace braraVia.SelraTix.XPlanGML
 					{
 						string s = (elem.Value).ToString().Trim();
 						// Text starting with URN: or EPSG: is taken as the SRS name as is,
-						// SRSNAME=... has its quoted value extracted, and any other text is kept
-						// only as free text.
+						// SRSNAME=... has its quoted value extracted, and any other text is taken
+						// as the gml:id.
 						if (s.ToUpper().StartsWith("URN:") || s.ToUpper().StartsWith("EPSG:"))
 							srsName = s;
 						else if (s.ToUpper().StartsWith("SRSNAME="))
@@ -584,12 +584,12 @@ namespace braraVia.SelraTix.XPlanGML
 				// entity was given and the type ended as Point, otherwise the result is null.
 				if (geoms.Count > 0)
 				{
-					ret = GMLWriter.Get(geoms, gtype, srsName, null, pDim, zDim);
+					ret = GMLWriter.Get(geoms, gtype, srsName, freeString, pDim, zDim);
 				}
 				// 3. gibt es eine Position?
 				else if (gtype == GeometryType.Point)
 				{
-					ret = GMLWriter.Get(pos, srsName, null, pDim, zDim);
+					ret = GMLWriter.Get(pos, srsName, freeString, pDim, zDim);
 				}
 				return ret;
 			}
