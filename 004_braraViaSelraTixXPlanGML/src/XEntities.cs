@@ -48,15 +48,23 @@ namespace braraVia.SelraTix.XPlanGML
 		public static XEntities Create(Database db, SchemaVersion schema)
 		{
 			XEntities entities = new XEntities(schema);
-			TransactionHelper.Run((Transaction trans) => {
-				// Selection always runs through the current editor, even when db is another
-				// database, so drawing objects come from the active document while stored records
-				// come from db.
-				PromptSelectionResult psr = Docs.CurrentEd.SelectAll(new SelectionFilter(XEntities.GetFilter(schema)));
-
-				if (psr.Status == PromptStatus.OK)
+			TransactionHelper.RunIn(db, (Transaction trans) => {
+				// The editor selects in the active drawing only; the objects of another database
+				// are read from its layouts.
+				ObjectId[] ids = null;
+				if (db == Docs.CurrentDb)
 				{
-					foreach (ObjectId objId in psr.Value.GetObjectIds())
+					PromptSelectionResult psr = Docs.CurrentEd.SelectAll(new SelectionFilter(XEntities.GetFilter(schema)));
+					if (psr.Status == PromptStatus.OK) ids = psr.Value.GetObjectIds();
+				}
+				else
+					ids = ((BlockTable)trans.GetObject(db.BlockTableId, OpenMode.ForRead)).Cast<ObjectId>()
+						.Select((ObjectId btrId) => (BlockTableRecord)trans.GetObject(btrId, OpenMode.ForRead)).Where((BlockTableRecord btr) => btr.IsLayout).SelectMany((BlockTableRecord btr) => btr.Cast<ObjectId>())
+						.Where((ObjectId objId) => trans.GetObject(objId, OpenMode.ForRead).GetXDataForApplication(schema.XDataName) != null).ToArray();
+
+				if (ids != null)
+				{
+					foreach (ObjectId objId in ids)
 					{
 						try {
 							var obj = trans.GetObject(objId, OpenMode.ForRead) as Entity;
