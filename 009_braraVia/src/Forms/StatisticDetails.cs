@@ -354,6 +354,7 @@ namespace braraVia.Forms {
             // be in place before this point.
             this.treeStructure.Nodes.Clear();
             oNodeRoot = this.treeStructure.Nodes.Add("*", "Alle", "DWG", "DWG");
+            if (Current != null)
             foreach (ScStatisticProf oProfile in Current.UsedProfiles) {
                 String _image = this.GetParentPicture(oProfile.Id);
                 oNodeC1 = this.treeStructure.Nodes.Add(oProfile.Id, oProfile.Name, _image, _image);
