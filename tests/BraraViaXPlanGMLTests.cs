@@ -215,17 +215,19 @@ public class Drv : Autodesk.AutoCAD.Runtime.IExtensionApplication {
     }
 
     // xplangml_geom_asgml: the closed polyline with type 1 as polygon in a MultiSurface (exterior ring closed, srsName), the line as LineString,
-    // a point as gml:Point; coordinates with 3 decimals. A ring with arcs is a gml:Ring of a Curve (LineStringSegment / ArcString
-    // start, mid, end), the exterior made counterclockwise.
+    // a point as gml:Point; coordinates with 3 decimals; a posList's count is its number of positions. A ring with arcs is a
+    // gml:Ring of a Curve (LineStringSegment / ArcString start, mid, end), the exterior made counterclockwise. A plain text
+    // argument is the gml:id.
     [Fact]
     public void GeomAsGml_WritesPolygonLineAndPoint()
     {
       var r = Results(Host("(xplangml_geom_asgml (handent \"" + _area + "\") 1 \"EPSG:25832\")", "(xplangml_geom_asgml (handent \"" + _line + "\"))", "(xplangml_geom_asgml '(5.0 6.5))",
-        "(xplangml_geom_asgml (handent \"" + _arc + "\") 1)"));
-      Assert.Matches("^\"  <gml:MultiSurface srsName=..EPSG:25832.. gml:id=..GML_[-0-9a-f]+..> *<gml:surfaceMember> *<gml:Polygon .*<gml:exterior> *<gml:LinearRing> *<gml:posList srsDimension=..2.. count=..10..>0.000 0.000 10.000 0.000 10.000 10.000 0.000 10.000 0.000 0.000</gml:posList>", r[0].Replace("\\n", ""));
+        "(xplangml_geom_asgml (handent \"" + _arc + "\") 1)", "(xplangml_geom_asgml '(5.0 6.5) \"P_1\")"));
+      Assert.Matches("^\"  <gml:MultiSurface srsName=..EPSG:25832.. gml:id=..GML_[-0-9a-f]+..> *<gml:surfaceMember> *<gml:Polygon .*<gml:exterior> *<gml:LinearRing> *<gml:posList srsDimension=..2.. count=..5..>0.000 0.000 10.000 0.000 10.000 10.000 0.000 10.000 0.000 0.000</gml:posList>", r[0].Replace("\\n", ""));
       Assert.Contains("<gml:LineString gml:id=", r[1]);
-      Assert.Contains("count=\\\"4\\\">20.000 0.000 30.000 0.000</gml:posList>", r[1]);
+      Assert.Contains("count=\\\"2\\\">20.000 0.000 30.000 0.000</gml:posList>", r[1]);
       Assert.Contains("<gml:pos srsDimension=\\\"2\\\">5.000 6.500</gml:pos>", r[2]);
+      Assert.Contains("<gml:Point gml:id=\\\"P_1\\\">", r[4]);
       Assert.Matches("<gml:exterior> *<gml:Ring> *<gml:curveMember> *<gml:Curve .*<gml:segments> *<gml:LineStringSegment interpolation=..linear..> *<gml:posList [^>]*>0.000 0.000 10.000 0.000<.*" +
         "<gml:ArcString interpolation=..circularArc3Points..> *<gml:posList [^>]*>10.000 0.000 15.000 5.000 10.000 10.000<", r[3].Replace("\\n", ""));
     }
@@ -246,7 +248,7 @@ public class Drv : Autodesk.AutoCAD.Runtime.IExtensionApplication {
     }
 
     // GML read rules: an arc string of 5 points gives 2 arcs; curve segments that do not meet split the line into parts;
-    // srsDimension 3 reads x y z; a value count that does not fit the dimension throws.
+    // srsDimension 3 reads x y z; a value count that does not fit the dimension throws; a value in exponent notation is one number.
     [Fact]
     public void GmlReader_ArcsGapsDimensions()
     {
@@ -261,6 +263,18 @@ public class Drv : Autodesk.AutoCAD.Runtime.IExtensionApplication {
       var pos = read("<gml:LineString><gml:posList srsDimension=\"3\">0 0 1 2 0 3</gml:posList></gml:LineString>");
       Assert.Equal(3.0, ((System.Collections.Generic.IEnumerable<PlineSegmentCollection>)p(pos, "Curves")).First().End.Z);
       Assert.IsType<Exception>(read("<gml:LineString><gml:posList srsDimension=\"3\">0 0 1 2</gml:posList></gml:LineString>"));
+      var sci = ((System.Collections.Generic.IEnumerable<PlineSegmentCollection>)p(read("<gml:LineString><gml:posList>0 0 2.5E+1 1e-1</gml:posList></gml:LineString>"), "Curves")).First();
+      Assert.Equal((25.0, 0.1), (sci.End.X, sci.End.Y));
+    }
+
+    // XEntities of a drawing read from file (not the active one): its XPlan objects. Known fault: the objects were selected
+    // in the active drawing.
+    [Fact]
+    public void XEntities_OfAnotherDrawing()
+    {
+      var db = new Database(false, true);
+      db.DxfIn(Path.Combine(_dir, "a.dxf"), null);
+      Assert.Equal(new[] { "BP_BaugebietsTeilFlaeche" }, XEntities.Create(db, SchemaVersion.Get(5.2)).Select(e => e.FeatureClassName));
     }
 
     // xplangml_schema_list: each XPlanGML.V*.db of the database folder with its version and plans. Mended: the file pattern
@@ -284,26 +298,27 @@ public class Drv : Autodesk.AutoCAD.Runtime.IExtensionApplication {
       Assert.Equal(r[1], r[2]);
     }
 
-    // The drawing's XPlan settings (ScDbGlobals/Global: XPLAN_ID, XPLAN_ART, XPLAN_VER): defaults on a new drawing, written
-    // and read back.
+    // The drawing's XPlan settings (ScDbGlobals/Global: XPLAN_ID, XPLAN_ART, XPLAN_VER): defaults on a new drawing (auto
+    // assignment on), written and read back.
     [Fact]
     public void Settings_WriteAndReadDrawingGlobals()
     {
       var db = new Database(true, true);
       var s = braraVia.SelraTix.XPlanGML.Settings.FromDrawing(db);
-      Assert.Equal((false, PlanType.BPlan, 5.2), (s.AutoAssign, s.PlanType, s.Version.Release));
+      Assert.Equal((true, PlanType.BPlan, 5.2), (s.AutoAssign, s.PlanType, s.Version.Release));
       Assert.True(s.Write(db));
       using (var tr = db.TransactionManager.StartTransaction())
       {
         var nod = (DBDictionary)tr.GetObject(db.NamedObjectsDictionaryId, OpenMode.ForRead);
         var g = ExtDic.GetOrCreateDictionary(tr, ExtDic.GetOrCreateDictionary(tr, nod, "ScDbGlobals"), "Global");
         Assert.Equal((short)2, ExtDic.GetFirstValue(tr, g, "XPLAN_ART"));
+        Assert.Equal((short)1, ExtDic.GetFirstValue(tr, g, "XPLAN_ID"));
         ExtDic.SetFirstValue(tr, g, "XPLAN_ART", (short)1);
-        ExtDic.SetFirstValue(tr, g, "XPLAN_ID", (short)1);
+        ExtDic.SetFirstValue(tr, g, "XPLAN_ID", (short)0);
         tr.Commit();
       }
       s = braraVia.SelraTix.XPlanGML.Settings.FromDrawing(db);
-      Assert.Equal((true, PlanType.FPlan), (s.AutoAssign, s.PlanType));
+      Assert.Equal((false, PlanType.FPlan), (s.AutoAssign, s.PlanType));
     }
   }
 }
