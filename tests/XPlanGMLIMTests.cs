@@ -101,7 +101,8 @@ namespace Tests
 
     // Rules: value list names get "XP_" unless they carry a prefix and are cut to 24 characters; keys become IDs only when
     // all are numbers, else entries are numbered from 1; a list of values goes to a REL_ table whose long name is shrunk
-    // (vowels dropped, 10 characters a part); column names are cut to 24 characters.
+    // (vowels dropped, 10 characters a part) and whose FID_PARENT is a number like the FID it links to; column names are cut
+    // to 24 characters.
     [Fact]
     public void StructureUpdate_NamesAndIdsOfValueListsAndRelationTables()
     {
@@ -112,6 +113,7 @@ namespace Tests
       Assert.Equal("XP_ARTDERFESTLEGUNG;XP_ZWECKBESTIMMUNGDERGEM", Q("select NAME from TB_DOMAIN"));
       Assert.Equal("1;2;2", Q("select ID from XP_ARTDERFESTLEGUNG") + ";" + Q("select max(ID) from XP_ZWECKBESTIMMUNGDERGEM"));
       Assert.Equal("FID;FID_PARENT;BEGRUENDUNGABSCHNITT", Q("select COLUMN_NAME from TB_ATTRIBUTE where TABLE_NAME = 'REL_BGBTSTLFLCBGRNDNGBSC' order by rowid"));
+      Assert.Equal("NUMBER|10|0", Q("select DATA_TYPE, PRECISION, SCALE from TB_ATTRIBUTE where TABLE_NAME = 'REL_BGBTSTLFLCBGRNDNGBSC' and COLUMN_NAME = 'FID_PARENT'"));
       Assert.Equal("EINESEHRLANGEBEZEICHNUNG", Q("select COLUMN_NAME from TB_ATTRIBUTE where TABLE_NAME = 'BP_BAUGEBIETSTEILFLAECHE' and COLUMN_NAME like 'EINE%'"));
     }
   }
