@@ -127,6 +127,26 @@ public class Drv : Autodesk.AutoCAD.Runtime.IExtensionApplication {
       Assert.Equal("Unbekanntes Objektprofil XYZ\t0100010010\t\t1\t*** Unbekannter Schlüssel 0100010010 ***", t[11]);
     }
 
+    // A definition without a code (SelraTix_NT without a text) is exported with an empty code. Known fault: reading the
+    // null code broke the text export off, and the user was told write rights were missing.
+    [Fact]
+    public void Overview_ExportText_DefinitionWithoutCode()
+    {
+      var db = new Database(false, true);
+      db.DxfIn(Path.Combine(_dir, "a.dxf"), null);
+      using (var tr = db.TransactionManager.StartTransaction())
+      {
+        Add(db, tr, Pl(true, 90, 0, 95, 0, 95, 5, 90, 5), CatalogueEnv.P1, WA);
+        var e = (Entity)tr.GetObject(((BlockTableRecord)tr.GetObject(db.CurrentSpaceId, OpenMode.ForRead)).Cast<ObjectId>().Last(), OpenMode.ForWrite);
+        e.XData = new ResultBuffer(new TypedValue(1001, "SelraTix_NT"), new TypedValue(1070, (short)1));
+        tr.Commit();
+      }
+      db.SaveAs(Path.Combine(_dir, "a.dxf"), DwgVersion.Current);
+      string o = Host("ScStatistic", "DRVTXT");
+      Assert.Contains("box Ich habe die Übersicht in die Datei " + Path.Combine(_dir, "a.txt") + " exportiert", o);
+      Assert.Contains(File.ReadAllLines(Path.Combine(_dir, "a.txt")), l => l.EndsWith("\t\t\t1\t*** Objekt ohne Schlüssel ***"));
+    }
+
     // Known fault (StatisticOverview ~503): the "dBase" button passed the drawing's path as the SQLite file, which the
     // export deletes first. Now it writes <drawing>_stat_ov.sqlite beside the drawing and the drawing stays.
     [Fact]
