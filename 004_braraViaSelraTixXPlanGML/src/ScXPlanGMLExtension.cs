@@ -32,7 +32,7 @@ namespace braraVia.SelraTix.XPlanGML
 		/// </summary>
 		public void Initialize()
 		{
-			AcApp.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n" + braraVia.Properties.Version.Name + "-Erweiterung für XPlanGML wird geladen...");
+			AcApp.Application.DocumentManager.MdiActiveDocument?.Editor.WriteMessage("\n" + braraVia.Properties.Version.Name + "-Erweiterung für XPlanGML wird geladen...");
 		}
 
 		/// <summary>
