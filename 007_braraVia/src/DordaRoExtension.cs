@@ -72,12 +72,11 @@ namespace braraVia
 		#region Public Routines
 		#region Interface: IExtensionApplication
 		/// <summary>
-		/// Only prints a load message; it assumes a document is open when the extension loads,
-		/// because MdiActiveDocument is used without a null check.
+		/// Only prints a load message, when a document is open.
 		/// </summary>
 		public void Initialize()
         {
-            Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor
+            Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument?.Editor
                 .WriteMessage("\n" + Properties.Version.Name + "-Erweiterung für AutoCAD Map 3D wird geladen...");
         }
 
