@@ -32,7 +32,7 @@ namespace braraVia
 
     public void Initialize()
     {
-      Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n" + braraVia.Properties.Version.Name + "-Menüfunktionen werden geladen...");
+      Application.DocumentManager.MdiActiveDocument?.Editor.WriteMessage("\n" + braraVia.Properties.Version.Name + "-Menüfunktionen werden geladen...");
       Application.Idle += new EventHandler(OnIdle);
     }
 
