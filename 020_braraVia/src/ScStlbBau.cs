@@ -108,7 +108,7 @@ namespace braraVia
 
         public void Initialize()
         {
-            Ac.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n" + braraVia.Properties.Version.Name + "-STLB-Bau-Erweiterung wird geladen...");
+            Ac.DocumentManager.MdiActiveDocument?.Editor.WriteMessage("\n" + braraVia.Properties.Version.Name + "-STLB-Bau-Erweiterung wird geladen...");
         }
         public void Terminate()
         {
