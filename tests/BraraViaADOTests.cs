@@ -86,6 +86,8 @@ namespace Tests
       Assert.Equal(12.5, dBase.GetValue(dbf, "NAME", "gamma", true, "WERT"));
       Assert.Null(dBase.GetValue(dbf, "NAME", "Beta", true, "WERT"));
       Assert.Equal(2, dBase.GetTable(dbf).Rows.Count);
+      // Fields asked for in other case: sorted by the name given.
+      Assert.Equal(new object[] { "Alpha", "Gamma" }, dBase.Select(dbf, new[] { "Name", "Wert" }, "Name").Select(r => r["Name"]));
     }
 
     // The data folder comes from HKLM ...\SelraTix18 DataDir (not %PROGRAMDATA%); the object management password lives in its DBK.

@@ -93,6 +93,43 @@ namespace Tests
       });
     }
 
+    // A key that holds a sub dictionary, not an xrecord: the first value is the default and nothing is written.
+    [Fact]
+    public void ExtDic_FirstValueOfAKeyHoldingADictionary()
+    {
+      ObjectId id = AddLine();
+      Run(tr =>
+      {
+        var e = tr.GetObject(id, OpenMode.ForWrite);
+        var ext = (DBDictionary)tr.GetObject(ExtDic.GetOrCreateExtensionDictionary(e), OpenMode.ForWrite);
+        DBDictionary d = ExtDic.GetOrCreateDictionary(tr, ext, "ScDbLayerthemes");
+        ExtDic.GetOrCreateDictionary(tr, d, "Gruppe");
+        Assert.Equal((short)7, ExtDic.GetFirstValue(tr, d, "Gruppe", (short)7));
+        ExtDic.SetFirstValue(tr, d, "Gruppe", (short)9);
+        Assert.NotNull(ExtDic.GetOrCreateDictionary(tr, d, "Gruppe"));
+      });
+    }
+
+    // A Run from a Modified handler while TransactionHelper commits: it reports whether its work ran, and the commit stays marked.
+    [Fact]
+    public void TransactionHelper_RunDuringCommit()
+    {
+      ObjectId id = AddLine();
+      bool inner = false, called = false, committing = false;
+      Line l = null;
+      Run(tr => l = (Line)tr.GetObject(id, OpenMode.ForRead));
+      EventHandler h = (s, e) => { inner = TransactionHelper.Run(_doc.Database.TransactionManager, tr => called = true); committing = TransactionHelper.CommittingInProgress; };
+      l.Modified += h;
+      try
+      {
+        Assert.True(TransactionHelper.Run(_doc.Database.TransactionManager, tr => ((Line)tr.GetObject(id, OpenMode.ForWrite)).ColorIndex = 1));
+      }
+      finally { l.Modified -= h; }
+      Assert.Equal(called, inner);
+      Assert.True(committing);
+      Assert.False(TransactionHelper.CommittingInProgress);
+    }
+
     // The cleanup dialog saves its settings into the drawing; they come back after save and reopen.
     [Fact]
     public void CleanupSettings_SavedInDrawing_SurviveReopen()

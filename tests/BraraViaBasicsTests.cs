@@ -69,5 +69,17 @@ namespace Tests
       var pts = new[] { new TypedValue((int)LispDataType.Text, "x"), new TypedValue((int)LispDataType.Point3d, new Point3d(1, 2, 3)) };
       Assert.Equal(new[] { new Point3d(1, 2, 3) }, pts.GetPoints(1));
     }
+
+    // An entry with empty text in the layer filter file does not drop the other definitions.
+    [Fact]
+    public void LayerFilterFile_EmptyEntryKeepsOthers()
+    {
+      string f = Path.Combine(_dir, "sc_layerfilter.xml");
+      File.WriteAllText(f, "<ScLayerFilterDefinitionFile><ScLayerFilterDefinition><ScLayerFilterColumn name=\"a\"></ScLayerFilterColumn>"
+        + "<ScLayerFilterColumn name=\"b\">NAME==\\\"A*\\\"</ScLayerFilterColumn></ScLayerFilterDefinition></ScLayerFilterDefinitionFile>");
+      var d = LayerFilterDefinitons.FromFile(f);
+      Assert.NotNull(d);
+      Assert.Equal("NAME==\"A*\"", d.Items[1].Filter);
+    }
   }
 }

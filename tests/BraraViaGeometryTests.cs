@@ -127,6 +127,49 @@ namespace Tests
       finally { doc.CloseAndDiscard(); }
     }
 
+    // Markers of a drawing that is not the active one: found and removed for that drawing.
+    [Fact]
+    public void MarkersOfAnInactiveDrawingAreFoundAndRemoved()
+    {
+      var dm = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager;
+      var doc = dm.Add("");
+      Autodesk.AutoCAD.ApplicationServices.Document other = null;
+      try
+      {
+        var db = doc.Database;
+        var pl = Pl(true, 0, 0, 0, 10, 10, 0, 10, 0, 0, 0, 10, 0);
+        using (var tr = db.TransactionManager.StartTransaction())
+        {
+          var ms = (BlockTableRecord)tr.GetObject(((BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead))[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
+          ms.AppendEntity(pl);
+          tr.AddNewlyCreatedDBObject(pl, true);
+          tr.Commit();
+        }
+        string tag = pl.Handle.Value.ToString("X");
+        Assert.True(Pline.GetErrors(pl, true).HasErrors);
+        other = dm.Add("");
+        Assert.Single(TransientMarkers.GetMarkers(doc));
+        Assert.Single(TransientMarkers.GetMarkers(doc, tag));
+        TransientMarkers.Remove(doc);
+        Assert.Empty(TransientMarkers.GetMarkers(doc));
+      }
+      finally
+      {
+        if (other != null) other.CloseAndDiscard();
+        doc.CloseAndDiscard();
+      }
+    }
+
+    // An open line ring given no parent stays an open line.
+    [Fact]
+    public void LineRingWithoutParentStaysOpen()
+    {
+      var g = new PlineGeometry(new PlineSegmentCollection(Pl(false, 0, 0, 0, 10, 0, 0, 10, 10, 0, 0, 10, 0)));
+      g.Parent = null;
+      Assert.Equal(PlineGeometryType.Line, g.Topology);
+      Assert.False(g.Segments.Closed);
+    }
+
     [Fact]
     public void ContainsCountsEachCrossingOnce()
     {
