@@ -17,7 +17,7 @@ namespace braraVia
       public ObjectId nObj;
       public Point3d ptStart;
       public Point3d ptEnd;
-      public ScFunctions.ah result;
+      public ScFunctions.SegmentsResult result;
 
       internal void Collect(Transaction _tr)
       {
@@ -36,7 +36,7 @@ namespace braraVia
       public Point3d ptStart;
       public Point3d ptEnd;
       public Point3d ptMid;
-      public ScFunctions.ah result;
+      public ScFunctions.SegmentsResult result;
 
       internal void Collect(Transaction _tr)
       {
@@ -53,7 +53,7 @@ namespace braraVia
       public Point3d ptStart;
       public Point3d ptEnd;
       public short nDir;
-      public ScFunctions.ah result;
+      public ScFunctions.SegmentsResult result;
 
       internal void Collect(Transaction _tr)
       {
@@ -67,7 +67,7 @@ namespace braraVia
     private sealed class CleanedSegments
     {
       public ObjectId nObj;
-      public ScFunctions.ah result;
+      public ScFunctions.SegmentsResult result;
 
       internal void Collect(Transaction _tr)
       {

@@ -5,10 +5,10 @@ namespace braraVia
   public partial class ScFunctions
   {
     /// <summary>
-    /// Ergebnis der Segment-Hilfsklassen in ScFunctions.10.cs (dort verwendet, nirgends deklariert):
+    /// Ergebnis der Segment-Hilfsklassen in ScFunctions.SegmentRequests.cs (dort verwendet, nirgends deklariert):
     /// nimmt die Segmentliste auf, die PlineSegmentCollection.AsList() liefert.
     /// </summary>
-    private sealed class ah
+    private sealed class SegmentsResult
     {
       public TypedValueCollection coll;
     }
