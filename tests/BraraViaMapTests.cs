@@ -150,10 +150,9 @@ public class Drv : Autodesk.AutoCAD.Runtime.IExtensionApplication {
       Assert.Equal(new[] { "1", "A_1", "4" }, PointFileReader.GenerateVectors(a, b).Select(v => v.Source.Id));
     }
 
-    // Known faults: Add(x, y) went through the checked Add(id, point), so a next id already taken threw; the next id (count
-    // plus one) could repeat an id already in the list.
+    // Add(x, y) takes the next id that no point in the list has yet.
     [Fact]
-    public void Points_AddXY_DoesNotCheckIds()
+    public void Points_AddXY_TakesAFreeId()
     {
       var p = new Points();
       p.Add("2", 0, 0);
