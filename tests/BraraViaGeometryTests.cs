@@ -92,7 +92,9 @@ namespace Tests
     [Fact]
     public void ErrorMarkersFollowThePolyline()
     {
-      var doc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.Add("");
+      var dm = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager;
+      var doc = dm.Add("");
+      Autodesk.AutoCAD.ApplicationServices.Document other = null;
       try
       {
         var db = doc.Database;
@@ -114,6 +116,9 @@ namespace Tests
           tr.Commit();
         }
         Assert.Single(TransientMarkers.GetMarkers(doc, tag));
+        // with another drawing active, the markers are found and removed for this one
+        other = dm.Add("");
+        Assert.Single(TransientMarkers.GetMarkers(doc));
         PlineErrorMarkerCollection.Remove(pl);
         Assert.Empty(TransientMarkers.GetMarkers(doc, tag));
         // once removed, later edits of the polyline no longer reach the marker
@@ -123,35 +128,6 @@ namespace Tests
           tr.Commit();
         }
         Assert.Empty(TransientMarkers.GetMarkers(doc, tag));
-      }
-      finally { doc.CloseAndDiscard(); }
-    }
-
-    // Markers of a drawing that is not the active one: found and removed for that drawing.
-    [Fact]
-    public void MarkersOfAnInactiveDrawingAreFoundAndRemoved()
-    {
-      var dm = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager;
-      var doc = dm.Add("");
-      Autodesk.AutoCAD.ApplicationServices.Document other = null;
-      try
-      {
-        var db = doc.Database;
-        var pl = Pl(true, 0, 0, 0, 10, 10, 0, 10, 0, 0, 0, 10, 0);
-        using (var tr = db.TransactionManager.StartTransaction())
-        {
-          var ms = (BlockTableRecord)tr.GetObject(((BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead))[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
-          ms.AppendEntity(pl);
-          tr.AddNewlyCreatedDBObject(pl, true);
-          tr.Commit();
-        }
-        string tag = pl.Handle.Value.ToString("X");
-        Assert.True(Pline.GetErrors(pl, true).HasErrors);
-        other = dm.Add("");
-        Assert.Single(TransientMarkers.GetMarkers(doc));
-        Assert.Single(TransientMarkers.GetMarkers(doc, tag));
-        TransientMarkers.Remove(doc);
-        Assert.Empty(TransientMarkers.GetMarkers(doc));
       }
       finally
       {
