@@ -434,15 +434,6 @@ namespace SCDialogs
 		{
 			try
 			{
-				string extFlaechenschluss = string.Empty;
-				if (Convert.ToDouble(m_XPlanVersion) > 4.2 && comboBoxPlanart.Text.ToUpper().Contains("FLÄCHEN"))
-					extFlaechenschluss = "_FP";
-
-				List<string> dbFeldnamen = new List<string>();
-				dbFeldnamen.Add("XPL" + m_XPlanVersion.Replace(".", "") + "DESC" + extFlaechenschluss);
-				dbFeldnamen.Add("XPL" + m_XPlanVersion.Replace(".", "") + "NAME" + extFlaechenschluss);
-				dbFeldnamen.Add("XPL" + m_XPlanVersion.Replace(".", "") + "ID" + extFlaechenschluss);
-
 				foreach (ListViewItem item in listViewXPlan.Items)
 				{
 					string ObjCode = item.Text;
@@ -451,20 +442,8 @@ namespace SCDialogs
 					// afterwards. Replace drops every "*", so repeated marks are harmless.
 					if (ObjCode.StartsWith("*"))
 					{
-						ObjCode = ObjCode.Replace("*", "");
-						// Rows are matched by CODE_NR in the full OBJEKTE table that the adapter
-						// will update, not in m_dbObjekte, which holds only the selected fields.
-						DataRow[] rows = this.m_dbObjekteTable.Select("CODE_NR='" + ObjCode.Replace("'", "''") + "'");
-						if (rows.Length > 0)
-						{
-							foreach (string XPlanName in dbFeldnamen)
-							{
-								// The target field is mapped back to its subitem with the same
-								// digit and _FP stripping used in BuildListViewItems.
-								rows[0][XPlanName] = item.SubItems[Regex.Replace(XPlanName.Replace("_FP",""), "[0-9]", "")].Text;
-							}
-						}
-						item.Text = ObjCode;
+						WriteItemToTable(item);
+						item.Text = ObjCode.Replace("*", "");
 					}
 				}
 				this.m_dbObjekteTable.GetChanges();
@@ -512,7 +491,8 @@ namespace SCDialogs
 		}
 
 		/// <summary>
-		/// Überträgt die XPlan-Werte einer Zeile in die Tabelle, mit denselben Feldern wie beim Sichern.
+		/// Überträgt die XPlan-Werte einer Zeile in die Tabelle. Rows are matched by CODE_NR in the full
+		/// OBJEKTE table that the adapter will update, not in m_dbObjekte, which holds only the selected fields.
 		/// </summary>
 		private void WriteItemToTable(ListViewItem item)
 		{
