@@ -158,6 +158,30 @@ namespace Tests
         }
 
         [Fact]
+        public void ImportOverwritesObjectOnlyWhenTheNewOneIsInserted()
+        {
+            string Export(params string[] cols) // an object export (.FEDX) of 0300000000 with these columns
+            {
+                var t = new DataTable("OBJEKTE");
+                foreach (var c in cols) t.Columns.Add(c);
+                t.Rows.Add(new object[] { "1", P1, "0300000000", "0000000000", "Grünflächen neu", "0300000000", "1" }.Take(cols.Length).ToArray());
+                string dir = Path.Combine(Dir, "export" + cols.Length), fedx = dir + ".FEDX";
+                Directory.CreateDirectory(dir);
+                t.WriteXml(Path.Combine(dir, "OED_OBJECTS.XML"));
+                System.IO.Compression.ZipFile.CreateFromDirectory(dir, fedx);
+                return fedx;
+            }
+            string Children() => Convert.ToString(Scalar("SCObjects.db", $"select count(*) from OBJEKTE where UNIQUEID='{P1}' and PARENT_ID='0300000000'"));
+            using var b = new Boxes(DialogResult.Yes);
+            var d = Open("0300000000");
+            M(d, "ImportObjects", Export("ID", "UNIQUEID", "CODE_NR", "PARENT_ID", "TYPUS", "PREVIEW", "XPL60ID")); // a column of a newer version: the insert fails
+            Assert.Contains(b.Seen, s => s.Contains("0300000000 existiert bereits"));
+            Assert.Equal("Grünflächen und Bepflanzung|3", Obj("0300000000", "TYPUS") + "|" + Children());
+            M(d, "ImportObjects", Export("ID", "UNIQUEID", "CODE_NR", "PARENT_ID", "TYPUS", "PREVIEW"));
+            Assert.Equal("Grünflächen neu|3|0", Obj("0300000000", "TYPUS") + "|" + Children() + "|" + Scalar("SCObjects.db", "select count(*) from OBJEKTE where CODE_NR='TMPPARENT'"));
+        }
+
+        [Fact]
         public void XPlanPickerAssignsCaseToObject()
         {
             var d = Open("0100010020", 11);

@@ -338,6 +338,7 @@ namespace SCDialogs
                                 string tmpCodeNr = (string)tmpRow["CODE_NR"];
                                 NewCode = tmpCodeNr;
                                 bool DeleteAndInsert = false;
+                                System.Data.SQLite.SQLiteTransaction trans = null;
                                 System.Data.SQLite.SQLiteCommand sqlCmd1 = new System.Data.SQLite.SQLiteCommand(sqlConn);
                                 //Vorhandene Objekte prüfen
                                 if (SCStd.ObjectExists(m_CurUniqueID, tmpCodeNr))
@@ -356,6 +357,8 @@ namespace SCDialogs
                                     if (delResult == System.Windows.Forms.DialogResult.Yes)
                                     {
                                         DeleteAndInsert = true;
+                                        //bis das neue Objekt eingefügt ist, kann das Überschreiben zurückgenommen werden
+                                        trans = sqlConn.BeginTransaction();
                                         sqlCmd1.Parameters.AddWithValue("@UNIQUEID", m_CurUniqueID);
                                         sqlCmd1.Parameters.AddWithValue("@CODE_NR", tmpCodeNr);
                                         sqlCmd1.CommandText = "insert into objekte (CODE_NR,UNIQUEID,TYPUS) values ('TMPPARENT',@UNIQUEID,'TMPPARENT')";
@@ -363,7 +366,8 @@ namespace SCDialogs
                                         sqlCmd1.CommandText = "update objekte set PARENT_ID='TMPPARENT' WHERE PARENT_ID=@CODE_NR and UNIQUEID=@UNIQUEID";
                                         count = sqlCmd1.ExecuteNonQuery();
                                         //Objekt löschen
-                                        SCStd.ObjectDelete(m_CurUniqueID, tmpCodeNr);
+                                        sqlCmd1.CommandText = "delete from objekte WHERE CODE_NR=@CODE_NR and UNIQUEID=@UNIQUEID";
+                                        count = sqlCmd1.ExecuteNonQuery();
                                     }
                                     else
                                         continue;
@@ -405,6 +409,8 @@ namespace SCDialogs
                                 catch (Exception ex)
                                 {
                                     SCStd.WriteSCErrorLog(ex, "Fehler beim Objektimport");
+                                    trans?.Rollback(); //altes Objekt und Zuordnungen bleiben
+                                    DeleteAndInsert = false;
                                 }
                                 if (DeleteAndInsert)
                                 {
@@ -412,6 +418,7 @@ namespace SCDialogs
                                     int count = sqlCmd1.ExecuteNonQuery();
                                     sqlCmd1.CommandText = "delete from objekte WHERE CODE_NR='" + "TMPPARENT" + "' and UNIQUEID=@UNIQUEID";
                                     count = sqlCmd1.ExecuteNonQuery();
+                                    trans.Commit();
                                 }
                             }
                         }
