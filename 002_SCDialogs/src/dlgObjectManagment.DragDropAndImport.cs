@@ -476,7 +476,7 @@ namespace SCDialogs
                                             string FType = (string)tmpDB.GetType().InvokeMember("FieldInfo", BindingFlags.InvokeMethod, null, tmpDB, parameterFN);
                                             if (FType != "M")
                                             {
-                                                FieldNames = FieldNames + FName + ",";
+                                                FieldNames = FieldNames + "\"" + FName.Replace("\"", "\"\"") + "\",";
                                                 VOdbFieldInfo Field = new VOdbFieldInfo();
                                                 Field.FieldName = FName;
                                                 Field.FieldType = FType;
@@ -492,20 +492,32 @@ namespace SCDialogs
                                         while ((Line_Content = s1.ReadLine()) != null)
                                         {
                                             Count++;
-                                            string SaveString = "insert into OBJEKTE (" + FieldNames + ") values ('" + m_CurUniqueID + "',";
-                                            string s_tmp1 = Line_Content.Replace(",F,", ",0,");
-                                            s_tmp1 = s_tmp1.Replace(",T,", ",1,");
-                                            s_tmp1 = s_tmp1.Replace("\"", "\"\"");
-                                            s_tmp1 = s_tmp1.Replace("'", "''");
-                                            s_tmp1 = s_tmp1.Replace(DBCopyDelimeter, "'");
+                                            string SaveString = "insert into OBJEKTE (" + FieldNames + ") values (@UNIQUEID" + string.Concat(FieldInfos.Select((f, i) => ",@p" + i)) + ")";
 
                                             //Prüfung der Anzahl der Felder. Kann passieren, wenn im Memo Schlüsselung Felder fehlen. Anschließend (Datenbankstruktur evtl. nicht in Ordnung)
                                             if (!(Line_Content.Length - Line_Content.Replace(",", "").Length < FieldInfos.Count - 1))
                                             {
-                                                SaveString = SaveString + s_tmp1 + ")";
                                                 try
                                                 {
-                                                    sqlDB.Execute(SaveString);
+                                                    using (System.Data.SQLite.SQLiteConnection sqlConn = new System.Data.SQLite.SQLiteConnection("Data Source=" + JALVOVO.ChkDBFileName(Path.Combine(SCStd.GetDBKDir(), "SCObjects.db"))))
+                                                    using (System.Data.SQLite.SQLiteCommand sqlCmd = new System.Data.SQLite.SQLiteCommand(SaveString, sqlConn))
+                                                    {
+                                                        sqlCmd.Parameters.AddWithValue("@UNIQUEID", m_CurUniqueID);
+                                                        //Werte nach Feldtyp: Text zwischen den Begrenzern (bis zum Begrenzer vor dem nächsten Komma), logisch T/F als 1/0, leer als NULL
+                                                        for (int n = 0, p = 0, e; n < FieldInfos.Count; n++)
+                                                        {
+                                                            bool Text = FieldInfos[n].FieldType == "C" && string.CompareOrdinal(Line_Content, p, DBCopyDelimeter, 0, DBCopyDelimeter.Length) == 0;
+                                                            if (Text) p += DBCopyDelimeter.Length;
+                                                            e = !Text ? Line_Content.IndexOf(',', p) : n < FieldInfos.Count - 1 ? Line_Content.IndexOf(DBCopyDelimeter + ",", p, StringComparison.Ordinal) : -1;
+                                                            if (e < 0) e = Text ? Line_Content.Length - DBCopyDelimeter.Length : Line_Content.Length;
+                                                            string Value = Line_Content.Substring(p, e - p);
+                                                            p = e + (Text ? DBCopyDelimeter.Length : 0) + 1;
+                                                            if (FieldInfos[n].FieldType == "L") Value = Value == "T" ? "1" : Value == "F" ? "0" : Value;
+                                                            sqlCmd.Parameters.AddWithValue("@p" + n, Text || Value.Length > 0 ? Value : (object)DBNull.Value);
+                                                        }
+                                                        sqlConn.Open();
+                                                        sqlCmd.ExecuteNonQuery();
+                                                    }
                                                 }
                                                 catch (Exception ex)
                                                 {
