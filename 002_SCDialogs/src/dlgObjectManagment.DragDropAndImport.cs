@@ -317,9 +317,9 @@ namespace SCDialogs
                             {
                                 if (tmpColumn.ColumnName != "ID")
                                 {
-                                    CommandString = CommandString + tmpColumn.ColumnName + ", ";
-                                    CommandValues = CommandValues + "@" + tmpColumn.ColumnName + ", ";
-                                    parameters[k] = "@" + tmpColumn.ColumnName;
+                                    CommandString = CommandString + "\"" + tmpColumn.ColumnName.Replace("\"", "\"\"") + "\", ";
+                                    CommandValues = CommandValues + "@p" + k + ", ";
+                                    parameters[k] = "@p" + k;
                                     k++;
                                 }
                             }
