@@ -375,5 +375,29 @@ namespace Tests
                 if (used == null) File.Delete(recent); else File.WriteAllText(recent, used);
             }
         }
+
+        [Fact]
+        public void Explorer_ImportsDbfGroupsUnderTheirOwnParentsOnly()
+        {
+            string d = Directory.CreateDirectory(Path.Combine(Dir, "ped")).FullName + "/", ped = Path.Combine(Dir, "alt.ped"), recent = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".recently-used");
+            string used = File.Exists(recent) ? File.ReadAllText(recent) : null;
+            Query("SCProjekte.db", "insert into GRUPPEN (ID,NAME,PARENT_ID) values (2,'Lokal',1)"); // a local subgroup of group 1
+            // old numbers 1 and 3 are IDs here too: group 1 and the ID that "Altgruppe" gets
+            SCDialogsBalancesTests.Dbf(d + "PRJGROUP.DBF", "GROUP_NAME C 30,GROUP_NR N 5,PARENT_ID N 5", " Altgruppe|1|0", " Untergruppe|12|1", " Dritte|3|0", " Vierte|13|3");
+            SCDialogsBalancesTests.Dbf(d + "PROJEKTE.DBF", "P_NAME C 30,P_NR C 30,PARENT C 30", " Altprojekt|P17|12");
+            ZipFile.CreateFromDirectory(d, ped);
+            try
+            {
+                using var b = new Boxes(DialogResult.Yes, f => { if (!(f is HPControls.dlgProgress)) Pick(f, ped); });
+                var tv = Explorer(out var ex);
+                tv.SelectedNode = N(tv, "ROOT");
+                M(ex, "mnuItemProjectsImport_Click");
+                Assert.Equal("1|Bauleitplanung Musterstadt|0;2|Lokal|1;3|Altgruppe|0;4|Untergruppe|3;5|Dritte|0;6|Vierte|5", Sql("SCProjekte.db", "select ID,NAME,PARENT_ID from GRUPPEN order by ID"));
+            }
+            finally
+            {
+                if (used == null) File.Delete(recent); else File.WriteAllText(recent, used);
+            }
+        }
     }
 }

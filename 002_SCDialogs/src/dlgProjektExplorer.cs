@@ -1361,8 +1361,9 @@ namespace SCDialogs
                     // group.
                     string cNameSuffix = "_" + cNullPad.Substring(0, PadLength - ParID.Length) + ParID;
                     object NewParID = GRDB.GetValue("ID", "NAME='" + (ParGroupName + cNameSuffix).Replace("'", "''") + "'");
+                    // Only this imported group moves; local groups and groups moved before keep their parent.
                     if (NewParID != null && NewParID.ToString().Length > 0)
-                      GRDB.Execute("update gruppen set PARENT_ID=" + NewParID.ToString() + " where PARENT_ID=" + ParID);
+                      GRDB.Execute("update gruppen set PARENT_ID=" + NewParID.ToString() + " where PARENT_ID=" + ParID + " and OLD_ID='" + drw["GROUP_NR"].ToString() + "' and NAME like '%_' || substr('" + cNullPad + "' || OLD_ID, -" + PadLength.ToString() + ")");
                   }
                 }
                 // Cuts off the 16 characters (PadLength + 1, the "_" plus 15 digits) added above,
