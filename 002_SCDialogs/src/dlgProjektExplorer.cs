@@ -1411,10 +1411,13 @@ namespace SCDialogs
                       // Names are plain again at this point, so the new group is found by name
                       // plus OLD_ID. OLD_ID separates groups that share a name.
                       string cNewParID = GRDB.GetValue("ID", "NAME='" + ParGroupName.Replace("'", "''") + "' and OLD_ID='" + ParID + "'").ToString();
+                      // The new ID gets a leading "#" until the loop ends, so a later group whose old
+                      // number equals this ID does not move these projects again.
                       if (cNewParID.Length > 0)
-                        ImportDB.Execute("update PROJEKTE_IMPORT set PARENT='" + cNewParID + "' where PARENT='" + ParID + "'");
+                        ImportDB.Execute("update PROJEKTE_IMPORT set PARENT='#" + cNewParID + "' where PARENT='" + ParID + "'");
                     }
                   }
+                  ImportDB.Execute("update PROJEKTE_IMPORT set PARENT=substr(PARENT,2) where PARENT like '#%'");
                 }
               }
             }
