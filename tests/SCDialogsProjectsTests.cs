@@ -349,6 +349,21 @@ namespace Tests
         }
 
         [Fact]
+        public void Archive_ZipsAProfileWhoseObjectsHaveNoPreview()
+        {
+            string zip = Path.Combine(Dir, "a.zip");
+            Query("SCObjects.db", "update OBJEKTE set PREVIEW=NULL");
+            using var b = new Boxes(DialogResult.No);
+            using var a = new dlgProjektarchivierung { UsedProfiles = new List<string> { "Bebauungsplan (Muster)" } };
+            a.AddRootNode(BP);
+            a.Show();
+            F<TextBox>(a, "textBoxArchivdatei").Text = zip;
+            M(a, "buttonZip_Click");
+            using var z = ZipFile.OpenRead(zip);
+            Assert.Contains("Bebauungsplan (Muster).XML", z.Entries.Select(e => e.FullName));
+        }
+
+        [Fact]
         public void Explorer_ImportsLegacyDbfPed()
         {
             string d = Directory.CreateDirectory(Path.Combine(Dir, "ped")).FullName + "/", ped = Path.Combine(Dir, "alt.ped"), recent = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".recently-used");

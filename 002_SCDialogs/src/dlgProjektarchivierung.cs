@@ -417,7 +417,7 @@ namespace SCDialogs
                                         System.Windows.Forms.Application.DoEvents();
                                         foreach (DataRow row2 in rows2.Rows)
                                         {
-                                            if (row2["PREVIEW"] != null)
+                                            if (!(row2["PREVIEW"] is DBNull))
                                             {
                                                 string previewfile = (string)row2["PREVIEW"];
                                                 if (previewfile.Length > 0)
