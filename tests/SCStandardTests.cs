@@ -66,5 +66,33 @@ namespace Tests
         dataDir.SetValue(null, old);
       }
     }
+
+    [Fact]
+    public void SettingInListIsPutFirstAndReported()
+    {
+      PropertyInfo dataDir = typeof(SCStd).GetProperty("DataDir", BindingFlags.NonPublic | BindingFlags.Static);
+      object old = dataDir.GetValue(null);
+      try
+      {
+        string d = TempDir();
+        dataDir.SetValue(null, d);
+        string dbk = SCStd.GetDBKDir();
+        Directory.CreateDirectory(dbk);
+        using (var cn = new SQLiteConnection("Data Source=" + Path.Combine(dbk, "SCUsers.db")))
+        {
+          cn.Open();
+          new SQLiteCommand("create table SETTINGS (ID integer primary key autoincrement, CATEGORIE text default '', NAME text default '', POSITION integer default 0, USERNAME text default '', VALUE text default '')", cn).ExecuteNonQuery();
+        }
+        SQLiteConnection.ClearAllPools();
+        Assert.True(SCStd.SetUserSettingInList("LASTUSEDPROJECTS", "PROJECT", "Alt"));
+        Assert.True(SCStd.SetUserSettingInList("LASTUSEDPROJECTS", "PROJECT", "Neu"));
+        Assert.Equal(new[] { "Neu", "Alt" }, SCStd.GetUserSettingsAsList("LASTUSEDPROJECTS"));
+      }
+      finally
+      {
+        SQLiteConnection.ClearAllPools();
+        dataDir.SetValue(null, old);
+      }
+    }
   }
 }

@@ -825,7 +825,7 @@ namespace SCStandard
           dr["VALUE"] = cNewValue;
           dr["CATEGORIE"] = cCategorie;
           dr["USERNAME"] = cUser;
-          adapter.Update(ds, "Settings");
+          rt = adapter.Update(ds, "Settings");
 
           dr = null;
           ds.Clear();
