@@ -232,6 +232,17 @@ public class Drv : Autodesk.AutoCAD.Runtime.IExtensionApplication {
         "<gml:ArcString interpolation=..circularArc3Points..> *<gml:posList [^>]*>10.000 0.000 15.000 5.000 10.000 10.000<", r[3].Replace("\\n", ""));
     }
 
+    // xplangml_geom_asgml with several curves (not as areas): one gml:MultiCurve, a curveMember with its own id per curve. Known
+    // fault: only the first curve was returned.
+    [Fact]
+    public void GeomAsGml_SeveralCurvesAsMultiCurve()
+    {
+      var r = Results(Host("(xplangml_geom_asgml (handent \"" + _line + "\") (handent \"" + _area + "\"))"))[0].Replace("\\n", "");
+      Assert.Matches("^\"  <gml:MultiCurve gml:id=..GML_[-0-9a-f]+..> *<gml:curveMember> *<gml:LineString gml:id=..GML_[-0-9a-f]+..> *<!--Zeichnungselement " + _line + "--> *<gml:posList [^>]*>20.000 0.000 30.000 0.000<.*" +
+        "<gml:curveMember> *<gml:LineString gml:id=..GML_[-0-9a-f]+..> *<!--Zeichnungselement " + _area + "--> *<gml:posList [^>]*count=..5..>0.000 0.000 10.000 0.000 10.000 10.000 0.000 10.000 0.000 0.000<", r);
+      Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(r, "gml:id=..(GML_[-0-9a-f]+)").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value).Distinct().Count());
+    }
+
     // xplangml_geom_fromgml: the type and the vertices (point, bulge) of each curve, a closed one repeating its start; a point
     // as its position; with T the geometry is drawn. Known fault checked: lines are read as GeometryType.Line, which is the
     // same value as Polyline, so their coordinates are returned.

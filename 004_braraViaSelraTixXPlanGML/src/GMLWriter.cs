@@ -96,12 +96,12 @@ namespace braraVia.SelraTix.XPlanGML
                   AddMultiPolygon(list.Where(e => e is Curve c && c.Closed)
                         .Cast<Curve>());
                }
-               // sonst Liste aufbereiten
+               // sonst Liste aufbereiten; mehrere Kurven werden wie die Flächen zu einer Multi-Geometrie
                else
                {
-                  list.Where(e => e is Curve)
-                        .ToList()
-                        .ForEach(e => AddCurve(e as Curve));
+                  var curves = list.Where(e => e is Curve).Cast<Curve>().ToList();
+                  if (curves.Count > 1) AddMultiCurve(curves);
+                  else curves.ForEach(e => AddCurve(e));
                }
             });
             Transaction = null;
@@ -160,6 +160,25 @@ namespace braraVia.SelraTix.XPlanGML
                                        ));
       }
       /// <summary>
+      /// Fügt mehrere Kurven als MultiCurve hinzu
+      /// </summary>
+      /// <param name="curves"></param>
+      private void AddMultiCurve(IEnumerable<Curve> curves)
+      {
+         // As with one open curve, the members are written in line mode; each gets a fresh id
+         // like the members of a MultiSurface.
+         GeometryType = GeometryType.Line;
+         Document.Root.Add(new XElement(gml + "MultiCurve",
+                                        Coordsys,
+                                        GmlId,
+                                        curves.Select(curve =>
+                                        {
+                                           NewGmlId();
+                                           return new XElement(gml + "curveMember", GetPolyline(new PlineSegmentCollection(curve)));
+                                       })
+                                       ));
+      }
+      /// <summary>
       /// Fügt einen Vermassungselement als Punkt von-nach zum XML hinzu
       /// </summary>
       /// <param name="dim"></param>
@@ -184,8 +203,8 @@ namespace braraVia.SelraTix.XPlanGML
       /// <returns></returns>
       private string GetContent()
       {
-         // Only the first geometry under the root is returned, so further geometries added in line
-         // mode are not part of the output.
+         // The root holds one geometry: several curves are added as one MultiSurface or
+         // MultiCurve.
          if (HasGeom)
          {
             var ret = Document.Root.FirstNode.ToString(SaveOptions.OmitDuplicateNamespaces);
