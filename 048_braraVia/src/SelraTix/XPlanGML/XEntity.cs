@@ -156,7 +156,7 @@ namespace braraVia.SelraTix.XPlanGML
               string id = null;
               if (rb != null)
                 id = rb.AsArray().Where(i => i.TypeCode == 1000).First().Value.ToString();
-              syms.Add(new XEntity(id, r20101.ObjectId, ent.Value, schema, classname));
+              syms.Add(new XEntity(id, ent.Value, ent.Value, schema, classname));
             }
           }
         }
