@@ -288,6 +288,25 @@ public class Drv : Autodesk.AutoCAD.Runtime.IExtensionApplication {
       Assert.Equal(new[] { "BP_BaugebietsTeilFlaeche" }, XEntities.Create(db, SchemaVersion.Get(5.2)).Select(e => e.FeatureClassName));
     }
 
+    // XEntities of the records stored in the named objects dictionary (ScXPlanGML/Attribs/<release>/<class>/<record>): one per
+    // record, which is its object. Known fault: every record's object was the release dictionary.
+    [Fact]
+    public void XEntities_StoredRecordsPointToTheirRecord()
+    {
+      var db = new Database(true, true);
+      var recs = new System.Collections.Generic.List<ObjectId>();
+      using (var tr = db.TransactionManager.StartTransaction())
+      {
+        var d = (DBDictionary)tr.GetObject(db.NamedObjectsDictionaryId, OpenMode.ForWrite);
+        foreach (var n in new[] { "ScXPlanGML", "Attribs", "5.2", "BP_Plan" }) { var s = new DBDictionary(); d.SetAt(n, s); tr.AddNewlyCreatedDBObject(s, true); d = s; }
+        foreach (var k in new[] { "A", "B" }) { var x = new Xrecord(); recs.Add(d.SetAt(k, x)); tr.AddNewlyCreatedDBObject(x, true); }
+        tr.Commit();
+      }
+      var es = XEntities.Create(db, SchemaVersion.Get(5.2));
+      Assert.Equal(recs, es.Select(e => e.ObjectId));
+      Assert.Equal(recs, es.Select(e => e.Attributes));
+    }
+
     // xplangml_schema_list: each XPlanGML.V*.db of the database folder with its version and plans. Mended: the file pattern
     // "XPlanGML.v*.db" missed the shipped "XPlanGML.V5.2.db" on a case-sensitive file system.
     [Fact]

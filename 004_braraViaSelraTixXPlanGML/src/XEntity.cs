@@ -127,8 +127,8 @@ namespace braraVia.SelraTix.XPlanGML
 							var idDic = trans.GetObject(classIter.Current.Value, OpenMode.ForRead) as DBDictionary;
 							using (DbDictionaryEnumerator idIter = idDic.GetEnumerator()) {
 								while (idIter.MoveNext()) {
-									// Each record gets its own entry, with the release dictionary
-									// as ObjectId and the record itself as Attributes.
+									// Each record gets its own entry, with the record itself as
+									// ObjectId and Attributes.
 									var attr = trans.GetObject(idIter.Current.Value, OpenMode.ForRead);
 									var data = attr.GetXDataForApplication("SelraTix_XP");
 									// Id stays null when the record has no SelraTix_XP data, so
@@ -137,7 +137,7 @@ namespace braraVia.SelraTix.XPlanGML
 									if (data != null)
 										id = data.AsArray().Where((TypedValue i) => i.TypeCode == 1000).First().Value.ToString();
 
-									oList.Add(new XEntity(id, versionDic.ObjectId, idIter.Current.Value, schema, attrName));
+									oList.Add(new XEntity(id, idIter.Current.Value, idIter.Current.Value, schema, attrName));
 								}
 							}
 						}
