@@ -45,6 +45,16 @@ namespace Tests
       Assert.Equal(1 - Math.Sqrt(2), ArcBulge.GetBulge(P(0, 1), P(1, 0), P(0, 0), true), 9);
     }
 
+    // An arc whose normal points down (a mirrored arc) runs clockwise seen from above, so its segment bulges the same way.
+    // Known fault: an Arc's bulge was always positive, so the segment bent to the other side.
+    [Fact]
+    public void MirroredArcGivesAClockwiseSegment()
+    {
+      var a = new Arc(P(0, 0), -Vector3d.ZAxis, 10, 0, Math.PI / 2);
+      Assert.Equal(1 - Math.Sqrt(2), ArcBulge.GetBulge(a), 9);
+      Near(P(-10 / Math.Sqrt(2), 10 / Math.Sqrt(2)), new PlineSegmentCollection(a)[0].Mid);
+    }
+
     [Fact]
     public void ArcPolylineAreaAndDirection()
     {

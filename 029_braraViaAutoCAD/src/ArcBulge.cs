@@ -132,8 +132,9 @@ namespace braraVia.AutoCAD
 
             if (ang1 > ang2) ang1 -= Angle.Ang360;
 
-            // Always positive; an arc with a negative-Z normal yields the wrong direction.
-            return Math.Tan((ang2 - ang1) / 4.0);
+            // Sign taken from the arc normal, as for CircularArc3d: negative Z gives a negative
+            // bulge (clockwise seen from +Z).
+            return Math.Tan((ang2 - ang1) / 4.0) * -((oArc.Normal.Z < 0) ? 1 : -1);
         }
     }
 }
