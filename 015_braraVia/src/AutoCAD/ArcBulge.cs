@@ -159,8 +159,8 @@ namespace braraVia.AutoCAD
         {
             // get start- and endangle
             double ang = oArc.StartAngle;
-            // An Arc entity's angles are taken in its own system. Unlike the CircularArc3d
-            // overload, its normal is not checked, so the bulge is always positive.
+            // An Arc entity's angles are taken in its own system. As in the CircularArc3d
+            // overload, a normal pointing down flips the sign of the bulge.
             double ang2 = oArc.EndAngle;
 
             // after 360 deg - AND if interval needs to be ccw
@@ -169,7 +169,8 @@ namespace braraVia.AutoCAD
 
             double tan = Math.Tan((ang2 - ang) / 4);
 
-            return tan;
+            bool isClockwise = oArc.Normal.Z < 0;
+            return tan * (isClockwise ? -1 : 1);
         }
     }
 }
