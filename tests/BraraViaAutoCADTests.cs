@@ -204,5 +204,17 @@ namespace Tests
       Assert.Equal(new Dictionary<string, object> { { "NAME", "x" }, { "N", 70000 }, { "K", 3 }, { "F", false } }, args.GetList(1));
       Assert.Null(args.GetList(0));
     }
+
+    // GCValues keeps points, longs and bools under their group codes (ltm_data_set's ((10 (1.0 2.0 3.0))) gives a point).
+    // Known fault: only texts, shorts, ints, doubles and ObjectIds were kept; any other value was dropped without a word.
+    [Fact]
+    public void GCValues_KeepsPointsLongsAndBools()
+    {
+      var v = new GCValues();
+      v.Add(DxfCode.XCoordinate, new Autodesk.AutoCAD.Geometry.Point3d(1, 2, 3)); v.Add(11, new Autodesk.AutoCAD.Geometry.Point2d(4, 5));
+      v.Add(DxfCode.Int64, 5L); v.Add(290, true);
+      Assert.Equal(new object[] { new Autodesk.AutoCAD.Geometry.Point3d(1, 2, 3), new Autodesk.AutoCAD.Geometry.Point2d(4, 5), 5L, true },
+        Array.ConvertAll(v.ToResultBuffer().AsArray(), tv => tv.Value));
+    }
   }
 }

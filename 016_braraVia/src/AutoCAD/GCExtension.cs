@@ -157,6 +157,10 @@ namespace braraVia.AutoCAD
                 value.GetType() == typeof(int) ||
                 value.GetType() == typeof(short) ||
                 value.GetType() == typeof(double) ||
+                value.GetType() == typeof(long) ||
+                value.GetType() == typeof(bool) ||
+                value.GetType() == typeof(Autodesk.AutoCAD.Geometry.Point2d) ||
+                value.GetType() == typeof(Autodesk.AutoCAD.Geometry.Point3d) ||
                 value.GetType() == typeof(ObjectId))
                 items.Add(new DxfCodeValue<T>(code, value));
         }
@@ -190,6 +194,10 @@ namespace braraVia.AutoCAD
                 value.GetType() == typeof(int) ||
                 value.GetType() == typeof(short) ||
                 value.GetType() == typeof(double) ||
+                value.GetType() == typeof(long) ||
+                value.GetType() == typeof(bool) ||
+                value.GetType() == typeof(Autodesk.AutoCAD.Geometry.Point2d) ||
+                value.GetType() == typeof(Autodesk.AutoCAD.Geometry.Point3d) ||
                 value.GetType() == typeof(ObjectId))
                 items.Add(new GCValue<T>(code, value));
         }
