@@ -179,6 +179,7 @@ namespace braraVia.Civil
                         double Cut = htRes.Sum(oItem => oItem.Value.Cut);
                         double Fill = htRes.Sum(oItem => oItem.Value.Fill);
                         double Net = htRes.Sum(oItem => oItem.Value.Net);
+                        oDoc.Editor.WriteMessage("\nAbtrag: {0:0.000}, Auftrag: {1:0.000}, Netto: {2:0.000}", Cut, Fill, Net);
 
                         // The transaction only read objects; committing ends it normally instead
                         // of aborting.
