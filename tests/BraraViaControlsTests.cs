@@ -47,6 +47,22 @@ namespace Tests
       Assert.Equal(3, tree.SelectedNode.ImageIndex);
     }
 
+    // Known fault: the async load raised ObjectProfileLoaded when its worker ended, not after the rebuild it queued; from a thread
+    // without the WinForms context (here none) the handlers saw the old tree.
+    [Fact]
+    public void ScCodeTree_LoadAsync_LoadedSeesTheNewTree()
+    {
+      var tree = Show(new ScCodeTree());
+      string[] seen = null;
+      tree.ObjectProfileLoaded += (s, e) => seen = tree.Nodes.Cast<TreeNode>().Select(n => n.Name).ToArray();
+      var ctx = SynchronizationContext.Current;
+      SynchronizationContext.SetSynchronizationContext(null);
+      try { tree.LoadObjectProfileAsync(ObjectProfiles.Installed[CatalogueEnv.P1]); }
+      finally { SynchronizationContext.SetSynchronizationContext(ctx); }
+      for (int i = 0; i < 200 && seen == null; i++) { Application.DoEvents(); Thread.Sleep(20); }
+      Assert.Equal(new[] { "0100000000", "0200000000", "0300000000" }, seen);
+    }
+
     // A code typed into ScCodeInput (only digits stay) is picked in ScObjSelector, once it has loaded the profile.
     [Fact]
     public void ScObjSelector_PicksCodeFromScCodeInput()

@@ -249,19 +249,19 @@ namespace braraVia.Controls
         {
             // DoWork only queues the rebuild onto the UI thread, because TreeView nodes must be
             // touched there. The rebuild itself runs on the UI thread after this returns, so the
-            // Completed event can fire before the tree is filled.
+            // Completed event can fire before the tree is filled; ObjectProfileLoaded is raised
+            // by the queued rebuild once the tree is filled.
             this.BeginInvoke(new Action(() =>
             {
                 LoadObjectProfileIntern((ObjectProfile)e.Argument, true);
+                if (ObjectProfileLoaded != null) ObjectProfileLoaded(this, new EventArgs());
             }));
 
         }
 
         private void OnLoadObjectProfileCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            // Raised without waiting for the queued rebuild, so handlers may see the previous
-            // Objects.
-            if (ObjectProfileLoaded != null) ObjectProfileLoaded(this, new EventArgs());
+            // ObjectProfileLoaded is not raised here: the queued rebuild may not have run yet.
         }
 
         #endregion
