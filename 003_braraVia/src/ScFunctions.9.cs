@@ -972,8 +972,8 @@ namespace braraVia
                 if (wndHandle != IntPtr.Zero)
                 {
                     WindowRectangle wndRect = Common.Windows.GetWindowPosition(wndHandle);
-                    // Only the Size part of the window rectangle is returned to the caller.
-                    return wndRect.Size.CreateResultBuffer();
+                    // Width and height, then the X and Y position of the window rectangle.
+                    return wndRect.Size.Concat(new[] { wndRect.Left, wndRect.Top }).CreateResultBuffer();
                 }
 
                 return null;
