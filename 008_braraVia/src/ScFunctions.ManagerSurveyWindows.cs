@@ -620,8 +620,8 @@ namespace braraVia
         if (hwndChild != IntPtr.Zero)
         {
           braraVia.Common.WindowRectangle wr = braraVia.Common.Windows.GetWindowPosition(hwndChild);
-          // Only the size of the window rectangle is handed back to Lisp.
-          return wr.Size.CreateResultBuffer(); ;
+          // Width and height, then the X and Y position of the window rectangle go back to Lisp.
+          return wr.Size.Concat(new[] { wr.Left, wr.Top }).CreateResultBuffer(); ;
         }
         else return null;
       }
