@@ -230,9 +230,9 @@ namespace braraVia
                     // name, Int16 or Int32 as a raw handle.
                     System.Drawing.Rectangle rct = Common.Windows.GetWindowPosition(wnd);
 
-                    // Only the size of the window rectangle goes back to LISP; its position is
-                    // dropped.
-                    return rct.Size.CreateResultBuffer<int>();
+                    // Width and height, then the X and Y position of the window rectangle go
+                    // back to LISP.
+                    return new[] { rct.Width, rct.Height, rct.X, rct.Y }.CreateResultBuffer<int>();
                 }
                 else
                 {
