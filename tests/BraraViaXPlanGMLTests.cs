@@ -237,10 +237,14 @@ public class Drv : Autodesk.AutoCAD.Runtime.IExtensionApplication {
     [Fact]
     public void GeomAsGml_SeveralCurvesAsMultiCurve()
     {
-      var r = Results(Host("(xplangml_geom_asgml (handent \"" + _line + "\") (handent \"" + _area + "\"))"))[0].Replace("\\n", "");
+      var rs = Results(Host("(xplangml_geom_asgml (handent \"" + _line + "\") (handent \"" + _area + "\"))",
+        "(xplangml_geom_fromgml (xplangml_geom_asgml (handent \"" + _line + "\") (handent \"" + _area + "\")))"));
+      var r = rs[0].Replace("\\n", "");
       Assert.Matches("^\"  <gml:MultiCurve gml:id=..GML_[-0-9a-f]+..> *<gml:curveMember> *<gml:LineString gml:id=..GML_[-0-9a-f]+..> *<!--Zeichnungselement " + _line + "--> *<gml:posList [^>]*>20.000 0.000 30.000 0.000<.*" +
         "<gml:curveMember> *<gml:LineString gml:id=..GML_[-0-9a-f]+..> *<!--Zeichnungselement " + _area + "--> *<gml:posList [^>]*count=..5..>0.000 0.000 10.000 0.000 10.000 10.000 0.000 10.000 0.000 0.000<", r);
       Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(r, "gml:id=..(GML_[-0-9a-f]+)").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value).Distinct().Count());
+      // read back: the two members come apart again as two lines
+      Assert.Equal("(2 (((10 . (20.0 0.0 0.0)) (42 . 0.0)) ((10 . (30.0 0.0 0.0)) (42 . 0.0))) (((10 . (0.0 0.0 0.0)) (42 . 0.0)) ((10 . (10.0 0.0 0.0)) (42 . 0.0)) ((10 . (10.0 10.0 0.0)) (42 . 0.0)) ((10 . (0.0 10.0 0.0)) (42 . 0.0)) ((10 . (0.0 0.0 0.0)) (42 . 0.0))))", rs[1]);
     }
 
     // xplangml_geom_fromgml: the type and the vertices (point, bulge) of each curve, a closed one repeating its start; a point

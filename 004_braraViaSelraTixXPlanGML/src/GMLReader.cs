@@ -11,7 +11,7 @@ namespace braraVia.SelraTix.XPlanGML
 {
    /// <summary>
    /// Turns one GML geometry element into a point or into lists of segment collections. Only Point,
-   /// LineString, Curve, Envelope, Polygon and MultiSurface at the top level set a type; anything
+   /// LineString, Curve, MultiCurve, Envelope, Polygon and MultiSurface at the top level set a type; anything
    /// else leaves IsValid false.
    /// </summary>
    internal class GMLReader
@@ -113,7 +113,7 @@ namespace braraVia.SelraTix.XPlanGML
          return pc;
       }
       /// <summary>
-      /// Builds segments recursively: Polygon goes to its exterior ring, Ring to each curveMember,
+      /// Builds segments recursively: Polygon goes to its exterior ring, Ring and MultiCurve to each curveMember,
       /// Curve to each segment, and the leaves give points or arcs. Unknown names give an empty
       /// collection.
       /// </summary>
@@ -136,6 +136,7 @@ namespace braraVia.SelraTix.XPlanGML
                break;
             }
             case "Ring":
+            case "MultiCurve":
             {
                var curveList = curveSegment.Elements(curveSegment.Name.Namespace + "curveMember");
                foreach (var curveMember in curveList)
@@ -144,7 +145,7 @@ namespace braraVia.SelraTix.XPlanGML
                   var coll = ReadGeometry(curve.Elements().First());
                   collection.AddRange(coll);
                }
-               collection.Closed = true;
+               collection.Closed = curveSegment.Name.LocalName == "Ring";
                break;
             }
             case "Curve":
@@ -221,6 +222,7 @@ namespace braraVia.SelraTix.XPlanGML
                break;
             case "LineString":
             case "Curve":
+            case "MultiCurve":
             case "Envelope":
                ReadLine();
                break;
