@@ -218,6 +218,32 @@ namespace Tests
         }
 
         [Fact]
+        public void SchemeEditor_ImportKeepsTheTreeWhenTheFilesIDsOverlapTheNewOnes()
+        {
+            // The file's IDs are each one above the ID its row gets here, so a new parent ID is also an old one.
+            int n = Convert.ToInt32(Scalar("SCObjects.db", "select seq from sqlite_sequence where name='BILANZDEFINITION'")) + 2;
+            string x = Directory.CreateDirectory(Path.Combine(Dir, "bedx")).FullName, file = Path.Combine(Dir, "Versatz.BEDX");
+            var t = new System.Data.DataTable("BILANZDEFINITION");
+            foreach (var c in "ID,ART,BILANZ_ID,CODE_NR,NAME,PARENT_ID,POSITION,UNIQUEID".Split(',')) t.Columns.Add(c);
+            t.Rows.Add(n, 0, 9, "", "Summe", 0, 0, "");
+            t.Rows.Add(n + 1, 0, 9, "", "Gruppe", n, 1, "");
+            t.Rows.Add(n + 2, 1, 9, "0100010010", "WA", n + 1, 1, "");
+            t.Rows.Add(n + 3, 1, 9, "0100010020", "MI", n + 1, 2, "");
+            t.Rows.Add(n + 4, 1, 9, "0200010010", "Rest", n + 10, 3, ""); // its group was deleted
+            t.WriteXml(Path.Combine(x, "BED_DEFINITION.XML"));
+            System.IO.Compression.ZipFile.CreateFromDirectory(x, file);
+            string r = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".recently-used"), was = File.Exists(r) ? File.ReadAllText(r) : null;
+            undo.Add(() => { if (was == null) File.Delete(r); else File.WriteAllText(r, was); });
+            using (new Boxes(other: f => { All(f).OfType<ComboBox>().ElementAt(1).Text = file; f.AcceptButton.PerformClick(); }))
+            using (var d = new dlgBalanceDefintion(new ToolStripProgressBar()))
+            {
+                d.Show();
+                M(d, "buttonImport_Click");
+            }
+            Assert.Equal("Gruppe<Summe;MI<Gruppe;Rest<;Summe<;WA<Gruppe", Scheme("Versatz"));
+        }
+
+        [Fact]
         public void Migrate_TakesSettingsProfileProjectsAndCADFilesFromVersion18()
         {
             string old = Path.Combine(Dir, "old") + "/", odbk = Path.Combine(old, "DBK");

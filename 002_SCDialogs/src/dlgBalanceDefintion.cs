@@ -1036,6 +1036,13 @@ namespace SCDialogs
                                             // to the ID stored in the file.
                                             SQLCommand.Parameters.AddWithValue(Paras[i - Offset], NewID);
                                         }
+                                        else if (dt.Columns[i].Caption.ToUpper() == "PARENT_ID")
+                                        {
+                                            // The old parent ID is stored negated until the remap
+                                            // below sets the new one, so a new ID that equals an
+                                            // old ID is not remapped again. The sum row's 0 stays 0.
+                                            SQLCommand.Parameters.AddWithValue(Paras[i - Offset], -Convert.ToInt64(dr.ItemArray[i]));
+                                        }
                                         else
                                         {
                                             SQLCommand.Parameters.AddWithValue(Paras[i - Offset], dr.ItemArray[i] ?? DBNull.Value);
@@ -1054,7 +1061,7 @@ namespace SCDialogs
 
                                     // After each insert, every collected old ID is remapped. Its
                                     // new row is found by CODE_NR and NAME in the new scheme, and
-                                    // child rows still pointing at the old ID get the new one.
+                                    // child rows still holding the negated old ID get the new one.
                                     // Running this after every insert also catches children
                                     // inserted after their parent.
                                     foreach (var item in ParentIDs)
@@ -1068,9 +1075,11 @@ namespace SCDialogs
                                         string NewParentID = m_dbBalanceDef.GetValue("ID", "BILANZ_ID=" + NewID.ToString() + " AND CODE_NR='" + SqlText(OldCodeNr) + "' AND NAME='" + SqlText(OldName) + "'").ToString();
 
                                         // Parent*ID updaten
-                                        m_dbBalanceDef.Execute("UPDATE BILANZDEFINITION SET PARENT_ID=" + NewParentID + " WHERE BILANZ_ID=" + NewID.ToString() + " AND PARENT_ID='" + SqlText(OldID) + "'");
+                                        m_dbBalanceDef.Execute("UPDATE BILANZDEFINITION SET PARENT_ID=" + NewParentID + " WHERE BILANZ_ID=" + NewID.ToString() + " AND PARENT_ID='-" + SqlText(OldID) + "'");
                                     }
                                 }
+                                // A row whose parent is not in the file gets its old parent ID back.
+                                m_dbBalanceDef.Execute("UPDATE BILANZDEFINITION SET PARENT_ID=-PARENT_ID WHERE BILANZ_ID=" + NewID.ToString() + " AND PARENT_ID<0");
 
                                 m_ManagerProgressbar.Visible = false;
                             }
