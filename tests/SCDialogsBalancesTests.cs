@@ -218,6 +218,21 @@ namespace Tests
         }
 
         [Fact]
+        public void SchemeEditor_CopiesASchemeAfterAGroupWasDeleted()
+        {
+            using (new Boxes(other: f => { ((dlgInput)f).Input = "Kopie"; f.DialogResult = DialogResult.OK; }))
+            using (var d = new dlgBalanceDefintion(new ToolStripProgressBar()))
+            {
+                d.Show();
+                TreeView tv = F<TreeView>(d, "treeViewBalance");
+                tv.SelectedNode = tv.Nodes[0].Nodes[1]; // Öffentliche Flächen: its two areas stay, without their group
+                M(d, "gruppeLöschenToolStripMenuItem_Click");
+                M(d, "buttonCopy_Click");
+            }
+            Assert.Equal(Scheme("Flächenbilanz Bebauungsplan"), Scheme("Kopie"));
+        }
+
+        [Fact]
         public void SchemeEditor_ImportKeepsTheTreeWhenTheFilesIDsOverlapTheNewOnes()
         {
             // The file's IDs are each one above the ID its row gets here, so a new parent ID is also an old one.

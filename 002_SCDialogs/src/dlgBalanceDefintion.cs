@@ -790,8 +790,9 @@ namespace SCDialogs
                     foreach (DataRow dr in dt.Rows)
                     {
                         string Parent = dr["PARENT_ID"].ToString();
-                        // PARENT_ID 0 marks the sum row, which has no parent to remap.
-                        if (Convert.ToInt32(Parent) > 0)
+                        // PARENT_ID 0 marks the sum row, which has no parent to remap; nor has an
+                        // area whose group was deleted, so it keeps its PARENT_ID.
+                        if (Convert.ToInt32(Parent) > 0 && m_dbBalanceDef.Exists(new[] { "BILANZ_ID", "ID" }, new[] { m_CurrentBalanceID.ToString(), Parent }))
                         {
                             string CodeNr = (string)m_dbBalanceDef.GetValue("CODE_NR", "BILANZ_ID=" + m_CurrentBalanceID.ToString() + " AND ID=" + Parent.ToString());
                             string Name = (string)m_dbBalanceDef.GetValue("NAME", "BILANZ_ID=" + m_CurrentBalanceID.ToString() + " AND ID=" + Parent.ToString());
