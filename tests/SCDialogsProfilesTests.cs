@@ -82,6 +82,21 @@ namespace Tests
         }
 
         [Fact]
+        public void BlockSearchPreviewsFollowTheScrollBar()
+        {
+            string s = Support();
+            foreach (char n in "abcdefghijklmno") Dwg(Path.Combine(s, n + ".dwg"), true);
+            using (var f = new dlgBlockSearch())
+            {
+                f.Show();
+                var sb = F<VScrollBar>(f, "vScrollBar1");
+                // raised as the scroll bar raises it: Value moves to NewValue after the event
+                M(f, "vScrollBar1_Scroll", sb, new ScrollEventArgs(ScrollEventType.SmallIncrement, sb.Value, sb.Value + sb.SmallChange));
+                Assert.Equal(Path.Combine(s, "d.dwg"), F<HPDWGPreview>(f, "hpdwgPreview1").FileName);
+            }
+        }
+
+        [Fact]
         public void DwgPreviewFitsStretchesAndRescalesOnResize()
         {
             string a = Path.Combine(Dir, "a.dwg"), bad = Path.Combine(Dir, "x.dwg");

@@ -298,7 +298,9 @@ namespace SCDialogs
 		{
 			try
 			{
-				int value = this.vScrollBar1.Value;
+				// The scroll bar moves its Value only after this event, so the new position comes from
+				// the event.
+				int value = e.NewValue;
 				for (int i = 1; i < 13; i++)
 				{
 					ListViewItem listViewItem = this.listViewBlocks.Items[i + value - 1];
