@@ -157,6 +157,23 @@ namespace Tests
         }
 
         [Fact]
+        public void CopyProfileTakesTheNameAndInfoGivenWhenSaveWasClicked()
+        {
+            using (var f = new dlgObjectProfileCopy())
+            {
+                f.Show();
+                var lv = F<ListView>(f, "listViewProfiles");
+                lv.Items.Cast<ListViewItem>().First(i => i.Text == "Bebauungsplan (Muster)").Selected = true;
+                HPTextbox t = F<HPTextbox>(f, "hpTextboxNewName"), info = F<HPTextbox>(f, "hpTextboxProfileInfo");
+                t.Text = "Kopie"; info.Text = "Neu";
+                F<Button>(f, "buttonSave").PerformClick();
+                t.Text = "Kopie 2"; info.Text = "Anders"; // typed while the copy runs
+                for (int n = 0; n < 200 && (F<BackgroundWorker>(f, "m_BW").IsBusy || lv.Items.Count < 3); n++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+            }
+            Assert.Equal("Kopie|Neu", Sql("SCObjects.db", "select group_concat(PNAME || '|' || INFO) from PROFILE where PNAME like 'Kopie%'"));
+        }
+
+        [Fact]
         public void ExportProfileWritesOedxWithPreviewsAndPackAndGo()
         {
             string s = Support(), o = Directory.CreateDirectory(Path.Combine(Dir, "out")).FullName, x = Path.Combine(Dir, "x");

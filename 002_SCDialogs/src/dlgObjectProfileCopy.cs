@@ -152,7 +152,8 @@ namespace SCDialogs {
 				return;
 			}
 			this.progressBarCopy.Show();
-			m_BW.RunWorkerAsync();
+			// The worker thread may not read the text boxes, so their values go in as the argument.
+			m_BW.RunWorkerAsync(new string[] { hpTextboxNewName.Text, hpTextboxProfileInfo.Text });
 		}
 
 		/// <summary>
@@ -163,6 +164,7 @@ namespace SCDialogs {
 		private void CopyProfile(object sender, DoWorkEventArgs doWorkEventArgs) {
 			string srcId = string.Empty;
 			string newId = SCStd.CreateUniqueID();
+			string[] texts = (string[])doWorkEventArgs.Argument;
 			//using SQL
 			using (JALVOVO mySqlDb = new JALVOVO(SCStd.GetDBKDir()+"scobjects.db", "profile")) {
 				// Takes the first row with the selected name; the name check in
@@ -180,7 +182,7 @@ namespace SCDialogs {
 						string wert3 = (string)_row["WERT3"];
 
                         string _sqlExec = "insert into profile (UNIQUEID,PNAME,INFO,LEG1,LEG2,WERT1,WERT2,WERT3) " +
-                            "values ('" + QuoteValue(newId) + "','" + QuoteValue(hpTextboxNewName.Text) + "','" + QuoteValue(hpTextboxProfileInfo.Text) + "','" + QuoteValue(leg1) + "','" + QuoteValue(leg2) + "','" + QuoteValue(wert1) + "','" + QuoteValue(wert2) + "','" + QuoteValue(wert3) + "')";
+                            "values ('" + QuoteValue(newId) + "','" + QuoteValue(texts[0]) + "','" + QuoteValue(texts[1]) + "','" + QuoteValue(leg1) + "','" + QuoteValue(leg2) + "','" + QuoteValue(wert1) + "','" + QuoteValue(wert2) + "','" + QuoteValue(wert3) + "')";
 						mySqlDb.Execute(_sqlExec);
 						_row = null;
 					}
