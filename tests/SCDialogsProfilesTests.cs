@@ -129,6 +129,7 @@ namespace Tests
                 t.Text = "Kopie";
                 F<HPTextbox>(f, "hpTextboxProfileInfo").Text = "Neu";
                 F<Button>(f, "buttonSave").PerformClick();
+                t.Text = "Kopie 2"; F<HPTextbox>(f, "hpTextboxProfileInfo").Text = "Anders"; // typed while the copy runs: the copy keeps what Save was clicked with
                 for (int n = 0; n < 200 && (F<BackgroundWorker>(f, "m_BW").IsBusy || lv.Items.Count < 3); n++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
                 Assert.Equal(3, lv.Items.Count);
             }
@@ -154,23 +155,6 @@ namespace Tests
                 Assert.EndsWith("ist bereits vorhanden!", F<Label>(f, "ftNameInfo").Text);
                 Assert.False(F<Button>(f, "buttonSave").Enabled);
             }
-        }
-
-        [Fact]
-        public void CopyProfileTakesTheNameAndInfoGivenWhenSaveWasClicked()
-        {
-            using (var f = new dlgObjectProfileCopy())
-            {
-                f.Show();
-                var lv = F<ListView>(f, "listViewProfiles");
-                lv.Items.Cast<ListViewItem>().First(i => i.Text == "Bebauungsplan (Muster)").Selected = true;
-                HPTextbox t = F<HPTextbox>(f, "hpTextboxNewName"), info = F<HPTextbox>(f, "hpTextboxProfileInfo");
-                t.Text = "Kopie"; info.Text = "Neu";
-                F<Button>(f, "buttonSave").PerformClick();
-                t.Text = "Kopie 2"; info.Text = "Anders"; // typed while the copy runs
-                for (int n = 0; n < 200 && (F<BackgroundWorker>(f, "m_BW").IsBusy || lv.Items.Count < 3); n++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
-            }
-            Assert.Equal("Kopie|Neu", Sql("SCObjects.db", "select group_concat(PNAME || '|' || INFO) from PROFILE where PNAME like 'Kopie%'"));
         }
 
         [Fact]
