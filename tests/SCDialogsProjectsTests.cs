@@ -399,7 +399,9 @@ namespace Tests
             Query("SCProjekte.db", "insert into GRUPPEN (ID,NAME,PARENT_ID) values (2,'Lokal',1)"); // a local subgroup of group 1
             // old numbers 1 and 3 are IDs here too: group 1 and the ID that "Altgruppe" gets
             SCDialogsBalancesTests.Dbf(d + "PRJGROUP.DBF", "GROUP_NAME C 30,GROUP_NR N 5,PARENT_ID N 5", " Altgruppe|1|0", " Untergruppe|12|1", " Dritte|3|0", " Vierte|13|3");
-            SCDialogsBalancesTests.Dbf(d + "PROJEKTE.DBF", "P_NAME C 30,P_NR C 30,PARENT C 30", " Altprojekt|P17|12", " Projekt1|P18|1");
+            // old project numbers 4 and 3 are the IDs the two projects get here
+            SCDialogsBalancesTests.Dbf(d + "PROJEKTE.DBF", "P_NAME C 30,P_NR N 5,PARENT C 30", " Altprojekt|4|12", " Projekt1|3|1");
+            SCDialogsBalancesTests.Dbf(d + "ZEICHN.DBF", "Z_NAME C 20,P_NR N 5,ZINFO C 30,D_BEARB D 8,T_BEARB C 8", " ALT.DWG|4|Lageplan|20200301|14:00:00", " NEU.DWG|3|Plan|20200302|15:00:00");
             ZipFile.CreateFromDirectory(d, ped);
             try
             {
@@ -408,7 +410,7 @@ namespace Tests
                 tv.SelectedNode = N(tv, "ROOT");
                 M(ex, "mnuItemProjectsImport_Click");
                 Assert.Equal("1|Bauleitplanung Musterstadt|0;2|Lokal|1;3|Altgruppe|0;4|Untergruppe|3;5|Dritte|0;6|Vierte|5", Sql("SCProjekte.db", "select ID,NAME,PARENT_ID from GRUPPEN order by ID"));
-                Assert.Equal("Altprojekt|4;Projekt1|3", Sql("SCProjekte.db", "select NAME,PARENT_ID from PROJEKTE where ID>2 order by ID"));
+                Assert.Equal("Altprojekt|4|ALT.DWG;Projekt1|3|NEU.DWG", Sql("SCProjekte.db", "select p.NAME,p.PARENT_ID,z.Z_NAME from PROJEKTE p left join ZEICHNUNGEN z on z.PROJEKT_ID=p.ID where p.ID>2 order by p.ID"));
             }
             finally
             {

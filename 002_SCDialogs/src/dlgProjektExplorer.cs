@@ -1476,12 +1476,15 @@ namespace SCDialogs
                       {
                         cParentID = ZRZEICHDB.GetValue("ID", "NAME='" + ParName.Replace("'", "''") + "'").ToString();
 
-                        ZEICHDB.Execute("update ZEICHN_IMPORT set PROJEKT_ID='" + cParentID + "' WHERE PROJEKT_ID='" + ParID.Replace("'", "''") + "'");
+                        // The new ID gets a leading "#" until the loop ends, so a later project whose old
+                        // number equals this ID does not move these drawings again.
+                        ZEICHDB.Execute("update ZEICHN_IMPORT set PROJEKT_ID='#" + cParentID + "' WHERE PROJEKT_ID='" + ParID.Replace("'", "''") + "'");
                         IDsUsed.Add(ParID);
                       }
                     }
                   }
                 }
+                ZEICHDB.Execute("update ZEICHN_IMPORT set PROJEKT_ID=substr(PROJEKT_ID,2) where PROJEKT_ID like '#%'");
               }
             }
           }
