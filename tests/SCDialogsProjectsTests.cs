@@ -226,6 +226,25 @@ namespace Tests
         }
 
         [Fact]
+        public void Explorer_OpensDoubleClickedFilesInTheirProject()
+        {
+            Folders();
+            var tv = Explorer(out var ex);
+            var lv = F<ListView>(ex, "lvProjects");
+            tv.SelectedNode = N(tv, "GROUP_1"); // lists projects, not files
+            lv.Items[0].Selected = true;
+            M(ex, "lvProjects_DoubleClick");
+            Assert.Empty(main.MdiChildren.OfType<dlgProject>());
+            tv.SelectedNode = N(tv, "PROJECT_1").Nodes[0]; // the Zeichnungen tab lists its files
+            lv.Items.Cast<ListViewItem>().First(i => i.Text == "BPlan_Nr1.dwg").Selected = true;
+            M(ex, "lvProjects_DoubleClick");
+            var p = main.MdiChildren.OfType<dlgProject>().Single();
+            Assert.Equal(BP + "|1", p.ProjectName + "|" + F<string>(p, "m_ProjectID"));
+            Assert.Equal(BP, SCStd.GetUserSettingsAsList("LASTUSEDPROJECTS")[0]);
+            Assert.Empty(F<string>(ex, "m_File2Open")); // a later open from the menu opens no file
+        }
+
+        [Fact]
         public void Project_KeepsDrawingHistoryNotes()
         {
             Folders();

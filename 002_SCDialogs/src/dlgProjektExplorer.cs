@@ -1010,9 +1010,10 @@ namespace SCDialogs
     {
       if (tvProjects.SelectedNode.Name.Trim().ToUpper() == "ROOT") return;
       string cProjektName;
+      TreeNode tnProject = tvProjects.SelectedNode;
       if (tvProjects.SelectedNode.Name.Contains("_TAB") || tvProjects.SelectedNode.Name.Contains("TAB_"))
-        cProjektName = tvProjects.SelectedNode.Parent.Text;
-      else cProjektName = tvProjects.SelectedNode.Text;
+        tnProject = tvProjects.SelectedNode.Parent;
+      cProjektName = tnProject.Text;
 
       // The missing-directory suffix starts with this text, and such projects are not opened.
       if (cProjektName.Contains("Verzeichnis für")) return; // Verzeichnis nicht vorhanden
@@ -1026,8 +1027,8 @@ namespace SCDialogs
         }
       }
 
-      dlgProject dlgprj = new dlgProject(cProjektName, tvProjects.SelectedNode.Name.Replace("PROJECT_", ""));
-      SCStd.SetUserSettingInList("LASTUSEDPROJECTS", "PROJECT", tvProjects.SelectedNode.Text);
+      dlgProject dlgprj = new dlgProject(cProjektName, tnProject.Name.Replace("PROJECT_", ""));
+      SCStd.SetUserSettingInList("LASTUSEDPROJECTS", "PROJECT", tnProject.Text);
       dlgprj.MdiParent = this.MdiParent;
       if (m_File2Open.Length > 0) dlgprj.OpenFile(m_File2Open);
       dlgprj.Show();
@@ -1579,18 +1580,21 @@ namespace SCDialogs
     }
 
     /// <summary>
-    /// Remembers the clicked file name, then opens the project, which receives the file.
+    /// Remembers the clicked file name, then opens the project, which receives the file. Only a tab
+    /// node lists files: a project lists its tabs, and groups and the root open nothing.
     /// </summary>
     private void lvProjects_DoubleClick(object sender, EventArgs e)
     {
+      if (this.tvProjects.SelectedNode.Name.StartsWith("GROUP") || this.tvProjects.SelectedNode.Name.StartsWith("ROOT")) return;
 
       string m_Prj;
       if (this.tvProjects.SelectedNode.Name.Contains("_TAB"))
         m_Prj = this.tvProjects.SelectedNode.Parent.Text;
       else m_Prj = this.tvProjects.SelectedNode.Text;
       string File = this.lvProjects.SelectedItems[0].Text;
-      m_File2Open = File;
+      if (this.tvProjects.SelectedNode.Name.Contains("TAB_")) m_File2Open = File;
       mnuItemProjectOpen_Click(sender, e);
+      m_File2Open = string.Empty;
     }
 
     /// <summary>
