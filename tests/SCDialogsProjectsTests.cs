@@ -349,7 +349,9 @@ namespace Tests
             File.WriteAllText(p0 + "Texte/a.txt", "t");
             var missing = new List<string>();
             using var b = new Boxes(DialogResult.Yes, f => { missing.AddRange(f.Controls.OfType<ListBox>().First().Items.Cast<string>()); f.Close(); });
-            using var a = new dlgProjektarchivierung { UsedProfiles = new List<string> { "Bebauungsplan (Muster)" } };
+            File.WriteAllText(Path.Combine(Dir, "bplan.pat"), "*BPLAN,Plan\n45, 0,0, 0,0.125\n");
+            Query("SCObjects.db", "update OBJEKTE set HPNAME='BPLAN,O' where CODE_NR='0100010010'"); // with its island style, as AutoCAD takes it
+            using var a = new dlgProjektarchivierung { UsedProfiles = new List<string> { "Bebauungsplan (Muster)" }, Hatches = new List<string[]> { new[] { "BPLAN", Path.Combine(Dir, "bplan.pat") } } };
             a.AddRootNode(BP); // as SCManager4CAD fills it
             for (int i = 0; i < 6; i++) a.AddTabNode(Tabs[i], p0 + Tabs[i] + "/", "ZRSTKM"[i] + "_PFAD");
             a.AddFileNode("Zeichnungen", p0 + "Zeichnungen/BPlan_Nr1.dwg#Z_PFAD");
@@ -360,7 +362,7 @@ namespace Tests
             M(a, "buttonZip_Click");
             string z = Path.Combine(Dir, "z");
             ZipFile.ExtractToDirectory(zip, z);
-            Assert.Equal("ArchivInfo.xml BPlan_Nr1.dwg Bebauungsplan (Muster).XML a.txt", string.Join(" ", Directory.GetFiles(z).Select(Path.GetFileName).OrderBy(s => s, StringComparer.Ordinal)));
+            Assert.Equal("ArchivInfo.xml BPlan_Nr1.dwg Bebauungsplan (Muster).XML a.txt bplan.pat", string.Join(" ", Directory.GetFiles(z).Select(Path.GetFileName).OrderBy(s => s, StringComparer.Ordinal)));
             var x = XDocument.Load(Path.Combine(z, "ArchivInfo.xml")).Root;
             Assert.Equal("B-Plan_x0020_Nr._x0020_1_x0020_Am_x0020_Stadtpark", x.Name.LocalName);
             Assert.Equal("Z_PFAD T_PFAD", string.Join(" ", x.Descendants("Location").Select(e => e.Value)));

@@ -514,12 +514,11 @@ namespace SCDialogs
                                                 string HatchName = (string)row2[strFeld];
                                                 if (HatchName.Length > 0)
                                                 {
-                                                    // Drops the last three characters when the value has
-                                                    // a comma, so "ANSI31,45" becomes "ANSI31". This
-                                                    // assumes a comma plus two angle digits.
+                                                    // Keeps the part before the first comma, so "ANSI31,_O"
+                                                    // and "ANSI31,O" both become "ANSI31".
                                                     if (HatchName.Contains(","))
                                                     {
-                                                        HatchName = HatchName.Substring(0, HatchName.Length - 3);  // Winkel abschneiden
+                                                        HatchName = HatchName.Substring(0, HatchName.IndexOf(","));  // Inselerkennung abschneiden
                                                     }
                                                     // Hatches entries are {pattern name, .pat path},
                                                     // matched without regard to case. The first match
