@@ -195,7 +195,7 @@ namespace Tests
         public void SchemeEditor_CopyExportAndImportKeepTheSchemeTree()
         {
             string file = Path.Combine(Dir, "Flächenbilanz Bebauungsplan.BEDX");
-            var names = new Queue<string>(new[] { "Kopie", "Import" });
+            var names = new Queue<string>(new[] { "Kopie", "Kopie", "Import" });
             string r = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".recently-used"), was = File.Exists(r) ? File.ReadAllText(r) : null;
             undo.Add(() => { if (was == null) File.Delete(r); else File.WriteAllText(r, was); }); // Mono's file dialog records the files there
             using (new Boxes(DialogResult.Yes, f =>
@@ -208,9 +208,11 @@ namespace Tests
             {
                 d.Show();
                 M(d, "buttonCopy_Click");
+                M(d, "buttonCopy_Click"); // a name in use: nothing is copied
                 M(d, "buttonExport_Click");
                 M(d, "buttonImport_Click"); // the file's scheme name exists, so it asks for another
             }
+            Assert.Equal("Flächenbilanz Bebauungsplan|Import|Kopie", Scalar("SCObjects.db", "select group_concat(NAME, '|') from (select NAME from BILANZEN order by NAME)"));
             string s = Scheme("Flächenbilanz Bebauungsplan");
             Assert.Equal(7, s.Split(';').Length);
             Assert.Equal(s, Scheme("Kopie"));

@@ -773,7 +773,8 @@ namespace SCDialogs
         private void buttonCopy_Click(object sender, EventArgs e)
         {
             string NewName = GetNewSchemaName();
-            if (NewName.Length > 0)
+            // As for a new scheme, a name in use is refused: the ID is read back by name.
+            if (NewName.Length > 0 && !m_dbBalances.Exists("NAME", NewName))
             {
                 m_dbBalances.Execute("INSERT INTO BILANZEN (NAME) values('" + SqlText(NewName) + "')");
                 int NewID = Convert.ToInt32(m_dbBalances.GetValue("ID", "NAME='" + SqlText(NewName) + "'").ToString());
