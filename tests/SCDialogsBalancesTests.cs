@@ -195,14 +195,14 @@ namespace Tests
         public void SchemeEditor_CopyExportAndImportKeepTheSchemeTree()
         {
             string file = Path.Combine(Dir, "Flächenbilanz Bebauungsplan.BEDX");
-            var names = new Queue<string>(new[] { "Kopie", "Kopie", "Import" });
+            var names = new Queue<string>(new[] { "Kopie", "Kopie", "Kopie", null, "Import" }); // null: the name box is cancelled
             string r = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".recently-used"), was = File.Exists(r) ? File.ReadAllText(r) : null;
             undo.Add(() => { if (was == null) File.Delete(r); else File.WriteAllText(r, was); }); // Mono's file dialog records the files there
             using (new Boxes(DialogResult.Yes, f =>
             {
                 if (f is dlgInput i) i.Input = names.Dequeue();
                 else All(f).OfType<ComboBox>().ElementAt(1).Text = file; // Mono's file dialog: the file name box
-                f.AcceptButton.PerformClick();
+                (f is dlgInput c && c.Input == "" ? f.CancelButton : f.AcceptButton).PerformClick();
             }))
             using (var d = new dlgBalanceDefintion(new ToolStripProgressBar()))
             {
@@ -210,7 +210,7 @@ namespace Tests
                 M(d, "buttonCopy_Click");
                 M(d, "buttonCopy_Click"); // a name in use: nothing is copied
                 M(d, "buttonExport_Click");
-                M(d, "buttonImport_Click"); // the file's scheme name exists, so it asks for another
+                for (int i = 0; i < 3; i++) M(d, "buttonImport_Click"); // the file's scheme name exists, so it asks for another: one in use, none, then a new one
             }
             Assert.Equal("Flächenbilanz Bebauungsplan|Import|Kopie", Scalar("SCObjects.db", "select group_concat(NAME, '|') from (select NAME from BILANZEN order by NAME)"));
             string s = Scheme("Flächenbilanz Bebauungsplan");

@@ -969,6 +969,13 @@ namespace SCDialogs
                         {
                             NewName = GetNewSchemaName();
                         }
+                        // A cancelled rename or again a name in use imports nothing: the ID is
+                        // read back by name.
+                        if (NewName.Length == 0 || m_dbBalances.Exists("NAME", NewName))
+                        {
+                            Directory.Delete(TmpDir, true);
+                            return;
+                        }
                         m_dbBalances.Execute("INSERT INTO BILANZEN (NAME) values('" + SqlText(NewName) + "')");
                         int NewID = Convert.ToInt32(m_dbBalances.GetValue("ID", "NAME='" + SqlText(NewName) + "'").ToString());
 
