@@ -235,6 +235,19 @@ namespace Tests
         }
 
         [Fact]
+        public void SchemeEditor_DeletesTheLastSchemeWithItsTree()
+        {
+            using (new Boxes(DialogResult.Yes))
+            using (var d = new dlgBalanceDefintion(new ToolStripProgressBar()))
+            {
+                d.Show();
+                M(d, "buttonDelete_Click");
+                Assert.Empty(F<ComboBox>(d, "comboBoxBalances").Items);
+            }
+            Assert.Equal(0L, Scalar("SCObjects.db", "select count(*) from BILANZDEFINITION"));
+        }
+
+        [Fact]
         public void SchemeEditor_ImportKeepsTheTreeWhenTheFilesIDsOverlapTheNewOnes()
         {
             // The file's IDs are each one above the ID its row gets here, so a new parent ID is also an old one.

@@ -291,11 +291,11 @@ namespace SCDialogs
             {
                 using (DataSet ds = m_dbBalances.GetData("NAME,ID", "", "NAME"))
                 {
+                    // Cleared also when no scheme is left, so a deleted last one is not shown.
+                    comboBoxBalances.Items.Clear();
                     if (ds.Tables[0].Rows.Count > 0)
                     {
                         // Bilanzen auflisten
-                        comboBoxBalances.Items.Clear();
-
                         foreach (DataRow dr in ds.Tables[0].Rows)
                         {
                             HPComboboxItem obj = new HPComboboxItem()
@@ -835,6 +835,14 @@ namespace SCDialogs
                 MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 m_dbBalances.Execute("delete from BILANZEN where ID=" + m_CurrentBalanceID.ToString());
+                // Its definition rows go too, so they are not left without a scheme.
+                using (var con = new System.Data.SQLite.SQLiteConnection("Data Source=" + JALVOVO.ChkDBFileName(SCStandard.SCStd.GetDBKDir() + "SCObjects.db")))
+                {
+                    con.Open();
+                    var cmd = new System.Data.SQLite.SQLiteCommand("delete from BILANZDEFINITION where BILANZ_ID=@id", con);
+                    cmd.Parameters.AddWithValue("@id", m_CurrentBalanceID);
+                    cmd.ExecuteNonQuery();
+                }
                 InitComboBalance();
 
             }
