@@ -266,6 +266,11 @@ namespace Tests
             Assert.Equal("Objektliste für Bebauungsplan (Muster)", l.Text);
             Assert.Equal(11, t.Rows.Count);
             Assert.Equal("Gruppe,Fläche,Linie,Punkt", string.Join(",", new[] { 0, 1, 5, 9 }.Select(i => t.Rows[i][2])));
+            var tv = F<TreeView>(d, "treeViewObjects");
+            tv.TopNode = tv.Nodes[0].Nodes[1]; // scrolled down: the root is no longer the first visible node
+            string slk = (string)d.GetType().GetMethod("CreateCSVFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(d, null);
+            Assert.Equal(11, File.ReadLines(slk, System.Text.Encoding.Default).Count(s => s.Contains(";X3;")));
+            File.Delete(slk);
         }
     }
 }

@@ -373,7 +373,7 @@ namespace SCDialogs
         private string CreateCSVFile()
         {
             List<TreeNode> children = new List<TreeNode>();
-            AddChildren(children, treeViewObjects.TopNode);
+            AddChildren(children, treeViewObjects.Nodes[0]);
 
             // Timestamped to the second so repeated exports do not overwrite an open file. The
             // content is SYLK, hence the .slk extension despite the variable name.
