@@ -63,6 +63,7 @@ namespace Tests
         public void BlockSearchShowsPreviewsAndReturnsBlockName()
         {
             string s = Support();
+            using (var e = new dlgBlockSearch()) { e.Show(); F<Button>(e, "buttonOK").PerformClick(); Assert.Equal("", e.SelectedFile); } // no drawings yet
             foreach (char n in "abcd") Dwg(Path.Combine(s, n + ".dwg"), n == 'c', (byte)(n == 'd' ? 0 : 0x1F));
             using (var f = new dlgBlockSearch { SelectedFile = "b" })
             {

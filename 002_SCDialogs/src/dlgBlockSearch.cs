@@ -17,11 +17,11 @@ namespace SCDialogs
 			{
 				// Strips a ".dwg" extension in any letter case and stores the result back, so
 				// repeated reads stay stable. For example, "Door.DWG" becomes "Door".
-				if (m_SelectedFile.ToUpper().EndsWith(".DWG"))
+				if (m_SelectedFile != null && m_SelectedFile.ToUpper().EndsWith(".DWG"))
 				{
 					m_SelectedFile = m_SelectedFile.Substring(0, m_SelectedFile.Length - 4);
 				}
-				return m_SelectedFile;
+				return m_SelectedFile ?? string.Empty;
 			}
 			set
 			{
