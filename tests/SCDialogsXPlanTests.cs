@@ -124,9 +124,14 @@ namespace Tests
         [Fact]
         public void XPlanAbgleich_CopiesDefinitionsByCode()
         {
+            Query("SCObjects.db", $"update OBJEKTE set TYPUS='Mischgebiet (MI)' where UNIQUEID='{FNP}' and CODE_NR='0100010020'");
             var d = Abgleich();
             Click(d, "buttonZuordnung");
             var lv = F<ListView>(d, "listViewZuordnung");
+            var diff = F<CheckBox>(d, "checkBoxDifference");
+            diff.Checked = true; // only rows whose name differs from the source object's of the same key
+            Assert.Equal("0100010010 0200010010 0200020010", string.Join(" ", lv.Items.Cast<ListViewItem>().Select(i => i.Text)));
+            diff.Checked = false;
             lv.Items[0].Selected = true;
             Assert.Equal("Baugebietsteilfläche", F<Control>(d, "hpTextboxBPlanBschreibung").Text);
             Assert.Equal("BP_BaugebietsTeilFlaeche", F<Control>(d, "hpTextboxBPlanFachobjekt").Text);

@@ -310,7 +310,7 @@ namespace SCDialogs
                         item.SubItems.Add("");
                         item.SubItems.Add("");
                     }
-                   
+                    sameBezeichnung = item.SubItems[1].Text == item.SubItems[3].Text;
                 }
                 else if (radioButtonBezeichnung.Checked == true)
                 {
@@ -351,9 +351,7 @@ namespace SCDialogs
                         item.SubItems.Add("");
                     }
                 }
-                // With the filter on, only rows whose matched name differs are added; in
-                // code-number mode sameBezeichnung stays true, so the filter hides every row
-                // there.
+                // With the filter on, only rows whose matched name differs are added.
                 if (checkBoxDifference.Checked == false || (checkBoxDifference.Checked == true && sameBezeichnung == false))
                 {
                     // The zebra index counts only rows actually added, so colours keep alternating
