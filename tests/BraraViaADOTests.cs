@@ -39,6 +39,7 @@ namespace Tests
       Assert.Equal("", err);
       Assert.Equal(new object[] { "Ab'c", 2.25 }, t.Rows[0].ItemArray);
       Assert.Equal(2, SQLite.Count(db, "Item", "1=1", out err));
+      Assert.Equal(2, SQLite.Count(db, "Item", "", out err));
     }
 
     // Known fault: keys kept their original case, so GetFieldNames (reading "NAME") failed.

@@ -320,7 +320,7 @@ namespace braraVia.ADO
         public static int Count(string strFile, string strTable, string strCondition, out string strErrorMessage)
         {
             #region Initialisation
-            string strStatement = "select count(*) from " + strTable + " where " + strCondition;
+            string strStatement = "select count(*) from " + strTable + (string.IsNullOrEmpty(strCondition) ? "" : " where " + strCondition);
             #endregion
 
             object uRes = ExecuteScalar(strFile, strStatement, out strErrorMessage);
