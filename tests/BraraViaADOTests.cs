@@ -61,6 +61,10 @@ namespace Tests
       Assert.True(SQLite.HasErrors);
       Assert.Null(SQLite.Select(Path.Combine(_dir, "fehlt.db"), "select 1", out err));
       Assert.Equal("Databasefile not found", err);
+      // A batch insert whose second row fails is rolled back and reports false.
+      var recs = new DataRecords { new DataRecord { { "Name", "a" } }, new DataRecord { { "Nix", "b" } } };
+      Assert.False(SQLite.Insert(db, "Item", recs, out err, out var ids));
+      Assert.Contains("aborted", err);
     }
 
     // dBase III file: NAME C(10), WERT N(5,1); the second record is deleted.

@@ -749,7 +749,7 @@ namespace braraVia.ADO
                 }
             });
             strErrorMessage = _LastError;
-            return keys.All(i => i > 0);
+            return string.IsNullOrEmpty(strErrorMessage) && keys.All(i => i > 0);
         }
         /// <summary>
         /// Fügt einen neuen Datensatz in die Datenbank ein
