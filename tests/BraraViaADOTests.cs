@@ -65,6 +65,15 @@ namespace Tests
       var recs = new DataRecords { new DataRecord { { "Name", "a" } }, new DataRecord { { "Nix", "b" } } };
       Assert.False(SQLite.Insert(db, "Item", recs, out err, out var ids));
       Assert.Contains("aborted", err);
+      // On a pooled database, a call after a failed one reports no error.
+      Assert.True(SQLite.AddToPool(db));
+      try
+      {
+        SQLite.Execute(db, "INSERT INTO Nix VALUES (1)", out err);
+        SQLite.Execute(db, "INSERT INTO Item (Name) VALUES ('c')", out err);
+        Assert.Equal("", err);
+      }
+      finally { SQLite.RemoveFromPool(db); }
     }
 
     // dBase III file: NAME C(10), WERT N(5,1); the second record is deleted.

@@ -182,6 +182,7 @@ namespace braraVia.ADO
                     else
                     {
                         conn = ConnectionPool[strFile.ToUpper()];
+                        _LastError = "";
                         method(conn);
 
                     }
