@@ -128,6 +128,9 @@ namespace Tests
             {
                 Save(f, "AutoCAD 2016 - Deutsch");
                 Assert.Empty(b.Seen);
+                Save(f, "AutoCAD 2016 - Deutsch", () => C<CheckBox>(f, "checkBoxStandard").Checked = false); // again on the marked node
+                Assert.Equal("AutoCAD 2016 - Deutsch", Setting("PRODUCT"));
+                Assert.Equal("* AutoCAD 2016 - Deutsch", C<TreeView>(f, "treeViewCADVersions").SelectedNode.Text);
             }
             string p = acadProfiles + @"\SelraTix18";
             Assert.Equal(dir + @"\USR;C:\ACAD\Support;", Value(p + @"\General", "ACAD"));

@@ -1191,7 +1191,7 @@ namespace SCCADManager
 
 
 
-            var CADVersion =  treeViewCADVersions.SelectedNode.Text;
+            var CADVersion =  treeViewCADVersions.SelectedNode.Name;
 
             var CADProductList = new List<string>();
 
