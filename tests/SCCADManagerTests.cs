@@ -121,6 +121,22 @@ namespace Tests
         }
 
         [Fact]
+        public void DetectsPlatformsWithoutIconFile()
+        {
+            File.Move(Path.Combine(acad, "acad.ico"), Path.Combine(acad, "acad.png"));
+            Reg(Registry.LocalMachine, @"\Autodesk\AutoCAD\R20.1\ACAD-F001:407", "ProductIcon", Path.Combine(acad, "acad.png"));
+            File.Delete(Path.Combine(bcad, "bricscad.ico"));
+            using (var b = new Boxes())
+            using (var f = new SCCADManager_Mainwindow(new string[0]))
+            {
+                Assert.Equal(3, C<TreeView>(f, "treeViewCADVersions").ImageList.Images.Count);
+                Save(f, "AutoCAD 2016 - Deutsch");
+                Assert.Empty(b.Seen);
+            }
+            Assert.Equal("AutoCAD 2016 - Deutsch", Setting("PRODUCT"));
+        }
+
+        [Fact]
         public void CreatesAutoCadProfileSettingsAndShortcut()
         {
             using (var b = new Boxes())

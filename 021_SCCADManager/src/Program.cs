@@ -536,13 +536,18 @@ namespace SCCADManager
             
             foreach (var ProductNode in m_AcadVersions)
             {
-                // GetIconFromFile returns null unless the path ends in .ico or .exe.
-                ImageList.Images.Add(ProductNode[0], GetIconFromFile(ProductNode[6]));
+                // GetIconFromFile returns null unless the file exists and ends in .ico or .exe;
+                // such a product gets no image of its own.
+                var ProductIcon = GetIconFromFile(ProductNode[6]);
+
+                if (ProductIcon != null) ImageList.Images.Add(ProductNode[0], ProductIcon);
             }
 
             foreach (var ProductNode in m_BricscadVersions)
             {
-                ImageList.Images.Add(ProductNode[0], GetIconFromFile(ProductNode[6]));
+                var ProductIcon = GetIconFromFile(ProductNode[6]);
+
+                if (ProductIcon != null) ImageList.Images.Add(ProductNode[0], ProductIcon);
             }
 
             var NodeRoot = new TreeNode();
@@ -848,7 +853,7 @@ namespace SCCADManager
         {
             if (File.Exists(ImageFile))
             {
-                pictureBoxCADIcon.Image = GetIconFromFile(ImageFile).ToBitmap();
+                pictureBoxCADIcon.Image = GetIconFromFile(ImageFile)?.ToBitmap() ?? Properties.Resources.sc18_48x48;
             }
             else
             {
@@ -860,12 +865,12 @@ namespace SCCADManager
         {
             System.Drawing.Icon ReturnIcon = default(System.Drawing.Icon);
 
-            if (ImageFile.ToUpper().EndsWith(".ICO"))
+            if (File.Exists(ImageFile) && ImageFile.ToUpper().EndsWith(".ICO"))
             {
                 ReturnIcon = new System.Drawing.Icon(ImageFile);
             }
 
-            if (ImageFile.ToUpper().EndsWith(".EXE"))
+            if (File.Exists(ImageFile) && ImageFile.ToUpper().EndsWith(".EXE"))
             {
                 ReturnIcon = System.Drawing.Icon.ExtractAssociatedIcon(ImageFile);
             }
