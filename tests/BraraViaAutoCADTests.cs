@@ -205,6 +205,15 @@ namespace Tests
       Assert.Null(args.GetList(0));
     }
 
+    // GetValues<double> takes shorts for doubles: (1 2.5) comes as an Int16 and a Double. Known fault: the boxed short was
+    // cast to double and threw InvalidCastException.
+    [Fact]
+    public void GetValues_DoublesTakeShorts()
+    {
+      var args = new[] { new TypedValue((int)LispDataType.Int16, (short)1), new TypedValue((int)LispDataType.Double, 2.5) };
+      Assert.Equal(new[] { 1d, 2.5 }, args.GetValues<double>(LispDataType.Double));
+    }
+
     // GCValues keeps points, longs and bools under their group codes (ltm_data_set's ((10 (1.0 2.0 3.0))) gives a point).
     // Known fault: only texts, shorts, ints, doubles and ObjectIds were kept; any other value was dropped without a word.
     [Fact]

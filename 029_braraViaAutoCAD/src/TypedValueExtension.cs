@@ -820,10 +820,11 @@ namespace braraVia.AutoCAD
             var bIsCorrext = true;
 
             TypedValueHandler hndlCheckItem = (nValue => {
-                // An Int16 is let through when doubles are requested. The boxed value is still a
-                // short when it is cast to T.
-                if (nValue.TypeCode == (int)nType || (nValue.TypeCode == (int)LispDataType.Int16 && nType == LispDataType.Double))
+                // An Int16 is let through when doubles are requested, converted to a double.
+                if (nValue.TypeCode == (int)nType)
                     lstItems.Add((T)nValue.Value);
+                else if (nValue.TypeCode == (int)LispDataType.Int16 && nType == LispDataType.Double)
+                    lstItems.Add((T)(object)Convert.ToDouble(nValue.Value));
                 else if (nValue.TypeCode == (int)LispDataType.Nil) 
                     lstItems.Add(default(T));
                 else

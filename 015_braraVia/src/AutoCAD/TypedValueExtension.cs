@@ -756,8 +756,8 @@ namespace braraVia.AutoCAD
         }
 
         /// <summary>
-        /// Casts each matching value directly to T, so T must be the exact boxed type of the value.
-        /// Nil items become default(T), keeping their positions.
+        /// Casts each matching value directly to T, so T must be the exact boxed type of the value;
+        /// shorts taken for Double are converted. Nil items become default(T), keeping their positions.
         /// </summary>
         public static T[] GetValues<T>(this TypedValue[] arrArgs, LispDataType nType, int nStart = 0)
         {
@@ -766,10 +766,11 @@ namespace braraVia.AutoCAD
 
             TypedValueHandler handler = (nValue) =>
             {
-                // Int16 is accepted when Double is asked for, but the value stays a boxed short
-                // when it is cast.
-                if (nValue.TypeCode == (short)nType || (nValue.TypeCode == (short)LispDataType.Int16 && nType == LispDataType.Double))
+                // Int16 is accepted when Double is asked for, and converted to a double.
+                if (nValue.TypeCode == (short)nType)
                     lstItems.Add((T)nValue.Value);
+                else if (nValue.TypeCode == (short)LispDataType.Int16 && nType == LispDataType.Double)
+                    lstItems.Add((T)(object)Convert.ToDouble(nValue.Value));
                 else if (nValue.TypeCode == (short)LispDataType.Nil)
                     lstItems.Add(default(T));
                 else isCorrect = false;
@@ -785,7 +786,7 @@ namespace braraVia.AutoCAD
                 }
             }
             else
-                foreach (TypedValue oItem in arrArgs)
+                foreach (TypedValue oItem in arrArgs.Skip(nStart))
                 {
                     handler(oItem);
                     if (!isCorrect)
