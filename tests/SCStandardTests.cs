@@ -1,6 +1,7 @@
 using System;
 using System.Data.SQLite;
 using System.IO;
+using System.IO.Compression;
 using System.Reflection;
 using SCStandard;
 using Xunit;
@@ -87,6 +88,38 @@ namespace Tests
         Assert.True(SCStd.SetUserSettingInList("LASTUSEDPROJECTS", "PROJECT", "Alt"));
         Assert.True(SCStd.SetUserSettingInList("LASTUSEDPROJECTS", "PROJECT", "Neu"));
         Assert.Equal(new[] { "Neu", "Alt" }, SCStd.GetUserSettingsAsList("LASTUSEDPROJECTS"));
+      }
+      finally
+      {
+        SQLiteConnection.ClearAllPools();
+        dataDir.SetValue(null, old);
+      }
+    }
+
+    // Known fault: with two exported objects showing the same preview drawing the second copy threw, so no export was written.
+    [Fact]
+    public void ExportProfileTakesASharedPreviewOnce()
+    {
+      PropertyInfo dataDir = typeof(SCStd).GetProperty("DataDir", BindingFlags.NonPublic | BindingFlags.Static);
+      object old = dataDir.GetValue(null);
+      try
+      {
+        string d = TempDir(), z = Path.Combine(d, "p.OEDX");
+        dataDir.SetValue(null, d);
+        string dbk = SCStd.GetDBKDir();
+        Directory.CreateDirectory(dbk);
+        using (var cn = new SQLiteConnection("Data Source=" + Path.Combine(dbk, "SCObjects.db")))
+        {
+          cn.Open();
+          new SQLiteCommand("create table OBJEKTE (UNIQUEID text, CODE_NR text, PREVIEW text);" +
+            "insert into OBJEKTE values ('P','0100010010','HAUS'),('P','0100010020','HAUS');", cn).ExecuteNonQuery();
+        }
+        SQLiteConnection.ClearAllPools();
+        File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(d, @"GFK\PREVIEWS", "P")).FullName, "HAUS.DWG"), "v");
+        using (new Boxes()) Assert.True(SCStd.ExportProfile("P", z, false));
+        using (var a = ZipFile.OpenRead(z))
+        using (var r = new StreamReader(a.GetEntry("OED_PREVIEW.TXT").Open()))
+          Assert.Equal("HAUS.DWG", r.ReadToEnd().Trim());
       }
       finally
       {

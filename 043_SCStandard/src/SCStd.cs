@@ -1994,12 +1994,12 @@ namespace SCStandard
               List<string> l = new List<string>();
               // Preview drawings are looked up under the data folder in
               // GFK\PREVIEWS\<UniqueID>\<PREVIEW>.DWG. Rows whose file is missing are left out of
-              // both the copy and the list.
+              // both the copy and the list; a drawing that several rows share is taken once.
               string cPreviewDir = Path.Combine(GetDataDir(), @"GFK\PREVIEWS", UniqueID);
               foreach (DataRow ds_row in ds.Tables[0].Rows)
               {
                 string cPreViewFile = Path.Combine(cPreviewDir, (string)ds_row["PREVIEW"] + ".DWG");
-                if (File.Exists(cPreViewFile))
+                if (File.Exists(cPreViewFile) && !l.Contains(cPreViewFile))
                 {
                   l.Add(cPreViewFile);
                 }
