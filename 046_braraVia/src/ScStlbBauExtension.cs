@@ -461,7 +461,7 @@ namespace braraVia
             {
                 nBlockInput = "Yes";
             }
-            if (_AktInterfaceType == "TE")
+            if (_LastInterfaceType == "TE")
             {
                 aRequest = "<Request xmlns=\"http://www.dbd.de/ProcessXML\"><Edit ShortTextEdit=\"Yes\" RefRepItems=\"Yes\" SumSubItems=\"Yes\" OneItemOnly=\"" + nBlockInput + "\"></Edit></Request>";
             }
