@@ -241,7 +241,7 @@ namespace SCDialogs
             bool IsFeature = false;
             if (m_CurrentRow != null)
             {
-                if (m_CurrentRow["FLAECHE"] != null)
+                if (m_CurrentRow["FLAECHE"] != DBNull.Value)
                 {
                     IsFeature = System.Convert.ToInt32(m_CurrentRow["FLAECHE"]) > 0;
                 } 
@@ -261,7 +261,7 @@ namespace SCDialogs
             bool IsFeature = false;
             if (m_CurrentRow != null)
             {
-                if (m_CurrentRow["FLAECHE"] != null)
+                if (m_CurrentRow["FLAECHE"] != DBNull.Value)
                 {
                     IsFeature = System.Convert.ToInt32(m_CurrentRow["FLAECHE"]) > 0;
                 }
