@@ -384,15 +384,12 @@ namespace Tests
             Assert.Contains("Bebauungsplan (Muster).XML", z.Entries.Select(e => e.FullName));
         }
 
-        [Fact]
-        public void Explorer_ImportsLegacyDbfPed()
+        // Zips the dBase files of folder d into a .ped and imports it from the explorer's root, as the menu does. Mono's file
+        // dialog records the file in .recently-used, which is put back after.
+        TreeView ImportPed(string d)
         {
-            string d = Directory.CreateDirectory(Path.Combine(Dir, "ped")).FullName + "/", ped = Path.Combine(Dir, "alt.ped"), recent = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".recently-used");
+            string ped = Path.Combine(Dir, "alt.ped"), recent = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".recently-used");
             string used = File.Exists(recent) ? File.ReadAllText(recent) : null;
-            SCDialogsBalancesTests.Dbf(d + "PRJGROUP.DBF", "GROUP_NAME C 30,GROUP_NR N 5,PARENT_ID N 5", " Altgruppe|11|0", " Untergruppe|12|11");
-            SCDialogsBalancesTests.Dbf(d + "PROJEKTE.DBF", string.Join(",", "P_NAME P_NR PARENT BEARBEITER BEARB_NAME ERZEUGER ERZ_NAME INFO INFO_1 INFO_2 INFO_3 K_PFAD LW M_PFAD P_DELNAME R_PFAD S_PFAD T_PFAD USER VERZEICHN Z_PFAD".Split(' ').Select(n => n + " C 30")),
-                " Altprojekt|P17|12|PC1|planer|PC1|planer|Alt", "*Gelöscht|P18|12");
-            SCDialogsBalancesTests.Dbf(d + "ZEICHN.DBF", "Z_NAME C 20,P_NR C 10,ZINFO C 30,D_BEARB D 8,T_BEARB C 8", " ALT17.DWG|P17|Lageplan|20200301|14:00:00");
             ZipFile.CreateFromDirectory(d, ped);
             try
             {
@@ -400,11 +397,7 @@ namespace Tests
                 var tv = Explorer(out var ex);
                 tv.SelectedNode = N(tv, "ROOT");
                 M(ex, "mnuItemProjectsImport_Click");
-                Assert.Equal("Altprojekt|planer|Untergruppe<Altgruppe|ALT17.DWG:Lageplan", Sql("SCProjekte.db", "select p.NAME, p.ERZ_NAME, g.NAME || '<' || (select NAME from GRUPPEN where ID=g.PARENT_ID), z.Z_NAME || ':' || z.INFO " +
-                    "from PROJEKTE p join GRUPPEN g on g.ID=p.PARENT_ID join ZEICHNUNGEN z on z.PROJEKT_ID=p.ID where p.ID>2"));
-                Assert.Equal("Bauleitplanung Musterstadt", Sql("SCProjekte.db", "select NAME from GRUPPEN where ID=1")); // groups already there keep their names
-                Assert.Single(tv.Nodes.Find("PROJECT_3", true));
-                Assert.False(File.Exists(Path.Combine(DBK, "SCError.LOG")));
+                return tv;
             }
             finally
             {
@@ -413,30 +406,34 @@ namespace Tests
         }
 
         [Fact]
+        public void Explorer_ImportsLegacyDbfPed()
+        {
+            string d = Directory.CreateDirectory(Path.Combine(Dir, "ped")).FullName + "/";
+            SCDialogsBalancesTests.Dbf(d + "PRJGROUP.DBF", "GROUP_NAME C 30,GROUP_NR N 5,PARENT_ID N 5", " Altgruppe|11|0", " Untergruppe|12|11");
+            SCDialogsBalancesTests.Dbf(d + "PROJEKTE.DBF", string.Join(",", "P_NAME P_NR PARENT BEARBEITER BEARB_NAME ERZEUGER ERZ_NAME INFO INFO_1 INFO_2 INFO_3 K_PFAD LW M_PFAD P_DELNAME R_PFAD S_PFAD T_PFAD USER VERZEICHN Z_PFAD".Split(' ').Select(n => n + " C 30")),
+                " Altprojekt|P17|12|PC1|planer|PC1|planer|Alt", "*Gelöscht|P18|12");
+            SCDialogsBalancesTests.Dbf(d + "ZEICHN.DBF", "Z_NAME C 20,P_NR C 10,ZINFO C 30,D_BEARB D 8,T_BEARB C 8", " ALT17.DWG|P17|Lageplan|20200301|14:00:00");
+            var tv = ImportPed(d);
+            Assert.Equal("Altprojekt|planer|Untergruppe<Altgruppe|ALT17.DWG:Lageplan", Sql("SCProjekte.db", "select p.NAME, p.ERZ_NAME, g.NAME || '<' || (select NAME from GRUPPEN where ID=g.PARENT_ID), z.Z_NAME || ':' || z.INFO " +
+                "from PROJEKTE p join GRUPPEN g on g.ID=p.PARENT_ID join ZEICHNUNGEN z on z.PROJEKT_ID=p.ID where p.ID>2"));
+            Assert.Equal("Bauleitplanung Musterstadt", Sql("SCProjekte.db", "select NAME from GRUPPEN where ID=1")); // groups already there keep their names
+            Assert.Single(tv.Nodes.Find("PROJECT_3", true));
+            Assert.False(File.Exists(Path.Combine(DBK, "SCError.LOG")));
+        }
+
+        [Fact]
         public void Explorer_ImportsDbfGroupsUnderTheirOwnParentsOnly()
         {
-            string d = Directory.CreateDirectory(Path.Combine(Dir, "ped")).FullName + "/", ped = Path.Combine(Dir, "alt.ped"), recent = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".recently-used");
-            string used = File.Exists(recent) ? File.ReadAllText(recent) : null;
+            string d = Directory.CreateDirectory(Path.Combine(Dir, "ped")).FullName + "/";
             Query("SCProjekte.db", "insert into GRUPPEN (ID,NAME,PARENT_ID) values (2,'Lokal',1)"); // a local subgroup of group 1
             // old numbers 1 and 3 are IDs here too: group 1 and the ID that "Altgruppe" gets
             SCDialogsBalancesTests.Dbf(d + "PRJGROUP.DBF", "GROUP_NAME C 30,GROUP_NR N 5,PARENT_ID N 5", " Altgruppe|1|0", " Untergruppe|12|1", " Dritte|3|0", " Vierte|13|3");
             // old project numbers 4 and 3 are the IDs the two projects get here
             SCDialogsBalancesTests.Dbf(d + "PROJEKTE.DBF", "P_NAME C 30,P_NR N 5,PARENT C 30", " Altprojekt|4|12", " Projekt1|3|1");
             SCDialogsBalancesTests.Dbf(d + "ZEICHN.DBF", "Z_NAME C 20,P_NR N 5,ZINFO C 30,D_BEARB D 8,T_BEARB C 8", " ALT.DWG|4|Lageplan|20200301|14:00:00", " NEU.DWG|3|Plan|20200302|15:00:00");
-            ZipFile.CreateFromDirectory(d, ped);
-            try
-            {
-                using var b = new Boxes(DialogResult.Yes, f => { if (!(f is HPControls.dlgProgress)) Pick(f, ped); });
-                var tv = Explorer(out var ex);
-                tv.SelectedNode = N(tv, "ROOT");
-                M(ex, "mnuItemProjectsImport_Click");
-                Assert.Equal("1|Bauleitplanung Musterstadt|0;2|Lokal|1;3|Altgruppe|0;4|Untergruppe|3;5|Dritte|0;6|Vierte|5", Sql("SCProjekte.db", "select ID,NAME,PARENT_ID from GRUPPEN order by ID"));
-                Assert.Equal("Altprojekt|4|ALT.DWG;Projekt1|3|NEU.DWG", Sql("SCProjekte.db", "select p.NAME,p.PARENT_ID,z.Z_NAME from PROJEKTE p left join ZEICHNUNGEN z on z.PROJEKT_ID=p.ID where p.ID>2 order by p.ID"));
-            }
-            finally
-            {
-                if (used == null) File.Delete(recent); else File.WriteAllText(recent, used);
-            }
+            ImportPed(d);
+            Assert.Equal("1|Bauleitplanung Musterstadt|0;2|Lokal|1;3|Altgruppe|0;4|Untergruppe|3;5|Dritte|0;6|Vierte|5", Sql("SCProjekte.db", "select ID,NAME,PARENT_ID from GRUPPEN order by ID"));
+            Assert.Equal("Altprojekt|4|ALT.DWG;Projekt1|3|NEU.DWG", Sql("SCProjekte.db", "select p.NAME,p.PARENT_ID,z.Z_NAME from PROJEKTE p left join ZEICHNUNGEN z on z.PROJEKT_ID=p.ID where p.ID>2 order by p.ID"));
         }
     }
 }
