@@ -151,6 +151,17 @@ namespace Tests
                 M(ex, "mnuItemProjectsImport_Click");
                 Assert.Equal("FNP 3. Änderung|1|FNP_Aenderung3.dwg|Änderungsbereich", Sql("SCProjekte.db", "select P.NAME,P.PARENT_ID,Z.Z_NAME,Z.INFO from PROJEKTE P join ZEICHNUNGEN Z on Z.PROJEKT_ID=P.ID where P.ID=3"));
                 Assert.Single(tv.Nodes.Find("PROJECT_3", true)); // the tree shows the import
+                Query("SCProjekte.db", "update PROJEKTE set PARENT_ID=0 where ID=1"); // a project right under the root
+                tv = Explorer(out ex);
+                tv.SelectedNode = N(tv, "PROJECT_1");
+                File.Delete(ped);
+                M(ex, "mnuItemProjectsExportCurrent_Click");
+                ZipFile.ExtractToDirectory(ped, Path.Combine(Dir, "y"));
+                using (var c = new SQLiteConnection("Data Source=" + Path.Combine(Dir, "y", "SCProjekte.db")))
+                {
+                    c.Open();
+                    Assert.Equal("1|0", new SQLiteCommand("select group_concat(ID) || '|' || (select count(*) from GRUPPEN) from PROJEKTE", c).ExecuteScalar());
+                }
             }
             finally
             {

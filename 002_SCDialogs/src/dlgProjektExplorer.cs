@@ -1086,9 +1086,9 @@ namespace SCDialogs
                 if (tvProjects.SelectedNode != null)
                 {
                   // A single export keeps only this project, its drawings and its parent group in
-                  // the copy.
+                  // the copy. A project under the root (ID 0) keeps no group.
                   int cProjektID = System.Convert.ToInt32(tvProjects.SelectedNode.Name.Replace("PROJECT_", string.Empty));
-                  int cGruppenID = Convert.ToInt32(tvProjects.SelectedNode.Parent.Name.Replace("GROUP_", string.Empty));
+                  int cGruppenID = tvProjects.SelectedNode.Parent.Name == "ROOT" ? 0 : Convert.ToInt32(tvProjects.SelectedNode.Parent.Name.Replace("GROUP_", string.Empty));
 
                   JALVOVO cDB = new JALVOVO(cPack + "SCProjekte.db", "PROJEKTE");
                   cDB.Execute("delete from PROJEKTE where ID <>" + cProjektID);
