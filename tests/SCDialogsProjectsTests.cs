@@ -155,6 +155,7 @@ namespace Tests
                 tv = Explorer(out ex);
                 tv.SelectedNode = N(tv, "PROJECT_1");
                 File.Delete(ped);
+                foreach (string d in Directory.GetDirectories(tmp, "IXVEVO*").Except(before)) Directory.Delete(d, true); // the import leaves its folder, which an export in the same second would take
                 M(ex, "mnuItemProjectsExportCurrent_Click");
                 ZipFile.ExtractToDirectory(ped, Path.Combine(Dir, "y"));
                 using (var c = new SQLiteConnection("Data Source=" + Path.Combine(Dir, "y", "SCProjekte.db")))
